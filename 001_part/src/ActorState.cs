@@ -1,0 +1,355 @@
+using System;
+using Rewired.Utils;
+using UnityEngine;
+
+public partial class ActorState : SyncedEntity
+{
+	private void Awake()
+	{
+		this.body = base.GetComponent<Rigidbody2D>();
+		this.hitbox = base.GetComponentInChildren<Collider2D>();
+	}
+
+	private void OnTriggerEnter2D(Collider2D other)
+	{
+		Collider2D collider2D = other;
+		if (collider2D.attachedRigidbody)
+		{
+			ActorState component = collider2D.attachedRigidbody.GetComponent<ActorState>();
+			if (component && component.owner != this.owner)
+			{
+				this.ReportBroken();
+				return;
+			}
+		}
+		if (collider2D.isTrigger)
+		{
+			return;
+		}
+		int layer = collider2D.gameObject.layer;
+		this.Hit(layer, collider2D);
+	}
+
+	protected override void OnInitialize()
+	{
+		if (this.ignoresOwnWeapon)
+		{
+			Physics2D.IgnoreCollision(this.hitbox, this.owner.Weapon.WeaponCollider, true);
+			Physics2D.IgnoreCollision(this.hitbox, this.owner.Weapon.GripCollider, true);
+		}
+		ActorState.ProjectileInitState initState = (ActorState.ProjectileInitState)this.GetState();
+		this.body.velocity = initState.Velocity;
+		this.DamageScale = initState.PowerLevel;
+		this.startPosition = base.transform.position;
+	}
+
+	public override void OnActivate()
+	{
+	}
+
+	public override void OnRelease()
+	{
+		if (this.trailParticles)
+		{
+			this.trailParticles.transform.parent = null;
+			this.trailParticles.Stop(true);
+			UnityEngine.Object.Destroy(this.trailParticles.gameObject, 0.5f);
+		}
+		UnityEngine.Object.Destroy(base.gameObject);
+	}
+
+	public override ISerializable CaptureState()
+	{
+		return new ActorState.TransformState
+		{
+			Position = base.transform.position,
+			Angle = base.transform.eulerAngles.z,
+			Momentum = this.body.velocity
+		};
+	}
+
+	public override void RestoreState(ISerializable data)
+	{
+		ActorState.TransformState transformState = (ActorState.TransformState)data;
+		base.transform.position = transformState.Position;
+		base.transform.eulerAngles = new Vector3(0f, 0f, transformState.Angle);
+		this.body.velocity = transformState.Momentum;
+	}
+
+	public override bool IsFinished()
+	{
+		return this.isDone;
+	}
+
+	private void Hit(int layer, Collider2D other)
+	{
+		if (layer == (int)PhysicsLayer.GetChangeAndBuff)
+		{
+			IMover component = other.attachedRigidbody.GetComponent<IMover>();
+			int num = this.BaseDamage;
+			if (this.reducesDamage)
+			{
+				num /= 3;
+			}
+			if (component.sy() == this.owner.sy())
+			{
+				num /= 2;
+			}
+			float t = pj.dyw(this.DamageScale, 0f, 1f, 0.5f, 1f);
+			num = (int)((float)num * t);
+			Vector2 targetPosition = component.GetPosition();
+			Vector2 direction = (Vector2)base.transform.position - targetPosition;
+			Debug.Log(StringDecoder.gsl("VHJ5SGl0LCBiYXNlIDogHisgc3BlZWREcm9wUmF0ZSA6IOIB"+"rQ==") + num + StringDecoder.gsl("2Q==") + this.DamageScale + StringDecoder.gsl("2Q==") + t);
+			component.sq(HurtType.SmallHurt, num, targetPosition + direction * 0.2f, direction);
+			if (this.causesShock)
+			{
+				component.sz(gi.Shock, 0.5f, null);
+			}
+			Character character = component as Character;
+			SyncedEntity entity = component as SyncedEntity;
+			if (character)
+			{
+				de hitPart = character.sr(this.hitbox.transform.position);
+				this.ReportHit(character.oq(), -1, hitPart);
+				return;
+			}
+			if (entity)
+			{
+				this.ReportBroken();
+				return;
+			}
+			Debug.LogError(StringDecoder.gsl("Tm90U3VwcG9ydGVkU3RhdGVcLlRoZXJlIGlzIG5vdC"+"BzdXBwb3J0ZWQgdGFyZ2V0IDogV2VhcG9uSG9sZGVk"+"Tm9BY3Rpb25cLlNtdWdnbGUgbWU="));
+		}
+		else if (layer == (int)PhysicsLayer.Prop0)
+		{
+			SyncedEntity component2 = other.attachedRigidbody.GetComponent<SyncedEntity>();
+			this.ReportHit(component2.GetOwner().oq(), component2.GetSessionId(), de.Body);
+		}
+		else if (layer == (int)PhysicsLayer.WeaponGripCollider)
+		{
+			WeaponController component3 = other.attachedRigidbody.GetComponent<WeaponController>();
+			if (component3)
+			{
+				this.ReportWeaponGripHit(component3.owner.oq(), -1);
+			}
+			else
+			{
+				this.ReportBroken();
+			}
+		}
+		else if (layer == (int)PhysicsLayer.WeaponHeadCollider)
+		{
+			this.ReportBroken();
+		}
+		else if (layer == (int)PhysicsLayer.Hud)
+		{
+			this.ReportBroken();
+		}
+		else
+		{
+			this.ReportStay();
+		}
+	}
+
+	private void ReportHit(int targetId, int entityId, de part)
+	{
+		if (this.isDone)
+		{
+			return;
+		}
+		ActorState.ActorStateData data = default(ActorState.ActorStateData);
+		data.ul = ((part == de.Body) ? ActorState.ActorPhase.OverFollowBody : ActorState.ActorPhase.OverFollowHead);
+		data.uj = base.transform.position;
+		data.um = base.transform.right;
+		data.un = targetId;
+		data.uo = entityId;
+		this.SendEvent(data);
+		this.Disable();
+	}
+
+	private void ReportWeaponGripHit(int targetId, int entityId)
+	{
+		if (this.isDone)
+		{
+			return;
+		}
+		ActorState.ActorStateData data = default(ActorState.ActorStateData);
+		data.ul = ActorState.ActorPhase.OverFollowWeaponGrip;
+		data.uj = base.transform.position;
+		data.um = base.transform.right;
+		data.un = targetId;
+		data.uo = entityId;
+		this.SendEvent(data);
+		this.Disable();
+	}
+
+	private void ReportBroken()
+	{
+		if (this.isDone)
+		{
+			return;
+		}
+		ActorState.ActorStateData data = default(ActorState.ActorStateData);
+		data.ul = ActorState.ActorPhase.OverBroken;
+		data.uj = base.transform.position;
+		data.um = base.transform.right;
+		data.un = -1;
+		this.SendEvent(data);
+		this.Disable();
+	}
+
+	private void ReportStay()
+	{
+		if (this.isDone)
+		{
+			return;
+		}
+		ActorState.ActorStateData data = default(ActorState.ActorStateData);
+		data.ul = ActorState.ActorPhase.OverStay;
+		data.uj = base.transform.position;
+		data.um = base.transform.right;
+		data.un = -1;
+		this.SendEvent(data);
+		this.Disable();
+	}
+
+	private void Disable()
+	{
+		this.isDone = true;
+		this.hitbox.enabled = false;
+	}
+
+	public override void ApplyResult(ISerializable result)
+	{
+		string name = this.reducesDamage ? StringDecoder.gsm("") : StringDecoder.gsm("MHR0YWNoQXJyb3c=");
+		string name2 = this.reducesDamage ? StringDecoder.gsm("") : StringDecoder.gsm("M3Jva2VuQXJyb3c=");
+		ActorState.ActorStateData data = (ActorState.ActorStateData)result;
+		switch (data.ul)
+		{
+		case ActorState.ActorPhase.OverStay:
+			hx.bmz(name, data.uj, pj.dze(data.um));
+			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.Ground, this.body.velocity.magnitude);
+			break;
+		case ActorState.ActorPhase.OverFollowHead:
+		{
+			Character target = MatchManager.GetFight(data.un);
+			hx.bna(name, data.uj, pj.dze(data.um), target.agr);
+			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.GetChangeAndBuff, this.body.velocity.magnitude);
+			break;
+		}
+		case ActorState.ActorPhase.OverFollowBody:
+		{
+			Character target2 = MatchManager.GetFight(data.un);
+			if (data.uo == -1)
+			{
+				hx.bna(name, data.uj, pj.dze(data.um), target2.ags);
+			}
+			else
+			{
+				SyncedEntity entity;
+				if (target2.pb().vm().TryGetValue(data.uo, out entity))
+				{
+					hx.bna(name, data.uj, pj.dze(data.um), entity.transform);
+				}
+			}
+			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.GetChangeAndBuff, this.body.velocity.magnitude);
+			break;
+		}
+		case ActorState.ActorPhase.OverFollowWeaponGrip:
+		{
+			Character target3 = MatchManager.GetFight(data.un);
+			hx.bna(name, data.uj, pj.dze(data.um), target3.Weapon.transform);
+			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.WeaponGripCollider, this.body.velocity.magnitude);
+			break;
+		}
+		case ActorState.ActorPhase.OverBroken:
+			hx.bmz(name2, data.uj, pj.dze(data.um));
+			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.WeaponHeadCollider, this.body.velocity.magnitude);
+			break;
+		default:
+			throw new ArgumentOutOfRangeException();
+		case ActorState.ActorPhase._End:
+			break;
+		}
+	}
+
+	[NonSerialized]
+	public float DamageScale = 1f;
+
+	[NonSerialized]
+	public int BaseDamage = 1500;
+
+	private ActorState.ProjectileInitState state;
+
+	public bool reducesDamage;
+
+	public bool ignoresOwnWeapon;
+
+	public bool causesShock;
+
+	public ParticleSystem trailParticles;
+
+	public FadeableEffect hitEffect;
+
+	private Rigidbody2D body;
+
+	private Collider2D hitbox;
+
+	private Vector2 startPosition;
+
+	private bool isDone;
+
+	public struct ProjectileInitState : ISerializable
+	{
+		public void Read(pl packet)
+		{
+			this.PowerLevel = packet.ecy(0f, 1f, 0.1f);
+			this.Velocity = packet.edg();
+		}
+
+		public void Write(pl packet)
+		{
+			packet.ecz(this.PowerLevel, 0f, 1f, 0.1f);
+			packet.edf(this.Velocity);
+		}
+
+		public int GetSize()
+		{
+			int num = fw.bji(0f, 1f, 0.1f) + fv.bgw();
+			Debug.Log(StringDecoder.gsk("+HJyb3cgZGF0YSA6IA==") + num);
+			return fw.bji(0f, 1f, 0.1f) + fv.bgw();
+		}
+
+		public float PowerLevel;
+
+		public Vector2 Velocity;
+	}
+
+	public struct TransformState : ISerializable
+	{
+		public void Read(pl packet)
+		{
+			this.Position = packet.edp();
+			this.Angle = packet.edy();
+			this.Momentum = packet.edg();
+		}
+
+		public void Write(pl packet)
+		{
+			packet.edo(this.Position);
+			packet.edx(this.Angle);
+			packet.edf(this.Momentum);
+		}
+
+		public int GetSize()
+		{
+			return fv.bhf() + fv.bho() + fv.bgw();
+		}
+
+		public Vector2 Position;
+
+		public float Angle;
+
+		public Vector2 Momentum;
+	}
+}

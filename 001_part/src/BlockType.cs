@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public enum BlockType
+{
+    Type_OR,
+    Type_AND,
+}

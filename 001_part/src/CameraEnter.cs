@@ -1,0 +1,43 @@
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorDesigner.Runtime;
+using DG.Tweening;
+
+[BehaviorDesigner.Runtime.Tasks.TaskCategoryAttribute("a3ftg")]
+public class CameraEnter : BehaviorDesigner.Runtime.Tasks.Action
+{
+    private float _startTime;
+
+	public float FadeDuration = 0.3333f;
+
+	public float BlackMaskAlpha = 0.5f;
+
+	public float ZoomInFactor = 0.4f;
+
+	public float Wait = 0.16f;
+
+	public override void OnStart()
+	{
+		Character target = BehaviorController.Instance().Target;
+		Vector3 center = (target.ow().wx.bounds.center + target.ow().wy.bounds.center) / 2f;
+		Vector3 viewportCenter = CameraController.Current().WorldToViewport(center);
+		target.ow().boe().bea = false;
+		CameraController.Current().SetShakeOffset(viewportCenter);
+		CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, ZoomInFactor, FadeDuration).SetEase(Ease.OutCubic);
+		CameraController.Current().SetBlurOffset(Vector2.one * 6f);
+		CameraController.Current().SetBlurCenter(center);
+		CameraController.Current().TweenChromaAmount(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
+		GameSession.bpz().bpy().bqq(false);
+		HudController.GetInstance().SetEntriesEnabled(false);
+		_startTime = EffectCategory.bme();
+	}
+
+	public override TaskStatus OnUpdate()
+	{
+		if (EffectCategory.bme() - _startTime >= FadeDuration + Wait)
+		{
+			return TaskStatus.Success;
+		}
+		return TaskStatus.Running;
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+using DG.Tweening;
+
+[TaskCategory("a3ftg")]
+public class CameraExit : Action
+{
+	public float FadeDuration = 0.3333f;
+
+	private float _startTime;
+
+	public override void OnStart()
+	{
+		_ = BehaviorController.Instance().Target;
+		CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, 1f, FadeDuration).SetEase(Ease.OutCubic);
+		CameraController.Current().TweenChromaAmount(EffectCategory.ChannelKind.Moment, 0f, FadeDuration);
+		GameSession.bpz().bpy().bqq(true);
+		HudController.GetInstance().SetEntriesEnabled(true);
+		_startTime = EffectCategory.bme();
+	}
+
+	public override TaskStatus OnUpdate()
+	{
+		if (EffectCategory.bme() - _startTime >= FadeDuration)
+		{
+			return TaskStatus.Success;
+		}
+		return TaskStatus.Running;
+	}
+
+	public override void OnEnd()
+	{
+		BehaviorController controller = BehaviorController.Instance();
+		controller.Target.ow().boe().bea = true;
+		controller.EffectRoot.SetActive(value: false);
+	}
+}

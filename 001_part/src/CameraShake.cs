@@ -1,0 +1,29 @@
+using UnityEngine;
+
+
+public class CameraShake : MonoBehaviour
+{
+	[Range(0f, 1f)] public float shakeAmount;
+    public float shakeRange = 0.6f;
+    private Camera battle3DCamera;
+    
+    
+    void Awake()
+    {
+        battle3DCamera = GetComponent<Camera>();
+    }
+    
+
+    void Update()
+	{
+        if (EffectCategory.GetEarthquakeRemainingTime() <= 0)
+        {
+            return;
+        }
+        
+        Vector3 origPos = Vector3.zero;
+        origPos.x += Random.Range(-shakeRange, shakeRange);
+        origPos.y += Random.Range(-shakeRange, shakeRange);
+        transform.localPosition = Vector3.Lerp(Vector3.zero, origPos, shakeAmount);
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+using DG.Tweening;
+
+[TaskCategory("a3ftg")]
+public class CameraUltBounce : Action
+{
+	public float BounceDuration = 0.3333f;
+
+	public float Wait = 0.2f;
+
+	private float _startTime;
+
+	public override void OnStart()
+	{
+		BehaviorController controller = BehaviorController.Instance();
+		Character target = controller.Target;
+		controller.PrimaryParticles.Stop(true);
+		controller.SecondaryParticles.Play(withChildren: true);
+		float startStrength = CameraController.Current().GetShakeStrength() - 0.15f;
+		float endStrength = CameraController.Current().GetShakeStrength() + 0.3f;
+		CameraController.Current().SetShakeStrength(startStrength);
+		CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, endStrength, BounceDuration).SetEase(Ease.OutCubic);
+		CameraController.Current().SetBlurAmount(0f);
+		AudioController.bze("UltCamShake");
+		target.ow().bod().SetBool(StringDecoder.got("7Gx0"), value: false);
+		_startTime = EffectCategory.bme();
+	}
+
+	public override TaskStatus OnUpdate()
+	{
+		if (EffectCategory.bme() - _startTime >= BounceDuration + Wait)
+		{
+			return TaskStatus.Success;
+		}
+		return TaskStatus.Running;
+	}
+}

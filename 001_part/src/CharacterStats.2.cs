@@ -1,0 +1,61 @@
+public partial class CharacterStats : SyncedEntity
+{
+    public partial struct CharacterStatsData : ISerializable
+    {
+        /// <summary>
+        /// The field order here has to match Write: position, angle, velocity, acceleration, stat.
+        /// </summary>
+        public void Read(pl stream)
+        {
+            Position = pn.edp(stream);
+            Angle = pn.edy(stream);
+            // Velocity and acceleration are written with the same encoder, so their sizes in
+            // GetSize are equal terms.
+            this.Velocity = pn.edg(stream);
+            Acceleration = pn.edg(stream);
+            // The stat kind must stay within 0..2.
+            this.Stat = (CharacterStats.StatKind)pm.ecv(stream, 0, 2);
+        }
+
+        public void Write(pl stream)
+        {
+            pn.edo(stream, Position);
+            pn.edx(stream, Angle);
+            pn.edf(stream, this.Velocity);
+            pn.edf(stream, Acceleration);
+            pm.ecw(stream, (int)this.Stat, 0, 2);
+        }
+
+        public int GetSize()
+        {
+            return fv.bhf() + fv.bho() + fv.bgw() + fv.bgw() + fw.bjf(0, 2);
+        }
+    }
+
+    public partial struct CharacterEquipData : ISerializable
+    {
+        /// <summary>
+        /// Kind, item, offset, facing. This order is shared by Read, Write and GetSize.
+        /// </summary>
+        public void Read(pl stream)
+        {
+            Kind = (CharacterStats.EquipSlot)pm.ecv(stream, 0, 2);
+            Item = pn.efh(stream);
+            Offset = pn.edp(stream);
+            Facing = pn.edv(stream);
+        }
+
+        public void Write(pl stream)
+        {
+            pm.ecw(stream, (int)Kind, 0, 2);
+            pn.efg(stream, Item);
+            pn.edo(stream, Offset);
+            pn.edu(stream, Facing);
+        }
+
+        public int GetSize()
+        {
+            return fw.bjf(0, 2) + fv.bix() + fv.bhf() + fv.bhl();
+        }
+    }
+}

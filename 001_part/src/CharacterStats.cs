@@ -1,0 +1,322 @@
+using System;
+using UnityEngine;
+
+public partial class CharacterStats : SyncedEntity
+{
+    private Rigidbody2D body;
+    private MotionTrail motionTrail;
+    private SpriteTrail.SpriteTrail spriteTrail;
+    private SpriteRenderer spriteRenderer;
+    private Collider2D hurtCollider;
+    private MovementProperty movement;
+    private FadeableEffect fader;
+    private float travelSpeed;
+    public Action Despawned;
+    private bool reachedReturn;
+    private float soundTimer;
+
+    private const float SoundInterval = 0.125f;
+
+    [NonSerialized]
+    public int ContactDamage = 2000;
+
+    [NonSerialized]
+    public int ReturnDamage = 1500;
+
+    [NonSerialized]
+    public string ImpactEffect = "";
+
+    private readonly ContactPoint2D[] contactPoints = new ContactPoint2D[2];
+
+    public StatKind State()
+    {
+        return x;
+    }
+
+    private void Awake()
+    {
+        body = GetComponent<Rigidbody2D>();
+        motionTrail = GetComponentInChildren<MotionTrail>();
+        spriteTrail = GetComponentInChildren<SpriteTrail.SpriteTrail>();
+        hurtCollider = GetComponentInChildren<Collider2D>();
+        fader = GetComponentInChildren<FadeableEffect>();
+        spriteRenderer = GetComponentInChildren<SpriteRenderer>();
+        movement = new MovementProperty();
+    }
+
+    private void Update()
+    {
+        if (x == StatKind.Return || x == StatKind.Go)
+
+        {
+            motionTrail.enabled = true;
+            spriteTrail.cod();
+            if (soundTimer > SoundInterval)
+            {
+                soundTimer = 0;
+                AudioController.bze("s_space_gunTail");
+            }
+            else
+                soundTimer += EffectCategory.blx();
+        }
+
+        if (x == StatKind.Idle)
+
+        {
+            motionTrail.enabled = false;
+            spriteTrail.coe();
+            motionTrail.transform.localEulerAngles = Vector3.zero;
+        }
+    }
+
+
+    private void OnCollisionEnter2D(Collision2D collision)
+    {
+        if (collision.GetContacts(contactPoints) == 0)
+        {
+            return;
+        }
+
+        Vector2 point = contactPoints[0].point;
+        Vector2 normal = contactPoints[0].normal;
+
+        int layer = collision.collider.gameObject.layer;
+
+        if (x == StatKind.Go)
+        {
+            if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
+            {
+                collision.rigidbody.GetComponent<IMover>().sq(HurtType.SmallHurt, ContactDamage, point, normal);
+            }
+            else
+            {
+                var pers = owner.Weapon.Colliders();
+                foreach (var box2D in pers)
+                {
+                    if (box2D == collision.collider)
+                    {
+                        return;
+                    }
+                }
+            }
+
+            EndFlight();
+        }
+        else if (x == StatKind.Idle)
+        {
+            if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
+            {
+                var target = collision.rigidbody.GetComponent<IMover>();
+                float ivf = Character.rq(movement.bgn(),
+                    target.Direction());
+                if (ivf > 10f)
+                {
+                    int damage = Character.rr(ivf);
+                    target.sq(HurtType.SmallHurt, damage, point, normal);
+                }
+            }
+        }
+
+        CharacterEquipData info = new CharacterEquipData
+        {
+            ul = EquipSlot.IdleStateHit,
+            vl = collision.collider.gameObject.layer,
+            vm = point,
+            vn = normal
+        };
+        SendEvent(info);
+        return;
+    }
+
+    private void OnCollisionStay2D(Collision2D collision2D)
+    {
+        if (collision2D.contacts.Length == 0)
+        {
+            return;
+        }
+
+        int layer = collision2D.collider.gameObject.layer;
+        if (x == StatKind.Idle)
+        {
+            if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
+            {
+                collision2D.rigidbody.GetComponent<IMover>().sq(HurtType.ContinuousHurt, 10,
+                    collision2D.contacts[0].point, collision2D.contacts[0].normal);
+            }
+        }
+    }
+
+    private void EndFlight()
+    {
+        x = StatKind.Idle;
+        body.velocity = Vector2.zero;
+        motionTrail.enabled = false;
+        motionTrail.transform.localRotation = Quaternion.identity;
+        body.gravityScale = 1;
+        body.freezeRotation = false;
+        CharacterEquipData info = new CharacterEquipData
+        {
+            ul = EquipSlot.Explosion
+        };
+        SendEvent(info);
+        Physics2D.IgnoreCollision(hurtCollider, owner.Weapon.GripCollider, false);
+        fader.bnq(new Color(1, 1, 1, 1f));
+    }
+
+
+    protected override void OnInitialize()
+    {
+        ThrownVelocity in1 = (ThrownVelocity) GetState();
+        body.velocity = in1.Velocity;
+        body.gravityScale = 0f;
+        body.freezeRotation = true;
+        x = StatKind.Go;
+        travelSpeed = in1.Velocity.magnitude;
+        Physics2D.IgnoreCollision(hurtCollider, owner.Weapon.GripCollider, true);
+        fader.bnq(new Color(1, 1, 1, 0.75f));
+        soundTimer = SoundInterval;
+        movement.bgq((Vector2) transform.position);
+    }
+
+    public override void OnActivate()
+    {
+        MoveToWeapon();
+    }
+
+    public override void OnTick()
+    {
+        MoveToWeapon();
+    }
+
+    private void MoveToWeapon()
+    {
+        if (x == StatKind.Return)
+        {
+            Vector3 pos = owner.Weapon.WeaponCollider.transform.position;
+            transform.position = Vector3.MoveTowards(transform.position, pos,
+                travelSpeed * EffectCategory.bma());
+            if ((pos - transform.position).sqrMagnitude < 0.01f)
+            {
+                reachedReturn = true;
+            }
+        }
+
+        movement.bgp((Vector2) transform.position);
+    }
+
+    public override void OnRelease()
+    {
+        spriteTrail.coe();
+        hx.bmz(ImpactEffect, hurtCollider.bounds.center, Quaternion.identity);
+        hurtCollider.enabled = false;
+        Destroy(gameObject);
+        if (Despawned != null)
+        {
+            Despawned();
+        }
+    }
+
+    public override ISerializable CaptureState()
+    {
+        return new CharacterStatsData
+        {
+            uj = transform.position,
+            uk = transform.eulerAngles.z,
+            @is = body.velocity,
+            vk = movement.bgn(),
+            gs = x
+        };
+    }
+
+    public override void RestoreState(ISerializable information)
+    {
+        CharacterStatsData data = (CharacterStatsData) information;
+        transform.position = data.uj;
+        transform.eulerAngles = new Vector3(0, 0, data.uk);
+        body.velocity = data.@is;
+        movement.bgr(data.vk, (Vector2) transform.position);
+        x = data.gs;
+    }
+
+    public override void ApplyResult(ISerializable p)
+    {
+        CharacterEquipData data = (CharacterEquipData) p;
+        switch (data.ul)
+        {
+            case EquipSlot.Explosion:
+                hx.bmz(ImpactEffect, hurtCollider.bounds.center, Quaternion.identity);
+                return;
+            case EquipSlot.IdleStateHit:
+                WeaponController.PlayImpactSound((Int32) PhysicsLayer.WeaponHeadCollider, data.vl, movement.bgo());
+                WeaponController.PlayImpactEffect((Int32) PhysicsLayer.WeaponHeadCollider, data.vl, movement.bgo(), data.vm, data.vn);
+                return;
+            default:
+                throw new ArgumentOutOfRangeException();
+            case EquipSlot._End:
+                return;
+        }
+    }
+
+    public override bool IsFinished()
+    {
+        return reachedReturn;
+    }
+
+    public void Launch()
+    {
+        if (x == StatKind.Go)
+        {
+            EndFlight();
+        }
+
+        fader.bnq(new Color(1, 1, 1, 0.75f));
+        x = StatKind.Return;
+        body.isKinematic = true;
+        hurtCollider.isTrigger = true;
+        body.velocity = Vector2.zero;
+        body.angularVelocity = 0;
+        motionTrail.enabled = true;
+        soundTimer = SoundInterval;
+    }
+
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        if (x == StatKind.Return)
+        {
+            if (other.gameObject.layer == (int) (PhysicsLayer.GetChangeAndBuff))
+            {
+                IMover target = other.attachedRigidbody.GetComponent<IMover>();
+                float f = target.sy() == owner.sy() ? 0.5f : 1f;
+                int finalValue = (int) (this.ReturnDamage * f);
+
+                target.sq(HurtType.SmallHurt, finalValue, target.GetPosition(),
+                    (Vector2) (transform.position - target.AttachedTransform().position));
+                CharacterEquipData info = new CharacterEquipData
+                {
+                    ul = EquipSlot.Explosion,
+                };
+                SendEvent(info);
+            }
+        }
+    }
+
+    public struct ThrownVelocity : ISerializable
+    {
+        public Vector2 Velocity;
+
+        public void Read(pl buffer)
+        {
+            Velocity = pn.edg(buffer);
+        }
+
+        public void Write(pl buffer)
+        {
+            pn.edf(buffer, Velocity);
+        }
+
+        public int GetSize()
+        {
+            return fv.bgw();
+        }
+    }
+}

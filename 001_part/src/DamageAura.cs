@@ -1,0 +1,130 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class DamageAura : SyncedEntity
+{
+    public bool IsEmpowered; //우리팀 특수강화 상태 여부, 적은 나쁨
+    
+    public Collider2D SecondaryCollider;
+    
+    public Collider2D RotatingCollider;
+    public Collider2D TargetCollider;
+    
+    #region 시각화
+    public ParticleSystem Sparks;
+
+    [System.NonSerialized]
+    public int MaxTicks = 48;
+    [System.NonSerialized]
+    public int BaseDamage =26;
+    #endregion
+    
+    //지속 판정
+    int tickCount = 0; //지속 판정 타이밍
+
+    private Rigidbody2D body;
+
+    #region 내부 이벤트
+    
+    private void Awake()
+    {
+        body = GetComponent<Rigidbody2D>();
+    }
+    #endregion
+
+    protected override void OnInitialize()
+    {
+        
+    }
+    
+    public override void OnActivate()
+    {
+        if(TargetCollider)
+        {
+            body.position = TargetCollider.bounds.center; //Freeze는 추적
+            RotatingCollider.transform.rotation = TargetCollider.transform.rotation; //절단은 회전을 복제
+        }
+    }
+    
+    public override void OnRelease()
+    {
+        Sparks.Stop();
+        body.simulated = false;
+        
+        TweenHelper.bkz(EffectCategory.ChannelKind.General,0.6f,DestroySelf);
+    }
+
+    void DestroySelf()
+    {
+        Destroy(gameObject);
+    }
+
+    public override ISerializable CaptureState()
+    {
+        PositionState s;
+        s.Position = transform.position;
+        return s;
+    }
+    
+    public override void RestoreState(ISerializable a)
+    {
+        PositionState s = (PositionState)a;
+        transform.position = s.Position;
+    }
+    
+    public override bool IsFinished()
+    {
+        tickCount += 1;
+        if (tickCount == MaxTicks) //내부 타이머가 완료되었을 때 콜라이더 해제. 
+        {
+            return true;
+        }
+        
+        if(!TargetCollider) //가시성을 위해 몇 초동안은 유지하지만 보이는 대상이 없을 시 종료
+        {
+            return true;
+        }
+        
+        return false;
+    }
+
+    private void OnTriggerStay2D(Collider2D collider)
+    {
+        if (collider.gameObject.layer == (int)PhysicsLayer.GetChangeAndBuff)
+        {
+            IMover e = collider.attachedRigidbody.GetComponent<IMover>();
+            
+            float d = IsEmpowered == true ? 1 : 0.6f;
+            int loss = (int) (BaseDamage * d);
+            
+            if (owner.GetTeam() == e.GetTeam())
+            {
+                loss = loss / 2;
+            }
+            
+
+            e.ApplyHit(HurtType.ContinuousHurt, loss, e.GetPosition(),Vector3.right * Mathf.Sign((transform.position - e.AttachedTransform().position).x));
+            e.ApplyStatus(gi.Shock, 0.5f, null);
+        }
+    }
+
+    public struct PositionState : ISerializable
+    {
+        public Vector2 Position;
+
+        public void Read(pl a)
+        {
+            Position = pn.edp(a);
+        }
+
+        public void Write(pl a)
+        {
+            pn.edo(a, Position);
+        }
+
+        public int GetSize()
+        {
+            return fv.bhf();
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorDesigner.Runtime;
+using DG.Tweening;
+
+[TaskCategory("a3ftg")]
+public class DieCameraEnter : Action
+{
+	private const float ZoomInFactor = 0.6f;
+
+	private const float ShakeStrength = 0.8f;
+
+	private const float RadialBlurFactor = 0.3333f;
+
+	private float _startTime;
+
+	public float FadeDuration = 0.125f;
+
+	public float BlackMaskAlpha = 0.4f;
+
+	public override void OnStart()
+	{
+		Character target = BehaviorController.Instance().Target;
+		Vector3 center = (target.ow().wx.bounds.center + target.ow().wy.bounds.center) / 2f;
+		Vector3 viewportCenter = CameraController.Current().WorldToViewport(center);
+		CameraController.Current().SetBlurOffset(Vector2.one * 2f);
+		CameraController.Current().SetBlurCenter(center);
+		CameraController.Current().TweenChromaAmount(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
+		CameraController.Current().SetShakeOffset(viewportCenter);
+		CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, ZoomInFactor, FadeDuration);
+		CameraController.Current().SetBlurAmount(ShakeStrength);
+		CameraController.Current().TweenBlurAmount(EffectCategory.ChannelKind.Moment, 0f, FadeDuration + 0.36f);
+		CameraController.Current().SetZoomCenter(viewportCenter);
+		CameraController.Current().SetZoomStrength(RadialBlurFactor);
+		CameraController.Current().SetZoomScale(0f);
+		CameraController.Current().TweenZoomScale(EffectCategory.ChannelKind.Moment, 1f, FadeDuration + 0.5f).SetEase(Ease.Linear);
+		GameSession.bpz().bpy().bqq(false);
+		HudController.GetInstance().SetEntriesEnabled(false);
+		_startTime = EffectCategory.bme();
+	}
+
+	public override TaskStatus OnUpdate()
+	{
+		if (EffectCategory.bme() - _startTime >= FadeDuration)
+		{
+			return TaskStatus.Success;
+		}
+		return TaskStatus.Running;
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class EffectGroup : MonoBehaviour
+{
+    public ParticleSystem[] particleSystems;
+
+    public void PlayAll()
+    {
+        foreach (FadeableEffect lightView in this.fadeEffects)
+        {
+            lightView.bnt(EffectCategory.ChannelKind.General, 1f, 0.4f, 0f, null);
+        }
+        foreach (ParticleSystem particleSystem in this.particleSystems)
+        {
+            particleSystem.Play(true);
+        }
+    }
+
+    public void StopAll()
+    {
+        foreach (FadeableEffect lightView in this.fadeEffects)
+        {
+            lightView.bnt(EffectCategory.ChannelKind.General, 0f, 0.4f, 0f, null);
+        }
+        foreach (ParticleSystem particleSystem in this.particleSystems)
+        {
+            particleSystem.Stop(true);
+        }
+    }
+
+    public FadeableEffect[] fadeEffects;
+}

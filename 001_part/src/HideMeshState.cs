@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class HideMeshState : oy
+{
+	public override void Enter()
+	{
+		SkinnedMeshRenderer[] componentsInChildren = ((CharacterStateMachine)dxq()).Owner.GetComponentsInChildren<SkinnedMeshRenderer>();
+		if (componentsInChildren.Length != 0)
+		{
+			SkinnedMeshRenderer[] array = componentsInChildren;
+			foreach (SkinnedMeshRenderer skinnedMeshRenderer in array)
+			{
+				skinnedMeshRenderer.enabled = false;
+			}
+		}
+	}
+
+	public override void Exit()
+	{
+	}
+
+	public override void Update()
+	{
+	}
+}

@@ -1,0 +1,21 @@
+public partial class Inventory : SyncedEntity
+{
+    public partial struct ItemSlotData : ISerializable
+    {
+        public void Read(pl stream)
+        {
+            // The slot is limited to 0..3, and the width comes from that range in GetSize.
+            Slot = (de)pm.ecv(stream, 0, 3);
+        }
+
+        public void Write(pl stream)
+        {
+            pm.ecw(stream, (int)Slot, 0, 3);
+        }
+
+        public int GetSize()
+        {
+            return fw.bjf(0, 3);
+        }
+    }
+}

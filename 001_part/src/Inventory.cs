@@ -1,0 +1,186 @@
+using UnityEngine;
+
+public partial class Inventory : SyncedEntity
+{
+    public GameObject Indicator;
+    public Transform CameraTarget;
+    private Rigidbody2D body;
+    private MovementProperty movement;
+    private Renderer[] sprites;
+    private Collider2D hurtCollider;
+
+    public Renderer[] Sprites()
+    {
+        return sprites;
+    }
+
+    private void Awake()
+    {
+        body = GetComponent<Rigidbody2D>();
+        movement = new MovementProperty();
+    }
+
+    protected override void OnInitialize()
+    {
+        ItemSlotData re = (ItemSlotData) GetState();
+        switch (re.uw)
+        {
+            case de.Hat:
+                AttachPart(owner.agq.gameObject);
+                body.velocity = Vector2.up * 10;
+                break;
+
+            case de.Head:
+                owner.ow().wy.gameObject.SetActive(true);
+                AttachPart(owner.agr.gameObject);
+                SetFacing(false);
+                owner.ru(CameraTarget, sprites);
+                body.velocity = Vector2.up * 6 + 6 * (owner.op() ? -1 : 1) * Vector2.right;
+                break;
+            case de.Body:
+                AttachPart(owner.ags.gameObject);
+                SetFacing(true);
+                body.velocity = 8 * (owner.op() ? 1 : -1) * Vector2.right;
+                break;
+            default:
+                Debug.LogError("");
+                break;
+        }
+    }
+
+    public override void OnActivate()
+    {
+        movement.bgp((Vector2) transform.position);
+        ClampSpeed();
+    }
+
+    public override bool IsFinished()
+    {
+        ClampSpeed();
+        return false;
+    }
+
+    private void ClampSpeed()
+    {
+        body.velocity = Vector2.ClampMagnitude(body.velocity, 15);
+    }
+    public override void OnRelease()
+    {
+        Destroy(gameObject);
+    }
+
+    public override ISerializable CaptureState()
+    {
+        return new RagdollSnapshot
+        {
+            Position = transform.position,
+            Velocity = body.velocity
+        };
+    }
+
+    public override void RestoreState(ISerializable information)
+    {
+        RagdollSnapshot data = (RagdollSnapshot) information;
+        transform.position = data.Position;
+        body.velocity = data.Velocity;
+    }
+
+    private void AttachPart(GameObject load)
+    {
+        transform.position = load.transform.position;
+        transform.rotation = load.transform.rotation;
+        GameObject copy = Instantiate(load);
+        Transform copyTransform = copy.transform;
+        copyTransform.parent = this.transform;
+        copyTransform.localPosition = Vector2.zero;
+        copyTransform.localRotation = Quaternion.identity;
+        copyTransform.localScale = Vector3.one;
+        copy.layer = gameObject.layer;
+        Collider2D collider = copy.GetComponent<Collider2D>();
+        collider.enabled = true;
+        hurtCollider = collider;
+        FadeableEffect effect = GetComponentInChildren<FadeableEffect>();
+        if (effect)
+        {
+            effect.bgr = false;
+            effect.bnq(new Color(0.6f, 0.6f, 0.6f, 0.9f));
+        }
+
+        BuffController light = GetComponentInChildren<BuffController>();
+        if (light)
+        {
+            light.bnh(BuffController.b.Bland, -1f);
+        }
+
+        Inventory b = this;
+        Renderer[] body_spr = GetComponentsInChildren<SpriteRenderer>(true);
+        b.sprites = body_spr;
+    }
+
+    public void SetFacing(bool state)
+    {
+        Indicator.SetActive(true);
+        Vector3 euler = Indicator.transform.eulerAngles;
+        euler.x = state ? -90 : 90;
+        Indicator.transform.eulerAngles = euler;
+    }
+
+    private void OnCollisionEnter2D(Collision2D collision)
+    {
+        GameObject gameObject = collision.collider.gameObject;
+        if (!(gameObject.layer == (int) PhysicsLayer.Ground ||
+              gameObject.layer == (int) PhysicsLayer.WeaponHeadCollider ||
+              gameObject.layer == (int) PhysicsLayer.WeaponGripCollider || gameObject.layer == (int) PhysicsLayer.GetChangeAndBuff
+              || gameObject.layer == (int) PhysicsLayer.Prop0 || gameObject.layer == (int) PhysicsLayer.Prop1))
+        {
+            return;
+        }
+
+        Vector2 position;
+        Vector2 normal;
+        if (collision.GetContacts(contactPoints)>0)
+        {
+            position = contactPoints[0].point;
+            normal = contactPoints[0].normal;
+        }
+        else
+        {
+            return;
+        }
+
+        float d = movement.bgo();
+        if (d > 2)
+        {
+            Vector3 newVelocity = Vector2.Reflect(
+                Vector2.Lerp(movement.bgn().normalized, -normal, 0.33333f),
+                normal) * d * 0.8f;
+            body.velocity = newVelocity;
+            hx.bmz("FX_BeadShootHit", position, Quaternion.LookRotation(normal));
+        }
+    }
+
+    private readonly ContactPoint2D[] contactPoints = new ContactPoint2D[2];
+
+    public struct RagdollSnapshot : ISerializable
+    {
+        public Vector2 Position;
+        public Vector2 Velocity;
+
+        public void Read(pl buffer)
+        {
+            Position = pn.edp(buffer);
+            Velocity = pn.edg(buffer);
+        }
+
+        public void Write(pl buffer)
+        {
+            pn.edo(buffer, Position);
+            pn.edf(buffer, Velocity);
+        }
+
+        public int GetSize()
+        {
+            return fv.bhf() + fv.bgw();
+        }
+    }
+}

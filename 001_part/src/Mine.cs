@@ -1,0 +1,180 @@
+using System;
+using UnityEngine;
+
+public class Mine : SyncedEntity
+{
+    public ParticleSystem Smoke;
+    private Rigidbody2D body;
+    private Collider2D hurtCollider;
+    private Vector2 startPosition;
+    private const float TriggerDistance = 5;
+    private bool detonated;
+
+    private void Awake()
+    {
+        body = GetComponent<Rigidbody2D>();
+        hurtCollider = GetComponentInChildren<Collider2D>();
+    }
+
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        Collider2D collider = other;
+        if (collider.isTrigger)
+            return;
+        int layer = collider.gameObject.layer;
+        Hit(layer, collider);
+    }
+
+    protected override void OnInitialize()
+    {
+        MineImpact data = (MineImpact) GetState();
+        body.velocity = data.Velocity;
+        Multiplier = data.Scale;
+        startPosition = transform.position;
+        AudioController.bze("s_space_boxhit");
+        hx.bmz("FX_BoxShootHit", startPosition, Quaternion.identity);
+    }
+
+    public override void OnActivate()
+    {
+    }
+
+    public override void OnRelease()
+    {
+        if (Smoke)
+        {
+            Smoke.transform.parent = null;
+            Smoke.Stop(true);
+            Destroy(Smoke.gameObject, 0.5f);
+        }
+
+        Destroy(gameObject);
+        hx.bmz("FX_BoxBoom", transform.position, Quaternion.identity);
+        AudioController.bze("s_space_boxExplode");
+    }
+
+    public override ISerializable CaptureState()
+    {
+        return new MineSnapshot
+        {
+            Position = transform.position,
+            Rotation = transform.eulerAngles.z,
+            Velocity = body.velocity
+        };
+    }
+
+    public override void RestoreState(ISerializable information)
+    {
+        MineSnapshot data = (MineSnapshot) information;
+        transform.position = data.Position;
+        transform.eulerAngles = new Vector3(0, 0, data.Rotation);
+        body.velocity = data.Velocity;
+    }
+
+    public override bool IsFinished()
+    {
+        if (!detonated && Vector2.Distance(startPosition, transform.position) >= TriggerDistance)
+        {
+            detonated = true;
+            Collider2D[] cols = Physics2D.OverlapCircleAll(transform.position, 1f, 256);
+            foreach (Collider2D col in cols)
+            {
+                if (!col.isTrigger)
+                {
+                    int l = col.gameObject.layer;
+                    Hit(l, col);
+                }
+            }
+
+            hurtCollider.enabled = false;
+        }
+
+        return detonated;
+    }
+
+    private void Hit(int layer, Collider2D col)
+    {
+        if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
+        {
+            IMover fighter = col.attachedRigidbody.GetComponent<IMover>();
+            if ((fighter as Character) == owner)
+            {
+                return;
+            }
+
+            int damage = Damage;
+            if (fighter.sy() == owner.sy())
+            {
+                damage /= 2;
+            }
+
+            float rat = pj.dyw(Multiplier, 0, 1, 0.5f, 1);
+            damage = (int) (damage * rat);
+            Vector2 position = fighter.GetPosition();
+            Vector2 ol = (Vector2) transform.position - position;
+            hx.bmz("FX_BoxHit", position, Quaternion.identity);
+            fighter.sq(HurtType.SmallHurt, damage, position + ol * 0.2f, ol);
+            detonated = true;
+            hurtCollider.enabled = false;
+        }
+    }
+
+    [NonSerialized]
+    public float Multiplier = 1;
+
+    [NonSerialized]
+    public int Damage = 1000;
+
+    private readonly Collider2D[] overlapBuffer = new Collider2D[2];
+
+    public struct MineImpact : ISerializable
+    {
+        public float Scale;
+        public Vector2 Velocity;
+
+        public void Read(pl buffer)
+        {
+            this.Scale = pm.ecy(buffer, 0, 1, 0.1f);
+            Velocity = pn.edg(buffer);
+        }
+
+        public void Write(pl buffer)
+        {
+            pm.ecz(buffer, this.Scale, 0, 1, 0.1f);
+            pn.edf(buffer, Velocity);
+        }
+
+        public int GetSize()
+        {
+            int bv = fw.bji(0, 1, 0.1f) + fv.bgw();
+            UnityEngine.Debug.Log(StringDecoder.gsv("/XJyb3cgZGF0YSA6IA==") + bv);
+            return fw.bji(0, 1, 0.1f) + fv.bgw();
+        }
+    }
+
+    public struct MineSnapshot : ISerializable
+    {
+        public Vector2 Position;
+        public float Rotation;
+        public Vector2 Velocity;
+
+        public void Read(pl buffer)
+        {
+            Position = pn.edp(buffer);
+            Rotation = pn.edy(buffer);
+            Velocity = pn.edg(buffer);
+        }
+
+        public void Write(pl buffer)
+        {
+            pn.edo(buffer, Position);
+            pn.edx(buffer, Rotation);
+            pn.edf(buffer, Velocity);
+        }
+
+        public int GetSize()
+        {
+            return fv.bhf() + fv.bho() + fv.bgw();
+        }
+    }
+}

@@ -1,0 +1,415 @@
+using UnityEngine;
+
+
+public static class MomentDispatcher
+{
+        private static readonly EntityRecord[] pendingMoments;
+        private static readonly bool[] hasMoment;
+
+
+        public static void ProcessMoments(System.Collections.Generic.List<PhaseEvent> hostCommand, System.Collections.Generic.List<EntityRecord> challengerCommand)
+        {
+            ProcessCommonCommand(hostCommand);
+            ProcessActionBig(challengerCommand, 0);
+            var count = challengerCommand.Count;
+            ProcessActionSmall(challengerCommand);
+            ProcessActionBig(challengerCommand, count);
+        }
+
+
+        private static void ProcessCommonCommand(System.Collections.Generic.List<PhaseEvent> events)
+        {
+            foreach (var obj in events)
+            {
+                ProcessCommonCommand(obj);
+            }
+        }
+
+
+        private static void ProcessCommonCommand(PhaseEvent phaseEvent)
+        {
+            switch (phaseEvent.Type)
+            {
+                default:
+                    return;
+                case PhaseEventType.ToDay:
+                    PhaseCommands.ToDay();
+                    return;
+                case PhaseEventType.FadeInNight:
+                    PhaseCommands.FadeInNight();
+                    return;
+                case PhaseEventType.PubgDown:
+                    PhaseCommands.PubgDown();
+                    return;
+                case PhaseEventType.Attack:
+                    PhaseCommands.Attack(phaseEvent.id);
+                    return;
+                case PhaseEventType.FadeInDay:
+                    PhaseCommands.FadeInDay();
+                    return;
+            }
+        }
+
+
+        private static void ProcessActionBig(System.Collections.Generic.List<EntityRecord> records, int start)
+        {
+            for (var i = start; i < records.Count; i++)
+            {
+                ProcessActionBig(records[i]);
+            }
+        }
+
+
+        private static void ProcessActionBig(EntityRecord record)
+        {
+            switch (record.Type)
+            {
+                default:
+                    return;
+                case FightEventType.Bounce:
+                    ActionRouter.Bounce(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.WeaponContact:
+                    ActionRouter.WeaponContact(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.ActionSa:
+                    ActionRouter.ActionSa(record.sourceTeam);
+                    return;
+                case FightEventType.SmallHurt:
+                    ActionRouter.SmallHurt(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.SilentHurt:
+                    ActionRouter.SilentHurt(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.ContinuousHurt:
+                    ActionRouter.ContinuousHurt(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.Heal:
+                    ActionRouter.Heal(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.StReduction:
+                    ActionRouter.StReduction(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.TongQianChange:
+                    ActionRouter.TongQianChange(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.BigHurt:
+                    ActionRouter.BigHurt(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.AddBuff:
+                    ActionRouter.AddBuff(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.RemoveBuff:
+                    ActionRouter.RemoveBuff(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.CreateProp:
+                    ActionRouter.CreateProp(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.DestroyProp:
+                    ActionRouter.DestroyProp(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.ChangeProp:
+                    ActionRouter.ChangeProp(record.sourceTeam, record.actionInfo);
+                    return;
+            }
+        }
+
+
+        private static void ProcessActionSmall(System.Collections.Generic.List<EntityRecord> records)
+        {
+            for (int i = 0; i < records.Count; i++)
+            {
+                EntityRecord record = records[i];
+                switch (records[i].Type)
+                {
+                    case FightEventType.DieMoment:
+                        if (record.sourceTeam == 0 || record.sourceTeam == 1)
+                        {
+                            pendingMoments[0] = record;
+                            hasMoment[0] = true;
+                        }
+                        else
+                        {
+                            pendingMoments[1] = record;
+                            hasMoment[1] = true;
+                        }
+
+                        break;
+                    case FightEventType.HitDownMoment:
+                        if (record.sourceTeam == 0 || record.sourceTeam == 1)
+                        {
+                            pendingMoments[2] = record;
+                            hasMoment[2] = true;
+                        }
+                        else
+                        {
+                            pendingMoments[3] = record;
+                            hasMoment[3] = true;
+                        }
+
+                        break;
+                    case FightEventType.StepDownMoment:
+                        if (record.sourceTeam == 0 || record.sourceTeam == 1)
+                        {
+                            pendingMoments[4] = record;
+                            hasMoment[4] = true;
+                        }
+                        else
+                        {
+                            pendingMoments[5] = record;
+                            hasMoment[5] = true;
+                        }
+
+                        break;
+                    case FightEventType.BigHurtMoment:
+                        if (record.sourceTeam == 0 || record.sourceTeam == 1)
+                        {
+                            pendingMoments[6] = record;
+                            hasMoment[6] = true;
+                        }
+                        else
+                        {
+                            pendingMoments[7] = record;
+                            hasMoment[7] = true;
+                        }
+
+                        break;
+                    case FightEventType.ActionUltMoment:
+                        if (record.sourceTeam == 0 || record.sourceTeam == 1)
+                        {
+                            pendingMoments[8] = record;
+                            hasMoment[8] = true;
+                        }
+                        else
+                        {
+                            pendingMoments[9] = record;
+                            hasMoment[9] = true;
+                        }
+
+                        break;
+                }
+            }
+
+            for (int j = 0; j < hasMoment.Length; j++)
+            {
+                if (hasMoment[j])
+                {
+                    EntityRecord selected = pendingMoments[j];
+                    ProcessActionSmall(selected);
+                    UnityEngine.Debug.Log(StringDecoder.MomentLogText("") + selected.Type + StringDecoder.MomentLogText("qA==") + j);
+                    break;
+                }
+            }
+
+            for (int k = 0; k < hasMoment.Length; k++)
+            {
+                hasMoment[k] = false;
+                pendingMoments[k] = default(EntityRecord);
+            }
+        }
+
+
+        private static void ProcessActionSmall(EntityRecord record)
+        {
+            switch (record.Type)
+            {
+                default:
+                    return;
+                case FightEventType.ActionUltMoment:
+                    ActionRouter.ActionUltMoment(record.sourceTeam);
+                    return;
+                case FightEventType.BigHurtMoment:
+                    ActionRouter.BigHurtMoment(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.StepDownMoment:
+                    ActionRouter.StepDownMoment(record.sourceTeam, record.actionInfo);
+                    return;
+                case FightEventType.HitDownMoment:
+                    ActionRouter.HitDownMoment(record.sourceTeam);
+                    return;
+                case FightEventType.DieMoment:
+                    ActionRouter.DieMoment(record.sourceTeam);
+                    return;
+            }
+        }
+
+
+        public static void ProcessCardEvents(System.Collections.Generic.List<CardEvent> events)
+        {
+            ProcessCardEventList(events);
+        }
+
+
+        private static void ProcessCardEventList(System.Collections.Generic.List<CardEvent> events)
+        {
+            foreach (var obj in events)
+            {
+                ProcessCardEvent(obj);
+            }
+        }
+
+
+        private static void ProcessCardEvent(CardEvent cardEvent)
+        {
+            switch (cardEvent.Type)
+            {
+                default:
+                    return;
+                case ActionType.Move:
+                    CardCommands.Move(cardEvent.isHost, cardEvent.index);
+                    return;
+                case ActionType.Confirm:
+                    CardCommands.Confirm(cardEvent.isHost, cardEvent.index, cardEvent.target);
+                    return;
+                case ActionType.Cancel:
+                    CardCommands.Cancel(cardEvent.isHost, cardEvent.target);
+                    return;
+            }
+        }
+
+
+        static MomentDispatcher()
+        {
+            pendingMoments = new EntityRecord[10];
+            hasMoment = new bool[10];
+        }
+}
+
+
+public static class ActionRouter
+{
+    public static void Bounce(int team, ISerializable data)
+    {
+        var info = (BounceInfo)data;
+        MatchManager.GetFight(team).Bounce(info.myVel, info.normal);
+    }
+    
+    
+    public static void WeaponContact(int team, ISerializable data)
+    {
+        var info = (WeaponContactInfo)data;
+        MatchManager.GetFight(team).Weapon.ApplyWeaponHit(info.myLayer, info.otherLayer, info.WeaponContactPoint, info.Normal);
+    }
+    
+    
+    public static void ActionSa(int team)
+    {
+        MatchManager.GetFight(team).ActionSa();
+    }
+
+
+    public static void ActionUltMoment(int team)
+    {
+        MatchManager.GetFight(team).ActionUlt();
+    }
+
+
+    public static void SmallHurt(int team, ISerializable data)
+    {
+        var info = (HurtInfo)data;
+        MatchManager.GetFight(team).SmallHurt(info.sendActionResult, info.normal, info.foc);
+    }
+    
+    
+    public static void SilentHurt(int team, ISerializable data)
+    {
+        var info = (ActionResultInfo)data;
+        MatchManager.GetFight(team).SilentHurt(info.sendActionResult);
+    }
+    
+    
+    public static void ContinuousHurt(int team, ISerializable data)
+    {
+        var info = (HurtInfo)data;
+        MatchManager.GetFight(team).ContinuousHurt(info.sendActionResult, info.normal, info.foc);
+    }
+    
+    
+    public static void Heal(int team, ISerializable data)
+    {
+        var info = (ActionResultInfo)data;
+        MatchManager.GetFight(team).Heal(info.sendActionResult);
+    }
+    
+    
+    public static void StReduction(int team, ISerializable data)
+    {
+        var info = (ActionResultInfo)data;
+        MatchManager.GetFight(team).ReduceSt(info.sendActionResult);
+    }
+    
+    
+    public static void TongQianChange(int team, ISerializable data)
+    {
+        var info = (ActionResultInfo)data;
+        MatchManager.GetFight(team).ChangeTongQian(info.sendActionResult);
+    }
+    
+    
+    public static void BigHurt(int team, ISerializable data)
+    {
+        var info = (HurtInfo)data;
+        MatchManager.GetFight(team).BigHurt(info.sendActionResult, info.normal, info.foc, false);
+    }
+
+
+    public static void BigHurtMoment(int team, ISerializable data)
+    {
+        var info = (HurtInfo)data;
+        MatchManager.GetFight(team).BigHurt(info.sendActionResult, info.normal, info.foc, true);
+    }
+    
+    
+    public static void StepDownMoment(int team, ISerializable data)
+    {
+        var info = (HurtInfo)data;
+        MatchManager.GetFight(team).StepDown(info.sendActionResult, info.normal, info.foc);
+    }
+    
+    
+    public static void HitDownMoment(int team)
+    {
+        MatchManager.GetFight(team).HitDown();
+    }
+    
+    
+    public static void DieMoment(int team)
+    {
+        MatchManager.GetFight(team).Die();
+    }
+    
+    
+    public static void AddBuff(int team, ISerializable data)
+    {
+        var info = (AddBuffInfo)data;
+        MatchManager.GetFight(team).AddBuff(info.messageType, info.id, info.SenderId);
+    }
+    
+    
+    public static void RemoveBuff(int team, ISerializable data)
+    {
+        var info = (RemoveBuffInfo)data;
+        MatchManager.GetFight(team).RemoveBuff(info.messageType);
+    }
+
+
+    public static void CreateProp(int team, ISerializable data)
+    {
+        var info = (CreatePropInfo)data;
+        MatchManager.GetFight(team).CreateProp(info.id, info.instanceId, info.prefabPath, info.SenderId, info.position);
+    }
+    
+    
+    public static void DestroyProp(int team, ISerializable data)
+    {
+        var info = (DestroyPropInfo)data;
+        MatchManager.GetFight(team).DestroyProp(info.instanceId);
+    }
+    
+    
+    public static void ChangeProp(int team, ISerializable data)
+    {
+        var info = (ChangePropInfo)data;
+        MatchManager.GetFight(team).ChangeProp(info.instanceId, info.weaponType);
+    }
+}

@@ -1,0 +1,188 @@
+public class MomentDriver : UnityEngine.MonoBehaviour
+{
+    private static MomentDriver instance;
+
+    public static MomentDriver HudController()
+    {
+        return instance;
+    }
+
+    public static void Create()
+    {
+        UnityEngine.GameObject go = new UnityEngine.GameObject("ChallengePlayer");
+        MomentDriver component = go.AddComponent<MomentDriver>();
+        go.AddComponent<MomentNetSync>();
+        instance = component;
+        UnityEngine.Object.DontDestroyOnLoad(go);
+    }
+
+    public static void Destroy()
+    {
+        if (instance)
+        {
+            UnityEngine.Object.Destroy(instance.gameObject);
+            instance = null;
+        }
+    }
+
+    private int frameCount;
+
+    public int FrameCount()
+    {
+        return this.frameCount;
+    }
+
+    private void Awake()
+    {
+    }
+
+    private void FixedUpdate()
+    {
+        this.frameCount++;
+    }
+
+    public void ResetFrame()
+    {
+        this.frameCount = 0;
+        MomentNetSync.Instance().InitializeBuffers();
+    }
+
+    public void RunMomentTurn(bool broadcast)
+    {
+        MomentNetSync recorder = MomentNetSync.Instance();
+        recorder.ClearStateBuffer();
+        ButtonInput req;
+        ButtonInput respPlayer2;
+        recorder.ReadStatePair(out req, out respPlayer2);
+        this.ApplyButtonInput(req);
+        this.ApplyButtonInput(respPlayer2);
+        InputDispatcher.jm().jo(false);
+        this.UpdateBoards();
+        MomentDispatcher.ProcessCardEvents(InputDispatcher.jm().jr());
+        InputDispatcher.jm().jo(true);
+        if (broadcast)
+        {
+            recorder.BroadcastStateSnapshot();
+        }
+        InputDispatcher.jm().js();
+    }
+
+    public void PrepareMomentTurn()
+    {
+        MomentNetSync recorder = MomentNetSync.Instance();
+        recorder.ClearStateBuffer();
+        ButtonInput temp0, temp1;
+        recorder.ReadStatePair(out temp0, out temp1);
+    }
+
+    public void RunSimulatedMoment(bool broadcast)
+    {
+        MomentNetSync recorder = MomentNetSync.Instance();
+        recorder.ClearEntityBuffer();
+        AimInput req;
+        AimInput respPlayer2;
+        recorder.ReadEntityPair(out req, out respPlayer2);
+        this.ApplyAim(req);
+        this.ApplyAim(respPlayer2);
+        this.SyncPawns();
+        UnityEngine.Physics2D.Simulate(EffectCategory.bma() * 0.975f);
+        this.TickBehaviorController();
+        if (broadcast)
+        {
+            recorder.BroadcastEntitySnapshot();
+        }
+        InputDispatcher.jm().js();
+    }
+
+    public void RunFullSimulatedMoment(bool broadcast)
+    {
+        MomentNetSync recorder = MomentNetSync.Instance();
+        recorder.ClearEntityBuffer();
+        AimInput req;
+        AimInput respPlayer2;
+        recorder.ReadEntityPair(out req, out respPlayer2);
+        this.ApplyAimInput(req);
+        this.ApplyAimInput(respPlayer2);
+        InputDispatcher.jm().jo(false);
+        this.BeforePawnSimulation();
+        this.UpdatePhaseController();
+        UnityEngine.Physics2D.Simulate(EffectCategory.bma() * 0.975f);
+        this.AfterPawnSimulation();
+        this.TickBehaviorController();
+        MomentDispatcher.ProcessMoments(InputDispatcher.jm().jq(), InputDispatcher.jm().jp());
+        InputDispatcher.jm().jo(true);
+        if (broadcast)
+        {
+            recorder.BroadcastEntitySnapshot();
+        }
+        InputDispatcher.jm().js();
+    }
+
+    public void PrepareSimulatedMoment()
+    {
+        MomentNetSync recorder = MomentNetSync.Instance();
+        recorder.ClearEntityBuffer();
+        AimInput req;
+        AimInput respPlayer2;
+        recorder.ReadEntityPair(out req, out respPlayer2);
+    }
+
+    private void ApplyButtonInput(ButtonInput input)
+    {
+        MatchManager.GetBoard(input.ObjectId == 0).bvm(input.Up, input.Down, input.Left, input.Right, input.Confirm, input.Cancel, input.Jump);
+    }
+
+    private void UpdateBoards()
+    {
+        MatchManager.GetLeftBoard().bvq();
+        MatchManager.GetRightBoard().bvq();
+    }
+
+    private void ApplyAimInput(AimInput input)
+    {
+        if (input.ObjectId == -1)
+        {
+            return;
+        }
+        MatchManager.GetFight(input.ObjectId).rl(input.Aim, input.Fire, input.Reload, input.Interact, input.Special);
+    }
+
+    private void ApplyAim(AimInput input)
+    {
+        MatchManager.GetFight(input.ObjectId).rm(input.Aim);
+    }
+
+    private void SyncPawns()
+    {
+        MatchManager.GetLeftFirstPawn().ra();
+        MatchManager.GetLeftSecondPawn().ra();
+        MatchManager.GetRightFirstPawn().ra();
+        MatchManager.GetRightSecondPawn().ra();
+    }
+
+    private void BeforePawnSimulation()
+    {
+        MatchManager.GetLeftFirstPawn().qy();
+        MatchManager.GetLeftSecondPawn().qy();
+        MatchManager.GetRightFirstPawn().qy();
+        MatchManager.GetRightSecondPawn().qy();
+    }
+
+    private void AfterPawnSimulation()
+    {
+        MatchManager.GetLeftFirstPawn().qz();
+        MatchManager.GetLeftSecondPawn().qz();
+        MatchManager.GetRightFirstPawn().qz();
+        MatchManager.GetRightSecondPawn().qz();
+    }
+
+    private void UpdatePhaseController()
+    {
+        MatchManager.GetPhaseController().bcm();
+    }
+
+    private void TickBehaviorController()
+    {
+        BehaviorController.Instance().Tick();
+    }
+}

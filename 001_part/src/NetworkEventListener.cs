@@ -1,0 +1,9 @@
+using Bolt;
+
+[BoltGlobalBehaviour]
+public class NetworkEventListener : GlobalEventListener
+{
+    public override void BoltStartBegin()
+    {
+    }
+}

@@ -1,0 +1,282 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class NetworkDriver : MonoBehaviour
+{
+    #region public member variable
+    public bool    logEnabled  = true;
+    public float   smoothTime  = 0.6f;
+
+    #endregion
+
+    #region private member variable
+
+    private static NetworkDriver mInstance;
+
+    private StateHistory mHistory;
+
+    private int _frame;
+
+    #endregion private member
+
+    #region getset
+
+    public static NetworkDriver Instance()
+    {
+        return mInstance;
+    }
+
+    public int CurrentTick()
+    {
+        return _frame;
+    }
+
+    #endregion
+
+    #region public member function
+    /// <summary>
+    ///     インスタンス生成
+    /// </summary>
+    public static void Create()
+    {
+        var go = new GameObject("NetworkManager");
+        var nm = go.AddComponent<NetworkDriver>();
+        go.AddComponent<PendingQueues>();
+
+        mInstance = nm;
+
+        DontDestroyOnLoad(go);
+    }
+
+    public static void Destroy()
+    {
+        if (mInstance)
+        {
+            Destroy(mInstance.gameObject);
+            mInstance = null;
+        }
+    }
+
+    private void Awake()
+    {
+        mHistory = new StateHistory(240);
+    }
+
+    /// <summary>
+    ///     Frame数初期化
+    /// </summary>
+    public void ResetTick()
+    {
+        _frame = 0;
+    }
+
+    private void ApplyInputs(EntitySnapshotMessage snapshot)
+    {
+        ApplyFightInput(snapshot.bev);
+        ApplyFightInput(snapshot.bew);
+        ApplyFightInput(snapshot.bex);
+        ApplyFightInput(snapshot.bey);
+        ApplyPhaseInput(snapshot.bez);
+    }
+
+    private void ApplyMoments(StateSnapshotMessage state)
+    {
+        Character.agg = true;
+        List<PhaseEvent> events = state.bet.r;
+        List<EntityRecord> records = state.bet.q;
+        MomentDispatcher.ProcessMoments(events, records);
+        Character.agg = false;
+    }
+
+    private void ApplyFightInput(ga input)
+    {
+        MatchManager.GetFight(input.bl).rb(input);
+    }
+
+    private void ApplyPhaseInput(hc input)
+    {
+        MatchManager.GetPhaseController().bck(input);
+    }
+
+    private void ApplyCardEvents(StateSnapshotMessage state)
+    {
+        MomentDispatcher.ProcessCardEvents(state.bet.s);
+    }
+
+    public static void DrawCross(Vector2 center, Vector2 size, Color color, float duration)
+    {
+        Debug.DrawLine(center - Vector2.up * size.y, center + Vector2.up * size.y, color, duration);
+        Debug.DrawLine(center - Vector2.right * size.x, center + Vector2.right * size.x, color, duration);
+    }
+
+    private void FixedUpdate()
+    {
+        _frame++;
+    }
+
+    public void Step()
+    {
+        Physics2D.Simulate(EffectCategory.bma() * 0.975f);
+
+        StateSnapshotMessage state;
+        if (PendingQueues.Instance().TryDequeueState(out state))
+            ApplyCardEvents(state);
+    }
+
+    public void Process()
+    {
+        foreach (fp v in InputDispatcher.jm().jr())
+            Debug.Log("PlayerHahdle[" + v.bcl + StringDecoder.gol("TQ==") + InputDispatcher.jm().jr().Count);
+
+        foreach (EntityRecord v in InputDispatcher.jm().jp())
+            Debug.Log("EnemyHandle:" + v.bcl + StringDecoder.gol("TQ==") + InputDispatcher.jm().jp().Count);
+
+        foreach (PhaseEvent v in InputDispatcher.jm().jq())
+            Debug.Log("BulletHandle:" + v.bcl + StringDecoder.gol("TQ==") + InputDispatcher.jm().jq().Count);
+
+        StateSnapshotMessage state;
+        EntitySnapshotMessage input;
+        if (PendingQueues.Instance().TryDequeueState(out state))
+            ApplyMoments(state);
+        if (PendingQueues.Instance().TryDequeueInput(out input))
+            ApplyInputs(input);
+
+        TickBehaviors();
+    }
+
+    private void TickBehaviors()
+    {
+        BehaviorController.Instance().Tick();
+    }
+
+    private Character GetLocalCharacter()
+    {
+        return GameSession.bpz().bqg(false).dy();
+    }
+    #endregion
+}
+
+public class PendingQueues : MonoBehaviour
+{
+    public int targetDepth = 2;
+
+    private static PendingQueues mInstance;
+
+    private Queue<EntitySnapshotMessage> mInputQue;
+    private Queue<StateSnapshotMessage> mStateQue;
+    private int cupOutQueueInitNum;
+    private int mnSame;
+    private int mnAbundant;
+    private int mnDefiency;
+    private EntitySnapshotMessage mLastInput;
+
+    public static PendingQueues Instance()
+    {
+        return mInstance;
+    }
+
+    private void Awake()
+    {
+        mInstance = this;
+        mInputQue = new Queue<EntitySnapshotMessage>();
+        mStateQue = new Queue<StateSnapshotMessage>();
+    }
+
+    public void EnqueueInput(EntitySnapshotMessage state)
+    {
+        mInputQue.Enqueue(state);
+        mLastInput = state;
+    }
+
+    public void EnqueueState(StateSnapshotMessage state)
+    {
+        mStateQue.Enqueue(state);
+    }
+
+    // カップにキューが溜まっているかどうかで処理を分ける
+    public bool TryDequeueState(out StateSnapshotMessage state)
+    {
+        state = null;
+        if (mStateQue.Count == 0)
+            return false;
+
+        while (mStateQue.Count > 0)
+        {
+            // 取り出して入れる
+            state = mStateQue.Dequeue();
+
+            if (mStateQue.Count == 0)
+                break;
+
+            MergeInto(state, mStateQue.Peek());
+        }
+
+        return true;
+    }
+
+    public bool TryDequeueInput(out EntitySnapshotMessage state)
+    {
+        state = null;
+        var b = false;
+        var b1 = false;
+
+        if (mInputQue.Count == targetDepth)
+        {
+            mnSame++;
+            mnAbundant = 0;
+            mnDefiency = 0;
+        }
+        else if (mInputQue.Count > targetDepth)
+        {
+            mnSame = 0;
+            mnAbundant++;
+            mnDefiency = 0;
+
+            if (mnAbundant > 15)
+                b = true;
+        }
+        else if (mInputQue.Count < targetDepth)
+        {
+            mnSame = 0;
+            mnAbundant = 0;
+            mnDefiency++;
+
+            if (mnDefiency > 15)
+                b1 = true;
+
+            if (mInputQue.Count == 0)
+                b1 = true;
+        }
+
+        if (b)
+        {
+            mInputQue.Dequeue();
+            state = mInputQue.Dequeue();
+        }
+
+        if (b1)
+        {
+            if (mLastInput == null)
+                mLastInput = new EntitySnapshotMessage();
+            mInputQue.Enqueue(mLastInput);
+        }
+
+        state = mInputQue.Dequeue();
+        return true;
+    }
+
+    private static void MergeInto(StateSnapshotMessage older, StateSnapshotMessage newer)
+    {
+        var records = older.bet.q;
+        records.AddRange(newer.bet.q);
+        newer.bet.q = records;
+
+        var events = older.bet.r;
+        events.AddRange(newer.bet.r);
+        newer.bet.r = events;
+
+        var cards = older.bet.s;
+        cards.AddRange(newer.bet.s);
+        newer.bet.s = cards;
+    }
+}

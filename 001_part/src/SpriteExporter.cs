@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class SpriteExporter : MonoBehaviour
+{
+	[ContextMenu("Do")]
+	private void ExportAll()
+	{
+		for (int i = 0; i < this.targets.Length; i++)
+		{
+			this.ShowOnly(i);
+			this.targets[i].transform.localPosition = Vector3.forward * 5f;
+			this.targets[i].transform.localRotation = Quaternion.identity;
+			CharacterAnimator componentInChildren = this.targets[i].GetComponentInChildren<CharacterAnimator>();
+			if (componentInChildren)
+			{
+				componentInChildren.bob(0);
+				this.imageExporter.dyq(this.targets[i].name + StringDecoder.gue("YzAucG5n"), this.imageExporter.buz, this.imageExporter.cyp);
+				componentInChildren.bob(1);
+				this.imageExporter.dyq(this.targets[i].name + StringDecoder.gue("YzEucG5n"), this.imageExporter.buz, this.imageExporter.cyp);
+			}
+			else
+			{
+				this.imageExporter.dyq(this.targets[i].name + StringDecoder.gue("EnBuZw=="), this.imageExporter.buz, this.imageExporter.cyp);
+			}
+		}
+	}
+
+	private void ShowOnly(int index)
+	{
+		for (int i = 0; i < this.targets.Length; i++)
+		{
+			if (i == index)
+			{
+				this.targets[i].SetActive(true);
+			}
+			else
+			{
+				this.targets[i].SetActive(false);
+			}
+		}
+	}
+
+	public ImageExportService imageExporter;
+
+	public GameObject[] targets;
+}

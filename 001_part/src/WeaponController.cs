@@ -1,0 +1,352 @@
+using UnityEngine;
+
+
+public class WeaponController : MonoBehaviour
+{
+    public Character owner;
+    public Transform HeadSocket => headSocket;
+    private Transform headSocket;
+    public Rigidbody2D Body => rigidbody2D;
+    private Rigidbody2D rigidbody2D;
+    public HingeJoint2D Hinge => hingeJoint2D;
+    private HingeJoint2D hingeJoint2D;
+    private Transform root;
+    private Vector3 rootScale;
+    private Transform colliderRoot;
+    private Vector3 cRootScale;
+    public const int MaxContinuousHurt = 10;
+    public const float BigHurtThreshold = 10f;
+    private HitEffect vfxContinuousCollision;
+    private SpriteTrail.SpriteTrail weaponTrail;
+    public Collider2D WeaponCollider => weaponCollider;
+    private Collider2D weaponCollider;
+    public SpriteRenderer BodySprite => mySpriteRenderer;
+    private SpriteRenderer mySpriteRenderer;
+    public FadeableEffect ColorTint => weaponRenderer;
+    private FadeableEffect weaponRenderer;
+    private SpriteRenderer weaponFrontRenderer;
+    public Collider2D GripCollider => gripCollider;
+    private Collider2D gripCollider;
+    public Collider2D[] Colliders => headColliders;
+    private Collider2D[] headColliders;
+    public Animator Animator => anim;
+    private Animator anim;
+    
+    public Vector2 ForwardPoint
+    {
+        get
+        {
+            var tsf = transform;
+            return tsf.position + (tsf.right * 2.5f);
+        }
+    }
+
+
+    private void Awake()
+    {
+        rigidbody2D = GetComponent<Rigidbody2D>();
+        hingeJoint2D = GetComponent<HingeJoint2D>();
+        anim = GetComponent<Animator>();
+        root = transform.Find("Root");
+        colliderRoot = transform.Find("ColliderRoot");
+        rootScale = root.localScale;
+        cRootScale = colliderRoot.localScale;
+        weaponCollider = colliderRoot.Find("Weapon").GetComponent<Collider2D>();
+        gripCollider = colliderRoot.Find("HandCollider").GetComponent<Collider2D>();
+        mySpriteRenderer = root.Find("Weapon/Mesh").GetComponent<SpriteRenderer>();
+        weaponRenderer = mySpriteRenderer.GetComponent<FadeableEffect>();
+        weaponFrontRenderer = root.Find("Weapon/Hilt").GetComponent<SpriteRenderer>(); 
+        weaponTrail = root.GetComponentInChildren<SpriteTrail.SpriteTrail>();
+        headColliders = colliderRoot.GetComponentsInChildren<Collider2D>();
+        headSocket = transform.Find("HeadSocket");
+    }
+
+
+    private void Start() { }
+
+
+    private void Update()
+    {
+        if (owner && weaponTrail)
+        {
+            if (owner.Movement.speed > BigHurtThreshold)
+            {
+                if (weaponTrail.OnEmit == false)
+                {
+                    weaponTrail.StartEmit();
+                }
+            }
+            else
+            {
+                if (weaponTrail.OnEmit)
+                {
+                    weaponTrail.StopEmit();
+                }
+            }
+        }
+    }
+
+
+    private void OnCollisionEnter2D(Collision2D collision)
+    {
+        var count = collision.GetContacts(this.contacts);
+        if (!owner || owner.IsDead || owner.isWeaponThrowing || count == 0)
+        {
+            return;
+        }
+
+        var foc = this.contacts[0].point;
+        var normal = this.contacts[0].normal.normalized;
+        var otherLayer = collision.otherCollider.gameObject.layer;
+        var myLayer = collision.collider.gameObject.layer;
+
+        if (otherLayer == (int)PhysicsLayer.WeaponHeadCollider && myLayer == (int)PhysicsLayer.GetChangeAndBuff)
+        {
+            var otherWeapon = collision.rigidbody.GetComponent<IMover>();
+            var cSpeed = Character.GetCross(owner.Movement.CurrVel, otherWeapon.Direction);
+            if (cSpeed > 10f)
+            {
+                var harm = Character.GetHarm(cSpeed);
+                otherWeapon.AddHurt(HurtType.WeaponBigHurt, harm, foc, normal);
+                owner.AddContinuousSpark(harm / 5);
+                SpawnHitEffect();
+                owner.GameSet.predictedEnergy++;
+            }
+        }
+
+        if (owner.Movement.speed >= 1f)
+        {
+            var weaponContactInfo = default(WeaponContactInfo);
+            weaponContactInfo.myLayer = collision.otherCollider.gameObject.layer;
+            weaponContactInfo.otherLayer = collision.collider.gameObject.layer;
+            weaponContactInfo.WeaponContactPoint = foc;
+            weaponContactInfo.Normal = normal;
+            InputDispatcher.OnEvent(owner, FightEventType.WeaponContact, weaponContactInfo);
+        }
+    }
+
+
+    private void OnCollisionStay2D(Collision2D collision)
+    {
+        var count = collision.GetContacts(this.contacts);
+        if (!owner || owner.IsDead || owner.isWeaponThrowing || count == 0)
+        {
+            return;
+        }
+
+        var foc = this.contacts[0].point;
+        var normal = this.contacts[0].normal;
+        var otherLayer = collision.otherCollider.gameObject.layer;
+        var myLayer = collision.collider.gameObject.layer;
+        if (otherLayer == (int)PhysicsLayer.WeaponHeadCollider && myLayer == (int)PhysicsLayer.GetChangeAndBuff)
+        {
+            var otherWeapon = collision.rigidbody.GetComponent<IMover>();
+            if (owner.IsGoingToThrow && owner.Team == otherWeapon.Team)
+            {
+                return;
+            }
+
+            otherWeapon.AddHurt(HurtType.ContinuousHurt, WeaponController.MaxContinuousHurt, foc, normal);
+        }
+    }
+
+
+    public void SpawnHitEffect()
+    {
+        StopHitEffect();
+        vfxContinuousCollision = VfxController.PlayFromPool(StringDecoder.HitEffectPath(""), weaponCollider.bounds.center, ((Component)weaponCollider).transform.rotation, transform);
+    }
+    
+    
+    public void StopHitEffect()
+    {
+        if (vfxContinuousCollision)
+        {
+            vfxContinuousCollision.Particles.Stop(true);
+            vfxContinuousCollision = null;
+        }
+    }
+
+
+    public float GetHeadDistance()
+    {
+        return (headSocket.position - transform.position).magnitude;
+    }
+
+
+    public bool IsHeadBlocked()
+    {
+        var all = Physics2D.LinecastAll(transform.position, (Vector2)headSocket.position, 1);
+        Debug.DrawLine(transform.position, headSocket.position, Color.yellow, 3f);
+
+        foreach (var t in all)
+        {
+            if (((Component)t.collider).name == StringDecoder.HeadBlockerName(""))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+
+    public void SetFacing(bool faceRight)
+    {
+        root.localScale = new Vector3(rootScale.x, rootScale.y * (faceRight ? 1 : -1), rootScale.z);
+        colliderRoot.localScale = new Vector3(cRootScale.x, cRootScale.y * (faceRight ? 1 : -1), cRootScale.z);
+    }
+
+
+    public void SetTint(bool white)
+    {
+        Color color = white ? FightSettings.Instance.FightWhiteWeaponColor : FightSettings.Instance.FightBlackWeaponColor;
+        ((Component)weaponFrontRenderer).GetComponent<FadeableEffect>().SetWeaponColor(color);
+    }
+
+
+    public void Refresh()
+    {
+    }
+
+
+    [ContextMenu("Apply HeadSocket")]
+    void ApplyHeadSocket()
+    {
+        headSocket = transform.Find("Root/Weapon/Anchor");
+        root = transform.Find("Root");
+        weaponCollider = transform.Find("ColliderRoot/Weapon").GetComponent<Collider2D>();
+        headSocket.position = weaponCollider.bounds.center + transform.right * 0.2f;
+    }
+
+
+    [ContextMenu("Apply Collider")]
+    void ApplyCollider()
+    {
+        root = transform.Find("Root");
+        colliderRoot = new GameObject("ColliderRoot").transform;
+        colliderRoot.parent = transform;
+        colliderRoot.localPosition = root.localPosition;
+        colliderRoot.localRotation = root.localRotation;
+        colliderRoot.localScale = root.localScale;
+        var srcWeapon = root.Find("Weapon/Mesh");
+        if (!transform.Find("ColliderRoot/Weapon"))
+        {
+            var newTransf = new GameObject("Weapon").transform;
+            newTransf.parent = colliderRoot;
+            newTransf.localPosition = srcWeapon.localPosition;
+            newTransf.localRotation = srcWeapon.localRotation;
+            newTransf.localScale = srcWeapon.localScale;
+            var newCol = ((Component)newTransf).gameObject.AddComponent<PolygonCollider2D>();
+            var src = ((Component)srcWeapon).GetComponent<PolygonCollider2D>();
+            newCol.points = src.points;
+            DestroyImmediate(src);
+        }
+
+        var srcHand = root.Find("Weapon/Grip/Hand");
+        if (!transform.Find("ColliderRoot/Hand"))
+        {
+            var newTransf = new GameObject("Hand").transform;
+            newTransf.parent = colliderRoot;
+            newTransf.localPosition = srcHand.localPosition;
+            newTransf.localRotation = srcHand.localRotation;
+            newTransf.localScale = srcHand.localScale;
+            var newCol = ((Component)newTransf).gameObject.AddComponent<CapsuleCollider2D>();
+            var src = ((Component)srcHand).GetComponent<CapsuleCollider2D>();
+            newCol.direction = src.direction;
+            newCol.offset = src.offset;
+            newCol.size = src.size;
+            DestroyImmediate(src);
+        }
+    }
+
+
+    [ContextMenu("Create Grip Root")]
+    void ApplyGripRoot()
+    {
+        root = transform.Find("Root/");
+        var tsf2 = root.Find("Weapon/Grip");
+        var wps = Instantiate(((Component)tsf2).gameObject);
+        wps.name = StringDecoder.GripRootName("");
+        wps.transform.parent = tsf2;
+    }
+    
+    
+    public void ApplyMovementToChildren()
+    {
+        foreach (var sr in GetComponentsInChildren<ColorTinter>())
+        {
+            sr.ApplyPreset(owner.Visuals.MySortingLayer);
+        }
+    }
+
+
+    public void SetAnimatorFlag(bool value)
+    {
+        anim.SetFloat(StringDecoder.AnimatorParameter(""), value ? 1 : 0);
+    }
+    
+    
+    public static void PlayImpactSound(int myLayer, int otherLayer, float cross)
+    {
+        if (myLayer == (int)PhysicsLayer.WeaponHeadCollider)
+        {
+            if (otherLayer == (int)PhysicsLayer.Ground)
+            {
+                if (cross >= 4f)
+                {
+                    var volume = MathUtil.GetLerpedValue(cross, 4f, 40f, 0.5f, 1f);
+                    AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
+                }
+            }
+            else if (otherLayer == (int)PhysicsLayer.WeaponHeadCollider)
+            {
+                if (cross >= 2f)
+                {
+                    var volume = MathUtil.GetLerpedValue(cross, 2f, 40f, 0.5f, 1f);
+                    AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
+                }
+            }
+            else if (otherLayer == (int)PhysicsLayer.WeaponGripCollider && cross >= 2f)
+            {
+                var volume = MathUtil.GetLerpedValue(cross, 2f, 40f, 0.5f, 1f);
+                AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
+            }
+        }
+        else if (myLayer == (int)PhysicsLayer.WeaponGripCollider && cross >= 3.5f)
+        {
+            var volume = MathUtil.GetLerpedValue(cross, 3.5f, 40f, 0.5f, 1f);
+            AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
+        }
+    }
+    
+    
+    public static void PlayImpactEffect(int myLayer, int otherLayer, float cross, Vector2 foc, Vector2 normal)
+    {
+        if (myLayer == (int)PhysicsLayer.WeaponHeadCollider)
+        {
+            if (cross >= BigHurtThreshold)
+            {
+                VfxController.PlayFromPool(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
+            }
+            else if (cross >= 1f)
+            {
+                VfxController.PlayFromPool(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
+            }
+        }
+        else if (myLayer == (int)PhysicsLayer.WeaponGripCollider && cross >= 1f)
+        {
+            VfxController.PlayFromPool(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
+        }
+    }
+
+
+    public void ApplyWeaponHit(int myLayer, int otherLayer, Vector3 foc, Vector2 normal)
+    {
+        var movement = owner.Movement;
+        PlayImpactEffect(myLayer, otherLayer, movement.speed, foc, normal);
+        PlayImpactSound(myLayer, otherLayer, movement.speed);
+    }
+    
+    
+    private readonly ContactPoint2D[] contacts = new ContactPoint2D[2];
+}
