@@ -244,7 +244,7 @@ public partial class BattleDayCycle : MonoBehaviour
 
     public static BattleDayCycle Create()
     {
-        return UnityEngine.Object.Instantiate<GameObject>(GameData.xd().ub).GetComponent<BattleDayCycle>();
+        return UnityEngine.Object.Instantiate<GameObject>(GameData.instance.ub).GetComponent<BattleDayCycle>();
     }
 
     private void OnDrawGizmos()

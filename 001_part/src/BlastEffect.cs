@@ -77,7 +77,7 @@ public class BlastEffect : MonoBehaviour
                         if (owner != collidedFiterBase)
                         {
                             collidedFiterBase.ApplyHit(HitType.IgnoreInput, 0.5f, null);
-                            KnockbackInfo hitback = new KnockbackInfo { Force = dir * expForce };
+                            VelocityPushAction.KnockbackInfo hitback = new VelocityPushAction.KnockbackInfo { velocity = dir * expForce };
                             collidedFiterBase.ApplyHit(HitType.Hitback, 0.8f, hitback);
                         }
                     }
@@ -130,7 +130,7 @@ public class BlastEffect : MonoBehaviour
                     if (target != collidedCharacter)
                     {
                         collidedCharacter.ApplyHit(HitType.IgnoreInput, 0.3f, null);
-                        KnockbackInfo hitback = new KnockbackInfo { Force = dir * expForce };
+                        VelocityPushAction.KnockbackInfo hitback = new VelocityPushAction.KnockbackInfo { velocity = dir * expForce };
                         collidedCharacter.ApplyHit(HitType.Hitback, 0.5f, hitback);
                     }
                 }

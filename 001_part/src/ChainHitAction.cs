@@ -1,6 +1,7 @@
 /// <summary>
 /// Stays active until a number of chain hits were counted
 /// </summary>
+[Action(HitType.QKYZ)]
 public class ChainHitAction : ActionBase4
 {
     private const int HitCount = 6;

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Charges the bow and shoots on release
 /// </summary>
+[Action(HitType.ChargeShot)]
 public class ChargeShotAction : ActionBase4
 {
     private const float MaxMomentum = 30f;
@@ -117,7 +118,7 @@ public class ChargeShotAction : ActionBase4
 
         public int GetSize()
         {
-            return BitCounter.FloatBits(float.MinValue, float.MaxValue, 1e-07f);
+            return BitCounter.FloatBits(0f, 1f, 0.05f);
         }
     }
 }

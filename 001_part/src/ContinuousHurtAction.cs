@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Hurts the owner every tick
 /// </summary>
+[Action(HitType.Damage)]
 public class ContinuousHurtAction : ActionBase4
 {
     private HurtData hurtData;

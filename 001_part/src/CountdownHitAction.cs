@@ -1,6 +1,7 @@
 /// <summary>
 /// Stays active until a number of hits were counted
 /// </summary>
+[Action(HitType.BowAdvance)]
 public class CountdownHitAction : ActionBase4
 {
     private const int HitCount = 5;

@@ -1,6 +1,7 @@
 /// <summary>
 /// Disables the character's control while active
 /// </summary>
+[Action(HitType.IgnoreInput)]
 public class DisableAction : ActionBase4
 {
     private Character character;

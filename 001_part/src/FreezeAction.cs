@@ -1,6 +1,7 @@
 /// <summary>
 /// Freezes the character in place
 /// </summary>
+[Action(HitType.Shock)]
 public class FreezeAction : ActionBase4
 {
     private Character character;

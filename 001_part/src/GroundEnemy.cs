@@ -245,6 +245,11 @@ public partial class GroundEnemy : SyncedEntity, IMover
         return owner.GetTeam();
     }
 
+    public int GetPlayerId()
+    {
+        return owner.GetPlayerId();
+    }
+
     public Vector2 Direction()
     {
         return movement.bgn();

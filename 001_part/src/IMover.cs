@@ -16,23 +16,37 @@ public interface IMover
 
     Vector2 GetPosition();
 
-    Transform AttachedTransform { get; }
+    Transform AttachedTransform();
 
-    Rigidbody2D Body { get; }
+    Rigidbody2D Body();
 
     /// <summary>
     /// A second body for units that are built from two physics parts; whether it may be null is
     /// left to the implementer.
     /// </summary>
-    Rigidbody2D SecondaryBody { get; }
+    Rigidbody2D SecondaryBody();
 
     /// <summary>
     /// Current heading; callers should not assume it is normalized unless the implementer
     /// guarantees it.
     /// </summary>
-    Vector2 Direction { get; }
+    Vector2 Direction();
 
-    float Speed { get; }
+    float Speed();
+
+    /// <summary>
+    /// A hurt (or heal) of the given kind and amount at a contact point with its normal.
+    /// </summary>
+    void ApplyHit(HurtType kind, int amount, Vector2 point, Vector2 normal);
+
+    /// <summary>
+    /// A timed status (an action of that kind) for the given seconds, with its payload.
+    /// </summary>
+    void ApplyStatus(HitType kind, float duration, ISerializable data = null);
+
+    PlayerTeam GetTeam();
+
+    int GetPlayerId();
 }
 
 /// <summary>
@@ -116,63 +130,63 @@ internal interface IReadyState
 /// </summary>
 public interface IGamepadTemplate : IControllerTemplate
 {
-    IControllerTemplateButton Button01 { get; }
+    IControllerTemplateButton Button01();
 
-    IControllerTemplateButton Button02 { get; }
+    IControllerTemplateButton Button02();
 
-    IControllerTemplateButton Button03 { get; }
+    IControllerTemplateButton Button03();
 
-    IControllerTemplateButton Button04 { get; }
+    IControllerTemplateButton Button04();
 
-    IControllerTemplateButton Button05 { get; }
+    IControllerTemplateButton Button05();
 
-    IControllerTemplateButton Button06 { get; }
+    IControllerTemplateButton Button06();
 
-    IControllerTemplateButton Button07 { get; }
+    IControllerTemplateButton Button07();
 
-    IControllerTemplateButton Button08 { get; }
+    IControllerTemplateButton Button08();
 
-    IControllerTemplateButton Button09 { get; }
+    IControllerTemplateButton Button09();
 
-    IControllerTemplateButton Button10 { get; }
+    IControllerTemplateButton Button10();
 
-    IControllerTemplateButton Button11 { get; }
+    IControllerTemplateButton Button11();
 
-    IControllerTemplateButton Button12 { get; }
+    IControllerTemplateButton Button12();
 
-    IControllerTemplateButton Button13 { get; }
+    IControllerTemplateButton Button13();
 
-    IControllerTemplateButton Button14 { get; }
+    IControllerTemplateButton Button14();
 
-    IControllerTemplateAxis Axis01 { get; }
+    IControllerTemplateAxis Axis01();
 
-    IControllerTemplateAxis Axis02 { get; }
+    IControllerTemplateAxis Axis02();
 
-    IControllerTemplateButton Button15 { get; }
+    IControllerTemplateButton Button15();
 
-    IControllerTemplateButton Button16 { get; }
+    IControllerTemplateButton Button16();
 
-    IControllerTemplateAxis Axis03 { get; }
+    IControllerTemplateAxis Axis03();
 
-    IControllerTemplateAxis Axis04 { get; }
+    IControllerTemplateAxis Axis04();
 
-    IControllerTemplateButton Button17 { get; }
+    IControllerTemplateButton Button17();
 
-    IControllerTemplateButton Button18 { get; }
+    IControllerTemplateButton Button18();
 
-    IControllerTemplateButton Button19 { get; }
+    IControllerTemplateButton Button19();
 
-    IControllerTemplateButton Button20 { get; }
+    IControllerTemplateButton Button20();
 
-    IControllerTemplateButton Button21 { get; }
+    IControllerTemplateButton Button21();
 
-    IControllerTemplateButton Button22 { get; }
+    IControllerTemplateButton Button22();
 
-    IControllerTemplateThumbStick ThumbStick01 { get; }
+    IControllerTemplateThumbStick ThumbStick01();
 
-    IControllerTemplateThumbStick ThumbStick02 { get; }
+    IControllerTemplateThumbStick ThumbStick02();
 
-    IControllerTemplateDPad DPad01 { get; }
+    IControllerTemplateDPad DPad01();
 }
 
 /// <summary>
@@ -180,89 +194,89 @@ public interface IGamepadTemplate : IControllerTemplate
 /// </summary>
 public interface IJoystickTemplate : IControllerTemplate
 {
-    IControllerTemplateAxis Axis01 { get; }
+    IControllerTemplateAxis Axis01();
 
-    IControllerTemplateAxis Axis02 { get; }
+    IControllerTemplateAxis Axis02();
 
-    IControllerTemplateAxis Axis03 { get; }
+    IControllerTemplateAxis Axis03();
 
-    IControllerTemplateAxis Axis04 { get; }
+    IControllerTemplateAxis Axis04();
 
-    IControllerTemplateButton Button01 { get; }
+    IControllerTemplateButton Button01();
 
-    IControllerTemplateButton Button02 { get; }
+    IControllerTemplateButton Button02();
 
-    IControllerTemplateButton Button03 { get; }
+    IControllerTemplateButton Button03();
 
-    IControllerTemplateButton Button04 { get; }
+    IControllerTemplateButton Button04();
 
-    IControllerTemplateButton Button05 { get; }
+    IControllerTemplateButton Button05();
 
-    IControllerTemplateButton Button06 { get; }
+    IControllerTemplateButton Button06();
 
-    IControllerTemplateButton Button07 { get; }
+    IControllerTemplateButton Button07();
 
-    IControllerTemplateButton Button08 { get; }
+    IControllerTemplateButton Button08();
 
-    IControllerTemplateButton Button09 { get; }
+    IControllerTemplateButton Button09();
 
-    IControllerTemplateButton Button10 { get; }
+    IControllerTemplateButton Button10();
 
-    IControllerTemplateButton Button11 { get; }
+    IControllerTemplateButton Button11();
 
-    IControllerTemplateButton Button12 { get; }
+    IControllerTemplateButton Button12();
 
-    IControllerTemplateButton Button13 { get; }
+    IControllerTemplateButton Button13();
 
-    IControllerTemplateButton Button14 { get; }
+    IControllerTemplateButton Button14();
 
-    IControllerTemplateButton Button15 { get; }
+    IControllerTemplateButton Button15();
 
-    IControllerTemplateButton Button16 { get; }
+    IControllerTemplateButton Button16();
 
-    IControllerTemplateButton Button17 { get; }
+    IControllerTemplateButton Button17();
 
-    IControllerTemplateButton Button18 { get; }
+    IControllerTemplateButton Button18();
 
-    IControllerTemplateButton Button19 { get; }
+    IControllerTemplateButton Button19();
 
-    IControllerTemplateButton Button20 { get; }
+    IControllerTemplateButton Button20();
 
-    IControllerTemplateButton Button21 { get; }
+    IControllerTemplateButton Button21();
 
-    IControllerTemplateButton Button22 { get; }
+    IControllerTemplateButton Button22();
 
-    IControllerTemplateButton Button23 { get; }
+    IControllerTemplateButton Button23();
 
-    IControllerTemplateButton Button24 { get; }
+    IControllerTemplateButton Button24();
 
-    IControllerTemplateButton Button25 { get; }
+    IControllerTemplateButton Button25();
 
-    IControllerTemplateButton Button26 { get; }
+    IControllerTemplateButton Button26();
 
-    IControllerTemplateButton Button27 { get; }
+    IControllerTemplateButton Button27();
 
-    IControllerTemplateButton Button28 { get; }
+    IControllerTemplateButton Button28();
 
-    IControllerTemplateButton Button29 { get; }
+    IControllerTemplateButton Button29();
 
-    IControllerTemplateButton Button30 { get; }
+    IControllerTemplateButton Button30();
 
-    IControllerTemplateButton Button31 { get; }
+    IControllerTemplateButton Button31();
 
-    IControllerTemplateButton Button32 { get; }
+    IControllerTemplateButton Button32();
 
-    IControllerTemplateButton Button33 { get; }
+    IControllerTemplateButton Button33();
 
-    IControllerTemplateButton Button34 { get; }
+    IControllerTemplateButton Button34();
 
-    IControllerTemplateButton Button35 { get; }
+    IControllerTemplateButton Button35();
 
-    IControllerTemplateButton Button36 { get; }
+    IControllerTemplateButton Button36();
 
-    IControllerTemplateButton Button37 { get; }
+    IControllerTemplateButton Button37();
 
-    IControllerTemplateDPad DPad01 { get; }
+    IControllerTemplateDPad DPad01();
 }
 
 /// <summary>
@@ -271,181 +285,181 @@ public interface IJoystickTemplate : IControllerTemplate
 /// </summary>
 public interface IFlightStickTemplate : IControllerTemplate
 {
-    IControllerTemplateButton Button01 { get; }
+    IControllerTemplateButton Button01();
 
-    IControllerTemplateButton Button02 { get; }
+    IControllerTemplateButton Button02();
 
-    IControllerTemplateButton Button03 { get; }
+    IControllerTemplateButton Button03();
 
-    IControllerTemplateButton Button04 { get; }
+    IControllerTemplateButton Button04();
 
-    IControllerTemplateButton Button05 { get; }
+    IControllerTemplateButton Button05();
 
-    IControllerTemplateButton Button06 { get; }
+    IControllerTemplateButton Button06();
 
-    IControllerTemplateButton Button07 { get; }
+    IControllerTemplateButton Button07();
 
-    IControllerTemplateButton Button08 { get; }
+    IControllerTemplateButton Button08();
 
-    IControllerTemplateButton Button09 { get; }
+    IControllerTemplateButton Button09();
 
-    IControllerTemplateButton Button10 { get; }
+    IControllerTemplateButton Button10();
 
-    IControllerTemplateButton Button11 { get; }
+    IControllerTemplateButton Button11();
 
-    IControllerTemplateButton Button12 { get; }
+    IControllerTemplateButton Button12();
 
-    IControllerTemplateButton Button13 { get; }
+    IControllerTemplateButton Button13();
 
-    IControllerTemplateButton Button14 { get; }
+    IControllerTemplateButton Button14();
 
-    IControllerTemplateButton Button15 { get; }
+    IControllerTemplateButton Button15();
 
-    IControllerTemplateButton Button16 { get; }
+    IControllerTemplateButton Button16();
 
-    IControllerTemplateButton Button17 { get; }
+    IControllerTemplateButton Button17();
 
-    IControllerTemplateButton Button18 { get; }
+    IControllerTemplateButton Button18();
 
-    IControllerTemplateButton Button19 { get; }
+    IControllerTemplateButton Button19();
 
-    IControllerTemplateButton Button20 { get; }
+    IControllerTemplateButton Button20();
 
-    IControllerTemplateButton Button21 { get; }
+    IControllerTemplateButton Button21();
 
-    IControllerTemplateButton Button22 { get; }
+    IControllerTemplateButton Button22();
 
-    IControllerTemplateButton Button23 { get; }
+    IControllerTemplateButton Button23();
 
-    IControllerTemplateButton Button24 { get; }
+    IControllerTemplateButton Button24();
 
-    IControllerTemplateButton Button25 { get; }
+    IControllerTemplateButton Button25();
 
-    IControllerTemplateButton Button26 { get; }
+    IControllerTemplateButton Button26();
 
-    IControllerTemplateButton Button27 { get; }
+    IControllerTemplateButton Button27();
 
-    IControllerTemplateButton Button28 { get; }
+    IControllerTemplateButton Button28();
 
-    IControllerTemplateButton Button29 { get; }
+    IControllerTemplateButton Button29();
 
-    IControllerTemplateButton Button30 { get; }
+    IControllerTemplateButton Button30();
 
-    IControllerTemplateButton Button31 { get; }
+    IControllerTemplateButton Button31();
 
-    IControllerTemplateButton Button32 { get; }
+    IControllerTemplateButton Button32();
 
-    IControllerTemplateButton Button33 { get; }
+    IControllerTemplateButton Button33();
 
-    IControllerTemplateButton Button34 { get; }
+    IControllerTemplateButton Button34();
 
-    IControllerTemplateButton Button35 { get; }
+    IControllerTemplateButton Button35();
 
-    IControllerTemplateButton Button36 { get; }
+    IControllerTemplateButton Button36();
 
-    IControllerTemplateButton Button37 { get; }
+    IControllerTemplateButton Button37();
 
-    IControllerTemplateButton Button38 { get; }
+    IControllerTemplateButton Button38();
 
-    IControllerTemplateButton Button39 { get; }
+    IControllerTemplateButton Button39();
 
-    IControllerTemplateButton Button40 { get; }
+    IControllerTemplateButton Button40();
 
-    IControllerTemplateButton Button41 { get; }
+    IControllerTemplateButton Button41();
 
-    IControllerTemplateButton Button42 { get; }
+    IControllerTemplateButton Button42();
 
-    IControllerTemplateButton Button43 { get; }
+    IControllerTemplateButton Button43();
 
-    IControllerTemplateButton Button44 { get; }
+    IControllerTemplateButton Button44();
 
-    IControllerTemplateButton Button45 { get; }
+    IControllerTemplateButton Button45();
 
-    IControllerTemplateButton Button46 { get; }
+    IControllerTemplateButton Button46();
 
-    IControllerTemplateButton Button47 { get; }
+    IControllerTemplateButton Button47();
 
-    IControllerTemplateButton Button48 { get; }
+    IControllerTemplateButton Button48();
 
-    IControllerTemplateButton Button49 { get; }
+    IControllerTemplateButton Button49();
 
-    IControllerTemplateButton Button50 { get; }
+    IControllerTemplateButton Button50();
 
-    IControllerTemplateButton Button51 { get; }
+    IControllerTemplateButton Button51();
 
-    IControllerTemplateButton Button52 { get; }
+    IControllerTemplateButton Button52();
 
-    IControllerTemplateButton Button53 { get; }
+    IControllerTemplateButton Button53();
 
-    IControllerTemplateButton Button54 { get; }
+    IControllerTemplateButton Button54();
 
-    IControllerTemplateAxis Axis01 { get; }
+    IControllerTemplateAxis Axis01();
 
-    IControllerTemplateAxis Axis02 { get; }
+    IControllerTemplateAxis Axis02();
 
-    IControllerTemplateAxis Axis03 { get; }
+    IControllerTemplateAxis Axis03();
 
-    IControllerTemplateAxis Axis04 { get; }
+    IControllerTemplateAxis Axis04();
 
-    IControllerTemplateAxis Axis05 { get; }
+    IControllerTemplateAxis Axis05();
 
-    IControllerTemplateAxis Axis06 { get; }
+    IControllerTemplateAxis Axis06();
 
-    IControllerTemplateAxis Axis07 { get; }
+    IControllerTemplateAxis Axis07();
 
-    IControllerTemplateAxis Axis08 { get; }
+    IControllerTemplateAxis Axis08();
 
-    IControllerTemplateButton Button55 { get; }
+    IControllerTemplateButton Button55();
 
-    IControllerTemplateButton Button56 { get; }
+    IControllerTemplateButton Button56();
 
-    IControllerTemplateButton Button57 { get; }
+    IControllerTemplateButton Button57();
 
-    IControllerTemplateButton Button58 { get; }
+    IControllerTemplateButton Button58();
 
-    IControllerTemplateButton Button59 { get; }
+    IControllerTemplateButton Button59();
 
-    IControllerTemplateButton Button60 { get; }
+    IControllerTemplateButton Button60();
 
-    IControllerTemplateButton Button61 { get; }
+    IControllerTemplateButton Button61();
 
-    IControllerTemplateButton Button62 { get; }
+    IControllerTemplateButton Button62();
 
-    IControllerTemplateButton Button63 { get; }
+    IControllerTemplateButton Button63();
 
-    IControllerTemplateAxis Axis09 { get; }
+    IControllerTemplateAxis Axis09();
 
-    IControllerTemplateAxis Axis10 { get; }
+    IControllerTemplateAxis Axis10();
 
-    IControllerTemplateAxis Axis11 { get; }
+    IControllerTemplateAxis Axis11();
 
-    IControllerTemplateStick Stick01 { get; }
+    IControllerTemplateStick Stick01();
 
-    IControllerTemplateThumbStick ThumbStick01 { get; }
+    IControllerTemplateThumbStick ThumbStick01();
 
-    IControllerTemplateThumbStick ThumbStick02 { get; }
+    IControllerTemplateThumbStick ThumbStick02();
 
-    IControllerTemplateHat Hat01 { get; }
+    IControllerTemplateHat Hat01();
 
-    IControllerTemplateHat Hat02 { get; }
+    IControllerTemplateHat Hat02();
 
-    IControllerTemplateHat Hat03 { get; }
+    IControllerTemplateHat Hat03();
 
-    IControllerTemplateHat Hat04 { get; }
+    IControllerTemplateHat Hat04();
 
-    IControllerTemplateThrottle Throttle01 { get; }
+    IControllerTemplateThrottle Throttle01();
 
-    IControllerTemplateThrottle Throttle02 { get; }
+    IControllerTemplateThrottle Throttle02();
 
-    IControllerTemplateThumbStick ThumbStick03 { get; }
+    IControllerTemplateThumbStick ThumbStick03();
 
-    IControllerTemplateHat Hat05 { get; }
+    IControllerTemplateHat Hat05();
 
-    IControllerTemplateHat Hat06 { get; }
+    IControllerTemplateHat Hat06();
 
-    IControllerTemplateHat Hat07 { get; }
+    IControllerTemplateHat Hat07();
 
-    IControllerTemplateHat Hat08 { get; }
+    IControllerTemplateHat Hat08();
 }
 
 /// <summary>

@@ -109,7 +109,7 @@ public partial class Inventory : SyncedEntity
         BuffController light = GetComponentInChildren<BuffController>();
         if (light)
         {
-            light.bnh(BuffController.b.Bland, -1f);
+            light.SetLight(BuffController.LightMode.Bland, -1f);
         }
 
         Inventory b = this;

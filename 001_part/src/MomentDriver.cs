@@ -129,13 +129,13 @@ public class MomentDriver : UnityEngine.MonoBehaviour
 
     private void ApplyButtonInput(ButtonInput input)
     {
-        MatchManager.GetBoard(input.ObjectId == 0).bvm(input.Up, input.Down, input.Left, input.Right, input.Confirm, input.Cancel, input.Jump);
+        MatchManager.GetBoard(input.ObjectId == 0).SetInputState(input.Up, input.Down, input.Left, input.Right, input.Confirm, input.Cancel, input.Jump);
     }
 
     private void UpdateBoards()
     {
-        MatchManager.GetLeftBoard().bvq();
-        MatchManager.GetRightBoard().bvq();
+        MatchManager.GetLeftBoard().HandleInput();
+        MatchManager.GetRightBoard().HandleInput();
     }
 
     private void ApplyAimInput(AimInput input)

@@ -1,6 +1,7 @@
 /// <summary>
 /// Action without any effect
 /// </summary>
+[Action(HitType.PoisonGreen)]
 public class NoOpAction : ActionBase4
 {
     protected override void OnAttached()

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Poison cloud around the character damaging everyone inside
 /// </summary>
+[Action(HitType.PoisonRed)]
 public class PoisonCloudAction : ActionBase4
 {
     public const float tickSeconds = 1f;

@@ -5,6 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Spins the weapon and fires a number of bursts from random columns
 /// </summary>
+[Action(HitType.RotatingBlast)]
 public class RotatingBlastAction : ActionBase4
 {
     private BlastData blastData;

@@ -129,7 +129,7 @@ public static class InputSender
         else if (NetworkDriver.Instance())
             message.bj = NetworkDriver.Instance().CurrentTick();
 
-        message.h = panel.IsRightSide();
+        message.h = panel.IsRightSide;
 
         if (GameSession.bpz().bqa())
         {

@@ -119,7 +119,7 @@ public class ShrinkingHazard : SyncedEntity
 
         IMover target = col.attachedRigidbody.GetComponent<IMover>();
         Character fighter = target as Character;
-        if (fighter != null && fighter.x != owner.x)
+        if (fighter != null && fighter.GetTeam() != owner.GetTeam())
         {
             int damage = ContactDamage;
             target.sq(HurtType.ContinuousHurt, damage, target.GetPosition(), Vector2.up);

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Drives the weapon forward as a poisoned spinning blade while energy lasts
 /// </summary>
+[Action(HitType.SpinBlade)]
 public class SpinBladeAction : ActionBase4
 {
     private const int EnergyCost = 33;

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Burns everyone touched by the spinning weapon
 /// </summary>
+[Action(HitType.SpinningDamage)]
 public class SpinningDamageAction : ActionBase4
 {
     private const int EnergyCost = 33;
@@ -119,7 +120,7 @@ public class SpinningDamageAction : ActionBase4
 
         public int GetSize()
         {
-            return BitCounter.FloatBits(float.MinValue, float.MaxValue, 1e-07f);
+            return BitCounter.FloatBits(0f, 1f, 0.1f);
         }
     }
 }

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Shows an effect on the owner while active
 /// </summary>
+[Action(HitType.Burning)]
 public class SummonAction : ActionBase4
 {
     private HitEffect effect;

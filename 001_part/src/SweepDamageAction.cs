@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Burns everyone touching the weapon's start collider
 /// </summary>
+[Action(HitType.GuanDaoAdvance)]
 public class SweepDamageAction : ActionBase4
 {
     private const float DamageScale = 1f;

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Periodically shoots an arrow at the opponent
 /// </summary>
+[Action(HitType.Targeting)]
 public class TargetingAction : ActionBase4
 {
     private const float ArrowSpeed = 21f;

@@ -1,6 +1,7 @@
 /// <summary>
 /// Flips the weapon's button colour at a fixed interval
 /// </summary>
+[Action(HitType.Toggle)]
 public class ToggleAction : ActionBase4
 {
     private int tickCounter;

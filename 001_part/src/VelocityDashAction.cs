@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Keeps the owner moving with a fixed velocity
 /// </summary>
+[Action(HitType.VelocityDash)]
 public class VelocityDashAction : ActionBase4
 {
     private ImpulseData impulse;

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Pushes the owner once when attached
 /// </summary>
+[Action(HitType.Hitback)]
 public class VelocityPushAction : ActionBase4
 {
     private KnockbackInfo knockback;

@@ -6,7 +6,7 @@ public class WeaponController : MonoBehaviour
     public Character owner;
     public Transform HeadSocket => headSocket;
     private Transform headSocket;
-    public Rigidbody2D Body => rigidbody2D;
+    public Rigidbody2D Body() => rigidbody2D;
     private Rigidbody2D rigidbody2D;
     public HingeJoint2D Hinge => hingeJoint2D;
     private HingeJoint2D hingeJoint2D;
@@ -20,14 +20,14 @@ public class WeaponController : MonoBehaviour
     private SpriteTrail.SpriteTrail weaponTrail;
     public Collider2D WeaponCollider => weaponCollider;
     private Collider2D weaponCollider;
-    public SpriteRenderer BodySprite => mySpriteRenderer;
+    public SpriteRenderer BodySprite() => mySpriteRenderer;
     private SpriteRenderer mySpriteRenderer;
-    public FadeableEffect ColorTint => weaponRenderer;
+    public FadeableEffect ColorTint() => weaponRenderer;
     private FadeableEffect weaponRenderer;
     private SpriteRenderer weaponFrontRenderer;
     public Collider2D GripCollider => gripCollider;
     private Collider2D gripCollider;
-    public Collider2D[] Colliders => headColliders;
+    public Collider2D[] Colliders() => headColliders;
     private Collider2D[] headColliders;
     public Animator Animator => anim;
     private Animator anim;
@@ -90,7 +90,7 @@ public class WeaponController : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         var count = collision.GetContacts(this.contacts);
-        if (!owner || owner.IsDead || owner.isWeaponThrowing || count == 0)
+        if (!owner || owner.IsDead() || owner.isWeaponThrowing || count == 0)
         {
             return;
         }
@@ -103,7 +103,7 @@ public class WeaponController : MonoBehaviour
         if (otherLayer == (int)PhysicsLayer.WeaponHeadCollider && myLayer == (int)PhysicsLayer.GetChangeAndBuff)
         {
             var otherWeapon = collision.rigidbody.GetComponent<IMover>();
-            var cSpeed = Character.GetCross(owner.Movement.CurrVel, otherWeapon.Direction);
+            var cSpeed = Character.GetCross(owner.Movement.CurrVel, otherWeapon.Direction());
             if (cSpeed > 10f)
             {
                 var harm = Character.GetHarm(cSpeed);
@@ -129,7 +129,7 @@ public class WeaponController : MonoBehaviour
     private void OnCollisionStay2D(Collision2D collision)
     {
         var count = collision.GetContacts(this.contacts);
-        if (!owner || owner.IsDead || owner.isWeaponThrowing || count == 0)
+        if (!owner || owner.IsDead() || owner.isWeaponThrowing || count == 0)
         {
             return;
         }
@@ -141,7 +141,7 @@ public class WeaponController : MonoBehaviour
         if (otherLayer == (int)PhysicsLayer.WeaponHeadCollider && myLayer == (int)PhysicsLayer.GetChangeAndBuff)
         {
             var otherWeapon = collision.rigidbody.GetComponent<IMover>();
-            if (owner.IsGoingToThrow && owner.Team == otherWeapon.Team)
+            if (owner.IsGoingToThrow && owner.GetTeam() == otherWeapon.GetTeam())
             {
                 return;
             }
@@ -275,7 +275,7 @@ public class WeaponController : MonoBehaviour
     {
         foreach (var sr in GetComponentsInChildren<ColorTinter>())
         {
-            sr.ApplyPreset(owner.Visuals.MySortingLayer);
+            sr.ApplyPreset(owner.GetVisuals().MySortingLayer);
         }
     }
 
@@ -349,4 +349,10 @@ public class WeaponController : MonoBehaviour
     
     
     private readonly ContactPoint2D[] contacts = new ContactPoint2D[2];
+
+    public Rigidbody2D bdl() => Body();
+
+    public void SetWeapon(bool faceRight) => SetFacing(faceRight);
+
+    public void SetWeaponOutLine(bool white) => SetTint(white);
 }

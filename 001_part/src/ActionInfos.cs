@@ -1,0 +1,240 @@
+using UnityEngine;
+
+/// <summary>
+/// Payloads of the fight events that ActionRouter hands to the fighters.
+/// </summary>
+public struct BounceInfo : ISerializable
+{
+	public Vector2 myVel;
+
+	public Vector2 normal;
+
+	public void Read(pl stream)
+	{
+		this.myVel = stream.ReadVector2();
+		this.normal = stream.ReadDirection();
+	}
+
+	public void Write(pl stream)
+	{
+		stream.WriteVector2(this.myVel);
+		stream.WriteDirection(this.normal);
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.Vector2Size() + SizeTable.DirectionSize();
+	}
+}
+
+public struct WeaponContactInfo : ISerializable
+{
+	public int myLayer;
+
+	public int otherLayer;
+
+	public Vector2 WeaponContactPoint;
+
+	public Vector2 Normal;
+
+	public void Read(pl stream)
+	{
+		this.myLayer = stream.ReadLayer();
+		this.otherLayer = stream.ReadLayer();
+		this.WeaponContactPoint = stream.ReadPosition();
+		this.Normal = stream.ReadDirection();
+	}
+
+	public void Write(pl stream)
+	{
+		stream.WriteLayer(this.myLayer);
+		stream.WriteLayer(this.otherLayer);
+		stream.WritePosition(this.WeaponContactPoint);
+		stream.WriteDirection(this.Normal);
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.LayerSize() * 2 + SizeTable.PositionSize() + SizeTable.DirectionSize();
+	}
+}
+
+/// <summary>
+/// A hurt with its amount, the hit normal (not always unit length, so written as a vector) and
+/// the contact point (foc).
+/// </summary>
+public struct HurtInfo : ISerializable
+{
+	public int sendActionResult;
+
+	public Vector2 normal;
+
+	public Vector2 foc;
+
+	public void Read(pl stream)
+	{
+		this.sendActionResult = stream.ReadInt();
+		this.normal = stream.ReadVector2();
+		this.foc = stream.ReadPosition();
+	}
+
+	public void Write(pl stream)
+	{
+		stream.WriteInt(this.sendActionResult);
+		stream.WriteVector2(this.normal);
+		stream.WritePosition(this.foc);
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.IntSize() + SizeTable.Vector2Size() + SizeTable.PositionSize();
+	}
+}
+
+public struct ActionResultInfo : ISerializable
+{
+	public int sendActionResult;
+
+	public void Read(pl stream)
+	{
+		this.sendActionResult = stream.ReadInt();
+	}
+
+	public void Write(pl stream)
+	{
+		stream.WriteInt(this.sendActionResult);
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.IntSize();
+	}
+}
+
+public struct AddBuffInfo : ISerializable
+{
+	public HitType messageType;
+
+	public int id;
+
+	public int SenderId;
+
+	public void Read(pl stream)
+	{
+		this.messageType = (HitType)stream.ReadInt();
+		this.id = stream.ReadInt();
+		this.SenderId = stream.ReadInt();
+	}
+
+	public void Write(pl stream)
+	{
+		stream.WriteInt((int)this.messageType);
+		stream.WriteInt(this.id);
+		stream.WriteInt(this.SenderId);
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.IntSize() * 3;
+	}
+}
+
+public struct RemoveBuffInfo : ISerializable
+{
+	public HitType messageType;
+
+	public void Read(pl stream)
+	{
+		this.messageType = (HitType)stream.ReadInt();
+	}
+
+	public void Write(pl stream)
+	{
+		stream.WriteInt((int)this.messageType);
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.IntSize();
+	}
+}
+
+public struct CreatePropInfo : ISerializable
+{
+	public int id;
+
+	public int instanceId;
+
+	public string prefabPath;
+
+	public int SenderId;
+
+	public Vector2 position;
+
+	public void Read(pl stream)
+	{
+		this.id = stream.ReadInt();
+		this.instanceId = stream.ReadInt();
+		this.prefabPath = stream.ReadString();
+		this.SenderId = stream.ReadInt();
+		this.position = stream.ReadPosition();
+	}
+
+	public void Write(pl stream)
+	{
+		stream.WriteInt(this.id);
+		stream.WriteInt(this.instanceId);
+		stream.WriteString(this.prefabPath);
+		stream.WriteInt(this.SenderId);
+		stream.WritePosition(this.position);
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.IntSize() * 3 + SizeTable.StringSize(this.prefabPath) + SizeTable.PositionSize();
+	}
+}
+
+public struct DestroyPropInfo : ISerializable
+{
+	public int instanceId;
+
+	public void Read(pl stream)
+	{
+		this.instanceId = stream.ReadInt();
+	}
+
+	public void Write(pl stream)
+	{
+		stream.WriteInt(this.instanceId);
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.IntSize();
+	}
+}
+
+public struct ChangePropInfo : ISerializable
+{
+	public int instanceId;
+
+	public int weaponType;
+
+	public void Read(pl stream)
+	{
+		this.instanceId = stream.ReadInt();
+		this.weaponType = stream.ReadInt();
+	}
+
+	public void Write(pl stream)
+	{
+		stream.WriteInt(this.instanceId);
+		stream.WriteInt(this.weaponType);
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.IntSize() * 2;
+	}
+}

@@ -1,0 +1,96 @@
+using UnityEngine;
+
+public partial class ActorState
+{
+	/// <summary>
+	/// Where an arrow ended up; written in 0..5.
+	/// </summary>
+	public enum ActorPhase
+	{
+		OverStay,
+		OverFollowHead,
+		OverFollowBody,
+		OverFollowWeaponGrip,
+		OverBroken,
+		_End
+	}
+
+	public partial struct ActorStateData
+	{
+		public ActorState.ActorPhase Kind;
+
+		public Vector2 Position;
+
+		public Vector2 Direction;
+
+		/// <summary>
+		/// Fighter index the arrow sticks to, or -1.
+		/// </summary>
+		public int TargetId;
+
+		/// <summary>
+		/// Session id of the entity the arrow sticks to, or -1.
+		/// </summary>
+		public int Amount;
+
+		public ActorState.ActorPhase ul
+		{
+			get
+			{
+				return this.Kind;
+			}
+			set
+			{
+				this.Kind = value;
+			}
+		}
+
+		public Vector2 uj
+		{
+			get
+			{
+				return this.Position;
+			}
+			set
+			{
+				this.Position = value;
+			}
+		}
+
+		public Vector2 um
+		{
+			get
+			{
+				return this.Direction;
+			}
+			set
+			{
+				this.Direction = value;
+			}
+		}
+
+		public int un
+		{
+			get
+			{
+				return this.TargetId;
+			}
+			set
+			{
+				this.TargetId = value;
+			}
+		}
+
+		public int uo
+		{
+			get
+			{
+				return this.Amount;
+			}
+			set
+			{
+				this.Amount = value;
+			}
+		}
+	}
+}

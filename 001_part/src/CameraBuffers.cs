@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits on a camera and keeps the depth buffer that OutlineEffect renders its masks against.
+/// </summary>
+[RequireComponent(typeof(Camera))]
+public class CameraBuffers : MonoBehaviour
+{
+	private RenderTexture depthBuffer;
+
+	private void OnEnable()
+	{
+		if (this.depthBuffer == null)
+		{
+			this.depthBuffer = RenderTexture.GetTemporary(Screen.width, Screen.height, 24, RenderTextureFormat.Default);
+		}
+	}
+
+	private void OnDisable()
+	{
+		if (this.depthBuffer != null)
+		{
+			RenderTexture.ReleaseTemporary(this.depthBuffer);
+			this.depthBuffer = null;
+		}
+	}
+
+	public RenderTexture GetDepthBuffer()
+	{
+		return this.depthBuffer;
+	}
+}

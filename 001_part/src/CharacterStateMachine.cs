@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A state of a CharacterStateMachine: Enter when it becomes current, Update every frame while it
+/// is, Exit when it is left. dxq() is the machine, dxn(type) changes to another state.
+/// </summary>
+public abstract class oy
+{
+	private CharacterStateMachine machine;
+
+	internal void Attach(CharacterStateMachine owner)
+	{
+		this.machine = owner;
+	}
+
+	public CharacterStateMachine dxq()
+	{
+		return this.machine;
+	}
+
+	public void dxn(Type stateType)
+	{
+		this.machine.ChangeState(stateType);
+	}
+
+	public abstract void Enter();
+
+	public abstract void Exit();
+
+	public abstract void Update();
+}
+
+/// <summary>
+/// Runs one oy state at a time for its Owner; states are made on first use and kept.
+/// </summary>
+public class CharacterStateMachine : MonoBehaviour
+{
+	public GameObject Owner;
+
+	private readonly Dictionary<Type, oy> states = new Dictionary<Type, oy>();
+
+	private oy current;
+
+	public oy Current()
+	{
+		return this.current;
+	}
+
+	public void ChangeState(Type stateType)
+	{
+		oy next;
+		if (!this.states.TryGetValue(stateType, out next))
+		{
+			next = (oy)Activator.CreateInstance(stateType);
+			next.Attach(this);
+			this.states.Add(stateType, next);
+		}
+		if (this.current != null)
+		{
+			this.current.Exit();
+		}
+		this.current = next;
+		this.current.Enter();
+	}
+
+	public void ChangeState<T>() where T : oy
+	{
+		this.ChangeState(typeof(T));
+	}
+
+	private void Awake()
+	{
+		if (!this.Owner)
+		{
+			this.Owner = base.gameObject;
+		}
+	}
+
+	private void Update()
+	{
+		if (this.current != null)
+		{
+			this.current.Update();
+		}
+	}
+}

@@ -1,0 +1,159 @@
+using UnityEngine;
+
+public partial class CharacterStats
+{
+	/// <summary>
+	/// Flight state of the thrown weapon; written in 0..2.
+	/// </summary>
+	public enum StatKind
+	{
+		Idle,
+		Go,
+		Return
+	}
+
+	/// <summary>
+	/// What the thrown weapon hit; written in 0..2.
+	/// </summary>
+	public enum EquipSlot
+	{
+		Explosion,
+		IdleStateHit,
+		_End
+	}
+
+	public partial struct CharacterStatsData
+	{
+		public Vector2 Position;
+
+		public float Angle;
+
+		public Vector2 Velocity;
+
+		public Vector2 Acceleration;
+
+		public CharacterStats.StatKind Stat;
+
+		public Vector2 uj
+		{
+			get
+			{
+				return this.Position;
+			}
+			set
+			{
+				this.Position = value;
+			}
+		}
+
+		public float uk
+		{
+			get
+			{
+				return this.Angle;
+			}
+			set
+			{
+				this.Angle = value;
+			}
+		}
+
+		public Vector2 @is
+		{
+			get
+			{
+				return this.Velocity;
+			}
+			set
+			{
+				this.Velocity = value;
+			}
+		}
+
+		public Vector2 vk
+		{
+			get
+			{
+				return this.Acceleration;
+			}
+			set
+			{
+				this.Acceleration = value;
+			}
+		}
+
+		public CharacterStats.StatKind gs
+		{
+			get
+			{
+				return this.Stat;
+			}
+			set
+			{
+				this.Stat = value;
+			}
+		}
+	}
+
+	public partial struct CharacterEquipData
+	{
+		public CharacterStats.EquipSlot Kind;
+
+		/// <summary>
+		/// Layer of the collider that was hit.
+		/// </summary>
+		public int Item;
+
+		public Vector2 Offset;
+
+		public Vector2 Facing;
+
+		public CharacterStats.EquipSlot ul
+		{
+			get
+			{
+				return this.Kind;
+			}
+			set
+			{
+				this.Kind = value;
+			}
+		}
+
+		public int vl
+		{
+			get
+			{
+				return this.Item;
+			}
+			set
+			{
+				this.Item = value;
+			}
+		}
+
+		public Vector2 vm
+		{
+			get
+			{
+				return this.Offset;
+			}
+			set
+			{
+				this.Offset = value;
+			}
+		}
+
+		public Vector2 vn
+		{
+			get
+			{
+				return this.Facing;
+			}
+			set
+			{
+				this.Facing = value;
+			}
+		}
+	}
+}

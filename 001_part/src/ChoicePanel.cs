@@ -1,0 +1,79 @@
+using UnityEngine;
+
+/// <summary>
+/// The preview panel of one selection board: it shows the fighter under the cursor
+/// (with the skin that is still free), a lock mark when that fighter is locked, or nothing.
+/// </summary>
+public class ChoicePanel : MonoBehaviour
+{
+	public SpriteRenderer portrait;
+
+	public GameObject lockMark;
+
+	// The side it belongs to (PlayerSelectPanel.IsRightSide: true for the left/host board).
+	public bool isRightSide;
+
+	// The shown fighter's slot (-1: none) and skin.
+	public int shownSlot = -1;
+
+	public int shownSkin;
+
+	public bool locked;
+
+	public void Init(bool isRightSide)
+	{
+		this.isRightSide = isRightSide;
+		Vector3 position = base.transform.position;
+		position.x = Mathf.Abs(position.x) * (isRightSide ? -1f : 1f);
+		base.transform.position = position;
+		this.OnScientificControl();
+	}
+
+	// Nothing under the cursor.
+	public void OnScientificControl()
+	{
+		this.Show(-1, 0, false);
+	}
+
+	// The fighter under the cursor is locked.
+	public void OnSkinControl()
+	{
+		this.Show(-1, 0, true);
+	}
+
+	// Shows fighter `slot` with skin `skin` (0 or 1).
+	public void OnSkinControl(int slot, int skin)
+	{
+		this.Show(slot, skin, false);
+	}
+
+	// Fades the panel out (the board is leaving).
+	public void Down()
+	{
+		foreach (SpriteRenderer sr in base.GetComponentsInChildren<SpriteRenderer>())
+		{
+			TweenHelper.OverlapFade(EffectCategory.ChannelKind.General, sr, 0f, 0.4f);
+		}
+	}
+
+	public void Disappear()
+	{
+		Object.Destroy(base.gameObject);
+	}
+
+	private void Show(int slot, int skin, bool isLocked)
+	{
+		this.shownSlot = slot;
+		this.shownSkin = skin;
+		this.locked = isLocked;
+		if (this.portrait != null)
+		{
+			this.portrait.gameObject.SetActive(slot >= 0);
+			this.portrait.color = (skin == 0) ? Color.white : Color.gray;
+		}
+		if (this.lockMark != null)
+		{
+			this.lockMark.SetActive(isLocked);
+		}
+	}
+}

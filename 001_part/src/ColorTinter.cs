@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Puts the renderer of its object into a fighter's sorting layer.
+/// </summary>
+public class ColorTinter : MonoBehaviour
+{
+	public void ApplyPreset(string sortingLayer)
+	{
+		Renderer target = base.GetComponent<Renderer>();
+		if (target)
+		{
+			target.sortingLayerName = sortingLayer;
+		}
+	}
+}

@@ -1,0 +1,81 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Time service with two channels: General follows the game's (scaled) time, Moment runs on
+/// unscaled time so that cinematic moments keep playing whatever the game's time scale is.
+/// </summary>
+public static class EffectCategory
+{
+	public enum ChannelKind
+	{
+		General,
+		Moment
+	}
+
+	private static float earthquakeEndTime;
+
+	public static float GetTime(ChannelKind channel = ChannelKind.General)
+	{
+		return (channel == ChannelKind.Moment) ? Time.unscaledTime : Time.time;
+	}
+
+	public static float GetDeltaTime(ChannelKind channel = ChannelKind.General)
+	{
+		return (channel == ChannelKind.Moment) ? Time.unscaledDeltaTime : Time.deltaTime;
+	}
+
+	/// <summary>
+	/// Length of one simulation tick (SerializationLimits: 60 ticks a second).
+	/// </summary>
+	public static float GetFixedDeltaTime()
+	{
+		return (float)SerializationLimits.SecondsPerHour / (float)SerializationLimits.TicksPerHour;
+	}
+
+	/// <summary>
+	/// Real time since start-up, whatever the time scale.
+	/// </summary>
+	public static float GetRealTime()
+	{
+		return Time.realtimeSinceStartup;
+	}
+
+	/// <summary>
+	/// Yields until the given seconds have passed on the channel (for `yield return` in a
+	/// coroutine).
+	/// </summary>
+	public static IEnumerator Wait(float seconds, ChannelKind channel)
+	{
+		float end = EffectCategory.GetTime(channel) + seconds;
+		while (EffectCategory.GetTime(channel) < end)
+		{
+			yield return null;
+		}
+	}
+
+	public static IEnumerator WaitForSeconds(float seconds, ChannelKind channel) => EffectCategory.Wait(seconds, channel);
+
+	/// <summary>
+	/// Shakes the camera (CameraShake) for the given seconds of General time.
+	/// </summary>
+	public static void StartEarthquake(float seconds)
+	{
+		earthquakeEndTime = Mathf.Max(earthquakeEndTime, EffectCategory.GetTime() + seconds);
+	}
+
+	public static float GetEarthquakeRemainingTime()
+	{
+		return Mathf.Max(0f, earthquakeEndTime - EffectCategory.GetTime());
+	}
+
+	public static float bls() => EffectCategory.GetRealTime();
+
+	public static float blx() => EffectCategory.GetDeltaTime();
+
+	public static float bma() => EffectCategory.GetFixedDeltaTime();
+
+	public static float bmd() => EffectCategory.GetTime();
+
+	public static float bme() => EffectCategory.GetTime(ChannelKind.Moment);
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawns effects by name. The effects are blank placeholders: a GameObject with a particle system
+/// and a HitEffect, which plays and releases itself.
+/// </summary>
+public static class EffectPool
+{
+	public static HitEffect Spawn(string name, Vector3 position, Quaternion rotation)
+	{
+		return EffectPool.SpawnAttached(name, position, rotation, null);
+	}
+
+	/// <summary>
+	/// As Spawn, and the effect follows the parent when one is given.
+	/// </summary>
+	public static HitEffect SpawnAttached(string name, Vector3 position, Quaternion rotation, Transform parent)
+	{
+		GameObject gameObject = new GameObject(name);
+		gameObject.transform.position = position;
+		gameObject.transform.rotation = rotation;
+		if (parent != null)
+		{
+			gameObject.transform.SetParent(parent, true);
+		}
+		ParticleSystem particles = gameObject.AddComponent<ParticleSystem>();
+		ParticleSystem.MainModule main = particles.main;
+		main.loop = false;
+		return gameObject.AddComponent<HitEffect>();
+	}
+}
+
+public static class hx
+{
+	public static HitEffect bmz(string name, Vector3 position, Quaternion rotation) => EffectPool.Spawn(name, position, rotation);
+
+	public static HitEffect bna(string name, Vector3 position, Quaternion rotation, Transform parent) => EffectPool.SpawnAttached(name, position, rotation, parent);
+}
+
+public static class VfxController
+{
+	public static HitEffect PlayFromPool(string name, Vector3 position, Quaternion rotation) => EffectPool.Spawn(name, position, rotation);
+
+	public static HitEffect PlayFromPool(string name, Vector3 position, Quaternion rotation, Transform parent) => EffectPool.SpawnAttached(name, position, rotation, parent);
+}

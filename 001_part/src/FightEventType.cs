@@ -1,0 +1,30 @@
+global using gm = FightEventType;
+
+/// <summary>
+/// Kind of a recorded fight event (EntityRecord.PayloadKind); written in 0..20, so _End is the
+/// last value on the wire.
+/// </summary>
+public enum FightEventType
+{
+	Bounce,
+	WeaponContact,
+	ActionSa,
+	SmallHurt,
+	SilentHurt,
+	ContinuousHurt,
+	Heal,
+	StReduction,
+	TongQianChange,
+	BigHurt,
+	AddBuff,
+	RemoveBuff,
+	CreateProp,
+	DestroyProp,
+	ChangeProp,
+	DieMoment,
+	HitDownMoment,
+	StepDownMoment,
+	BigHurtMoment,
+	ActionUltMoment,
+	_End
+}

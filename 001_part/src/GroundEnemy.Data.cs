@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public partial class GroundEnemy
+{
+	/// <summary>
+	/// Written in 0..3.
+	/// </summary>
+	public enum HitKind
+	{
+		OneShotHurt,
+		ContinuousHurt,
+		Ground,
+		_End
+	}
+
+	public partial struct HitEvent
+	{
+		public GroundEnemy.HitKind Kind;
+
+		public Vector2 Position;
+
+		public Vector2 Direction;
+
+		public GroundEnemy.HitKind ul
+		{
+			get
+			{
+				return this.Kind;
+			}
+			set
+			{
+				this.Kind = value;
+			}
+		}
+
+		public Vector2 uj
+		{
+			get
+			{
+				return this.Position;
+			}
+			set
+			{
+				this.Position = value;
+			}
+		}
+
+		public Vector2 um
+		{
+			get
+			{
+				return this.Direction;
+			}
+			set
+			{
+				this.Direction = value;
+			}
+		}
+	}
+}

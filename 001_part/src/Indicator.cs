@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// The counter shown over a fighter: visible or not, a count (remaining charges) and the fraction
+/// of the current one, highlighted while a skill runs. It follows its fighter.
+/// </summary>
+public class Indicator : MonoBehaviour
+{
+	public Renderer view;
+
+	public bool highlighted;
+
+	public Vector3 offset = new Vector3(0f, 2f, 0f);
+
+	private Character owner;
+
+	private bool visible;
+
+	private int count;
+
+	private float fraction;
+
+	public void Init(Character character)
+	{
+		this.owner = character;
+		this.Show(false, 0, 0f);
+	}
+
+	public bool IsVisible()
+	{
+		return this.visible;
+	}
+
+	public int GetCount()
+	{
+		return this.count;
+	}
+
+	public float GetFraction()
+	{
+		return this.fraction;
+	}
+
+	public void Show(bool visible, int count, float fraction)
+	{
+		this.visible = visible;
+		this.count = count;
+		this.fraction = fraction;
+		if (this.view)
+		{
+			this.view.enabled = visible;
+		}
+	}
+
+	private void LateUpdate()
+	{
+		if (this.owner)
+		{
+			base.transform.position = this.owner.transform.position + this.offset;
+		}
+	}
+}

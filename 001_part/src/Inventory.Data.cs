@@ -1,0 +1,19 @@
+public partial class Inventory
+{
+	public partial struct ItemSlotData
+	{
+		public de Slot;
+
+		public de uw
+		{
+			get
+			{
+				return this.Slot;
+			}
+			set
+			{
+				this.Slot = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using System;
+using UnityEngine;
+
+public static class MathUtil
+{
+	/// <summary>
+	/// Maps x from [inMin, inMax] onto [outMin, outMax], clamped to the ends (the output range may
+	/// run backwards).
+	/// </summary>
+	public static float Remap(float x, float inMin, float inMax, float outMin, float outMax)
+	{
+		float t = (inMax == inMin) ? 0f : ((x - inMin) / (inMax - inMin));
+		if (t < 0f)
+		{
+			t = 0f;
+		}
+		else if (t > 1f)
+		{
+			t = 1f;
+		}
+		return outMin + (outMax - outMin) * t;
+	}
+
+	public static float GetLerpedValue(float x, float inMin, float inMax, float outMin, float outMax) => MathUtil.Remap(x, inMin, inMax, outMin, outMax);
+
+	public static float dynamicRange(float x, float inMin, float inMax, float outMin, float outMax) => MathUtil.Remap(x, inMin, inMax, outMin, outMax);
+
+	/// <summary>
+	/// The 2D rotation (about z) that turns the x axis onto the direction.
+	/// </summary>
+	public static Quaternion RotationFromDirection(Vector3 direction)
+	{
+		float angle = (float)(Math.Atan2((double)direction.y, (double)direction.x) * (180.0 / Math.PI));
+		return Quaternion.Euler(0f, 0f, angle);
+	}
+
+	/// <summary>
+	/// Wall-clock timestamp in DateTime ticks (100 ns).
+	/// </summary>
+	public static long GetTimestamp()
+	{
+		return DateTime.UtcNow.Ticks;
+	}
+}
+
+public static class pj
+{
+	public static float dyw(float x, float inMin, float inMax, float outMin, float outMax) => MathUtil.Remap(x, inMin, inMax, outMin, outMax);
+
+	public static Quaternion dze(Vector3 direction) => MathUtil.RotationFromDirection(direction);
+
+	public static long dzh() => MathUtil.GetTimestamp();
+}

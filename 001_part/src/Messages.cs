@@ -1,0 +1,515 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Common part of every network message. bi is the sender's Steam id, stamped by MessageSender on
+/// receipt (never written by the sender). bj is a tick: the sender's tick on input messages, the
+/// acknowledged input tick of the receiving member on snapshots.
+/// </summary>
+public abstract class NetMessage : ISerializable
+{
+	public ulong bi;
+
+	public int bj;
+
+	public virtual void Read(pl stream)
+	{
+		this.bj = ValueCodec.ReadInt(stream);
+	}
+
+	public virtual void Write(pl stream)
+	{
+		ValueCodec.WriteInt(stream, this.bj);
+	}
+
+	public virtual int GetSize()
+	{
+		return SizeTable.IntSize();
+	}
+
+	public static void WriteListOf<T>(pl stream, List<T> list) where T : ISerializable
+	{
+		StreamCodec.WriteInt(stream, list.Count, 0, 1023);
+		for (int i = 0; i < list.Count; i++)
+		{
+			list[i].Write(stream);
+		}
+	}
+
+	public static List<T> ReadListOf<T>(pl stream) where T : ISerializable, new()
+	{
+		int count = StreamCodec.ReadInt(stream, 0, 1023);
+		List<T> list = new List<T>(count);
+		for (int i = 0; i < count; i++)
+		{
+			T item = new T();
+			item.Read(stream);
+			list.Add(item);
+		}
+		return list;
+	}
+
+	public static int ListSizeOf<T>(List<T> list) where T : ISerializable
+	{
+		int size = BitCounter.IntBits(0, 1023);
+		for (int i = 0; i < list.Count; i++)
+		{
+			size += list[i].GetSize();
+		}
+		return size;
+	}
+}
+
+/// <summary>
+/// Host → all: open the two selection boards.
+/// </summary>
+public class SetupMessage : NetMessage
+{
+}
+
+/// <summary>
+/// Host → all: the four fighters picked on the boards.
+/// </summary>
+public class FightsMessage : NetMessage
+{
+	public Character.CreateData LeftFirst;
+
+	public Character.CreateData LeftSecond;
+
+	public Character.CreateData RightFirst;
+
+	public Character.CreateData RightSecond;
+
+	public override void Read(pl stream)
+	{
+		base.Read(stream);
+		this.LeftFirst = FightsMessage.ReadData(stream);
+		this.LeftSecond = FightsMessage.ReadData(stream);
+		this.RightFirst = FightsMessage.ReadData(stream);
+		this.RightSecond = FightsMessage.ReadData(stream);
+	}
+
+	private static Character.CreateData ReadData(pl stream)
+	{
+		Character.CreateData data = default(Character.CreateData);
+		data.Read(stream);
+		return data;
+	}
+
+	public override void Write(pl stream)
+	{
+		base.Write(stream);
+		this.LeftFirst.Write(stream);
+		this.LeftSecond.Write(stream);
+		this.RightFirst.Write(stream);
+		this.RightSecond.Write(stream);
+	}
+
+	public override int GetSize()
+	{
+		return base.GetSize() + this.LeftFirst.GetSize() + this.LeftSecond.GetSize() + this.RightFirst.GetSize() + this.RightSecond.GetSize();
+	}
+}
+
+/// <summary>
+/// Host → all: a player's flow state changed.
+/// </summary>
+public class PlayerPhaseMessage : NetMessage
+{
+	public bool IsLeft;
+
+	public a3ftgPlayer.PlayerPhase Phase;
+
+	public override void Read(pl stream)
+	{
+		base.Read(stream);
+		this.IsLeft = stream.ReadBool();
+		this.Phase = (a3ftgPlayer.PlayerPhase)StreamCodec.ReadInt(stream, 0, 5);
+	}
+
+	public override void Write(pl stream)
+	{
+		base.Write(stream);
+		stream.WriteBool(this.IsLeft);
+		StreamCodec.WriteInt(stream, (int)this.Phase, 0, 5);
+	}
+
+	public override int GetSize()
+	{
+		return base.GetSize() + 1 + BitCounter.IntBits(0, 5);
+	}
+}
+
+/// <summary>
+/// Selection board input of one board (→ host, MomentNetSync.ReceiveState). h is the board side
+/// (true = left); be/Down/bf/bg are up/down/left/right, bh is jump.
+/// </summary>
+public class ho : NetMessage
+{
+	public bool h;
+
+	public bool be;
+
+	public bool Down;
+
+	public bool bf;
+
+	public bool bg;
+
+	public bool Confirm;
+
+	public bool Cancel;
+
+	public bool bh;
+
+	public override void Read(pl stream)
+	{
+		base.Read(stream);
+		this.h = stream.ReadBool();
+		this.be = stream.ReadBool();
+		this.Down = stream.ReadBool();
+		this.bf = stream.ReadBool();
+		this.bg = stream.ReadBool();
+		this.Confirm = stream.ReadBool();
+		this.Cancel = stream.ReadBool();
+		this.bh = stream.ReadBool();
+	}
+
+	public override void Write(pl stream)
+	{
+		base.Write(stream);
+		stream.WriteBool(this.h);
+		stream.WriteBool(this.be);
+		stream.WriteBool(this.Down);
+		stream.WriteBool(this.bf);
+		stream.WriteBool(this.bg);
+		stream.WriteBool(this.Confirm);
+		stream.WriteBool(this.Cancel);
+		stream.WriteBool(this.bh);
+	}
+
+	public override int GetSize()
+	{
+		return base.GetSize() + 8;
+	}
+}
+
+/// <summary>
+/// Fight input of one fighter (→ host, MomentNetSync.ReceiveEntity). bl is the fighter index,
+/// n the aim, ba/bb/bc/bd fire/reload/interact/special.
+/// </summary>
+public class EntityMessage : NetMessage
+{
+	public int bl = -1;
+
+	public Vector2 n;
+
+	public bool ba;
+
+	public bool bb;
+
+	public bool bc;
+
+	public bool bd;
+
+	public override void Read(pl stream)
+	{
+		base.Read(stream);
+		this.bl = StreamCodec.ReadInt(stream, -1, 3);
+		this.n = ValueCodec.ReadVector2(stream);
+		this.ba = stream.ReadBool();
+		this.bb = stream.ReadBool();
+		this.bc = stream.ReadBool();
+		this.bd = stream.ReadBool();
+	}
+
+	public override void Write(pl stream)
+	{
+		base.Write(stream);
+		StreamCodec.WriteInt(stream, this.bl, -1, 3);
+		ValueCodec.WriteVector2(stream, this.n);
+		stream.WriteBool(this.ba);
+		stream.WriteBool(this.bb);
+		stream.WriteBool(this.bc);
+		stream.WriteBool(this.bd);
+	}
+
+	public override int GetSize()
+	{
+		return base.GetSize() + BitCounter.IntBits(-1, 3) + SizeTable.Vector2Size() + 4;
+	}
+}
+
+/// <summary>
+/// Host → each member (unreliable): the four fighters' physics and the day/night cycle after a
+/// fight step. A new message holds empty snapshots that apply nothing (PendingQueues fallback).
+/// </summary>
+public class EntitySnapshotMessage : NetMessage
+{
+	public ga bev = new ga(0);
+
+	public ga bew = new ga(1);
+
+	public ga bex = new ga(2);
+
+	public ga bey = new ga(3);
+
+	public hc bez = new hc();
+
+	public override void Read(pl stream)
+	{
+		base.Read(stream);
+		this.bev.Read(stream);
+		this.bew.Read(stream);
+		this.bex.Read(stream);
+		this.bey.Read(stream);
+		this.bez.Read(stream);
+	}
+
+	public override void Write(pl stream)
+	{
+		base.Write(stream);
+		this.bev.Write(stream);
+		this.bew.Write(stream);
+		this.bex.Write(stream);
+		this.bey.Write(stream);
+		this.bez.Write(stream);
+	}
+
+	public override int GetSize()
+	{
+		return base.GetSize() + this.bev.GetSize() + this.bew.GetSize() + this.bex.GetSize() + this.bey.GetSize() + this.bez.GetSize();
+	}
+}
+
+/// <summary>
+/// Host → each member (reliable): the events recorded in one host step.
+/// </summary>
+public class StateSnapshotMessage : NetMessage
+{
+	public fx bet = new fx();
+
+	public override void Read(pl stream)
+	{
+		base.Read(stream);
+		this.bet.Read(stream);
+	}
+
+	public override void Write(pl stream)
+	{
+		base.Write(stream);
+		this.bet.Write(stream);
+	}
+
+	public override int GetSize()
+	{
+		return base.GetSize() + this.bet.GetSize();
+	}
+}
+
+/// <summary>
+/// Physics snapshot of one fighter (captured like PawnState.Create), applied on clients by
+/// Character.rb. When neither Standing nor Ragdoll is set the snapshot carries nothing.
+/// </summary>
+public class ga : ISerializable
+{
+	public int bl;
+
+	public bool Standing;
+
+	public bool Ragdoll;
+
+	public int Facing;
+
+	public Vector2 Aim;
+
+	public Vector2 BodyPosition;
+
+	public Vector2 BodyVelocity;
+
+	public Vector2 WeaponPosition;
+
+	public float WeaponAngle;
+
+	public Vector2 WeaponVelocity;
+
+	public float WeaponAngularVelocity;
+
+	public Vector2 LeftFootPosition;
+
+	public Vector2 RightFootPosition;
+
+	public Vector2 HeadPosition;
+
+	public ga()
+	{
+	}
+
+	public ga(int index)
+	{
+		this.bl = index;
+	}
+
+	public static ga bju(Character fighter)
+	{
+		ga snapshot = new ga(fighter.oq());
+		if (fighter.ph())
+		{
+			snapshot.Standing = true;
+			snapshot.Facing = fighter.pl();
+			snapshot.Aim = fighter.pm();
+			snapshot.BodyPosition = fighter.transform.position;
+			snapshot.BodyVelocity = fighter.su().velocity;
+			snapshot.WeaponPosition = fighter.Weapon.transform.position;
+			snapshot.WeaponAngle = fighter.Weapon.transform.eulerAngles.z;
+			snapshot.WeaponVelocity = fighter.Weapon.bdl().velocity;
+			snapshot.WeaponAngularVelocity = fighter.Weapon.bdl().angularVelocity;
+		}
+		else if (fighter.pj())
+		{
+			snapshot.Ragdoll = true;
+			snapshot.LeftFootPosition = fighter.agq.transform.position;
+			snapshot.RightFootPosition = fighter.agr.transform.position;
+			snapshot.HeadPosition = fighter.ags.transform.position;
+		}
+		return snapshot;
+	}
+
+	public void Read(pl stream)
+	{
+		this.bl = StreamCodec.ReadInt(stream, 0, 3);
+		this.Standing = stream.ReadBool();
+		this.Ragdoll = stream.ReadBool();
+		if (this.Standing)
+		{
+			this.Facing = ValueCodec.ReadInt(stream);
+			this.Aim = ValueCodec.ReadVector2(stream);
+			this.BodyPosition = ValueCodec.ReadPosition(stream);
+			this.BodyVelocity = ValueCodec.ReadVector2(stream);
+			this.WeaponPosition = ValueCodec.ReadPosition(stream);
+			this.WeaponAngle = ValueCodec.ReadAngle(stream);
+			this.WeaponVelocity = ValueCodec.ReadVector2(stream);
+			this.WeaponAngularVelocity = ValueCodec.ReadFloat(stream);
+		}
+		else if (this.Ragdoll)
+		{
+			this.LeftFootPosition = ValueCodec.ReadPosition(stream);
+			this.RightFootPosition = ValueCodec.ReadPosition(stream);
+			this.HeadPosition = ValueCodec.ReadPosition(stream);
+		}
+	}
+
+	public void Write(pl stream)
+	{
+		StreamCodec.WriteInt(stream, this.bl, 0, 3);
+		stream.WriteBool(this.Standing);
+		stream.WriteBool(this.Ragdoll);
+		if (this.Standing)
+		{
+			ValueCodec.WriteInt(stream, this.Facing);
+			ValueCodec.WriteVector2(stream, this.Aim);
+			ValueCodec.WritePosition(stream, this.BodyPosition);
+			ValueCodec.WriteVector2(stream, this.BodyVelocity);
+			ValueCodec.WritePosition(stream, this.WeaponPosition);
+			ValueCodec.WriteAngle(stream, this.WeaponAngle);
+			ValueCodec.WriteVector2(stream, this.WeaponVelocity);
+			ValueCodec.WriteFloat(stream, this.WeaponAngularVelocity);
+		}
+		else if (this.Ragdoll)
+		{
+			ValueCodec.WritePosition(stream, this.LeftFootPosition);
+			ValueCodec.WritePosition(stream, this.RightFootPosition);
+			ValueCodec.WritePosition(stream, this.HeadPosition);
+		}
+	}
+
+	public int GetSize()
+	{
+		int size = BitCounter.IntBits(0, 3) + 2;
+		if (this.Standing)
+		{
+			size += SizeTable.IntSize() + SizeTable.Vector2Size() * 3 + SizeTable.PositionSize() * 2 + SizeTable.AngleSize() + SizeTable.FloatSize();
+		}
+		else if (this.Ragdoll)
+		{
+			size += SizeTable.PositionSize() * 3;
+		}
+		return size;
+	}
+}
+
+/// <summary>
+/// Day/night cycle snapshot: bbf the phase timer, d the state.
+/// </summary>
+public class hc : ISerializable
+{
+	public int bbf;
+
+	public BattleDayCycle.a d;
+
+	public static hc bkr(BattleDayCycle cycle)
+	{
+		hc snapshot = new hc();
+		snapshot.bbf = cycle.phaseTimer;
+		snapshot.d = cycle.GetState();
+		return snapshot;
+	}
+
+	public void Read(pl stream)
+	{
+		this.bbf = ValueCodec.ReadInt(stream);
+		this.d = (BattleDayCycle.a)StreamCodec.ReadInt(stream, 0, 4);
+	}
+
+	public void Write(pl stream)
+	{
+		ValueCodec.WriteInt(stream, this.bbf);
+		StreamCodec.WriteInt(stream, (int)this.d, 0, 4);
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.IntSize() + BitCounter.IntBits(0, 4);
+	}
+}
+
+/// <summary>
+/// The events of one host step: q fight events, r day/night events, s selection events. bjq
+/// copies the dispatcher's lists, which are cleared right after the broadcast.
+/// </summary>
+public class fx : ISerializable
+{
+	public List<EntityRecord> q = new List<EntityRecord>();
+
+	public List<PhaseEvent> r = new List<PhaseEvent>();
+
+	public List<CardEvent> s = new List<CardEvent>();
+
+	public static fx bjq(InputDispatcher dispatcher)
+	{
+		fx batch = new fx();
+		batch.q = new List<EntityRecord>(dispatcher.FightEvents());
+		batch.r = new List<PhaseEvent>(dispatcher.PhaseEvents());
+		batch.s = new List<CardEvent>(dispatcher.CardEvents());
+		return batch;
+	}
+
+	public void Read(pl stream)
+	{
+		this.q = NetMessage.ReadListOf<EntityRecord>(stream);
+		this.r = NetMessage.ReadListOf<PhaseEvent>(stream);
+		this.s = NetMessage.ReadListOf<CardEvent>(stream);
+	}
+
+	public void Write(pl stream)
+	{
+		NetMessage.WriteListOf(stream, this.q);
+		NetMessage.WriteListOf(stream, this.r);
+		NetMessage.WriteListOf(stream, this.s);
+	}
+
+	public int GetSize()
+	{
+		return NetMessage.ListSizeOf(this.q) + NetMessage.ListSizeOf(this.r) + NetMessage.ListSizeOf(this.s);
+	}
+}

@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Switches between the view/lighting schemes of the arena; the day/night cycle fires named
+/// transitions ("Start Charging", "Stop Charging") on the active one.
+/// </summary>
+public class SchemeViewCycler : MonoBehaviour
+{
+	/// <summary>
+	/// One view/lighting scheme: the transition it plays and the time left on it.
+	/// </summary>
+	public class Scheme
+	{
+		public string Name;
+
+		public string Transition;
+
+		public float Remaining;
+
+		public Scheme(string name)
+		{
+			this.Name = name;
+		}
+
+		/// <summary>
+		/// Plays a named transition for the given time (seconds).
+		/// </summary>
+		public void gp(string transition, float duration)
+		{
+			this.Transition = transition;
+			this.Remaining = duration;
+		}
+
+		public bool IsTransitioning()
+		{
+			return this.Remaining > 0f;
+		}
+
+		public void Advance(float deltaTime)
+		{
+			this.Remaining = Mathf.Max(0f, this.Remaining - deltaTime);
+		}
+	}
+
+	private static SchemeViewCycler current;
+
+	public List<Scheme> schemes = new List<Scheme>();
+
+	public int activeIndex;
+
+	public static SchemeViewCycler Current()
+	{
+		return SchemeViewCycler.current;
+	}
+
+	public static SchemeViewCycler Create(string schemeName)
+	{
+		SchemeViewCycler cycler = new GameObject("SchemeViewCycler").AddComponent<SchemeViewCycler>();
+		cycler.schemes.Add(new Scheme(schemeName));
+		return cycler;
+	}
+
+	private void Awake()
+	{
+		SchemeViewCycler.current = this;
+	}
+
+	private void OnDestroy()
+	{
+		if (SchemeViewCycler.current == this)
+		{
+			SchemeViewCycler.current = null;
+		}
+	}
+
+	private void Update()
+	{
+		this.GetActiveScheme().Advance(Time.deltaTime);
+	}
+
+	public Scheme GetActiveScheme()
+	{
+		return this.schemes[this.activeIndex];
+	}
+
+	public void Cycle()
+	{
+		this.activeIndex = (this.activeIndex + 1) % this.schemes.Count;
+	}
+}
+
+/// <summary>
+/// A bar filled from 0 to 1 (the night darkness of the arena): the fill is shown as the alpha of
+/// its sprite, when it has one.
+/// </summary>
+public class ScalableBar : MonoBehaviour
+{
+	private float fill;
+
+	public float Fill
+	{
+		get
+		{
+			return this.fill;
+		}
+		set
+		{
+			this.fill = Mathf.Clamp01(value);
+			SpriteRenderer sprite = base.GetComponent<SpriteRenderer>();
+			if (sprite)
+			{
+				Color color = sprite.color;
+				color.a = this.fill;
+				sprite.color = color;
+			}
+		}
+	}
+}
+
+/// <summary>
+/// A beam from bse (source) to bsf (target) shown for a while (ckt): the object spans the two
+/// points along its x axis and hides itself when the time is up.
+/// </summary>
+public class BeamEffect : MonoBehaviour
+{
+	public Transform bse;
+
+	public Transform bsf;
+
+	private float remaining;
+
+	public float Remaining()
+	{
+		return this.remaining;
+	}
+
+	public void ckt(float duration)
+	{
+		this.remaining = duration;
+		base.gameObject.SetActive(true);
+		this.Follow();
+	}
+
+	private void Update()
+	{
+		if (this.remaining <= 0f)
+		{
+			return;
+		}
+		this.remaining -= Time.deltaTime;
+		this.Follow();
+		if (this.remaining <= 0f)
+		{
+			base.gameObject.SetActive(false);
+		}
+	}
+
+	private void Follow()
+	{
+		if (!this.bse || !this.bsf)
+		{
+			return;
+		}
+		Vector3 from = this.bse.position;
+		Vector3 to = this.bsf.position;
+		Vector3 span = to - from;
+		base.transform.position = (from + to) * 0.5f;
+		base.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(span.y, span.x) * Mathf.Rad2Deg);
+		base.transform.localScale = new Vector3(span.magnitude, 1f, 1f);
+	}
+}

@@ -1,0 +1,46 @@
+public partial class ScoreRecord
+{
+	/// <summary>
+	/// Written in 0..2.
+	/// </summary>
+	public enum ScoreTier
+	{
+		Attack,
+		Heal,
+		_End
+	}
+
+	public partial struct ScoreData
+	{
+		public ScoreRecord.ScoreTier Kind;
+
+		/// <summary>
+		/// Fighter index of the tower's owner or target.
+		/// </summary>
+		public int SourceId;
+
+		public ScoreRecord.ScoreTier ul
+		{
+			get
+			{
+				return this.Kind;
+			}
+			set
+			{
+				this.Kind = value;
+			}
+		}
+
+		public int vy
+		{
+			get
+			{
+				return this.SourceId;
+			}
+			set
+			{
+				this.SourceId = value;
+			}
+		}
+	}
+}

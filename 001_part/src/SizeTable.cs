@@ -1,0 +1,44 @@
+using System.Text;
+
+/// <summary>
+/// Bit widths of the ValueCodec kinds, from the same limits the codec uses.
+/// </summary>
+public static class SizeTable
+{
+	public static int Vector2Size() => 2 * ValueCodec.FixedBits(ValueCodec.VelocityLimit);
+
+	public static int FloatSize() => ValueCodec.FixedBits(ValueCodec.FloatLimit);
+
+	public static int PositionSize() => 2 * ValueCodec.FixedBits(ValueCodec.PositionLimit);
+
+	public static int DirectionSize() => 2 * ValueCodec.FixedBits(ValueCodec.DirectionLimit);
+
+	public static int AngleSize() => BitCounter.IntBits(0, (int)(ValueCodec.FullTurn * SerializationLimits.DefaultScale) - 1);
+
+	public static int IntSize() => 32;
+
+	public static int IdSize() => BitCounter.IntBits(ValueCodec.IdMin, ValueCodec.IdMax);
+
+	public static int LayerSize() => BitCounter.IntBits(0, ValueCodec.LayerMax);
+
+	public static int StringSize(string value) => BitCounter.IntBits(0, ValueCodec.StringMaxBytes) + 8 * Encoding.UTF8.GetByteCount(value ?? string.Empty);
+}
+
+public static class fv
+{
+	public static int bgw() => SizeTable.Vector2Size();
+
+	public static int bgz() => SizeTable.FloatSize();
+
+	public static int bhf() => SizeTable.PositionSize();
+
+	public static int bhl() => SizeTable.DirectionSize();
+
+	public static int bho() => SizeTable.AngleSize();
+
+	public static int bhu() => SizeTable.IntSize();
+
+	public static int bid() => SizeTable.IdSize();
+
+	public static int bix() => SizeTable.LayerSize();
+}

@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The synced entities of one fighter (Character.pb()): launches them from their prefab with a
+/// session id and slot (the launch type), steps them once per simulation step (OnActivate, then
+/// IsFinished and OnRelease), relays their events to the entity and to the fighter's actions, and
+/// captures and restores their states.
+/// </summary>
+public class SyncedEntityManager
+{
+	private static readonly Dictionary<LaunchType, GameObject> prefabs = new Dictionary<LaunchType, GameObject>();
+
+	private readonly Character owner;
+
+	private readonly Dictionary<int, SyncedEntity> entities = new Dictionary<int, SyncedEntity>();
+
+	private int nextSessionId;
+
+	public SyncedEntityManager(Character owner)
+	{
+		this.owner = owner;
+	}
+
+	/// <summary>
+	/// Uses a prefab (kept inactive) for a launch type instead of the plain one built in code.
+	/// </summary>
+	public static void RegisterPrefab(LaunchType type, GameObject prefab)
+	{
+		prefab.SetActive(false);
+		SyncedEntityManager.prefabs[type] = prefab;
+	}
+
+	public static GameObject GetPrefab(LaunchType type)
+	{
+		GameObject prefab;
+		if (!SyncedEntityManager.prefabs.TryGetValue(type, out prefab) || !prefab)
+		{
+			prefab = SyncedEntityManager.BuildPrefab(type);
+			SyncedEntityManager.prefabs[type] = prefab;
+		}
+		return prefab;
+	}
+
+	/// <summary>
+	/// The entity class of each launch type.
+	/// </summary>
+	public static Type GetEntityType(LaunchType type)
+	{
+		switch (type)
+		{
+		case LaunchType.Arrow:
+		case LaunchType.ArmorArrow:
+		case LaunchType.ArrowLightning:
+			return typeof(ActorState);
+		case LaunchType.Mine:
+			return typeof(Mine);
+		case LaunchType.Missile:
+			return typeof(Missile);
+		case LaunchType.SwordRing:
+			return typeof(QuestLog);
+		case LaunchType.SwingWeapon:
+			return typeof(SwingWeapon);
+		case LaunchType.GroundEnemy:
+			return typeof(GroundEnemy);
+		case LaunchType.ThrownWeapon:
+			return typeof(CharacterStats);
+		case LaunchType.RagdollPart:
+			return typeof(Inventory);
+		case LaunchType.Tower:
+			return typeof(ScoreRecord);
+		case LaunchType.DamageAura:
+			return typeof(DamageAura);
+		case LaunchType.PoisonCloud:
+			return typeof(PoisonCloud);
+		case LaunchType.ShrinkingHazard:
+			return typeof(ShrinkingHazard);
+		case LaunchType.TongQian:
+			return typeof(BouncingProjectile);
+		default:
+			throw new ArgumentOutOfRangeException("type");
+		}
+	}
+
+	/// <summary>
+	/// A plain prefab: an inactive body (Rigidbody2D, without gravity) on the Prop0 layer with the
+	/// entity component and a child "Hitbox" holding a small collider, a sprite and its tint (a
+	/// ragdoll part also gets its "Indicator" child and camera target).
+	/// </summary>
+	private static GameObject BuildPrefab(LaunchType type)
+	{
+		GameObject root = new GameObject(type.ToString());
+		root.SetActive(false);
+		root.layer = (int)PhysicsLayer.Prop0;
+		Rigidbody2D body = root.AddComponent<Rigidbody2D>();
+		body.gravityScale = 0f;
+		GameObject hitbox = new GameObject("Hitbox");
+		hitbox.layer = (int)PhysicsLayer.Prop0;
+		hitbox.transform.SetParent(root.transform, false);
+		CircleCollider2D collider = hitbox.AddComponent<CircleCollider2D>();
+		collider.radius = 0.25f;
+		hitbox.AddComponent<SpriteRenderer>();
+		hitbox.AddComponent<FadeableEffect>();
+		Component entity = root.AddComponent(SyncedEntityManager.GetEntityType(type));
+		Inventory part = entity as Inventory;
+		if (part)
+		{
+			GameObject mark = new GameObject("Indicator");
+			mark.transform.SetParent(root.transform, false);
+			mark.SetActive(false);
+			part.Indicator = mark;
+			part.CameraTarget = hitbox.transform;
+		}
+		UnityEngine.Object.DontDestroyOnLoad(root);
+		return root;
+	}
+
+	/// <summary>
+	/// Makes an entity of a launch type at a position and z angle with its initial state.
+	/// </summary>
+	public SyncedEntity Launch(LaunchType type, Vector2 position, float angle, ISerializable initState)
+	{
+		GameObject instance = UnityEngine.Object.Instantiate<GameObject>(SyncedEntityManager.GetPrefab(type), position, Quaternion.Euler(0f, 0f, angle));
+		instance.SetActive(true);
+		SyncedEntity entity = instance.GetComponent<SyncedEntity>();
+		int sessionId = this.nextSessionId++;
+		this.entities[sessionId] = entity;
+		entity.Initialize(sessionId, (int)type, initState, this.owner);
+		return entity;
+	}
+
+	public Dictionary<int, SyncedEntity> GetEntities()
+	{
+		return this.entities;
+	}
+
+	public SyncedEntity Find(int sessionId)
+	{
+		SyncedEntity entity;
+		this.entities.TryGetValue(sessionId, out entity);
+		return entity;
+	}
+
+	/// <summary>
+	/// An event of an entity: the entity applies it (effects, sounds) and the fighter's running
+	/// actions hear of it.
+	/// </summary>
+	public void SendEvent(int sessionId, int slotIndex, ISerializable data)
+	{
+		SyncedEntity entity = this.Find(sessionId);
+		if (!entity)
+		{
+			return;
+		}
+		entity.ApplyResult(data);
+		this.owner.GetActionRunner().OnEvent(entity);
+	}
+
+	/// <summary>
+	/// Simulation step before physics: every entity acts.
+	/// </summary>
+	public void Step()
+	{
+		foreach (SyncedEntity entity in new List<SyncedEntity>(this.entities.Values))
+		{
+			if (entity)
+			{
+				entity.OnActivate();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Simulation step after physics: finished entities are released and forgotten.
+	/// </summary>
+	public void AfterStep()
+	{
+		foreach (KeyValuePair<int, SyncedEntity> pair in new List<KeyValuePair<int, SyncedEntity>>(this.entities))
+		{
+			SyncedEntity entity = pair.Value;
+			if (!entity)
+			{
+				this.entities.Remove(pair.Key);
+			}
+			else if (entity.IsFinished())
+			{
+				this.entities.Remove(pair.Key);
+				entity.OnRelease();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Per-frame update on the replaying side (after states were restored).
+	/// </summary>
+	public void Tick()
+	{
+		foreach (SyncedEntity entity in new List<SyncedEntity>(this.entities.Values))
+		{
+			if (entity)
+			{
+				entity.OnTick();
+			}
+		}
+	}
+
+	public Dictionary<int, ISerializable> CaptureStates()
+	{
+		Dictionary<int, ISerializable> states = new Dictionary<int, ISerializable>();
+		foreach (KeyValuePair<int, SyncedEntity> pair in this.entities)
+		{
+			if (pair.Value)
+			{
+				states[pair.Key] = pair.Value.CaptureState();
+			}
+		}
+		return states;
+	}
+
+	public void RestoreStates(Dictionary<int, ISerializable> states)
+	{
+		foreach (KeyValuePair<int, ISerializable> pair in states)
+		{
+			SyncedEntity entity = this.Find(pair.Key);
+			if (entity)
+			{
+				entity.RestoreState(pair.Value);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Releases every entity (the fighter leaves).
+	/// </summary>
+	public void Clear()
+	{
+		foreach (SyncedEntity entity in new List<SyncedEntity>(this.entities.Values))
+		{
+			if (entity)
+			{
+				entity.OnRelease();
+			}
+		}
+		this.entities.Clear();
+	}
+
+	public void vx(int sessionId, int slotIndex, ISerializable data) => this.SendEvent(sessionId, slotIndex, data);
+
+	public Dictionary<int, SyncedEntity> vm() => this.GetEntities();
+}

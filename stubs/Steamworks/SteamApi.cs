@@ -1,0 +1,214 @@
+// Stand-in for the Steamworks.NET interfaces (se = SteamMatchmaking, sq = SteamUser, rq = SteamFriends, rs = SteamApps, sk = SteamNetworking), written from the game's calls.
+using System;
+using System.Collections.Generic;
+
+namespace Steamworks
+{
+	/// <summary>SteamMatchmaking.</summary>
+	public static class se
+	{
+		/// <summary>Creates a lobby owned by the local user: a LobbyCreatedResult call result, then a LobbyEnteredResult callback.</summary>
+		public static SteamAPICall_t CreateLobby(LobbyType eLobbyType, int cMaxMembers)
+		{
+			if (!SteamStandIn.LoggedOn || cMaxMembers < 1)
+			{
+				return CallbackRegistry.PostCallResult(new LobbyCreatedResult
+				{
+					dmx = SteamStandIn.LoggedOn ? ResultCode.Fail : ResultCode.NoConnection
+				});
+			}
+			SteamStandIn.Lobby lobby = SteamStandIn.NewLobby(SteamStandIn.LocalUser, eLobbyType, cMaxMembers);
+			SteamAPICall_t call = CallbackRegistry.PostCallResult(new LobbyCreatedResult
+			{
+				dmx = ResultCode.OK,
+				drk = lobby.Id.m_SteamID
+			});
+			CallbackRegistry.PostCallback(new LobbyEnteredResult
+			{
+				drk = lobby.Id.m_SteamID,
+				dro = 1U
+			});
+			return call;
+		}
+
+		/// <summary>JoinLobby: the local user enters the lobby; the LobbyEnteredResult (call result and callback) carries the response.</summary>
+		public static SteamAPICall_t JoinLobby(CSteamID steamIDLobby)
+		{
+			uint response = SteamStandIn.Enter(SteamStandIn.LocalUser, steamIDLobby);
+			return CallbackRegistry.PostCallResult(new LobbyEnteredResult
+			{
+				drk = steamIDLobby.m_SteamID,
+				dro = response
+			});
+		}
+
+		public static void LeaveLobby(CSteamID steamIDLobby)
+		{
+			SteamStandIn.Leave(SteamStandIn.LocalUser, steamIDLobby);
+		}
+
+		/// <summary>RequestLobbyList: the public lobbies, as a LobbyListResult call result (and a vt callback); read them with fii.</summary>
+		public static SteamAPICall_t fia()
+		{
+			SteamStandIn.lobbyList.Clear();
+			foreach (SteamStandIn.Lobby lobby in SteamStandIn.lobbies.Values)
+			{
+				if (lobby.Type == LobbyType.Public)
+				{
+					SteamStandIn.lobbyList.Add(lobby.Id);
+				}
+			}
+			CallbackRegistry.PostCallback(default(vt));
+			return CallbackRegistry.PostCallResult(new LobbyListResult
+			{
+				dry = (uint)SteamStandIn.lobbyList.Count
+			});
+		}
+
+		/// <summary>GetLobbyByIndex (from the last lobby list); Nil when out of range.</summary>
+		public static CSteamID fii(int iLobby)
+		{
+			if (iLobby < 0 || iLobby >= SteamStandIn.lobbyList.Count)
+			{
+				return CSteamID.Nil;
+			}
+			return SteamStandIn.lobbyList[iLobby];
+		}
+
+		/// <summary>GetNumLobbyMembers.</summary>
+		public static int fik(CSteamID steamIDLobby)
+		{
+			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
+			return lobby == null ? 0 : lobby.Members.Count;
+		}
+
+		/// <summary>GetLobbyMemberByIndex.</summary>
+		public static CSteamID fil(CSteamID steamIDLobby, int iMember)
+		{
+			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
+			if (lobby == null || iMember < 0 || iMember >= lobby.Members.Count)
+			{
+				return CSteamID.Nil;
+			}
+			return lobby.Members[iMember];
+		}
+
+		/// <summary>GetLobbyData: "" when the lobby or key is unknown.</summary>
+		public static string fim(CSteamID steamIDLobby, string pchKey)
+		{
+			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
+			string value;
+			if (lobby == null || !lobby.Data.TryGetValue(pchKey, out value))
+			{
+				return string.Empty;
+			}
+			return value;
+		}
+
+		/// <summary>SetLobbyData: only the owner may set; members get a vr (LobbyDataUpdate) callback.</summary>
+		public static bool fin(CSteamID steamIDLobby, string pchKey, string pchValue) => SteamStandIn.SetData(SteamStandIn.LocalUser, steamIDLobby, pchKey, pchValue);
+
+		/// <summary>GetLobbyOwner.</summary>
+		public static CSteamID fjc(CSteamID steamIDLobby)
+		{
+			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
+			return lobby == null ? CSteamID.Nil : lobby.Owner;
+		}
+	}
+
+	/// <summary>SteamUser.</summary>
+	public static class sq
+	{
+		/// <summary>GetSteamID: the local user.</summary>
+		public static CSteamID fth() => SteamStandIn.LocalUser;
+	}
+
+	/// <summary>SteamFriends; the overlay calls are recorded in SteamStandIn.OverlayCalls.</summary>
+	public static class rq
+	{
+		/// <summary>GetFriendPersonaName.</summary>
+		public static string eof(CSteamID steamIDFriend) => SteamStandIn.NameOf(steamIDFriend);
+
+		/// <summary>ActivateGameOverlayToUser.</summary>
+		public static void epb(string pchDialog, CSteamID steamID)
+		{
+			SteamStandIn.OverlayCalls.Add("ActivateGameOverlayToUser " + pchDialog + " " + steamID);
+		}
+
+		/// <summary>ActivateGameOverlayInviteDialog.</summary>
+		public static void epf(CSteamID steamIDLobby)
+		{
+			SteamStandIn.OverlayCalls.Add("ActivateGameOverlayInviteDialog " + steamIDLobby);
+		}
+	}
+
+	/// <summary>SteamApps.</summary>
+	public static class rs
+	{
+		/// <summary>BIsAppInstalled: no other app is installed or owned here.</summary>
+		public static bool ess(AppId_t appID) => false;
+	}
+
+	/// <summary>SteamNetworking: P2P packets queued per recipient.</summary>
+	public static class sk
+	{
+		/// <summary>SendP2PPacket: queues the first cubData bytes for the remote user (read them with SteamStandIn.TakeSent); an unknown user gets a connect-fail callback.</summary>
+		public static bool fml(CSteamID steamIDRemote, byte[] pubData, uint cubData, SendType eP2PSendType, int nChannel)
+		{
+			if (!steamIDRemote.get() || cubData > pubData.Length)
+			{
+				return false;
+			}
+			if (!SteamStandIn.IsUser(steamIDRemote))
+			{
+				CallbackRegistry.PostCallback(new LobbyJoinRequestResult
+				{
+					dtd = steamIDRemote,
+					dte = (byte)bbu.k_EP2PSessionErrorDestinationNotLoggedIn
+				});
+				return true;
+			}
+			byte[] data = new byte[cubData];
+			Array.Copy(pubData, data, (int)cubData);
+			SteamStandIn.OpenSession(steamIDRemote);
+			SteamStandIn.Queue(new SteamStandIn.Packet
+			{
+				From = SteamStandIn.LocalUser,
+				To = steamIDRemote,
+				Data = data,
+				Channel = nChannel,
+				Type = eP2PSendType
+			});
+			return true;
+		}
+
+		/// <summary>IsP2PPacketAvailable for the local user on the channel.</summary>
+		public static bool fmm(ref uint pcubMsgSize, int nChannel)
+		{
+			SteamStandIn.Packet packet = SteamStandIn.Peek(SteamStandIn.LocalUser, nChannel, false);
+			if (packet == null)
+			{
+				pcubMsgSize = 0U;
+				return false;
+			}
+			pcubMsgSize = (uint)packet.Data.Length;
+			return true;
+		}
+
+		/// <summary>ReadP2PPacket: takes the next packet on the channel, copying at most cubDest bytes.</summary>
+		public static bool fmn(byte[] pubDest, uint cubDest, ref uint pcubMsgSize, ref CSteamID psteamIDRemote, int nChannel)
+		{
+			SteamStandIn.Packet packet = SteamStandIn.Peek(SteamStandIn.LocalUser, nChannel, true);
+			if (packet == null)
+			{
+				pcubMsgSize = 0U;
+				return false;
+			}
+			int count = Math.Min(packet.Data.Length, Math.Min((int)cubDest, pubDest.Length));
+			Array.Copy(packet.Data, pubDest, count);
+			pcubMsgSize = (uint)packet.Data.Length;
+			psteamIDRemote = packet.From;
+			return true;
+		}
+	}
+}

@@ -1,0 +1,307 @@
+// Stand-in for the Steam client behind Steamworks.NET: in-process users, lobbies and P2P packets, plus the host-side API that plays remote users.
+using System;
+using System.Collections.Generic;
+
+namespace Steamworks
+{
+	/// <summary>
+	/// The in-process Steam. Everything happens at once; callbacks and call results wait for SteamAPI.RunCallbacks.
+	/// Host side: AddUser, RemoteCreateLobby, RemoteJoin, RemoteLeave, RemoteSetLobbyData, RemoteInvite, RemoteSend, TakeSent, Reset.
+	/// </summary>
+	public static class SteamStandIn
+	{
+		public sealed class Lobby
+		{
+			public CSteamID Id;
+
+			public LobbyType Type;
+
+			public int MaxMembers;
+
+			public CSteamID Owner;
+
+			public readonly List<CSteamID> Members = new List<CSteamID>();
+
+			public readonly Dictionary<string, string> Data = new Dictionary<string, string>();
+
+			public readonly HashSet<CSteamID> Invited = new HashSet<CSteamID>();
+		}
+
+		public sealed class Packet
+		{
+			public CSteamID From;
+
+			public CSteamID To;
+
+			public byte[] Data;
+
+			public int Channel;
+
+			public SendType Type;
+		}
+
+		public static readonly CSteamID LocalUser = new CSteamID(76561197960265729UL);
+
+		private const ulong FirstLobbyId = 109775240917000001UL;
+
+		/// <summary>Signed in to the Steam servers (SteamManager.CheckSteamServersRequestStatus; CreateLobby fails without it).</summary>
+		public static bool LoggedOn = true;
+
+		/// <summary>The overlay calls, e.g. "ActivateGameOverlayInviteDialog 109775240917000001" or "ActivateGameOverlayToUser <dialog> <user id>".</summary>
+		public static readonly List<string> OverlayCalls = new List<string>();
+
+		internal static readonly Dictionary<CSteamID, Lobby> lobbies = new Dictionary<CSteamID, Lobby>();
+
+		internal static readonly List<CSteamID> lobbyList = new List<CSteamID>();
+
+		private static readonly Dictionary<CSteamID, string> users = new Dictionary<CSteamID, string>();
+
+		private static readonly Dictionary<CSteamID, List<Packet>> inboxes = new Dictionary<CSteamID, List<Packet>>();
+
+		private static readonly HashSet<CSteamID> sessions = new HashSet<CSteamID>();
+
+		private static ulong nextUser;
+
+		private static ulong nextLobby;
+
+		static SteamStandIn()
+		{
+			SteamStandIn.ClearState();
+			UnityEngine.PlayerLoop.AddResetHook(SteamStandIn.Reset);
+		}
+
+		/// <summary>Also run by PlayerLoop.Reset. Forgets all users but the local one ("Player"), all lobbies, packets, overlay calls, listeners and queued callbacks; signs in.</summary>
+		public static void Reset()
+		{
+			SteamStandIn.ClearState();
+			CallbackRegistry.Reset();
+		}
+
+		private static void ClearState()
+		{
+			SteamStandIn.users.Clear();
+			SteamStandIn.users[SteamStandIn.LocalUser] = "Player";
+			SteamStandIn.lobbies.Clear();
+			SteamStandIn.lobbyList.Clear();
+			SteamStandIn.inboxes.Clear();
+			SteamStandIn.sessions.Clear();
+			SteamStandIn.OverlayCalls.Clear();
+			SteamStandIn.LoggedOn = true;
+			SteamStandIn.nextUser = SteamStandIn.LocalUser.m_SteamID + 1UL;
+			SteamStandIn.nextLobby = SteamStandIn.FirstLobbyId;
+		}
+
+		public static CSteamID AddUser(string name)
+		{
+			CSteamID user = new CSteamID(SteamStandIn.nextUser++);
+			SteamStandIn.users[user] = name;
+			return user;
+		}
+
+		public static CSteamID RemoteCreateLobby(CSteamID user, LobbyType type, int maxMembers) => SteamStandIn.NewLobby(user, type, maxMembers).Id;
+
+		/// <summary>The remote user enters the lobby if it exists and has room; the local user, when a member, gets a chat-update callback.</summary>
+		public static bool RemoteJoin(CSteamID user, CSteamID lobby) => SteamStandIn.Enter(user, lobby) == 1U;
+
+		public static void RemoteLeave(CSteamID user, CSteamID lobby)
+		{
+			SteamStandIn.Leave(user, lobby);
+		}
+
+		public static bool RemoteSetLobbyData(CSteamID user, CSteamID lobby, string key, string value) => SteamStandIn.SetData(user, lobby, key, value);
+
+		/// <summary>The remote user invites the local user: the join-request (GameErrorResult) and invite (tj) callbacks are queued.</summary>
+		public static void RemoteInvite(CSteamID user, CSteamID lobby)
+		{
+			Lobby found;
+			if (SteamStandIn.lobbies.TryGetValue(lobby, out found))
+			{
+				found.Invited.Add(SteamStandIn.LocalUser);
+			}
+			CallbackRegistry.PostCallback(new tj
+			{
+				dns = user.m_SteamID,
+				dnk = lobby.m_SteamID
+			});
+			CallbackRegistry.PostCallback(new GameErrorResult
+			{
+				dnj = lobby
+			});
+		}
+
+		/// <summary>Queues a packet for the recipient; the first packet from a user the local user has no session with queues a session request.</summary>
+		public static void RemoteSend(CSteamID from, CSteamID to, byte[] data, int channel)
+		{
+			if (to.Equals(SteamStandIn.LocalUser) && SteamStandIn.sessions.Add(from))
+			{
+				CallbackRegistry.PostCallback(new LobbyChatErrorResult
+				{
+					dtd = from
+				});
+			}
+			SteamStandIn.Queue(new Packet
+			{
+				From = from,
+				To = to,
+				Data = (byte[])data.Clone(),
+				Channel = channel,
+				Type = SendType.k_EP2PSendReliable
+			});
+		}
+
+		/// <summary>Takes (and removes) the packets waiting for a user, e.g. what the local user sent to a remote user.</summary>
+		public static List<Packet> TakeSent(CSteamID to)
+		{
+			List<Packet> inbox;
+			if (!SteamStandIn.inboxes.TryGetValue(to, out inbox))
+			{
+				return new List<Packet>();
+			}
+			SteamStandIn.inboxes.Remove(to);
+			return inbox;
+		}
+
+		internal static bool IsUser(CSteamID user)
+		{
+			return SteamStandIn.users.ContainsKey(user);
+		}
+
+		internal static string NameOf(CSteamID user)
+		{
+			string name;
+			return SteamStandIn.users.TryGetValue(user, out name) ? name : "[unknown]";
+		}
+
+		internal static Lobby Find(CSteamID lobby)
+		{
+			Lobby found;
+			SteamStandIn.lobbies.TryGetValue(lobby, out found);
+			return found;
+		}
+
+		internal static Lobby NewLobby(CSteamID owner, LobbyType type, int maxMembers)
+		{
+			Lobby lobby = new Lobby();
+			lobby.Id = new CSteamID(SteamStandIn.nextLobby++);
+			lobby.Type = type;
+			lobby.MaxMembers = maxMembers;
+			lobby.Owner = owner;
+			lobby.Members.Add(owner);
+			SteamStandIn.lobbies[lobby.Id] = lobby;
+			return lobby;
+		}
+
+		/// <summary>Adds a member; returns the enter response (1 success, 2 does not exist, 3 not allowed, 4 full).</summary>
+		internal static uint Enter(CSteamID user, CSteamID lobbyId)
+		{
+			Lobby lobby = SteamStandIn.Find(lobbyId);
+			if (lobby == null)
+			{
+				return 2U;
+			}
+			if (lobby.Members.Contains(user))
+			{
+				return 1U;
+			}
+			if (lobby.Type == LobbyType.k_ELobbyTypePrivate && !lobby.Invited.Contains(user))
+			{
+				return 3U;
+			}
+			if (lobby.Members.Count >= lobby.MaxMembers)
+			{
+				return 4U;
+			}
+			lobby.Members.Add(user);
+			SteamStandIn.NotifyMemberChange(lobby, user, bbp.k_EChatMemberStateChangeEntered);
+			return 1U;
+		}
+
+		internal static void Leave(CSteamID user, CSteamID lobbyId)
+		{
+			Lobby lobby = SteamStandIn.Find(lobbyId);
+			if (lobby == null || !lobby.Members.Remove(user))
+			{
+				return;
+			}
+			if (lobby.Members.Count == 0)
+			{
+				SteamStandIn.lobbies.Remove(lobbyId);
+				return;
+			}
+			if (lobby.Owner.Equals(user))
+			{
+				lobby.Owner = lobby.Members[0];
+			}
+			SteamStandIn.NotifyMemberChange(lobby, user, bbp.k_EChatMemberStateChangeLeft);
+		}
+
+		internal static bool SetData(CSteamID user, CSteamID lobbyId, string key, string value)
+		{
+			Lobby lobby = SteamStandIn.Find(lobbyId);
+			if (lobby == null || !lobby.Owner.Equals(user))
+			{
+				return false;
+			}
+			lobby.Data[key] = value;
+			if (lobby.Members.Contains(SteamStandIn.LocalUser))
+			{
+				CallbackRegistry.PostCallback(new vr
+				{
+					drk = lobbyId.m_SteamID
+				});
+			}
+			return true;
+		}
+
+		internal static void Queue(Packet packet)
+		{
+			List<Packet> inbox;
+			if (!SteamStandIn.inboxes.TryGetValue(packet.To, out inbox))
+			{
+				inbox = new List<Packet>();
+				SteamStandIn.inboxes[packet.To] = inbox;
+			}
+			inbox.Add(packet);
+		}
+
+		internal static Packet Peek(CSteamID to, int channel, bool remove)
+		{
+			List<Packet> inbox;
+			if (!SteamStandIn.inboxes.TryGetValue(to, out inbox))
+			{
+				return null;
+			}
+			int index = inbox.FindIndex(p => p.Channel == channel);
+			if (index < 0)
+			{
+				return null;
+			}
+			Packet packet = inbox[index];
+			if (remove)
+			{
+				inbox.RemoveAt(index);
+			}
+			return packet;
+		}
+
+		internal static void OpenSession(CSteamID remote)
+		{
+			SteamStandIn.sessions.Add(remote);
+		}
+
+		private static void NotifyMemberChange(Lobby lobby, CSteamID user, bbp change)
+		{
+			if (user.Equals(SteamStandIn.LocalUser) || !lobby.Members.Contains(SteamStandIn.LocalUser))
+			{
+				return;
+			}
+			CallbackRegistry.PostCallback(new LobbyDataUpdateResult
+			{
+				drk = lobby.Id.m_SteamID,
+				drq = user.m_SteamID,
+				drr = user.m_SteamID,
+				drs = (uint)change
+			});
+		}
+	}
+}

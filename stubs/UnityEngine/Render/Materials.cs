@@ -1,0 +1,123 @@
+// Stand-in for the Unity engine's Material and Shader (property tables, keywords, stable property ids), written from the game's calls.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		private static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+		/// <summary>Shaders the stand-in knows by name; every other name finds nothing, as with a missing shader.</summary>
+		private static readonly string[] builtIn = { "Sprites/Default", "Standard", "Unlit/Color", "Unlit/Texture", "UI/Default", "Hidden/Internal-Colored" };
+
+		public static Shader Find(string name)
+		{
+			if (System.Array.IndexOf(builtIn, name) < 0)
+			{
+				return null;
+			}
+			Shader s = new Shader();
+			s.name = name;
+			return s;
+		}
+
+		public static int PropertyToID(string name)
+		{
+			lock (ids)
+			{
+				int id;
+				if (!ids.TryGetValue(name, out id))
+				{
+					id = ids.Count + 1;
+					ids[name] = id;
+				}
+				return id;
+			}
+		}
+	}
+
+	public class Material : Object
+	{
+		private static readonly int ColorId = Shader.PropertyToID("_Color");
+		private static readonly int MainTexId = Shader.PropertyToID("_MainTex");
+		public Shader shader;
+		public int renderQueue = 2000;
+		private Dictionary<int, Vector4> values = new Dictionary<int, Vector4>();
+		private Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
+		private List<string> keywords = new List<string>();
+
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+			this.name = shader != null ? shader.name : "";
+			this.SetColor(ColorId, Color.white);
+		}
+
+		public Material(Material source)
+		{
+			this.name = source.name;
+			this.shader = source.shader;
+			this.renderQueue = source.renderQueue;
+			this.values = new Dictionary<int, Vector4>(source.values);
+			this.textures = new Dictionary<int, Texture>(source.textures);
+			this.keywords = new List<string>(source.keywords);
+		}
+
+		public Color color { get { return this.GetColor(ColorId); } set { this.SetColor(ColorId, value); } }
+		public Texture mainTexture { get { return this.GetTexture(MainTexId); } set { this.SetTexture(MainTexId, value); } }
+		public string[] shaderKeywords { get { return this.keywords.ToArray(); } }
+
+		private Vector4 Get(int id)
+		{
+			Vector4 v;
+			return this.values.TryGetValue(id, out v) ? v : new Vector4(0f, 0f, 0f, 0f);
+		}
+
+		public bool HasProperty(string name) { return this.HasProperty(Shader.PropertyToID(name)); }
+		public bool HasProperty(int nameID) { return this.values.ContainsKey(nameID) || this.textures.ContainsKey(nameID); }
+		public void SetFloat(string name, float value) { this.SetFloat(Shader.PropertyToID(name), value); }
+		public void SetFloat(int nameID, float value) { this.values[nameID] = new Vector4(value, 0f, 0f, 0f); }
+		public float GetFloat(string name) { return this.Get(Shader.PropertyToID(name)).x; }
+		public float GetFloat(int nameID) { return this.Get(nameID).x; }
+		public void SetInt(string name, int value) { this.SetFloat(name, value); }
+		public int GetInt(string name) { return (int)this.GetFloat(name); }
+		public void SetVector(string name, Vector4 value) { this.values[Shader.PropertyToID(name)] = value; }
+		public Vector4 GetVector(string name) { return this.Get(Shader.PropertyToID(name)); }
+		public void SetColor(string name, Color value) { this.SetColor(Shader.PropertyToID(name), value); }
+		public void SetColor(int nameID, Color value) { this.values[nameID] = new Vector4(value.r, value.g, value.b, value.a); }
+		public Color GetColor(string name) { return this.GetColor(Shader.PropertyToID(name)); }
+
+		public Color GetColor(int nameID)
+		{
+			Vector4 v = this.Get(nameID);
+			return new Color(v.x, v.y, v.z, v.w);
+		}
+
+		public void SetTexture(string name, Texture value) { this.SetTexture(Shader.PropertyToID(name), value); }
+		public void SetTexture(int nameID, Texture value) { this.textures[nameID] = value; }
+		public Texture GetTexture(string name) { return this.GetTexture(Shader.PropertyToID(name)); }
+
+		public Texture GetTexture(int nameID)
+		{
+			Texture t;
+			return this.textures.TryGetValue(nameID, out t) ? t : null;
+		}
+
+		public void EnableKeyword(string keyword)
+		{
+			if (!this.keywords.Contains(keyword))
+			{
+				this.keywords.Add(keyword);
+			}
+		}
+
+		public void DisableKeyword(string keyword)
+		{
+			this.keywords.Remove(keyword);
+		}
+
+		public bool IsKeywordEnabled(string keyword)
+		{
+			return this.keywords.Contains(keyword);
+		}
+	}
+}
