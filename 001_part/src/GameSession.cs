@@ -173,8 +173,8 @@ public class GameSession : MonoBehaviour
 		this.sessionObjects.Add(this.hud.gameObject);
 		this.views = im.Create(this.spawnDistance, this.assistHeight);
 		this.sessionObjects.Add(this.views.gameObject);
-		this.leftPlayer = new a3ftgPlayer(a3ftgPlayer.PlayerTeam.Left);
-		this.rightPlayer = new a3ftgPlayer(a3ftgPlayer.PlayerTeam.Right);
+		this.leftPlayer = new a3ftgPlayer(PlayerTeam.Left);
+		this.rightPlayer = new a3ftgPlayer(PlayerTeam.Right);
 		this.inputs.Clear();
 		this.inputSides.Clear();
 		if (lobby.MemberCount() <= 1)

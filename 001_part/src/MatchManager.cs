@@ -85,7 +85,7 @@ public class MatchManager : MonoBehaviour
 	public static void BroadcastPlayerPhase(a3ftgPlayer player, a3ftgPlayer.PlayerPhase phase)
 	{
 		PlayerPhaseMessage value = new PlayerPhaseMessage();
-		value.IsLeft = (player.Team == a3ftgPlayer.PlayerTeam.Left);
+		value.IsLeft = (player.Team == PlayerTeam.Left);
 		value.Phase = phase;
 		MessageSender.Send<PlayerPhaseMessage>(value, MessageTarget.All, 0uL);
 	}

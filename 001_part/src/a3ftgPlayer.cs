@@ -4,12 +4,6 @@
 /// </summary>
 public class a3ftgPlayer
 {
-	public enum PlayerTeam
-	{
-		Left,
-		Right
-	}
-
 	public enum PlayerPhase
 	{
 		BeforeSelect,

@@ -80,7 +80,7 @@ namespace PathologicalGames {
 			if( this.PoolName == "" )
 			{
 				this.PoolName = this.GetPoolRoot().name.Replace(Strings.hyg("BW9vbA=="), "");
-				this.PoolName = this.PoolName.Replace(Strings.hyg(""), "");
+				if (Strings.hyg("").Length > 0) this.PoolName = this.PoolName.Replace(Strings.hyg(""), ""); // the hidden literal hands back "", which Replace refuses
 			}
 			
 			if( this.LogEvents )
