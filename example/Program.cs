@@ -1,16 +1,108 @@
-// The engine's part only: runs the player loop with a GameObject holding the game's start (GameSession).
+// The engine's part only: runs the player loop with a GameObject holding the game's start (GameSession),
+// presses the keys of the two local players and prints what the game shows.
 using System;
 using UnityEngine;
 
 public static class Program
 {
+	static readonly int[] health = new int[4];
+
+	static string cycle = "", phases = "";
+
+	static bool picked, moment;
+
+	static void Say(string text)
+	{
+		Console.WriteLine("[example] frame " + Time.frameCount + ": " + text);
+	}
+
+	// One frame, then what changed on screen.
+	static void Step(int frames)
+	{
+		for (int n = 0; n < frames; n++)
+		{
+			PlayerLoop.Frame();
+			GameSession session = GameSession.Instance();
+			if (!MatchManager.AreFightsReady())
+			{
+				picked = false;
+				continue;
+			}
+			for (int i = 0; i < 4; i++)
+			{
+				Character c = MatchManager.GetFight(i);
+				if (!picked)
+				{
+					Say("pick: player " + (i / 2) + " fighter " + (i % 2 + 1) + " is " + c.name);
+					health[i] = c.GetHealth();
+				}
+				if (c.GetHealth() != health[i])
+				{
+					Say("hit: " + c.name + " " + (c.GetHealth() - health[i]) + " -> health " + c.GetHealth() + (c.IsDead() ? " (down)" : ""));
+					health[i] = c.GetHealth();
+					if (Time.frameCount > 39300 && Time.frameCount < 39500) for (int k = 0; k < 4; k++) { Character d = MatchManager.GetFight(k); Say(d.name + " " + d.transform.position + " w " + d.Weapon.transform.position + " act " + d.gameObject.activeSelf + " dead " + d.IsDead()); }
+				}
+			}
+			picked = true;
+			string state = MatchManager.GetPhaseController() ? MatchManager.GetPhaseController().GetState().ToString() : "";
+			if (state != cycle)
+			{
+				Say("day/night cycle: " + (cycle = state));
+			}
+			string p = session.GetPlayer(true).Phase + " / " + session.GetPlayer(false).Phase;
+			if (p != phases)
+			{
+				Say("player phases: " + (phases = p));
+			}
+			BehaviorController bc = BehaviorController.Instance();
+			if (bc && bc.IsPlaying() != moment && (moment = bc.IsPlaying()))
+			{
+				Say("moment on " + bc.Target.name);
+			}
+		}
+	}
+
+	static void Press(params KeyCode[] keys)
+	{
+		foreach (KeyCode key in keys)
+		{
+			Input.SetKey(key, true);
+		}
+		Step(1);
+		foreach (KeyCode key in keys)
+		{
+			Input.SetKey(key, false);
+		}
+		Step(4);
+	}
+
 	public static int Main(string[] args)
 	{
+		if (args.Length > 0 && args[0] == "pool")
+		{
+			return PoolExample.Run();
+		}
 		PlayerLoop.Reset();
-		GameSession session = new GameObject("GameSession").AddComponent<GameSession>();
-		Console.WriteLine("[example] GameSession started: " + (session != null));
-		PlayerLoop.Frames(120);
-		Console.WriteLine("[example] ran " + Time.frameCount + " frames, " + Time.time.ToString("0.00") + " s of game time");
+		new GameObject("GameSession").AddComponent<GameSession>();
+		Step(3);
+		Say("boards open: " + MatchManager.GetLeftBoard().IsOpen + " / " + MatchManager.GetRightBoard().IsOpen);
+		// Player 0 (WASD, J) and player 1 (arrows, keypad 1) each move the cursor and confirm two fighters.
+		Press(KeyCode.D, KeyCode.LeftArrow);
+		Press(KeyCode.J, KeyCode.Keypad1);
+		Press(KeyCode.J, KeyCode.Keypad1);
+		// The fight: both aim at the other and hold fire; the frames run without pause until the end screen.
+		Input.SetKey(KeyCode.D, true);
+		Input.SetKey(KeyCode.J, true);
+		Input.SetKey(KeyCode.LeftArrow, true);
+		Input.SetKey(KeyCode.Keypad1, true);
+		DateTime started = DateTime.Now;
+		while (Time.frameCount < 60000 && !HudController.GetInstance().timerView.gameObject.activeSelf)
+		{
+			Step(1);
+		}
+		Say("ran the fight in " + (DateTime.Now - started).TotalSeconds.ToString("0.0") + " s");
+		Input.SetKey(KeyCode.J, false);
+		Input.SetKey(KeyCode.Keypad1, false);
 		return 0;
 	}
 }

@@ -40,6 +40,7 @@ public partial class Character
 		character.BodyPart = bodyPart;
 		character.Weapon = Character.BuildWeapon(slot);
 		character.Weapon.owner = character;
+		character.Weapon.GetComponent<HingeJoint2D>().connectedBody = root.GetComponent<Rigidbody2D>();
 		root.SetActive(true);
 		return character;
 	}

@@ -521,7 +521,7 @@ public partial class Character : MonoBehaviour, IMover
 
 	public bool HasEffect(HitType kind)
 	{
-		return this.actions.Has(kind);
+		return this.actions.Has(kind) || this.shownBuffs.Contains(kind);
 	}
 
 	public bool HasBuff(HitType kind)
@@ -607,6 +607,10 @@ public partial class Character : MonoBehaviour, IMover
 		this.input.Reload = reload;
 		this.input.Interact = interact;
 		this.input.Special = special;
+		if (special)
+		{
+			this.UseSpecial();
+		}
 	}
 
 	public void ApplyAim(Vector2 aim)
@@ -838,12 +842,17 @@ public partial class Character : MonoBehaviour, IMover
 	#region Simulation step
 
 	/// <summary>
-	/// Before physics: the weapon turns toward the aim, actions and entities take their step.
+	/// Before physics: the weapon turns toward the aim, actions and entities take their step (a
+	/// dead fighter's entities, its ragdoll parts, go on).
 	/// </summary>
 	public void BeforePhysicsStep()
 	{
 		if (!this.IsStanding())
 		{
+			if (this.isDead)
+			{
+				this.entities.Step();
+			}
 			return;
 		}
 		this.SyncPawn();
@@ -862,6 +871,10 @@ public partial class Character : MonoBehaviour, IMover
 	{
 		if (!this.IsStanding())
 		{
+			if (this.isDead)
+			{
+				this.entities.AfterStep();
+			}
 			return;
 		}
 		if (this.Weapon && !this.isWeaponThrowing)
@@ -967,6 +980,7 @@ public partial class Character : MonoBehaviour, IMover
 	public void SmallHurt(int amount, Vector2 normal, Vector2 foc)
 	{
 		this.TakeDamage(amount);
+		this.Show("SmallHurt", foc);
 	}
 
 	public void SilentHurt(int amount)
@@ -982,9 +996,24 @@ public partial class Character : MonoBehaviour, IMover
 	public void BigHurt(int amount, Vector2 normal, Vector2 foc, bool isMoment)
 	{
 		this.TakeDamage(amount);
+		this.Show("BigHurt", foc);
 		if (isMoment)
 		{
 			this.PlayMoment(BehaviorController.MomentKind.BigHurt, (float)amount / (float)this.stats.MaxHealth);
+		}
+	}
+
+	/// <summary>
+	/// Shows a result on the fighter (on every peer): an effect at the point, its sound and the
+	/// animator trigger of the same name.
+	/// </summary>
+	private void Show(string name, Vector2 point)
+	{
+		EffectPool.Spawn(name, point, Quaternion.identity);
+		AudioController.Play(name);
+		if (this.visuals && this.visuals.GetAnimator())
+		{
+			this.visuals.GetAnimator().SetTrigger(name);
 		}
 	}
 
@@ -1006,15 +1035,15 @@ public partial class Character : MonoBehaviour, IMover
 	public void StepDown(int amount, Vector2 normal, Vector2 foc)
 	{
 		this.TakeDamage(amount);
-		if (!this.isDead && !this.isKnockedDown)
-		{
-			this.Record(FightEventType.HitDownMoment);
-		}
+		this.Show("StepDown", foc);
+		this.PlayMoment(BehaviorController.MomentKind.BigHurt, (float)amount / (float)this.stats.MaxHealth);
+		this.isKnockedDown = true;
 	}
 
 	public void HitDown()
 	{
 		this.isKnockedDown = true;
+		this.PlayMoment(BehaviorController.MomentKind.BigHurt, 1f);
 	}
 
 	public void Heal(int amount)
@@ -1022,6 +1051,7 @@ public partial class Character : MonoBehaviour, IMover
 		if (!this.isDead)
 		{
 			this.health = Mathf.Clamp(this.health + amount, 0, this.stats.MaxHealth);
+			this.Show("Heal", base.transform.position);
 		}
 	}
 
@@ -1046,6 +1076,7 @@ public partial class Character : MonoBehaviour, IMover
 		}
 		this.isDead = true;
 		this.health = 0;
+		this.Show("Die", base.transform.position);
 		this.PlayMoment(BehaviorController.MomentKind.Die, 1f);
 		this.actions.StopAll();
 		this.entities.Clear();
@@ -1078,19 +1109,6 @@ public partial class Character : MonoBehaviour, IMover
 	public void RemoveBuff(HitType kind)
 	{
 		this.shownBuffs.Remove(kind);
-	}
-
-	/// <summary>
-	/// The special skill (ActionSa) and the ultimate (ActionUlt) of the fighter kind.
-	/// </summary>
-	public void ActionSa()
-	{
-		throw new NotImplementedException();
-	}
-
-	public void ActionUlt()
-	{
-		throw new NotImplementedException();
 	}
 
 	/// <summary>

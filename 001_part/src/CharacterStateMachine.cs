@@ -70,6 +70,19 @@ public class CharacterStateMachine : MonoBehaviour
 		this.ChangeState(typeof(T));
 	}
 
+	// The plain scene of the sample states: an owner with an Animator, in AnimatorResetState, and
+	// the light FlashlightState switches, under both names its Enter and Exit look up.
+	public static CharacterStateMachine Create()
+	{
+		GameObject owner = new GameObject("StateMachineOwner");
+		owner.AddComponent<Animator>();
+		new GameObject(StringDecoder.hax("InoXBQICAKw9PDCX")).AddComponent<Light>();
+		new GameObject(StringDecoder.hay("bkYKBDg6CIUyNDS8")).AddComponent<Light>();
+		CharacterStateMachine machine = owner.AddComponent<CharacterStateMachine>();
+		machine.ChangeState<AnimatorResetState>();
+		return machine;
+	}
+
 	private void Awake()
 	{
 		if (!this.Owner)

@@ -13,6 +13,8 @@ public static class EffectCategory
 		Moment
 	}
 
+	private static float earthquakeStartTime;
+
 	private static float earthquakeEndTime;
 
 	public static float GetTime(ChannelKind channel = ChannelKind.General)
@@ -61,12 +63,20 @@ public static class EffectCategory
 	/// </summary>
 	public static void StartEarthquake(float seconds)
 	{
-		earthquakeEndTime = Mathf.Max(earthquakeEndTime, EffectCategory.GetTime() + seconds);
+		float now = EffectCategory.GetTime();
+		if (EffectCategory.GetEarthquakeRemainingTime() <= 0f)
+		{
+			earthquakeStartTime = now;
+			earthquakeEndTime = now;
+		}
+		earthquakeEndTime = Mathf.Max(earthquakeEndTime, now + seconds);
 	}
 
+	// None while the clock is before the quake's start (the engine's time was reset since).
 	public static float GetEarthquakeRemainingTime()
 	{
-		return Mathf.Max(0f, earthquakeEndTime - EffectCategory.GetTime());
+		float now = EffectCategory.GetTime();
+		return (now < earthquakeStartTime) ? 0f : Mathf.Max(0f, earthquakeEndTime - now);
 	}
 
 	public static float bls() => EffectCategory.GetRealTime();

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Spawns effects by name. The effects are blank placeholders: a GameObject with a particle system
-/// and a HitEffect, which plays and releases itself.
+/// (its overlaps can be scanned) and a HitEffect, which plays and releases itself.
 /// </summary>
 public static class EffectPool
 {
@@ -26,6 +26,7 @@ public static class EffectPool
 		ParticleSystem particles = gameObject.AddComponent<ParticleSystem>();
 		ParticleSystem.MainModule main = particles.main;
 		main.loop = false;
+		gameObject.AddComponent<ParticleOverlapScanner>();
 		return gameObject.AddComponent<HitEffect>();
 	}
 }

@@ -35,6 +35,11 @@ public class GameData : MonoBehaviour
 
 	public const int SlotCount = 6;
 
+	// The weapon skills of each fighter kind (slot): the special skill and the ultimate.
+	public static readonly HitType[] SaSkills = { HitType.ChargeShot, HitType.SpinningDamage, HitType.RotatingBlast, HitType.SpinBlade, HitType.VelocityDash, HitType.Toggle };
+
+	public static readonly HitType[] UltSkills = { HitType.BowAdvance, HitType.GuanDaoAdvance, HitType.QKYZ, HitType.PoisonRed, HitType.Targeting, HitType.Jian };
+
 	private static GameData Create()
 	{
 		GameObject root = new GameObject("GameData");

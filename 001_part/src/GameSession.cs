@@ -173,6 +173,7 @@ public class GameSession : MonoBehaviour
 		this.sessionObjects.Add(this.hud.gameObject);
 		this.views = im.Create(this.spawnDistance, this.assistHeight);
 		this.sessionObjects.Add(this.views.gameObject);
+		this.sessionObjects.Add(GameSession.CreateArena());
 		this.leftPlayer = new a3ftgPlayer(PlayerTeam.Left);
 		this.rightPlayer = new a3ftgPlayer(PlayerTeam.Right);
 		this.inputs.Clear();
@@ -230,6 +231,27 @@ public class GameSession : MonoBehaviour
 		hud.timerView = endScreen.AddComponent<FadeScreen>();
 		hudObject.SetActive(true);
 		return hud;
+	}
+
+	/// <summary>
+	/// The arena: a ground under the spawn sockets and a wall at each side, all on the Ground layer.
+	/// </summary>
+	private static GameObject CreateArena()
+	{
+		GameObject arena = new GameObject("Arena");
+		GameSession.CreateBlock(arena.transform, new Vector2(0f, -1.5f), new Vector2(30f, 1f));
+		GameSession.CreateBlock(arena.transform, new Vector2(-13.5f, 10f), new Vector2(1f, 24f));
+		GameSession.CreateBlock(arena.transform, new Vector2(13.5f, 10f), new Vector2(1f, 24f));
+		return arena;
+	}
+
+	private static void CreateBlock(Transform arena, Vector2 position, Vector2 size)
+	{
+		GameObject block = new GameObject("Ground");
+		block.layer = (int)PhysicsLayer.Ground;
+		block.transform.SetParent(arena, false);
+		block.transform.position = position;
+		block.AddComponent<BoxCollider2D>().size = size;
 	}
 
 	private static Text CreateText(Transform parent, string name)

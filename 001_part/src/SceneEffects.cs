@@ -119,8 +119,9 @@ public class ScalableBar : MonoBehaviour
 }
 
 /// <summary>
-/// A beam from bse (source) to bsf (target) shown for a while (ckt): the object spans the two
-/// points along its x axis and hides itself when the time is up.
+/// A beam from bse (source) to bsf (target) shown for a while (ckt), shaking the camera as long
+/// (the falling attack strikes): the object spans the two points along its x axis and hides
+/// itself when the time is up.
 /// </summary>
 public class BeamEffect : MonoBehaviour
 {
@@ -138,6 +139,7 @@ public class BeamEffect : MonoBehaviour
 	public void ckt(float duration)
 	{
 		this.remaining = duration;
+		EffectCategory.StartEarthquake(duration);
 		base.gameObject.SetActive(true);
 		this.Follow();
 	}

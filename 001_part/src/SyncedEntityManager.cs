@@ -85,8 +85,9 @@ public class SyncedEntityManager
 
 	/// <summary>
 	/// A plain prefab: an inactive body (Rigidbody2D, without gravity) on the Prop0 layer with the
-	/// entity component and a child "Hitbox" holding a small collider, a sprite and its tint (a
-	/// ragdoll part also gets its "Indicator" child and camera target).
+	/// entity component and a child "Hitbox" holding a small collider (a trigger for the entities
+	/// that hit by trigger), a sprite and its tint, plus the children and links the entity's Awake
+	/// and steps use (a ground enemy carries a swing weapon, launched with it).
 	/// </summary>
 	private static GameObject BuildPrefab(LaunchType type)
 	{
@@ -100,34 +101,118 @@ public class SyncedEntityManager
 		hitbox.transform.SetParent(root.transform, false);
 		CircleCollider2D collider = hitbox.AddComponent<CircleCollider2D>();
 		collider.radius = 0.25f;
-		hitbox.AddComponent<SpriteRenderer>();
-		hitbox.AddComponent<FadeableEffect>();
+		SpriteRenderer sprite = hitbox.AddComponent<SpriteRenderer>();
+		FadeableEffect fader = hitbox.AddComponent<FadeableEffect>();
+		collider.isTrigger = type != LaunchType.TongQian && type != LaunchType.ThrownWeapon && type != LaunchType.GroundEnemy && type != LaunchType.SwingWeapon && type != LaunchType.RagdollPart;
 		Component entity = root.AddComponent(SyncedEntityManager.GetEntityType(type));
-		Inventory part = entity as Inventory;
-		if (part)
+		switch (type)
 		{
-			GameObject mark = new GameObject("Indicator");
-			mark.transform.SetParent(root.transform, false);
-			mark.SetActive(false);
-			part.Indicator = mark;
-			part.CameraTarget = hitbox.transform;
+		case LaunchType.Arrow:
+		case LaunchType.ArmorArrow:
+		case LaunchType.ArrowLightning:
+			((ActorState)entity).ignoresOwnWeapon = true;
+			((ActorState)entity).reducesDamage = type == LaunchType.ArmorArrow;
+			((ActorState)entity).causesShock = type == LaunchType.ArrowLightning;
+			break;
+		case LaunchType.RagdollPart:
+			((Inventory)entity).Indicator = SyncedEntityManager.Child(root, "Indicator");
+			((Inventory)entity).Indicator.SetActive(false);
+			((Inventory)entity).CameraTarget = hitbox.transform;
+			break;
+		case LaunchType.SwingWeapon:
+			hitbox.layer = (int)PhysicsLayer.WeaponHeadCollider;
+			body.bodyType = RigidbodyType2D.Kinematic;
+			root.AddComponent<HingeJoint2D>();
+			((SwingWeapon)entity).WeaponHeadCollider = collider;
+			break;
+		case LaunchType.GroundEnemy:
+		{
+			GroundEnemy enemy = (GroundEnemy)entity;
+			hitbox.layer = (int)PhysicsLayer.GetChangeAndBuff;
+			GameObject visual = SyncedEntityManager.Child(root, "Visual");
+			CharacterAnimator animator = visual.AddComponent<CharacterAnimator>();
+			visual.AddComponent<Animator>();
+			visual.AddComponent<BuffController>();
+			animator.bodyRenderer = animator.headRenderer = enemy.BoundsRenderer = enemy.TargetAnchor = sprite;
+			GameObject weapon = UnityEngine.Object.Instantiate<GameObject>(SyncedEntityManager.GetPrefab(LaunchType.SwingWeapon), root.transform);
+			weapon.transform.localPosition = new Vector3(1f, 0f);
+			weapon.SetActive(true);
+			enemy.Weapon = weapon.GetComponent<SwingWeapon>();
+			enemy.Pivot = weapon.transform;
+			break;
+		}
+		case LaunchType.ThrownWeapon:
+			SyncedEntityManager.Child(hitbox, "Trail").AddComponent<MotionTrail>();
+			hitbox.AddComponent<SpriteTrail.SpriteTrail>();
+			break;
+		case LaunchType.Tower:
+		{
+			ScoreRecord tower = (ScoreRecord)entity;
+			tower.HasAttack = tower.HasHeal = true;
+			SyncedEntityManager.Child(root, "KW5pbWF0ZWRQYXJ0");
+			tower.attackLine = SyncedEntityManager.Child(root, "AttackLine").AddComponent<LineRenderer>();
+			tower.healLine = SyncedEntityManager.Child(root, "HealLine").AddComponent<LineRenderer>();
+			tower.attackLine.material = tower.healLine.material = new Material(Shader.Find("Sprites/Default"));
+			tower.attackBurst = SyncedEntityManager.Child(root, "AttackBurst").AddComponent<ParticleSystem>();
+			tower.healBurst = SyncedEntityManager.Child(root, "HealBurst").AddComponent<ParticleSystem>();
+			tower.attackCharge = SyncedEntityManager.Child(root, "AttackCharge").AddComponent<ParticleSystem>();
+			tower.healCharge = SyncedEntityManager.Child(root, "HealCharge").AddComponent<ParticleSystem>();
+			tower.attackEffect = SyncedEntityManager.Child(root, "AttackBeam").AddComponent<BeamEffect>();
+			tower.healEffect = SyncedEntityManager.Child(root, "HealBeam").AddComponent<BeamEffect>();
+			break;
+		}
+		case LaunchType.DamageAura:
+			((DamageAura)entity).Sparks = hitbox.AddComponent<ParticleSystem>();
+			((DamageAura)entity).RotatingCollider = collider;
+			break;
+		case LaunchType.PoisonCloud:
+		{
+			GameObject cloud = SyncedEntityManager.Child(root, "Cloud");
+			ParticleSystem particles = cloud.AddComponent<ParticleSystem>();
+			ParticleSystem.MainModule main = particles.main;
+			main.loop = false;
+			main.startSize = 4f;
+			cloud.AddComponent<ParticleOverlapScanner>();
+			((PoisonCloud)entity).particleSystems = new ParticleSystem[] { particles };
+			break;
+		}
+		case LaunchType.ShrinkingHazard:
+		{
+			ShrinkingHazard hazard = (ShrinkingHazard)entity;
+			hazard.AnimatedPart = hitbox.transform;
+			hazard.Particles = hitbox.AddComponent<ParticleSystem>();
+			hitbox.AddComponent<ParticleSystemRenderer>();
+			hazard.hitbox = collider;
+			hazard.fader = fader;
+			break;
+		}
 		}
 		UnityEngine.Object.DontDestroyOnLoad(root);
 		return root;
 	}
 
+	private static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
 	/// <summary>
-	/// Makes an entity of a launch type at a position and z angle with its initial state.
+	/// Makes an entity of a launch type at a position and z angle with its initial state (entities
+	/// inside it get their own session ids).
 	/// </summary>
 	public SyncedEntity Launch(LaunchType type, Vector2 position, float angle, ISerializable initState)
 	{
 		GameObject instance = UnityEngine.Object.Instantiate<GameObject>(SyncedEntityManager.GetPrefab(type), position, Quaternion.Euler(0f, 0f, angle));
 		instance.SetActive(true);
-		SyncedEntity entity = instance.GetComponent<SyncedEntity>();
-		int sessionId = this.nextSessionId++;
-		this.entities[sessionId] = entity;
-		entity.Initialize(sessionId, (int)type, initState, this.owner);
-		return entity;
+		foreach (SyncedEntity part in instance.GetComponentsInChildren<SyncedEntity>())
+		{
+			int sessionId = this.nextSessionId++;
+			this.entities[sessionId] = part;
+			part.Initialize(sessionId, (int)type, initState, this.owner);
+		}
+		return instance.GetComponent<SyncedEntity>();
 	}
 
 	public Dictionary<int, SyncedEntity> GetEntities()

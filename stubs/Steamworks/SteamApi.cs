@@ -7,7 +7,7 @@ namespace Steamworks
 	/// <summary>SteamMatchmaking.</summary>
 	public static class se
 	{
-		/// <summary>Creates a lobby owned by the local user: a LobbyCreatedResult call result, then a LobbyEnteredResult callback.</summary>
+		/// <summary>Creates a lobby owned by the local user: a LobbyEnteredResult callback, then a LobbyCreatedResult call result.</summary>
 		public static SteamAPICall_t CreateLobby(LobbyType eLobbyType, int cMaxMembers)
 		{
 			if (!SteamStandIn.LoggedOn || cMaxMembers < 1)
@@ -18,17 +18,17 @@ namespace Steamworks
 				});
 			}
 			SteamStandIn.Lobby lobby = SteamStandIn.NewLobby(SteamStandIn.LocalUser, eLobbyType, cMaxMembers);
-			SteamAPICall_t call = CallbackRegistry.PostCallResult(new LobbyCreatedResult
-			{
-				dmx = ResultCode.OK,
-				drk = lobby.Id.m_SteamID
-			});
+			// As in Steam, the LobbyEnter callback arrives before the LobbyCreated call result.
 			CallbackRegistry.PostCallback(new LobbyEnteredResult
 			{
 				drk = lobby.Id.m_SteamID,
 				dro = 1U
 			});
-			return call;
+			return CallbackRegistry.PostCallResult(new LobbyCreatedResult
+			{
+				dmx = ResultCode.OK,
+				drk = lobby.Id.m_SteamID
+			});
 		}
 
 		/// <summary>JoinLobby: the local user enters the lobby; the LobbyEnteredResult (call result and callback) carries the response.</summary>

@@ -277,6 +277,10 @@ namespace UnityEngine
 			foreach (KeyValuePair<Component, Component> pair in pairs)
 			{
 				pair.Value.OnEngineAdded();
+				if (pair.Value is MonoBehaviour mb)
+				{
+					PlayerLoop.Register(mb);
+				}
 			}
 			if (root.activeInHierarchy)
 			{

@@ -28,30 +28,6 @@ public class PoolTests
 		return pool;
 	}
 
-	// Collects the errors the engine logs while it is alive.
-	private sealed class ErrorLog : System.IDisposable
-	{
-		public readonly List<string> Messages = new List<string>();
-
-		public ErrorLog()
-		{
-			Debug.Logged += this.OnLogged;
-		}
-
-		private void OnLogged(LogType type, string message)
-		{
-			if (type == LogType.Error || type == LogType.Exception)
-			{
-				this.Messages.Add(message);
-			}
-		}
-
-		public void Dispose()
-		{
-			Debug.Logged -= this.OnLogged;
-		}
-	}
-
 	[Fact]
 	public void J1_SpawnPoolSpawnsDespawnsAndReusesCopies()
 	{
@@ -205,9 +181,8 @@ public class PoolTests
 	[Fact]
 	public void J4_PreRuntimePoolItemJoinsItsPoolAtStart()
 	{
-		PlayerLoop.Reset();
-		using ErrorLog log = new ErrorLog();
-		List<string> errors = log.Messages;
+		using TestWorld world = new TestWorld();
+		List<string> errors = world.Errors;
 		GameObject prefab = Prefab("Coin");
 		SpawnPool pool = MakePool("Items", new PrefabPool(prefab.transform) { preloadAmount = 0 });
 		PrefabPool coins = pool.FindPrefabPool(prefab.transform);
@@ -245,9 +220,8 @@ public class PoolTests
 	[Fact]
 	public void PoolErrorPaths()
 	{
-		PlayerLoop.Reset();
-		using ErrorLog log = new ErrorLog();
-		List<string> errors = log.Messages;
+		using TestWorld world = new TestWorld();
+		List<string> errors = world.Errors;
 		GameObject prefab = Prefab("Rock");
 		SpawnPool pool = MakePool("Rocks", new PrefabPool(prefab.transform) { preloadAmount = 1 });
 		Transform rock = pool.Spawn(prefab.transform, Vector3.zero, Quaternion.identity);

@@ -333,6 +333,7 @@ namespace UnityEngine
 		{
 			foreach (ParticleSystem ps in this.Family(withChildren))
 			{
+				ps.SyncActive();
 				if (ps.emitting || ps.clock < ps.deadline || ps.custom != null)
 				{
 					return true;
@@ -378,6 +379,17 @@ namespace UnityEngine
 		/// <summary>Advances the clock; plays on activation (playOnAwake), ends a non-looping run after duration + lifetime.</summary>
 		internal void Tick(float dt)
 		{
+			bool active = this.SyncActive();
+			if (!active || this.paused)
+			{
+				return;
+			}
+			this.Advance(dt);
+		}
+
+		// Plays on activation (playOnAwake) at once, as the engine does, not at the next tick.
+		private bool SyncActive()
+		{
 			bool active = this.gameObject.activeInHierarchy;
 			if (active != this.wasActive)
 			{
@@ -392,10 +404,11 @@ namespace UnityEngine
 					this.Clear(false);
 				}
 			}
-			if (!active || this.paused)
-			{
-				return;
-			}
+			return active;
+		}
+
+		private void Advance(float dt)
+		{
 			this.clock += dt * this.m_SimulationSpeed;
 			if (this.emitting)
 			{
@@ -422,5 +435,11 @@ namespace UnityEngine
 	public class ParticleSystemRenderer : Renderer
 	{
 		public Material trailMaterial;
+
+		// A new particle renderer draws with the engine's default particle material.
+		public ParticleSystemRenderer()
+		{
+			this.sharedMaterial = new Material(Shader.Find("Particles/Standard Unlit"));
+		}
 	}
 }

@@ -150,5 +150,6 @@ namespace UnityEngine
 		public Vector2 connectedAnchor;
 		public bool useLimits;
 		public bool useMotor;
+		public bool enableCollision;
 	}
 }

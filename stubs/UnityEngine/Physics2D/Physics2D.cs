@@ -122,7 +122,7 @@ namespace UnityEngine
 					Collider2D b = live[j];
 					Rigidbody2D ra = owners[i];
 					Rigidbody2D rb = owners[j];
-					if ((ra == null && rb == null) || (ra != null && ra == rb) || ignoredPairs.Contains(Key(a, b)) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer))
+					if ((ra == null && rb == null) || (ra != null && ra == rb) || ignoredPairs.Contains(Key(a, b)) || Jointed(ra, rb) || Jointed(rb, ra) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer))
 					{
 						continue;
 					}
@@ -161,6 +161,13 @@ namespace UnityEngine
 				}
 			}
 			return true;
+		}
+
+		// Bodies joined by a joint do not collide unless the joint enables it.
+		static bool Jointed(Rigidbody2D a, Rigidbody2D b)
+		{
+			HingeJoint2D joint = a != null && b != null ? a.GetComponent<HingeJoint2D>() : null;
+			return joint != null && joint.enabled && !joint.enableCollision && joint.connectedBody == b;
 		}
 
 		static bool IsDynamic(Rigidbody2D rb)

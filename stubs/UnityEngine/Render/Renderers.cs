@@ -118,6 +118,12 @@ namespace UnityEngine
 		public SpriteDrawMode drawMode;
 		public Vector2 size = new Vector2(1f, 1f);
 
+		// A new sprite renderer draws with the engine's default sprite material.
+		public SpriteRenderer()
+		{
+			this.sharedMaterial = new Material(Shader.Find("Sprites/Default"));
+		}
+
 		public override Bounds bounds
 		{
 			get

@@ -1,0 +1,242 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EntityTests
+{
+	private static T Launch<T>(Character owner, LaunchType type, Vector2 position, ISerializable state) where T : SyncedEntity
+	{
+		return (T)owner.Launch(type, position, 0f, state);
+	}
+
+	private static ActorState.ProjectileInitState Arrow(Vector2 velocity)
+	{
+		return new ActorState.ProjectileInitState { PowerLevel = 1f, Velocity = velocity };
+	}
+
+	[Fact]
+	public void J24_ArrowHitsTheOtherFighterAndSticksToThePartHit()
+	{
+		using Arena arena = new Arena();
+		ActorState arrow = Launch<ActorState>(arena.Left, LaunchType.Arrow, new Vector2(0f, 0f), Arrow(new Vector2(30f, 0f)));
+		arena.Step(10);
+		Assert.Equal(10000 - 1500, arena.Right.GetHealth());
+		Assert.False(arrow);
+		Assert.Empty(arena.Left.pb().vm());
+		Assert.Contains(arena.Right.ags.GetComponentsInChildren<HitEffect>(), e => e.name == "MHR0YWNoQXJyb3c=");
+		Launch<ActorState>(arena.Left, LaunchType.Arrow, arena.Right.Weapon.WeaponCollider.transform.position, Arrow(Vector2.zero));
+		arena.Step(1);
+		Assert.Empty(arena.Left.pb().vm());
+		Assert.Equal(10000 - 1500, arena.Right.GetHealth());
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void ArrowDamageIsHalvedOnItsOwnTeamAndAThirdWhenReduced()
+	{
+		using Arena arena = new Arena();
+		Launch<ActorState>(arena.Left, LaunchType.Arrow, arena.Left.transform.position, Arrow(Vector2.zero));
+		Launch<ActorState>(arena.Left, LaunchType.ArmorArrow, arena.Right.transform.position, Arrow(Vector2.zero));
+		arena.Step(2);
+		Assert.Equal(10000 - 750, arena.Left.GetHealth());
+		Assert.Equal(10000 - 500, arena.Right.GetHealth());
+	}
+
+	[Fact]
+	public void J25_TongQianBouncesAndEndsOnAWeaponHead()
+	{
+		using Arena arena = new Arena();
+		BouncingProjectile coin = Launch<BouncingProjectile>(arena.Left, LaunchType.TongQian, new Vector2(2f, 0f), new BouncingProjectile.VelocityState { Velocity = new Vector2(10f, 0f) });
+		arena.Step(20);
+		Assert.True(coin.GetComponent<Rigidbody2D>().velocity.x < 0f);
+		coin.transform.position = arena.Left.Weapon.WeaponCollider.transform.position;
+		arena.Step(2);
+		Assert.False(coin);
+		Assert.NotNull(GameObject.Find("투척용도끼_파괴_폭발"));
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J26_MineBlowsUpOnAFighterOrAfterFiveMetres()
+	{
+		using Arena arena = new Arena();
+		Launch<Mine>(arena.Left, LaunchType.Mine, new Vector2(0f, 0f), new Mine.MineImpact { Scale = 1f, Velocity = new Vector2(10f, 0f) });
+		Mine far = Launch<Mine>(arena.Left, LaunchType.Mine, new Vector2(0f, 2f), new Mine.MineImpact { Scale = 1f, Velocity = new Vector2(0f, 10f) });
+		arena.Step(25);
+		Assert.Equal(10000 - 1000, arena.Right.GetHealth());
+		Assert.True(far);
+		arena.Step(10);
+		Assert.False(far);
+		Assert.Empty(arena.Left.pb().vm());
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J27_MissileAcceleratesAndEndsOutsideTheArena()
+	{
+		using Arena arena = new Arena();
+		Missile missile = Launch<Missile>(arena.Left, LaunchType.Missile, new Vector2(0f, 3f), new Missile.DirectionState { Direction = Vector2.right });
+		arena.Step(10);
+		float speed = missile.GetComponent<Rigidbody2D>().velocity.x;
+		arena.Step(10);
+		Assert.True(missile.GetComponent<Rigidbody2D>().velocity.x > speed);
+		arena.Step(100);
+		Assert.False(missile);
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J28_SwordsComeOutToTheirSlotsAndHit()
+	{
+		using Arena arena = new Arena();
+		arena.Left.ApplyStatus(ActionBase4.ActionKind.Jian, 5f);
+		arena.Step(40);
+		SwordRingAction ring = (SwordRingAction)arena.Left.pe(ActionBase4.ActionKind.Jian);
+		QuestLog[] swords = arena.Left.pb().vm().Values.OfType<QuestLog>().ToArray();
+		Assert.Equal(7, swords.Length);
+		Assert.All(swords, s => Assert.Equal((Vector2)ring.Slots()[s.SlotIndex].position, (Vector2)s.transform.position));
+		arena.Right.Weapon.gameObject.SetActive(false);
+		arena.Right.transform.position = arena.Left.transform.position + new Vector3(0f, -1.6f);
+		arena.Step(60);
+		int hits = 7 - arena.Left.pb().vm().Values.OfType<QuestLog>().Count();
+		Assert.True(hits > 0);
+		Assert.Equal(10000 - 750 * hits, arena.Right.GetHealth());
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J29_SwingWeaponHurtsWhatItTouchesAndEndsWhenBroken()
+	{
+		using Arena arena = new Arena();
+		SwingWeapon weapon = Launch<SwingWeapon>(arena.Left, LaunchType.SwingWeapon, Vector2.zero, null);
+		for (int i = 0; i < 3; i++)
+		{
+			weapon.transform.position = arena.Right.transform.position + new Vector3(0.6f, 0f);
+			arena.Step(1);
+		}
+		Assert.True(arena.Right.GetHealth() < 10000);
+		weapon.IsBroken = true;
+		arena.Step(1);
+		Assert.False(weapon);
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J30_GroundEnemyBouncesTakesDamageAndDies()
+	{
+		using Arena arena = new Arena();
+		GroundEnemy enemy = Launch<GroundEnemy>(arena.Left, LaunchType.GroundEnemy, arena.Right.transform.position + new Vector3(0.55f, 2f), new GroundEnemy.VelocityState { Velocity = new Vector2(0f, -10f) });
+		arena.Step(12);
+		Assert.True(enemy.Body().velocity.x > 5f);
+		Assert.True(arena.Right.IsKnockedDown());
+		for (int i = 0; i < 3; i++)
+		{
+			Launch<ActorState>(arena.Right, LaunchType.Arrow, enemy.transform.position, Arrow(Vector2.zero));
+			arena.Step(1);
+		}
+		arena.Step(2);
+		Assert.False(enemy);
+		Assert.False(enemy.Weapon);
+		Assert.Empty(arena.Left.pb().vm());
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J31_ThrownWeaponStopsOnAHitAndReturnsToTheWeapon()
+	{
+		using Arena arena = new Arena();
+		CharacterStats thrown = Launch<CharacterStats>(arena.Left, LaunchType.ThrownWeapon, Vector2.zero, new CharacterStats.ThrownVelocity { Velocity = new Vector2(10f, 0f) });
+		arena.Step(25);
+		Assert.Equal(CharacterStats.StatKind.Idle, thrown.State());
+		Assert.Equal(10000 - 2000, arena.Right.GetHealth());
+		thrown.Launch();
+		arena.Step(60);
+		Assert.False(thrown);
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J32_RagdollPartsFlyOffAndBounce()
+	{
+		using Arena arena = new Arena();
+		InputDispatcher.jm().jo(false);
+		arena.Right.sq(HurtType.OtherBigHurt, 20000, Vector2.zero, Vector2.up);
+		arena.Step(1);
+		Inventory[] parts = arena.Right.pb().vm().Values.OfType<Inventory>().ToArray();
+		Assert.True(parts[0].GetComponent<Rigidbody2D>().velocity.y > 0f);
+		Assert.True(parts[2].GetComponent<Rigidbody2D>().velocity.x < 0f);
+		arena.Step(70);
+		Assert.True(parts[2].GetComponent<Rigidbody2D>().velocity.x > 0f);
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J33_TowerAttacksAndHealsEverySixtyTicksUntilItsLifetimeEnds()
+	{
+		using Arena arena = new Arena();
+		arena.Right.transform.position = new Vector3(-4f, 3f);
+		InputDispatcher.jm().jo(false);
+		arena.Left.sq(HurtType.SilentHurt, 1000, Vector2.zero, Vector2.zero);
+		ScoreRecord tower = Launch<ScoreRecord>(arena.Left, LaunchType.Tower, new Vector2(-4f, 1.5f), new ScoreRecord.TowerVelocity());
+		arena.Step(62);
+		Assert.Equal(10000 - 400, arena.Right.GetHealth());
+		Assert.Equal(9000 + 300, arena.Left.GetHealth());
+		arena.Step(420);
+		Assert.Empty(arena.Left.pb().vm());
+		Assert.False(tower);
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J34_DamageAuraHurtsAndShocksTheFighterInside()
+	{
+		using Arena arena = new Arena();
+		DamageAura aura = Launch<DamageAura>(arena.Left, LaunchType.DamageAura, arena.Right.transform.position, null);
+		aura.TargetCollider = arena.Right.GetComponent<Collider2D>();
+		arena.Step(3);
+		Assert.Equal(10000 - 2 * 15, arena.Right.GetHealth());
+		Assert.True(arena.Right.HasEffect(ActionBase4.ActionKind.Shock));
+		arena.Step(50);
+		Assert.Empty(arena.Left.pb().vm());
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J35_PoisonCloudHurtsAndPoisonsOnce()
+	{
+		using Arena arena = new Arena();
+		Launch<PoisonCloud>(arena.Left, LaunchType.PoisonCloud, arena.Right.transform.position, null);
+		arena.Step(30);
+		Assert.Equal(10000 - 1250, arena.Right.GetHealth());
+		Assert.Equal(0, arena.Right.GetEnergy());
+		Assert.True(arena.Right.HasEffect(ActionBase4.ActionKind.PoisonRed));
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void J36_HazardCreepsToTheOpponentAndHurtsUntilItsLifetimeEnds()
+	{
+		using Arena arena = new Arena();
+		ShrinkingHazard hazard = Launch<ShrinkingHazard>(arena.Left, LaunchType.ShrinkingHazard, new Vector2(3.6f, 0.5f), null);
+		arena.Step(30);
+		Assert.Equal(3.8f, hazard.transform.position.x, 2);
+		Assert.True(arena.Right.GetHealth() < 10000);
+		arena.Step(571);
+		Assert.Empty(arena.Left.pb().vm());
+		Assert.Empty(arena.World.Errors);
+	}
+
+	[Fact]
+	public void EntityStatesRoundTripThroughTheManager()
+	{
+		using Arena arena = new Arena();
+		Mine mine = Launch<Mine>(arena.Left, LaunchType.Mine, new Vector2(0f, 2f), new Mine.MineImpact { Velocity = new Vector2(0f, 3f) });
+		arena.Step(2);
+		var states = arena.Left.pb().CaptureStates();
+		Vector3 position = mine.transform.position;
+		arena.Step(5);
+		arena.Left.pb().RestoreStates(states);
+		Assert.Equal(position, mine.transform.position);
+		Assert.Equal(new Vector2(0f, 3f), mine.GetComponent<Rigidbody2D>().velocity);
+	}
+}

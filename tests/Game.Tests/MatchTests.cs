@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests
+{
+	internal static void Press(KeyCode key, int frames = 4)
+	{
+		Input.SetKey(key, true);
+		PlayerLoop.Frame();
+		Input.SetKey(key, false);
+		PlayerLoop.Frames(frames);
+	}
+
+	internal static void StartSession(CSteamID lobby = default(CSteamID))
+	{
+		LobbyClient.Leave();
+		if (lobby.m_SteamID != 0)
+		{
+			LobbyClient.Join(lobby);
+		}
+		new GameObject("GameSession").AddComponent<GameSession>();
+		PlayerLoop.Frames(5);
+	}
+
+	// Both local players pick two fighters on their boards (left: 1, 2; right: 1, 2 with the other skin).
+	internal static void StartLocalFight()
+	{
+		StartSession();
+		foreach (KeyCode key in new[] { KeyCode.D, KeyCode.J, KeyCode.J, KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.Keypad1, KeyCode.Keypad1 })
+		{
+			MatchTests.Press(key);
+		}
+		PlayerLoop.Frames(5);
+	}
+
+	private static int FramesUntil(Func<bool> done)
+	{
+		int frames = 0;
+		while (!done() && frames < 5000)
+		{
+			PlayerLoop.Frame();
+			frames++;
+		}
+		return frames;
+	}
+
+	private static void FromPeer(CSteamID peer, NetMessage message)
+	{
+		SteamStandIn.RemoteSend(peer, SteamStandIn.LocalUser, MessageSender.Serialize(message), 0);
+	}
+
+	private static CardEvent Card(ActionType type, bool isHost, int index, int target)
+	{
+		return new CardEvent { Type = type, isHost = isHost, index = index, target = target };
+	}
+
+	private static StateSnapshotMessage States(params CardEvent[] cards)
+	{
+		StateSnapshotMessage message = new StateSnapshotMessage();
+		message.bet.s.AddRange(cards);
+		return message;
+	}
+
+	private static int Slot(PlayerSelectPanel board) => board.GetSelectedButton.GetSlotIndex();
+
+	[Fact]
+	public void BoardsMoveSkipTheirOwnPickConfirmWithTheSkinRuleAndCancel()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartSession();
+		PlayerSelectPanel left = MatchManager.GetLeftBoard();
+		PlayerSelectPanel right = MatchManager.GetRightBoard();
+		Assert.True(left.IsOpen && right.IsOpen);
+		Assert.Equal(3, MatchTests.Slot(right));
+		MatchTests.Press(KeyCode.D);
+		MatchTests.Press(KeyCode.J);
+		Assert.Equal(2, MatchTests.Slot(left));
+		MatchTests.Press(KeyCode.A);
+		Assert.Equal(0, MatchTests.Slot(left));
+		MatchTests.Press(KeyCode.K);
+		left.GetResults(out var picks);
+		Assert.Empty(picks);
+		Assert.Equal(1, MatchTests.Slot(left));
+		MatchTests.Press(KeyCode.J);
+		MatchTests.Press(KeyCode.UpArrow);
+		MatchTests.Press(KeyCode.RightArrow);
+		MatchTests.Press(KeyCode.Keypad1);
+		left.GetResults(out picks);
+		right.GetResults(out var rightPicks);
+		Assert.Equal((1, 0), (picks[0].ButtonIndex, picks[0].SkinIndex));
+		Assert.Equal((1, 1), (rightPicks[0].ButtonIndex, rightPicks[0].SkinIndex));
+		Assert.Empty(world.Errors);
+	}
+
+	[Fact]
+	public void HostTurnsDriveBoardsAndFightersAndBroadcastSnapshots()
+	{
+		using var world = new TestWorld();
+		CSteamID client = SteamStandIn.AddUser("Client");
+		CSteamID lobby = SteamStandIn.RemoteCreateLobby(SteamStandIn.LocalUser, LobbyType.FriendsOnly, 2);
+		SteamStandIn.RemoteJoin(client, lobby);
+		MatchTests.StartSession(lobby);
+		// The client (right board) presses up, right, confirm, confirm while the host picks with D, J, J.
+		KeyCode[] hostKeys = { KeyCode.D, KeyCode.J, KeyCode.J, KeyCode.None };
+		for (int i = 0; i < 4; i++)
+		{
+			Input.SetKey(hostKeys[i], true);
+			MatchTests.FromPeer(client, new ho { be = i == 0, bg = i == 1, Confirm = i >= 2 });
+			PlayerLoop.Frame();
+			Input.SetKey(hostKeys[i], false);
+			for (int f = 0; f < 4; f++)
+			{
+				MatchTests.FromPeer(client, new ho());
+				PlayerLoop.Frame();
+			}
+		}
+		Assert.True(MatchTests.FramesUntil(MatchManager.AreFightsReady) < 10);
+		Input.SetKey(KeyCode.D, true);
+		for (int f = 0; f < 10; f++)
+		{
+			MatchTests.FromPeer(client, new EntityMessage { bl = 2, n = Vector2.up });
+			PlayerLoop.Frame();
+		}
+		MomentDriver.HudController().PrepareMomentTurn();
+		MomentDriver.HudController().PrepareSimulatedMoment();
+		MomentDriver.HudController().RunSimulatedMoment(false);
+		List<NetMessage> sent = SteamStandIn.TakeSent(client).Select(p => MessageSender.Deserialize(p.Data, 0)).ToList();
+		Assert.Contains(sent.OfType<StateSnapshotMessage>(), m => m.bet.s.Any(c => c.Type == ActionType.Confirm && !c.isHost));
+		EntitySnapshotMessage last = sent.OfType<EntitySnapshotMessage>().Last();
+		Assert.Equal(Vector2.right, last.bev.Aim);
+		Assert.Equal(Vector2.up, last.bex.Aim);
+		Assert.Equal(MatchManager.GetPhaseController().phaseTimer, last.bez.bbf);
+		Assert.Equal(BattleDayCycle.a.Day, last.bez.d);
+		Assert.Empty(world.Errors);
+	}
+
+	[Fact]
+	public void ClientAppliesTheHostsEventsAndSnapshots()
+	{
+		using var world = new TestWorld();
+		CSteamID host = SteamStandIn.AddUser("Host");
+		CSteamID lobby = SteamStandIn.RemoteCreateLobby(host, LobbyType.FriendsOnly, 2);
+		se.JoinLobby(lobby);
+		MatchTests.StartSession(lobby);
+		MatchTests.FromPeer(host, new SetupMessage());
+		PlayerLoop.Frames(2);
+		MatchTests.FromPeer(host, MatchTests.States(MatchTests.Card(ActionType.Move, false, 4, -1)));
+		PlayerLoop.Frames(2);
+		Assert.Equal(4, MatchTests.Slot(MatchManager.GetRightBoard()));
+		MatchTests.FromPeer(host, MatchTests.States(MatchTests.Card(ActionType.Confirm, true, 0, 0), MatchTests.Card(ActionType.Confirm, true, 1, 1), MatchTests.Card(ActionType.Confirm, false, 3, 0), MatchTests.Card(ActionType.Confirm, false, 4, 1)));
+		MatchTests.FromPeer(host, new FightsMessage { LeftFirst = new Character.CreateData(0, 0, true), LeftSecond = new Character.CreateData(1, 1, true), RightFirst = new Character.CreateData(2, 3, true), RightSecond = new Character.CreateData(3, 4, true) });
+		MatchTests.FromPeer(host, new PlayerPhaseMessage { IsLeft = true, Phase = a3ftgPlayer.PlayerPhase.FirstPawnFight });
+		MatchTests.FromPeer(host, new PlayerPhaseMessage { IsLeft = false, Phase = a3ftgPlayer.PlayerPhase.FirstPawnFight });
+		PlayerLoop.Frames(3);
+		EntitySnapshotMessage snapshot = new EntitySnapshotMessage();
+		snapshot.bev = new ga(0) { Standing = true, BodyPosition = new Vector2(-3f, 2f), Aim = Vector2.left };
+		snapshot.bez = new hc { bbf = 50, d = BattleDayCycle.a.Day };
+		StateSnapshotMessage states = new StateSnapshotMessage();
+		states.bet.q.Add(new EntityRecord { EntityId = 2, PayloadKind = FightEventType.DieMoment });
+		MatchTests.FromPeer(host, snapshot);
+		MatchTests.FromPeer(host, states);
+		PlayerLoop.Frame();
+		Character fighter = MatchManager.GetFight(0);
+		Assert.Equal(new Vector3(-3f, 2f, 0f), fighter.transform.position);
+		Assert.Equal(Vector2.left, fighter.pm());
+		Assert.Equal(50, MatchManager.GetPhaseController().phaseTimer);
+		Assert.True(MatchManager.GetFight(2).IsDead());
+		Assert.False(Character.agg);
+		Assert.Empty(world.Errors);
+	}
+
+	[Fact]
+	public void DispatcherRoutesEventsAndPlaysOnlyTheFirstMomentByPriority()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		List<PhaseEvent> phases = new List<PhaseEvent> { new PhaseEvent { Type = PhaseEventType.FadeInNight } };
+		List<EntityRecord> records = new List<EntityRecord>
+		{
+			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.BigHurtMoment, Payload = new HurtInfo { sendActionResult = 3000 } },
+			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.SmallHurt, Payload = new HurtInfo { sendActionResult = 100 } },
+			new EntityRecord { EntityId = 2, PayloadKind = FightEventType.DieMoment }
+		};
+		MomentDispatcher.ProcessMoments(phases, records);
+		Assert.True(MatchManager.GetPhaseController().chargeEffectRoot.gameObject.activeSelf);
+		Assert.Equal(9900, MatchManager.GetFight(0).GetHealth());
+		Assert.True(MatchManager.GetFight(2).IsDead());
+		Assert.Same(MatchManager.GetFight(2), BehaviorController.Instance().Target);
+		Assert.Empty(world.Errors);
+	}
+
+	[Fact]
+	public void DayNightCycleRunsItsPhasesHitsTheFighterOutsideAndFramesBoth()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		BattleDayCycle cycle = MatchManager.GetPhaseController();
+		Assert.Equal(0f, cycle.worldBounds.GetTargetCenter().x, 2);
+		Assert.True(cycle.worldBounds.GetTargetSize().x > 12f);
+		Assert.InRange(MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.a.FadeInNight), 1780, 1800);
+		Assert.Equal(1f, cycle.lightingController.Fill);
+		Assert.True(cycle.chargeEffectRoot.gameObject.activeSelf);
+		Assert.Equal(120, MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.a.PubgDown));
+		MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.a.FadeInDay);
+		Assert.Equal(10000 - 1500, MatchManager.GetFight(2).GetHealth());
+		Assert.Equal(10000, MatchManager.GetFight(0).GetHealth());
+		Assert.True(EffectCategory.GetEarthquakeRemainingTime() > 0f);
+		Assert.Equal(120, MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.a.Day));
+		MatchManager.GetFight(2).Die();
+		MatchManager.GetFight(3).Die();
+		PlayerLoop.Frame();
+		Assert.Equal(BattleDayCycle.a.Disable, cycle.GetState());
+		Assert.Empty(world.Errors);
+	}
+
+	[Fact]
+	public void WorldStateTellsTwoCapturesApart()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		WorldState before = new WorldState();
+		before.Capture();
+		WorldState same = new WorldState();
+		same.Capture();
+		Assert.Equal(4, before.Pawns.Count);
+		Assert.True(WorldState.IsMatch(before, same));
+		MatchManager.GetFight(0).transform.position += Vector3.right;
+		same.RecordStates();
+		Assert.False(WorldState.IsMatch(before, same));
+		Assert.Empty(world.Errors);
+	}
+
+	[Fact]
+	public void PendingStatesMergeInArrivalOrder()
+	{
+		PlayerLoop.Reset();
+		PendingQueues queues = new GameObject().AddComponent<PendingQueues>();
+		for (int i = 0; i < 3; i++)
+		{
+			queues.EnqueueState(MatchTests.States(MatchTests.Card(ActionType.Move, true, i, -1)));
+		}
+		Assert.True(queues.TryDequeueState(out StateSnapshotMessage merged));
+		Assert.Equal(new[] { 0, 1, 2 }, merged.bet.s.Select(c => c.index));
+		Assert.False(queues.TryDequeueState(out merged));
+	}
+
+	[Fact]
+	public void PendingInputsRepeatTheLastWhenStarvedAndSkipWhenFlooded()
+	{
+		PlayerLoop.Reset();
+		PendingQueues queues = new GameObject().AddComponent<PendingQueues>();
+		queues.EnqueueInput(new EntitySnapshotMessage { bj = 1 });
+		queues.TryDequeueInput(out EntitySnapshotMessage input);
+		queues.TryDequeueInput(out input);
+		Assert.Equal(1, input.bj);
+		for (int tick = 2; tick <= 5; tick++)
+		{
+			queues.EnqueueInput(new EntitySnapshotMessage { bj = tick });
+		}
+		List<int> handed = new List<int>();
+		for (int step = 0; step < 17; step++)
+		{
+			queues.EnqueueInput(new EntitySnapshotMessage { bj = 6 + step });
+			queues.TryDequeueInput(out input);
+			handed.Add(input.bj);
+		}
+		// Over its depth for more than fifteen steps: the two oldest are dropped at each step.
+		Assert.Equal(new[] { 16, 19, 22 }, handed.Skip(14));
+	}
+}

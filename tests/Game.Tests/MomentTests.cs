@@ -1,0 +1,102 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class MomentTests
+{
+	private static readonly Action<int>[] Moments =
+	{
+		team => ActionRouter.DieMoment(team),
+		team => ActionRouter.BigHurtMoment(team, new HurtInfo { sendActionResult = 5000 }),
+		team => ActionRouter.ActionUltMoment(team)
+	};
+
+	[Theory]
+	[InlineData(0, 0.6f, true)]
+	[InlineData(1, 0.965f, false)]
+	[InlineData(2, 0.31f, true)]
+	public void MomentPlaysItsCameraSequenceAndCompletes(int moment, float closestZoom, bool hidesHud)
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		CameraController camera = CameraController.Current();
+		GameObject hud = GameSession.bpz().bpy().HudRoot;
+		MomentTests.Moments[moment](2);
+		float zoom = 1f;
+		float dark = 0f;
+		bool hidden = false;
+		int frames = 0;
+		while (!BehaviorController.Instance().IsCompleted() && frames++ < 120)
+		{
+			PlayerLoop.Frame();
+			zoom = Mathf.Min(zoom, camera.shakeStrength);
+			dark = Mathf.Max(dark, camera.chromaAmount);
+			hidden |= !hud.activeSelf;
+		}
+		PlayerLoop.Frames(3);
+		Assert.Equal(closestZoom, zoom, 0.01f);
+		Assert.True(dark > 0f);
+		Assert.Equal(hidesHud, hidden);
+		Assert.InRange(frames, 20, 90);
+		Assert.True(hud.activeSelf);
+		Assert.Equal((1f, 0f), (camera.shakeStrength, camera.chromaAmount));
+		Assert.Empty(world.Errors);
+	}
+
+	[Fact]
+	public void TaskStaysRunningUntilItsTimeAndAnInterruptedTaskEndsOnce()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		BehaviorController controller = BehaviorController.Instance();
+		Character fighter = MatchManager.GetFight(2);
+		ActionRouter.ActionUltMoment(2);
+		for (int i = 0; i < 50; i++)
+		{
+			controller.Tick();
+		}
+		GameObject hud = GameSession.bpz().bpy().HudRoot;
+		Assert.False(hud.activeSelf || controller.IsCompleted());
+		while (!hud.activeSelf)
+		{
+			PlayerLoop.Frame();
+		}
+		// A big hurt cuts the ultimate short in its exit: the exit ends once, before the new enter.
+		ActionRouter.BigHurtMoment(2, new HurtInfo { sendActionResult = 1000 });
+		Assert.False(controller.EffectRoot.activeSelf);
+		PlayerLoop.Frames(3);
+		Assert.False(fighter.ow().boe().bea);
+		PlayerLoop.Frames(40);
+		Assert.True(controller.IsCompleted() && fighter.ow().boe().bea);
+		Assert.Empty(world.Errors);
+	}
+
+	[Fact]
+	public void StateMachineSwitchesOnItsButtonAndHidesMeshes()
+	{
+		using var world = new TestWorld();
+		CharacterStateMachine machine = CharacterStateMachine.Create();
+		Animator animator = machine.Owner.GetComponent<Animator>();
+		Light off = GameObject.Find("InoXBQICAKw9PDCX").GetComponent<Light>();
+		Light on = GameObject.Find("bkYKBDg6CIUyNDS8").GetComponent<Light>();
+		animator.SetBool("UmJZBaMwCASDywKe", true);
+		// The two states spell the button differently (hidden strings): both are held.
+		Input.SetButton("PmlyZTE=", true);
+		Input.SetButton("/2lyZTE=", true);
+		PlayerLoop.Frames(2);
+		Assert.IsType<FlashlightState>(machine.Current());
+		Assert.False(off.enabled);
+		on.enabled = false;
+		Input.SetButton("PmlyZTE=", false);
+		Input.SetButton("/2lyZTE=", false);
+		PlayerLoop.Frame();
+		Assert.IsType<AnimatorResetState>(machine.Current());
+		Assert.True(on.enabled);
+		Assert.False(animator.GetBool("UmJZBaMwCASDywKe"));
+		SkinnedMeshRenderer mesh = new GameObject().AddComponent<SkinnedMeshRenderer>();
+		mesh.transform.SetParent(machine.transform);
+		machine.ChangeState<HideMeshState>();
+		Assert.False(mesh.enabled);
+		Assert.Empty(world.Errors);
+	}
+}
