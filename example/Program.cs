@@ -36,11 +36,11 @@ public static class Program
 					Say("pick: player " + (i / 2) + " fighter " + (i % 2 + 1) + " is " + c.name);
 					health[i] = c.GetHealth();
 				}
-				if (c.GetHealth() != health[i])
+				// Small continuous hits are summed up to 500.
+				if (health[i] - c.GetHealth() >= 500 || (c.GetHealth() == 0 && health[i] > 0))
 				{
-					Say("hit: " + c.name + " " + (c.GetHealth() - health[i]) + " -> health " + c.GetHealth() + (c.IsDead() ? " (down)" : ""));
+					Say("hit: " + c.name + " " + (c.GetHealth() - health[i]) + " -> health " + c.GetHealth());
 					health[i] = c.GetHealth();
-					if (Time.frameCount > 39300 && Time.frameCount < 39500) for (int k = 0; k < 4; k++) { Character d = MatchManager.GetFight(k); Say(d.name + " " + d.transform.position + " w " + d.Weapon.transform.position + " act " + d.gameObject.activeSelf + " dead " + d.IsDead()); }
 				}
 			}
 			picked = true;
@@ -100,9 +100,15 @@ public static class Program
 		{
 			Step(1);
 		}
-		Say("ran the fight in " + (DateTime.Now - started).TotalSeconds.ToString("0.0") + " s");
-		Input.SetKey(KeyCode.J, false);
-		Input.SetKey(KeyCode.Keypad1, false);
+		Say("ran the fight in " + (DateTime.Now - started).TotalSeconds.ToString("0") + " s");
+		foreach (KeyCode key in new[] { KeyCode.D, KeyCode.J, KeyCode.LeftArrow, KeyCode.Keypad1 })
+		{
+			Input.SetKey(key, false);
+		}
+		HudController hud = HudController.GetInstance();
+		Say("end screen shown: " + hud.timerView.gameObject.activeSelf + ", message: " + hud.primaryMessage.text);
+		Press(KeyCode.Return);
+		Say("after Return: end screen shown: " + hud.timerView.gameObject.activeSelf + ", boards open: " + MatchManager.GetLeftBoard().IsOpen + " / " + MatchManager.GetRightBoard().IsOpen);
 		return 0;
 	}
 }

@@ -26,16 +26,6 @@ public class BuffController : MonoBehaviour
 
 	private float lightRemaining = -1f;
 
-	public EmotionType GetEmotion()
-	{
-		return this.emotion;
-	}
-
-	public LightMode GetLight()
-	{
-		return this.light;
-	}
-
 	public void SetEmotion(EmotionType value, float duration)
 	{
 		this.emotion = value;

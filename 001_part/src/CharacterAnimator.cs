@@ -58,16 +58,6 @@ public class CharacterAnimator : MonoBehaviour
 		get { return this.bodyRenderer; }
 	}
 
-	public int GetColorVariant()
-	{
-		return this.colorVariant;
-	}
-
-	public bool IsFacingLeft()
-	{
-		return this.facingLeft;
-	}
-
 	/// <summary>
 	/// Picks colour set 0 or 1 (the two skins).
 	/// </summary>

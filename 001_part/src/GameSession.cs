@@ -101,11 +101,6 @@ public class GameSession : MonoBehaviour
 
 	public bool bqa() => this.IsInputBlocked();
 
-	public void SetInputBlocked(bool blocked)
-	{
-		this.inputBlocked = blocked;
-	}
-
 	/// <summary>
 	/// The host accepts fight input (EntityMessage) only while this is true.
 	/// </summary>
@@ -424,6 +419,7 @@ public class GameSession : MonoBehaviour
 	{
 		this.stage = Stage.End;
 		this.fightSyncRunning = false;
+		this.inputBlocked = true;
 		bool leftWon = this.rightPlayer.ev() && !this.leftPlayer.ev();
 		string result = leftWon ? "Left player wins" : (this.leftPlayer.ev() && this.rightPlayer.ev() ? "Draw" : "Right player wins");
 		Debug.Log("[GameSession] " + result);

@@ -136,11 +136,6 @@ public class InputDispatcher
 		InputDispatcher.instance = null;
 	}
 
-	public bool IsLocked()
-	{
-		return this.locked;
-	}
-
 	public void SetLocked(bool value)
 	{
 		this.locked = value;

@@ -32,11 +32,6 @@ public class SchemeViewCycler : MonoBehaviour
 			this.Remaining = duration;
 		}
 
-		public bool IsTransitioning()
-		{
-			return this.Remaining > 0f;
-		}
-
 		public void Advance(float deltaTime)
 		{
 			this.Remaining = Mathf.Max(0f, this.Remaining - deltaTime);
@@ -82,11 +77,6 @@ public class SchemeViewCycler : MonoBehaviour
 	public Scheme GetActiveScheme()
 	{
 		return this.schemes[this.activeIndex];
-	}
-
-	public void Cycle()
-	{
-		this.activeIndex = (this.activeIndex + 1) % this.schemes.Count;
 	}
 }
 

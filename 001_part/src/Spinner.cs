@@ -20,11 +20,6 @@ public class Spinner : MonoBehaviour
 
 	private float angle;
 
-	public float GetAngle()
-	{
-		return this.angle;
-	}
-
 	public float GetTurnsPerSecond()
 	{
 		return (float)(this.mode + 1);
