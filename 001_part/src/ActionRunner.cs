@@ -149,6 +149,56 @@ public class ActionRunner
 		}
 	}
 
+	/// <summary>
+	/// An empty CreateData payload of a kind to read a snapshot into; null where CreateData gives none.
+	/// </summary>
+	public static ISerializable CreateData(HitType kind)
+	{
+		switch (kind)
+		{
+		case HitType.ChargeShot:
+			return default(ChargeShotAction.ChargeData);
+		case HitType.PoisonRed:
+			return default(PoisonCloudAction.CloudData);
+		case HitType.GuanDaoAdvance:
+			return default(SweepDamageAction.SweepData);
+		case HitType.SpinningDamage:
+			return default(SpinningDamageAction.SpinData);
+		case HitType.Toggle:
+			return default(ToggleAction.ToggleData);
+		default:
+			return null;
+		}
+	}
+
+	/// <summary>
+	/// A client takes the host's running actions: one it does not run is started for its remaining
+	/// ticks without begin data, each gets its data, and one the host does not run is stopped.
+	/// </summary>
+	public void Apply(List<HitType> kinds, List<int> ticks, List<ISerializable> data)
+	{
+		foreach (HitType kind in this.kinds.ToArray())
+		{
+			if (!kinds.Contains(kind))
+			{
+				this.Stop(kind);
+			}
+		}
+		for (int i = 0; i < kinds.Count; i++)
+		{
+			ActionBase4 action = this.Get(kinds[i]);
+			if (action == null)
+			{
+				action = ActionRunner.CreateAction(kinds[i]);
+				action.SetTicks(ticks[i]);
+				action.Attach(this.owner);
+				this.actions.Add(action);
+				this.kinds.Add(kinds[i]);
+			}
+			action.ApplyData(data[i]);
+		}
+	}
+
 	private void StopAt(int index)
 	{
 		ActionBase4 action = this.actions[index];

@@ -949,6 +949,11 @@ public partial class Character : MonoBehaviour, IMover
 				this.BodyPart.position = snapshot.HeadPosition;
 			}
 		}
+		if (snapshot.Standing || snapshot.Ragdoll)
+		{
+			this.actions.Apply(snapshot.ActionKinds, snapshot.ActionTicks, snapshot.ActionData);
+			this.entities.Apply(snapshot.EntityIds, snapshot.EntityTypes, snapshot.EntityStates);
+		}
 		this.entities.Tick();
 	}
 

@@ -309,7 +309,8 @@ public class StateSnapshotMessage : NetMessage
 
 /// <summary>
 /// Physics snapshot of one fighter (captured like PawnState.Create), applied on clients by
-/// Character.rb. When neither Standing nor Ragdoll is set the snapshot carries nothing.
+/// Character.rb, with the fighter's running actions and synced entities. When neither Standing nor
+/// Ragdoll is set the client applies nothing of it.
 /// </summary>
 public class ga : ISerializable
 {
@@ -340,6 +341,20 @@ public class ga : ISerializable
 	public Vector2 RightFootPosition;
 
 	public Vector2 HeadPosition;
+
+	// the running actions: kind, remaining ticks, CreateData payload
+	public List<HitType> ActionKinds = new List<HitType>();
+
+	public List<int> ActionTicks = new List<int>();
+
+	public List<ISerializable> ActionData = new List<ISerializable>();
+
+	// the live synced entities: session id, launch type, CaptureState payload
+	public List<int> EntityIds = new List<int>();
+
+	public List<LaunchType> EntityTypes = new List<LaunchType>();
+
+	public List<ISerializable> EntityStates = new List<ISerializable>();
 
 	public ga()
 	{
@@ -372,6 +387,28 @@ public class ga : ISerializable
 			snapshot.RightFootPosition = fighter.agr.transform.position;
 			snapshot.HeadPosition = fighter.ags.transform.position;
 		}
+		for (HitType kind = 0; kind < HitType._End; kind++)
+		{
+			ActionBase4 action = fighter.GetActionRunner().Get(kind);
+			if (action != null)
+			{
+				snapshot.ActionKinds.Add(kind);
+				snapshot.ActionTicks.Add(action.RemainingTicks);
+				snapshot.ActionData.Add(action.CreateData());
+			}
+		}
+		List<int> ids = new List<int>(fighter.pb().vm().Keys);
+		ids.Sort();
+		foreach (int id in ids)
+		{
+			SyncedEntity entity = fighter.pb().Find(id);
+			if (entity)
+			{
+				snapshot.EntityIds.Add(id);
+				snapshot.EntityTypes.Add((LaunchType)entity.GetSlotIndex());
+				snapshot.EntityStates.Add(entity.CaptureState());
+			}
+		}
 		return snapshot;
 	}
 
@@ -397,6 +434,32 @@ public class ga : ISerializable
 			this.RightFootPosition = ValueCodec.ReadPosition(stream);
 			this.HeadPosition = ValueCodec.ReadPosition(stream);
 		}
+		int count = StreamCodec.ReadInt(stream, 0, (int)HitType._End);
+		for (int i = 0; i < count; i++)
+		{
+			HitType kind = (HitType)StreamCodec.ReadInt(stream, 0, (int)HitType._End);
+			this.ActionKinds.Add(kind);
+			this.ActionTicks.Add(ValueCodec.ReadInt(stream));
+			this.ActionData.Add(ga.ReadPayload(stream, ActionRunner.CreateData(kind)));
+		}
+		count = ValueCodec.ReadInt(stream);
+		for (int i = 0; i < count; i++)
+		{
+			this.EntityIds.Add(ValueCodec.ReadInt(stream));
+			LaunchType type = (LaunchType)StreamCodec.ReadInt(stream, 0, (int)LaunchType.TongQian);
+			this.EntityTypes.Add(type);
+			this.EntityStates.Add(ga.ReadPayload(stream, SyncedEntityManager.CreateState(type, false)));
+		}
+	}
+
+	// a null payload (the kind carries none) reads nothing
+	private static ISerializable ReadPayload(pl stream, ISerializable payload)
+	{
+		if (payload != null)
+		{
+			payload.Read(stream);
+		}
+		return payload;
 	}
 
 	public void Write(pl stream)
@@ -421,6 +484,26 @@ public class ga : ISerializable
 			ValueCodec.WritePosition(stream, this.RightFootPosition);
 			ValueCodec.WritePosition(stream, this.HeadPosition);
 		}
+		StreamCodec.WriteInt(stream, this.ActionKinds.Count, 0, (int)HitType._End);
+		for (int i = 0; i < this.ActionKinds.Count; i++)
+		{
+			StreamCodec.WriteInt(stream, (int)this.ActionKinds[i], 0, (int)HitType._End);
+			ValueCodec.WriteInt(stream, this.ActionTicks[i]);
+			if (this.ActionData[i] != null)
+			{
+				this.ActionData[i].Write(stream);
+			}
+		}
+		ValueCodec.WriteInt(stream, this.EntityIds.Count);
+		for (int i = 0; i < this.EntityIds.Count; i++)
+		{
+			ValueCodec.WriteInt(stream, this.EntityIds[i]);
+			StreamCodec.WriteInt(stream, (int)this.EntityTypes[i], 0, (int)LaunchType.TongQian);
+			if (this.EntityStates[i] != null)
+			{
+				this.EntityStates[i].Write(stream);
+			}
+		}
 	}
 
 	public int GetSize()
@@ -433,6 +516,15 @@ public class ga : ISerializable
 		else if (this.Ragdoll)
 		{
 			size += SizeTable.PositionSize() * 3;
+		}
+		size += BitCounter.IntBits(0, (int)HitType._End) * (1 + this.ActionKinds.Count) + SizeTable.IntSize() * (1 + this.ActionKinds.Count + this.EntityIds.Count) + BitCounter.IntBits(0, (int)LaunchType.TongQian) * this.EntityIds.Count;
+		foreach (ISerializable payload in this.ActionData)
+		{
+			size += (payload != null) ? payload.GetSize() : 0;
+		}
+		foreach (ISerializable payload in this.EntityStates)
+		{
+			size += (payload != null) ? payload.GetSize() : 0;
 		}
 		return size;
 	}

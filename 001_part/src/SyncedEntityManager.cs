@@ -210,7 +210,8 @@ public class SyncedEntityManager
 		{
 			int sessionId = this.nextSessionId++;
 			this.entities[sessionId] = part;
-			part.Initialize(sessionId, (int)type, initState, this.owner);
+			// a part inside another prefab is a ground enemy's swing weapon: its own launch type
+			part.Initialize(sessionId, (int)((part.gameObject == instance) ? type : LaunchType.SwingWeapon), initState, this.owner);
 		}
 		return instance.GetComponent<SyncedEntity>();
 	}
@@ -312,6 +313,76 @@ public class SyncedEntityManager
 			{
 				entity.RestoreState(pair.Value);
 			}
+		}
+	}
+
+	/// <summary>
+	/// An empty state of a launch type's entity: its CaptureState payload to read a snapshot into, or
+	/// (init) its launch state to launch it on a client; null where the entity has none.
+	/// </summary>
+	public static ISerializable CreateState(LaunchType type, bool init)
+	{
+		switch (type)
+		{
+		case LaunchType.Arrow:
+		case LaunchType.ArmorArrow:
+		case LaunchType.ArrowLightning:
+			return init ? (ISerializable)default(ActorState.ProjectileInitState) : default(ActorState.TransformState);
+		case LaunchType.Mine:
+			return init ? (ISerializable)default(Mine.MineImpact) : default(Mine.MineSnapshot);
+		case LaunchType.Missile:
+			return init ? (ISerializable)default(Missile.DirectionState) : default(Missile.SpeedSnapshot);
+		case LaunchType.SwordRing:
+			return init ? (ISerializable)default(QuestLog.SlotSnapshot) : default(QuestLog.TransformSnapshot);
+		case LaunchType.SwingWeapon:
+			return init ? null : (ISerializable)default(SwingWeapon.SwingSnapshot);
+		case LaunchType.GroundEnemy:
+			return init ? (ISerializable)default(GroundEnemy.VelocityState) : default(GroundEnemy.BodySnapshot);
+		case LaunchType.ThrownWeapon:
+			return init ? (ISerializable)default(CharacterStats.ThrownVelocity) : default(CharacterStats.CharacterStatsData);
+		case LaunchType.RagdollPart:
+			return init ? (ISerializable)default(Inventory.ItemSlotData) : default(Inventory.RagdollSnapshot);
+		case LaunchType.Tower:
+			return init ? (ISerializable)default(ScoreRecord.TowerVelocity) : default(ScoreRecord.TowerSnapshot);
+		case LaunchType.DamageAura:
+			return init ? null : (ISerializable)default(DamageAura.PositionState);
+		case LaunchType.ShrinkingHazard:
+			return init ? null : (ISerializable)default(ShrinkingHazard.HazardSnapshot);
+		case LaunchType.TongQian:
+			return init ? (ISerializable)default(BouncingProjectile.VelocityState) : default(BouncingProjectile.PositionVelocitySnapshot);
+		default:
+			return null;
+		}
+	}
+
+	/// <summary>
+	/// A client takes the host's entities: one it lacks is launched with the host's session id, each
+	/// gets its state, and one the host no longer has is released.
+	/// </summary>
+	public void Apply(List<int> ids, List<LaunchType> types, List<ISerializable> states)
+	{
+		foreach (int id in new List<int>(this.entities.Keys))
+		{
+			if (!ids.Contains(id))
+			{
+				SyncedEntity entity = this.entities[id];
+				this.entities.Remove(id);
+				if (entity)
+				{
+					entity.OnRelease();
+				}
+			}
+		}
+		for (int i = 0; i < ids.Count; i++)
+		{
+			if (!this.Find(ids[i]))
+			{
+				int next = this.nextSessionId;
+				this.nextSessionId = ids[i];
+				this.Launch(types[i], Vector2.zero, 0f, SyncedEntityManager.CreateState(types[i], true));
+				this.nextSessionId = Mathf.Max(next, this.nextSessionId);
+			}
+			this.Find(ids[i]).RestoreState(states[i]);
 		}
 	}
 

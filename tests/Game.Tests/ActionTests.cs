@@ -329,4 +329,26 @@ public class ActionTests
 		arena.Right.pe(HitType.Toggle).ApplyData(data);
 		Assert.True(arena.Right.Weapon.GetComponent<ButtonColorController>().onParticles.isPlaying);
 	}
+
+	[Fact]
+	public void FighterSnapshotCarriesActionsAndEntitiesToAClient()
+	{
+		using Arena arena = new Arena(0, 0);
+		Special(arena, Vector2.right, true);
+		arena.Left.Launch(LaunchType.Mine, new Vector2(0f, 6f), 30f, new Mine.MineImpact { Scale = 1f, Velocity = Vector2.right });
+		Status(arena.Right, HitType.Burning, 1f);
+		arena.Step(30);
+		StateStream stream = new StateStream();
+		ga.bju(arena.Left).Write(stream);
+		ga snapshot = new ga();
+		snapshot.Read(new StateStream(stream.ToArray()));
+		Assert.Equal(snapshot.GetSize(), stream.Length);
+		arena.Right.rb(snapshot);
+		Assert.Null(arena.Right.pe(HitType.Burning));
+		Assert.Equal(0.5f, ((ChargeShotAction.ChargeData)arena.Right.pe(HitType.ChargeShot).CreateData()).charge, 3);
+		Mine mine = arena.Left.pb().vm().Values.OfType<Mine>().Single();
+		Mine copy = (Mine)arena.Right.pb().Find(mine.GetSessionId());
+		Assert.True(Vector2.Distance(mine.transform.position, copy.transform.position) < 0.01f && Mathf.Abs(Mathf.DeltaAngle(mine.transform.eulerAngles.z, copy.transform.eulerAngles.z)) < 0.1f);
+		Assert.Empty(arena.World.Errors);
+	}
 }
