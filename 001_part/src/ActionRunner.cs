@@ -76,7 +76,7 @@ public class ActionRunner
 	/// Starts the action of a kind for some seconds; a running action of the same kind is stopped
 	/// first.
 	/// </summary>
-	public ActionBase4 Start(HitType kind, float seconds, ISerializable data)
+	public void Start(HitType kind, float seconds, ISerializable data)
 	{
 		this.Stop(kind);
 		ActionBase4 action = ActionRunner.CreateAction(kind);
@@ -85,7 +85,6 @@ public class ActionRunner
 		action.Attach(this.owner);
 		this.actions.Add(action);
 		this.kinds.Add(kind);
-		return action;
 	}
 
 	/// <summary>
@@ -114,20 +113,13 @@ public class ActionRunner
 		return this.kinds.Contains(kind);
 	}
 
-	public int Count()
-	{
-		return this.actions.Count;
-	}
-
-	public bool Stop(HitType kind)
+	public void Stop(HitType kind)
 	{
 		int index = this.kinds.IndexOf(kind);
-		if (index < 0)
+		if (index >= 0)
 		{
-			return false;
+			this.StopAt(index);
 		}
-		this.StopAt(index);
-		return true;
 	}
 
 	public void StopAll()
@@ -149,9 +141,7 @@ public class ActionRunner
 		}
 	}
 
-	/// <summary>
-	/// An empty CreateData payload of a kind to read a snapshot into; null where CreateData gives none.
-	/// </summary>
+	// An empty CreateData payload of a kind to read a snapshot into; null where CreateData gives none.
 	public static ISerializable CreateData(HitType kind)
 	{
 		switch (kind)
@@ -171,10 +161,8 @@ public class ActionRunner
 		}
 	}
 
-	/// <summary>
-	/// A client takes the host's running actions: one it does not run is started for its remaining
-	/// ticks without begin data, each gets its data, and one the host does not run is stopped.
-	/// </summary>
+	// A client takes the host's running actions: one it does not run is started for its remaining
+	// ticks without begin data, each gets its data, and one the host does not run is stopped.
 	public void Apply(List<HitType> kinds, List<int> ticks, List<ISerializable> data)
 	{
 		foreach (HitType kind in this.kinds.ToArray())

@@ -95,7 +95,6 @@ public class BehaviorController : MonoBehaviour
 		this.Stop();
 		this.Target = target;
 		this.Duration = Mathf.Clamp01(strength);
-		this.completed = false;
 		this.playing = true;
 		this.pending.Enqueue(new ResetMomentState());
 		switch (kind)

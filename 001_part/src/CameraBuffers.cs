@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Sits on a camera and keeps the depth buffer that OutlineEffect renders its masks against.
-/// </summary>
+// Sits on a camera and keeps the depth buffer that OutlineEffect renders its masks against.
 [RequireComponent(typeof(Camera))]
 public class CameraBuffers : MonoBehaviour
 {
@@ -10,19 +8,13 @@ public class CameraBuffers : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if (this.depthBuffer == null)
-		{
-			this.depthBuffer = RenderTexture.GetTemporary(Screen.width, Screen.height, 24, RenderTextureFormat.Default);
-		}
+		this.depthBuffer = RenderTexture.GetTemporary(Screen.width, Screen.height, 24, RenderTextureFormat.Default);
 	}
 
 	private void OnDisable()
 	{
-		if (this.depthBuffer != null)
-		{
-			RenderTexture.ReleaseTemporary(this.depthBuffer);
-			this.depthBuffer = null;
-		}
+		RenderTexture.ReleaseTemporary(this.depthBuffer);
+		this.depthBuffer = null;
 	}
 
 	public RenderTexture GetDepthBuffer()

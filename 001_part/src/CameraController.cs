@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The battle camera and its post effects. The effect values are kept here for the renderer:
 /// shake strength is the zoom factor (1 = normal view, smaller = closer, applied to the
-/// orthographic size around the shake offset), blur amount the shake, chroma amount the dark
+/// orthographic size), blur amount the shake, chroma amount the dark
 /// mask, zoom scale/strength/center the radial blur.
 /// </summary>
 public class CameraController : MonoBehaviour

@@ -8,9 +8,7 @@ public partial class Character
 
 	public const float DashSpeed = 15f;
 
-	/// <summary>
-	/// The special input: with the stick up the ultimate (a moment), otherwise the special skill.
-	/// </summary>
+	// The special input: with the stick up the ultimate (a moment), otherwise the special skill.
 	public void UseSpecial()
 	{
 		if (this.IsStanding() && this.CanControl())
@@ -19,9 +17,7 @@ public partial class Character
 		}
 	}
 
-	/// <summary>
-	/// The special skill (ActionSa) and the ultimate (ActionUlt) of the fighter kind (GameData).
-	/// </summary>
+	// The special skill (ActionSa) and the ultimate (ActionUlt) of the fighter kind (GameData).
 	public void ActionSa()
 	{
 		this.StartSkill(GameData.SaSkills[this.createData.CharacterId]);

@@ -154,8 +154,6 @@ public partial class Character : MonoBehaviour, IMover
 	/// </summary>
 	public static bool agg;
 
-	public const float BigHurtThreshold = 10f;
-
 	public WeaponController Weapon;
 
 	public MovementProperty Movement = new MovementProperty();
@@ -211,8 +209,6 @@ public partial class Character : MonoBehaviour, IMover
 	private bool isFighting;
 
 	private bool isDead;
-
-	private bool isKnockedDown;
 
 	private bool controlEnabled = true;
 
@@ -447,11 +443,6 @@ public partial class Character : MonoBehaviour, IMover
 		}
 	}
 
-	public bool IsKnockedDown()
-	{
-		return this.isKnockedDown;
-	}
-
 	public int GetHealth()
 	{
 		return this.health;
@@ -522,11 +513,6 @@ public partial class Character : MonoBehaviour, IMover
 	public bool HasEffect(HitType kind)
 	{
 		return this.actions.Has(kind) || this.shownBuffs.Contains(kind);
-	}
-
-	public bool HasBuff(HitType kind)
-	{
-		return this.shownBuffs.Contains(kind);
 	}
 
 	public int GetContinuousSparks()
@@ -673,11 +659,6 @@ public partial class Character : MonoBehaviour, IMover
 	public void SetSpeedLevel(int level)
 	{
 		this.speedLevel = level;
-	}
-
-	public int GetSpeedLevel()
-	{
-		return this.speedLevel;
 	}
 
 	public Vector2 GetPosition()
@@ -1008,10 +989,7 @@ public partial class Character : MonoBehaviour, IMover
 		}
 	}
 
-	/// <summary>
-	/// Shows a result on the fighter (on every peer): an effect at the point, its sound and the
-	/// animator trigger of the same name.
-	/// </summary>
+	// Shows a result on the fighter (on every peer): an effect at the point, its sound and the animator trigger of the same name.
 	private void Show(string name, Vector2 point)
 	{
 		EffectPool.Spawn(name, point, Quaternion.identity);
@@ -1042,12 +1020,10 @@ public partial class Character : MonoBehaviour, IMover
 		this.TakeDamage(amount);
 		this.Show("StepDown", foc);
 		this.PlayMoment(BehaviorController.MomentKind.BigHurt, (float)amount / (float)this.stats.MaxHealth);
-		this.isKnockedDown = true;
 	}
 
 	public void HitDown()
 	{
-		this.isKnockedDown = true;
 		this.PlayMoment(BehaviorController.MomentKind.BigHurt, 1f);
 	}
 
@@ -1123,7 +1099,6 @@ public partial class Character : MonoBehaviour, IMover
 	{
 		this.DestroyProp(instanceId);
 		GameObject prop = new GameObject(prefabPath);
-		prop.layer = (int)PhysicsLayer.Prop1;
 		prop.transform.position = position;
 		this.props[instanceId] = prop;
 	}
@@ -1144,13 +1119,6 @@ public partial class Character : MonoBehaviour, IMover
 	public void ChangeProp(int instanceId, int weaponType)
 	{
 		throw new NotImplementedException();
-	}
-
-	public GameObject GetProp(int instanceId)
-	{
-		GameObject prop;
-		this.props.TryGetValue(instanceId, out prop);
-		return prop;
 	}
 
 	#endregion

@@ -37,20 +37,16 @@ public class CharacterAnimator : MonoBehaviour
 
 	private int colorVariant;
 
-	private bool facingLeft;
-
 	private readonly OverlayState overlay = new OverlayState();
 
 	public Renderer wx
 	{
 		get { return this.bodyRenderer; }
-		set { this.bodyRenderer = value; }
 	}
 
 	public Renderer wy
 	{
 		get { return this.headRenderer; }
-		set { this.headRenderer = value; }
 	}
 
 	public Renderer sprite
@@ -87,7 +83,6 @@ public class CharacterAnimator : MonoBehaviour
 	/// </summary>
 	public void SetFacing(bool faceLeft, bool animate)
 	{
-		this.facingLeft = faceLeft;
 		Vector3 scale = base.transform.localScale;
 		scale.x = Mathf.Abs(scale.x) * (faceLeft ? -1f : 1f);
 		base.transform.localScale = scale;

@@ -3,11 +3,5 @@ public partial class CharacterStats
 	/// <summary>
 	/// Flight stage of the thrown weapon: idle at the fighter, going out, or returning.
 	/// </summary>
-	private StatKind stage;
-
-	private StatKind x
-	{
-		get { return this.stage; }
-		set { this.stage = value; }
-	}
+	private StatKind x;
 }

@@ -10,19 +10,9 @@ public class ChoicePanel : MonoBehaviour
 
 	public GameObject lockMark;
 
-	// The side it belongs to (PlayerSelectPanel.IsRightSide: true for the left/host board).
-	public bool isRightSide;
-
-	// The shown fighter's slot (-1: none) and skin.
-	public int shownSlot = -1;
-
-	public int shownSkin;
-
-	public bool locked;
-
+	// isRightSide is PlayerSelectPanel.IsRightSide: true for the left/host board.
 	public void Init(bool isRightSide)
 	{
-		this.isRightSide = isRightSide;
 		Vector3 position = base.transform.position;
 		position.x = Mathf.Abs(position.x) * (isRightSide ? -1f : 1f);
 		base.transform.position = position;
@@ -63,9 +53,6 @@ public class ChoicePanel : MonoBehaviour
 
 	private void Show(int slot, int skin, bool isLocked)
 	{
-		this.shownSlot = slot;
-		this.shownSkin = skin;
-		this.locked = isLocked;
 		if (this.portrait != null)
 		{
 			this.portrait.gameObject.SetActive(slot >= 0);

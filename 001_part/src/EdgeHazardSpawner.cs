@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Lines the edges of its collider with spikes (SpikeController), and knocks down
-/// (hides) the spikes that lie near the given fighters.
-/// </summary>
+// Lines the edges of its collider with spikes (SpikeController), and knocks down
+// (hides) the spikes that lie near the given fighters.
 public class EdgeHazardSpawner : MonoBehaviour
 {
 	// Distance between two spikes along an edge.
@@ -17,25 +15,17 @@ public class EdgeHazardSpawner : MonoBehaviour
 	{
 		for (int i = 0; i < this.spikes.Count; i++)
 		{
-			if (this.spikes[i] != null)
-			{
-				Object.Destroy(this.spikes[i].gameObject);
-			}
+			Object.Destroy(this.spikes[i].gameObject);
 		}
 		this.spikes.Clear();
-		Collider2D collider = base.GetComponent<Collider2D>();
-		if (collider == null || prefab == null)
-		{
-			return;
-		}
-		Bounds bounds = collider.bounds;
+		Bounds bounds = base.GetComponent<Collider2D>().bounds;
 		Vector2 min = bounds.min;
 		Vector2 max = bounds.max;
 		// Up, Right, Down, Left: start and end corner, and the spike's facing angle.
 		Vector2[] starts = new Vector2[] { new Vector2(min.x, max.y), new Vector2(max.x, max.y), new Vector2(max.x, min.y), new Vector2(min.x, min.y) };
 		Vector2[] ends = new Vector2[] { new Vector2(max.x, max.y), new Vector2(max.x, min.y), new Vector2(min.x, min.y), new Vector2(min.x, max.y) };
 		float[] angles = new float[] { 0f, -90f, 180f, 90f };
-		for (int side = 0; side < 4 && side < sides.Length; side++)
+		for (int side = 0; side < 4; side++)
 		{
 			if (!sides[side])
 			{
@@ -59,10 +49,6 @@ public class EdgeHazardSpawner : MonoBehaviour
 		for (int i = 0; i < this.spikes.Count; i++)
 		{
 			Transform spike = this.spikes[i];
-			if (spike == null)
-			{
-				continue;
-			}
 			bool near = false;
 			for (int j = 0; j < targets.Count; j++)
 			{

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Fight look settings shared by all fighters (one instance).
-/// </summary>
+// Fight look settings shared by all fighters (one instance).
 public class FightSettings
 {
 	public static FightSettings Instance { get; } = new FightSettings();

@@ -162,7 +162,7 @@ public class GameSession : MonoBehaviour
 		CameraController camera = CameraController.Create();
 		this.sessionObjects.Add(camera.gameObject);
 		this.sessionObjects.Add(BehaviorController.Create().gameObject);
-		this.sessionObjects.Add(SchemeViewCycler.Create("Arena").gameObject);
+		this.sessionObjects.Add(SchemeViewCycler.Create().gameObject);
 		this.sessionObjects.Add(S4Godness.Create().gameObject);
 		this.hud = GameSession.CreateHud(camera.view);
 		this.sessionObjects.Add(this.hud.gameObject);
@@ -258,10 +258,7 @@ public class GameSession : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		if (LobbyClient.GetInstance() != null)
-		{
-			MessageSender.Poll();
-		}
+		MessageSender.Poll();
 		switch (this.stage)
 		{
 		case Stage.Select:
@@ -420,8 +417,8 @@ public class GameSession : MonoBehaviour
 		this.stage = Stage.End;
 		this.fightSyncRunning = false;
 		this.inputBlocked = true;
-		bool leftWon = this.rightPlayer.ev() && !this.leftPlayer.ev();
-		string result = leftWon ? "Left player wins" : (this.leftPlayer.ev() && this.rightPlayer.ev() ? "Draw" : "Right player wins");
+		// One fighter dies per step (one moment per step), so only one side can be out.
+		string result = this.rightPlayer.ev() ? "Left player wins" : "Right player wins";
 		Debug.Log("[GameSession] " + result);
 		this.hud.SetMessage(true, result);
 		this.hud.timerView.Show();
@@ -486,8 +483,5 @@ public class GameSession : MonoBehaviour
 			UnityEngine.Object.Destroy(this.sessionObjects[i]);
 		}
 		this.sessionObjects.Clear();
-		this.stage = Stage.End;
-		this.selectSyncRunning = false;
-		this.fightSyncRunning = false;
 	}
 }

@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Checks and converts the level/player ids that ModuleEventRouter hands to the analytics:
-/// an id is valid when it parses as a GUID.
-/// </summary>
+// Checks and converts the level/player ids that ModuleEventRouter hands to the analytics:
+// an id is valid when it parses as a GUID.
 public static class IdExtensions
 {
 	public static bool AreAllValidIds(this string[] ids)
 	{
-		if (ids == null || ids.Length == 0)
+		if (ids.Length == 0)
 		{
 			return false;
 		}

@@ -2,10 +2,8 @@ using System.IO;
 using System.IO.Compression;
 using UnityEngine;
 
-/// <summary>
-/// Saves what the export camera shows as PNG files (SpriteExporter names them after the targets).
-/// Nothing is drawn by the engine here, so the pictures are blank (transparent) images of the asked size.
-/// </summary>
+// Saves what the export camera shows as PNG files (SpriteExporter names them after the targets).
+// Nothing is drawn by the engine here, so the pictures are blank (transparent) images of the asked size.
 public class ImageExportService : MonoBehaviour
 {
 	// Width and height of the exported images.
@@ -18,9 +16,8 @@ public class ImageExportService : MonoBehaviour
 
 	public void dyq(string fileName, int width, int height)
 	{
-		string path = (this.directory.Length > 0) ? Path.Combine(this.directory, fileName) : fileName;
-		string folder = Path.GetDirectoryName(Path.GetFullPath(path));
-		Directory.CreateDirectory(folder);
+		string path = Path.Combine(this.directory, fileName);
+		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
 		File.WriteAllBytes(path, ImageExportService.EncodeBlankPng(width, height));
 		Debug.Log("Exported " + path);
 	}

@@ -40,11 +40,6 @@ public static class MessageSender
 	public static void Send<T>(T message, MessageTarget target, ulong targetId) where T : NetMessage
 	{
 		LobbyClient lobby = LobbyClient.GetInstance();
-		if (lobby == null)
-		{
-			// No lobby joined: this machine is the whole session.
-			lobby = LobbyClient.CreateLocal(LobbyManager.GetLocalUserId().m_SteamID);
-		}
 		byte[] data = MessageSender.Serialize(message);
 		ulong localId = lobby.localId.m_SteamID;
 		switch (target)

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The motion trail drawn behind a thrown weapon while it is enabled (blank art: nothing is drawn).
-/// </summary>
+// The motion trail drawn behind a thrown weapon while it is enabled (blank art: nothing is drawn).
 public class MotionTrail : MonoBehaviour
 {
 }

@@ -9,11 +9,5 @@ public partial class QuestLog
 		Surround
 	}
 
-	private MoveStage stage;
-
-	private MoveStage x
-	{
-		get { return this.stage; }
-		set { this.stage = value; }
-	}
+	private MoveStage x;
 }

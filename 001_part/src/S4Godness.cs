@@ -69,7 +69,6 @@ public class S4Godness : MonoBehaviour
 		S4Godness godness = root.AddComponent<S4Godness>();
 		godness.buttons = slots;
 		godness.confirm = confirm;
-		S4Godness.instance = godness;
 		return godness;
 	}
 

@@ -1,27 +1,19 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Switches between the view/lighting schemes of the arena; the day/night cycle fires named
-/// transitions ("Start Charging", "Stop Charging") on the active one.
+/// The arena's view/lighting scheme; the day/night cycle fires named transitions ("Start
+/// Charging", "Stop Charging") on it.
 /// </summary>
 public class SchemeViewCycler : MonoBehaviour
 {
 	/// <summary>
-	/// One view/lighting scheme: the transition it plays and the time left on it.
+	/// One view/lighting scheme: the transition it plays and for how long.
 	/// </summary>
 	public class Scheme
 	{
-		public string Name;
-
 		public string Transition;
 
-		public float Remaining;
-
-		public Scheme(string name)
-		{
-			this.Name = name;
-		}
+		public float Duration;
 
 		/// <summary>
 		/// Plays a named transition for the given time (seconds).
@@ -29,31 +21,22 @@ public class SchemeViewCycler : MonoBehaviour
 		public void gp(string transition, float duration)
 		{
 			this.Transition = transition;
-			this.Remaining = duration;
-		}
-
-		public void Advance(float deltaTime)
-		{
-			this.Remaining = Mathf.Max(0f, this.Remaining - deltaTime);
+			this.Duration = duration;
 		}
 	}
 
 	private static SchemeViewCycler current;
 
-	public List<Scheme> schemes = new List<Scheme>();
-
-	public int activeIndex;
+	public Scheme active = new Scheme();
 
 	public static SchemeViewCycler Current()
 	{
 		return SchemeViewCycler.current;
 	}
 
-	public static SchemeViewCycler Create(string schemeName)
+	public static SchemeViewCycler Create()
 	{
-		SchemeViewCycler cycler = new GameObject("SchemeViewCycler").AddComponent<SchemeViewCycler>();
-		cycler.schemes.Add(new Scheme(schemeName));
-		return cycler;
+		return new GameObject("SchemeViewCycler").AddComponent<SchemeViewCycler>();
 	}
 
 	private void Awake()
@@ -69,14 +52,9 @@ public class SchemeViewCycler : MonoBehaviour
 		}
 	}
 
-	private void Update()
-	{
-		this.GetActiveScheme().Advance(Time.deltaTime);
-	}
-
 	public Scheme GetActiveScheme()
 	{
-		return this.schemes[this.activeIndex];
+		return this.active;
 	}
 }
 

@@ -20,11 +20,6 @@ public class Spinner : MonoBehaviour
 
 	private float angle;
 
-	public float GetTurnsPerSecond()
-	{
-		return (float)(this.mode + 1);
-	}
-
 	/// <summary>
 	/// Starts the spin again from angle zero.
 	/// </summary>
@@ -36,7 +31,7 @@ public class Spinner : MonoBehaviour
 
 	private void Update()
 	{
-		this.angle = Mathf.Repeat(this.angle + this.GetTurnsPerSecond() * 360f * EffectCategory.GetDeltaTime(), 360f);
+		this.angle = Mathf.Repeat(this.angle + (float)(this.mode + 1) * 360f * EffectCategory.GetDeltaTime(), 360f);
 		base.transform.localRotation = Quaternion.Euler(0f, 0f, this.angle);
 	}
 }

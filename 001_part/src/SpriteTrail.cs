@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace SpriteTrail
 {
-	/// <summary>
-	/// A trail of sprite copies left behind a fast object while it emits (blank art: the state only).
-	/// </summary>
+	// A trail of sprite copies left behind a fast object while it emits (blank art: the state only).
 	public class SpriteTrail : MonoBehaviour
 	{
 		public bool OnEmit;

@@ -15,13 +15,9 @@ public class StateStream
 
 	private int length;
 
-	public StateStream() : this(SerializationLimits.BufferSize)
+	public StateStream()
 	{
-	}
-
-	public StateStream(int capacityBytes)
-	{
-		this.buffer = new byte[capacityBytes];
+		this.buffer = new byte[SerializationLimits.BufferSize];
 	}
 
 	/// <summary>
@@ -42,14 +38,6 @@ public class StateStream
 		{
 			return this.position;
 		}
-		set
-		{
-			if (value < 0 || value > this.buffer.Length * 8)
-			{
-				throw new ArgumentOutOfRangeException(nameof(value));
-			}
-			this.position = value;
-		}
 	}
 
 	/// <summary>
@@ -60,14 +48,6 @@ public class StateStream
 		get
 		{
 			return this.length;
-		}
-	}
-
-	public int CapacityBits
-	{
-		get
-		{
-			return this.buffer.Length * 8;
 		}
 	}
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// The synced entities of one fighter (Character.pb()): launches them from their prefab with a
 /// session id and slot (the launch type), steps them once per simulation step (OnActivate, then
 /// IsFinished and OnRelease), relays their events to the entity and to the fighter's actions, and
-/// captures and restores their states.
+/// takes the host's entities on a client.
 /// </summary>
 public class SyncedEntityManager
 {
@@ -21,15 +21,6 @@ public class SyncedEntityManager
 	public SyncedEntityManager(Character owner)
 	{
 		this.owner = owner;
-	}
-
-	/// <summary>
-	/// Uses a prefab (kept inactive) for a launch type instead of the plain one built in code.
-	/// </summary>
-	public static void RegisterPrefab(LaunchType type, GameObject prefab)
-	{
-		prefab.SetActive(false);
-		SyncedEntityManager.prefabs[type] = prefab;
 	}
 
 	public static GameObject GetPrefab(LaunchType type)
@@ -291,35 +282,8 @@ public class SyncedEntityManager
 		}
 	}
 
-	public Dictionary<int, ISerializable> CaptureStates()
-	{
-		Dictionary<int, ISerializable> states = new Dictionary<int, ISerializable>();
-		foreach (KeyValuePair<int, SyncedEntity> pair in this.entities)
-		{
-			if (pair.Value)
-			{
-				states[pair.Key] = pair.Value.CaptureState();
-			}
-		}
-		return states;
-	}
-
-	public void RestoreStates(Dictionary<int, ISerializable> states)
-	{
-		foreach (KeyValuePair<int, ISerializable> pair in states)
-		{
-			SyncedEntity entity = this.Find(pair.Key);
-			if (entity)
-			{
-				entity.RestoreState(pair.Value);
-			}
-		}
-	}
-
-	/// <summary>
-	/// An empty state of a launch type's entity: its CaptureState payload to read a snapshot into, or
-	/// (init) its launch state to launch it on a client; null where the entity has none.
-	/// </summary>
+	// An empty state of a launch type's entity: its CaptureState payload to read a snapshot into, or
+	// (init) its launch state to launch it on a client; null where the entity has none.
 	public static ISerializable CreateState(LaunchType type, bool init)
 	{
 		switch (type)
@@ -355,10 +319,8 @@ public class SyncedEntityManager
 		}
 	}
 
-	/// <summary>
-	/// A client takes the host's entities: one it lacks is launched with the host's session id, each
-	/// gets its state, and one the host no longer has is released.
-	/// </summary>
+	// A client takes the host's entities: one it lacks is launched with the host's session id, each
+	// gets its state, and one the host no longer has is released.
 	public void Apply(List<int> ids, List<LaunchType> types, List<ISerializable> states)
 	{
 		foreach (int id in new List<int>(this.entities.Keys))

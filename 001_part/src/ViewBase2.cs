@@ -1,10 +1,8 @@
 using UnityEngine;
 
-/// <summary>
-/// A view that appears and disappears with a dissolve: TweenAnimator tweens <see cref="cxy"/>
-/// (progress: -0.08 shown, 1.3 hidden) along the direction <see cref="cyd"/>, and
-/// <see cref="dyo"/> hands both to the material.
-/// </summary>
+// A view that appears and disappears with a dissolve: TweenAnimator tweens cxy
+// (progress: -0.08 shown, 1.3 hidden) along the direction cyd, and
+// dyo hands both to the material.
 public class ViewBase2 : MonoBehaviour
 {
 	public float cxy = 1.3f;

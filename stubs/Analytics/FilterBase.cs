@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>FPS telemetry: its settings are given by the caller (null means telemetry off); submitted values are kept and printed.</summary>
+// FPS telemetry: its settings are given by the caller (null means telemetry off); submitted values are kept and printed.
 public static class FilterBase
 {
 	public sealed class Settings
@@ -11,9 +11,9 @@ public static class FilterBase
 
 		public bool SubmitFpsCritical;
 
-		public float FpsCirticalSubmitInterval = 60f;
+		public float FpsCirticalSubmitInterval;
 
-		public float FpsCriticalThreshold = 20f;
+		public float FpsCriticalThreshold;
 	}
 
 	public sealed class FpsSample

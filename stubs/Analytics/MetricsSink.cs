@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>Keeps every analytics event and setting it is sent, and prints one line per call.</summary>
+// Keeps every analytics event and setting it is sent, and prints one line per call.
 public static class MetricsSink
 {
 	public sealed class MetricsEvent
@@ -35,7 +35,7 @@ public static class MetricsSink
 	public static void SetGameName(string gameName) => MetricsSink.Set("GameName", gameName);
 	public static void SetReleaseVersion(string releaseVersion) => MetricsSink.Set("ReleaseVersion", releaseVersion);
 
-	public static void Clear()
+	private static void Clear()
 	{
 		MetricsSink.Events.Clear();
 		MetricsSink.Settings.Clear();

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-/// <summary>Marks a MonoBehaviour that Bolt creates once when it starts.</summary>
+// Marks a MonoBehaviour that Bolt creates once when it starts.
 [AttributeUsage(AttributeTargets.Class)]
 public sealed class BoltGlobalBehaviourAttribute : Attribute
 {
@@ -39,7 +39,7 @@ namespace Bolt
 		}
 	}
 
-	/// <summary>Collects what the debug drawer shows, in order.</summary>
+	// Collects what the debug drawer shows, in order.
 	public static class DebugInfo
 	{
 		public static readonly List<string> Labels = new List<string>();
@@ -68,7 +68,7 @@ namespace Bolt
 			DebugInfo.Fields.Add(new KeyValuePair<string, object>(text, value));
 		}
 
-		public static void Clear()
+		private static void Clear()
 		{
 			DebugInfo.Labels.Clear();
 			DebugInfo.BoldLabels.Clear();
@@ -76,16 +76,15 @@ namespace Bolt
 		}
 	}
 
-	/// <summary>Host-side start of the stand-in (in place of BoltLauncher.StartServer).</summary>
+	// Host-side start of the stand-in (in place of BoltLauncher.StartServer).
 	public static class BoltStandIn
 	{
 		private static readonly MethodInfo AddComponentMethod = Array.Find(typeof(GameObject).GetMethods(), m => m.Name == "AddComponent" && m.IsGenericMethodDefinition && m.GetParameters().Length == 0);
 
-		/// <summary>Creates one GameObject per [BoltGlobalBehaviour] MonoBehaviour type in the loaded assemblies, then calls BoltStartBegin on every GlobalEventListener; returns the created objects.</summary>
+		// Creates one GameObject per [BoltGlobalBehaviour] MonoBehaviour type in the loaded assemblies, then calls BoltStartBegin on every live GlobalEventListener; returns the created objects.
 		public static List<GameObject> Start()
 		{
 			List<GameObject> created = new List<GameObject>();
-			List<GlobalEventListener> listeners = new List<GlobalEventListener>();
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] types;
@@ -105,22 +104,11 @@ namespace Bolt
 					}
 					GameObject gameObject = new GameObject(type.Name);
 					UnityEngine.Object.DontDestroyOnLoad(gameObject);
-					Component component = (Component)BoltStandIn.AddComponentMethod.MakeGenericMethod(type).Invoke(gameObject, null);
+					BoltStandIn.AddComponentMethod.MakeGenericMethod(type).Invoke(gameObject, null);
 					created.Add(gameObject);
-					if (component is GlobalEventListener listener)
-					{
-						listeners.Add(listener);
-					}
 				}
 			}
 			foreach (GlobalEventListener listener in UnityEngine.Object.FindObjectsOfType<GlobalEventListener>())
-			{
-				if (!listeners.Contains(listener))
-				{
-					listeners.Add(listener);
-				}
-			}
-			foreach (GlobalEventListener listener in listeners)
 			{
 				listener.BoltStartBegin();
 			}

@@ -49,32 +49,26 @@ namespace Rewired
 	{
 	}
 
-	/// <summary>One element of a template, made on the first request for its id and kind (Kind is the interface asked for).</summary>
+	// One element of a template, made on the first request for its id and kind.
 	public sealed class ControllerTemplateElement : IControllerTemplateButton, IControllerTemplateAxis, IControllerTemplateThumbStick, IControllerTemplateDPad, IControllerTemplateStick, IControllerTemplateStick6D, IControllerTemplateHat, IControllerTemplateThrottle, IControllerTemplateYoke
 	{
-		public readonly Type Kind;
-
 		private readonly int elementId;
 
-		public ControllerTemplateElement(int id, Type kind)
+		public ControllerTemplateElement(int id)
 		{
 			this.elementId = id;
-			this.Kind = kind;
 		}
 
 		public int id => this.elementId;
 	}
 
-	/// <summary>A controller template built over its source object; elements are created per id and kind and then reused.</summary>
+	// A controller template built over its source object; elements are created per id and kind and then reused.
 	public abstract class ControllerTemplate : IControllerTemplate
 	{
 		private readonly Dictionary<(int, Type), IControllerTemplateElement> elements = new Dictionary<(int, Type), IControllerTemplateElement>();
 
-		public readonly object source;
-
 		protected ControllerTemplate(object payload)
 		{
-			this.source = payload;
 		}
 
 		protected T GetElement<T>(int id) where T : class, IControllerTemplateElement
@@ -82,7 +76,7 @@ namespace Rewired
 			IControllerTemplateElement element;
 			if (!this.elements.TryGetValue((id, typeof(T)), out element))
 			{
-				element = new ControllerTemplateElement(id, typeof(T));
+				element = new ControllerTemplateElement(id);
 				this.elements[(id, typeof(T))] = element;
 			}
 			return (T)element;
@@ -92,7 +86,7 @@ namespace Rewired
 
 namespace Rewired.Utils
 {
-	/// <summary>Placeholder: the game imports this namespace without using a type from it.</summary>
+	// Placeholder: the game imports this namespace without using a type from it.
 	public static class UtilsPlaceholder
 	{
 	}
@@ -100,7 +94,7 @@ namespace Rewired.Utils
 
 namespace Rewired.Data.Mapping
 {
-	/// <summary>Placeholder: the game imports this namespace without using a type from it.</summary>
+	// Placeholder: the game imports this namespace without using a type from it.
 	public static class MappingPlaceholder
 	{
 	}

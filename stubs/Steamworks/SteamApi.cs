@@ -4,17 +4,17 @@ using System.Collections.Generic;
 
 namespace Steamworks
 {
-	/// <summary>SteamMatchmaking.</summary>
+	// SteamMatchmaking.
 	public static class se
 	{
-		/// <summary>Creates a lobby owned by the local user: a LobbyEnteredResult callback, then a LobbyCreatedResult call result.</summary>
+		// Creates a lobby owned by the local user: a LobbyEnteredResult callback, then a LobbyCreatedResult call result.
 		public static SteamAPICall_t CreateLobby(LobbyType eLobbyType, int cMaxMembers)
 		{
-			if (!SteamStandIn.LoggedOn || cMaxMembers < 1)
+			if (!SteamStandIn.LoggedOn)
 			{
 				return CallbackRegistry.PostCallResult(new LobbyCreatedResult
 				{
-					dmx = SteamStandIn.LoggedOn ? ResultCode.Fail : ResultCode.NoConnection
+					dmx = ResultCode.NoConnection
 				});
 			}
 			SteamStandIn.Lobby lobby = SteamStandIn.NewLobby(SteamStandIn.LocalUser, eLobbyType, cMaxMembers);
@@ -31,7 +31,7 @@ namespace Steamworks
 			});
 		}
 
-		/// <summary>JoinLobby: the local user enters the lobby; the LobbyEnteredResult (call result and callback) carries the response.</summary>
+		// JoinLobby: the local user enters the lobby; the LobbyEnteredResult (call result and callback) carries the response.
 		public static SteamAPICall_t JoinLobby(CSteamID steamIDLobby)
 		{
 			uint response = SteamStandIn.Enter(SteamStandIn.LocalUser, steamIDLobby);
@@ -47,7 +47,7 @@ namespace Steamworks
 			SteamStandIn.Leave(SteamStandIn.LocalUser, steamIDLobby);
 		}
 
-		/// <summary>RequestLobbyList: the public lobbies, as a LobbyListResult call result (and a vt callback); read them with fii.</summary>
+		// RequestLobbyList: the public lobbies, as a LobbyListResult call result (and a vt callback); read them with fii.
 		public static SteamAPICall_t fia()
 		{
 			SteamStandIn.lobbyList.Clear();
@@ -65,7 +65,7 @@ namespace Steamworks
 			});
 		}
 
-		/// <summary>GetLobbyByIndex (from the last lobby list); Nil when out of range.</summary>
+		// GetLobbyByIndex (from the last lobby list); Nil when out of range.
 		public static CSteamID fii(int iLobby)
 		{
 			if (iLobby < 0 || iLobby >= SteamStandIn.lobbyList.Count)
@@ -75,14 +75,14 @@ namespace Steamworks
 			return SteamStandIn.lobbyList[iLobby];
 		}
 
-		/// <summary>GetNumLobbyMembers.</summary>
+		// GetNumLobbyMembers.
 		public static int fik(CSteamID steamIDLobby)
 		{
 			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
 			return lobby == null ? 0 : lobby.Members.Count;
 		}
 
-		/// <summary>GetLobbyMemberByIndex.</summary>
+		// GetLobbyMemberByIndex.
 		public static CSteamID fil(CSteamID steamIDLobby, int iMember)
 		{
 			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
@@ -93,7 +93,7 @@ namespace Steamworks
 			return lobby.Members[iMember];
 		}
 
-		/// <summary>GetLobbyData: "" when the lobby or key is unknown.</summary>
+		// GetLobbyData: "" when the lobby or key is unknown.
 		public static string fim(CSteamID steamIDLobby, string pchKey)
 		{
 			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
@@ -105,10 +105,10 @@ namespace Steamworks
 			return value;
 		}
 
-		/// <summary>SetLobbyData: only the owner may set; members get a vr (LobbyDataUpdate) callback.</summary>
+		// SetLobbyData: only the owner may set; members get a vr (LobbyDataUpdate) callback.
 		public static bool fin(CSteamID steamIDLobby, string pchKey, string pchValue) => SteamStandIn.SetData(SteamStandIn.LocalUser, steamIDLobby, pchKey, pchValue);
 
-		/// <summary>GetLobbyOwner.</summary>
+		// GetLobbyOwner.
 		public static CSteamID fjc(CSteamID steamIDLobby)
 		{
 			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
@@ -116,43 +116,43 @@ namespace Steamworks
 		}
 	}
 
-	/// <summary>SteamUser.</summary>
+	// SteamUser.
 	public static class sq
 	{
-		/// <summary>GetSteamID: the local user.</summary>
+		// GetSteamID: the local user.
 		public static CSteamID fth() => SteamStandIn.LocalUser;
 	}
 
-	/// <summary>SteamFriends; the overlay calls are recorded in SteamStandIn.OverlayCalls.</summary>
+	// SteamFriends; the overlay calls are recorded in SteamStandIn.OverlayCalls.
 	public static class rq
 	{
-		/// <summary>GetFriendPersonaName.</summary>
+		// GetFriendPersonaName.
 		public static string eof(CSteamID steamIDFriend) => SteamStandIn.NameOf(steamIDFriend);
 
-		/// <summary>ActivateGameOverlayToUser.</summary>
+		// ActivateGameOverlayToUser.
 		public static void epb(string pchDialog, CSteamID steamID)
 		{
 			SteamStandIn.OverlayCalls.Add("ActivateGameOverlayToUser " + pchDialog + " " + steamID);
 		}
 
-		/// <summary>ActivateGameOverlayInviteDialog.</summary>
+		// ActivateGameOverlayInviteDialog.
 		public static void epf(CSteamID steamIDLobby)
 		{
 			SteamStandIn.OverlayCalls.Add("ActivateGameOverlayInviteDialog " + steamIDLobby);
 		}
 	}
 
-	/// <summary>SteamApps.</summary>
+	// SteamApps.
 	public static class rs
 	{
-		/// <summary>BIsAppInstalled: no other app is installed or owned here.</summary>
+		// BIsAppInstalled: no other app is installed or owned here.
 		public static bool ess(AppId_t appID) => false;
 	}
 
-	/// <summary>SteamNetworking: P2P packets queued per recipient.</summary>
+	// SteamNetworking: P2P packets queued per recipient.
 	public static class sk
 	{
-		/// <summary>SendP2PPacket: queues the first cubData bytes for the remote user (read them with SteamStandIn.TakeSent); an unknown user gets a connect-fail callback.</summary>
+		// SendP2PPacket: queues the first cubData bytes for the remote user (read them with SteamStandIn.TakeSent); an unknown user gets a connect-fail callback.
 		public static bool fml(CSteamID steamIDRemote, byte[] pubData, uint cubData, SendType eP2PSendType, int nChannel)
 		{
 			if (!steamIDRemote.get() || cubData > pubData.Length)
@@ -182,7 +182,7 @@ namespace Steamworks
 			return true;
 		}
 
-		/// <summary>IsP2PPacketAvailable for the local user on the channel.</summary>
+		// IsP2PPacketAvailable for the local user on the channel.
 		public static bool fmm(ref uint pcubMsgSize, int nChannel)
 		{
 			SteamStandIn.Packet packet = SteamStandIn.Peek(SteamStandIn.LocalUser, nChannel, false);
@@ -195,7 +195,7 @@ namespace Steamworks
 			return true;
 		}
 
-		/// <summary>ReadP2PPacket: takes the next packet on the channel, copying at most cubDest bytes.</summary>
+		// ReadP2PPacket: takes the next packet on the channel, copying at most cubDest bytes.
 		public static bool fmn(byte[] pubDest, uint cubDest, ref uint pcubMsgSize, ref CSteamID psteamIDRemote, int nChannel)
 		{
 			SteamStandIn.Packet packet = SteamStandIn.Peek(SteamStandIn.LocalUser, nChannel, true);

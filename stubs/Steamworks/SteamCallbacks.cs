@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Steamworks
 {
-	/// <summary>A callback listener: every queued callback of type T is handed to each live listener when SteamAPI.RunCallbacks runs.</summary>
+	// A callback listener: every queued callback of type T is handed to each live listener when SteamAPI.RunCallbacks runs.
 	public sealed class CallbackHandle<T> where T : struct
 	{
 		public delegate void DispatchDelegate(T param);
@@ -12,7 +12,7 @@ namespace Steamworks
 
 		private DispatchDelegate func;
 
-		/// <summary>Create: registers a listener. A listener made again for the same method replaces the earlier one (which the real library would drop when collected).</summary>
+		// Create: registers a listener. A listener made again for the same method replaces the earlier one (which the real library would drop when collected).
 		public static CallbackHandle<T> fxo(DispatchDelegate func)
 		{
 			CallbackHandle<T>.live.RemoveAll(h => h.func == func);
@@ -31,7 +31,7 @@ namespace Steamworks
 		}
 	}
 
-	/// <summary>A call-result listener: receives the result of the one call it was last set to.</summary>
+	// A call-result listener: receives the result of the one call it was last set to.
 	public sealed class CallResultHandle<T> where T : struct
 	{
 		public delegate void APIDispatchDelegate(T param, bool bIOFailure);
@@ -42,7 +42,7 @@ namespace Steamworks
 
 		private SteamAPICall_t call;
 
-		/// <summary>Create.</summary>
+		// Create.
 		public static CallResultHandle<T> fya(APIDispatchDelegate func)
 		{
 			CallResultHandle<T> handle = new CallResultHandle<T>();
@@ -50,7 +50,7 @@ namespace Steamworks
 			return handle;
 		}
 
-		/// <summary>Set: waits for the given call (a new call replaces the one pending).</summary>
+		// Set: waits for the given call (a new call replaces the one pending).
 		public void fyb(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
 		{
 			if (func != null)
@@ -81,7 +81,7 @@ namespace Steamworks
 		}
 	}
 
-	/// <summary>The queue of callbacks and call results waiting for RunCallbacks, and the listener lists that Reset empties.</summary>
+	// The queue of callbacks and call results waiting for RunCallbacks, and the listener lists that Reset empties.
 	internal static class CallbackRegistry
 	{
 		private static readonly List<System.Collections.IList> lists = new List<System.Collections.IList>();
@@ -105,7 +105,7 @@ namespace Steamworks
 			});
 		}
 
-		/// <summary>Queues a call result; as in Steam, it is also posted to callback listeners of its type.</summary>
+		// Queues a call result; as in Steam, it is also posted to callback listeners of its type.
 		internal static SteamAPICall_t PostCallResult<T>(T value) where T : struct
 		{
 			SteamAPICall_t call = new SteamAPICall_t(CallbackRegistry.nextCall++);
@@ -144,7 +144,7 @@ namespace Steamworks
 			return true;
 		}
 
-		/// <summary>Delivers the callbacks and call results queued so far (those queued while delivering wait for the next run).</summary>
+		// Delivers the callbacks and call results queued so far (those queued while delivering wait for the next run).
 		public static void RunCallbacks()
 		{
 			CallbackRegistry.Run();

@@ -2,7 +2,7 @@
 using Steamworks;
 using UnityEngine;
 
-/// <summary>Keeps Steam running: made on first use, initialised in Awake, and runs the Steam callbacks every Update.</summary>
+// Keeps Steam running: made on first use, initialised in Awake, and runs the Steam callbacks every Update.
 public class SteamManager : MonoBehaviour
 {
 	private static SteamManager s_instance;
@@ -15,23 +15,19 @@ public class SteamManager : MonoBehaviour
 		{
 			if (SteamManager.s_instance == null)
 			{
-				SteamManager added = new GameObject("SteamManager").AddComponent<SteamManager>();
-				if (SteamManager.s_instance == null)
-				{
-					SteamManager.s_instance = added;
-				}
+				new GameObject("SteamManager").AddComponent<SteamManager>();
 			}
 			return SteamManager.s_instance;
 		}
 	}
 
-	/// <summary>Initialized.</summary>
+	// Initialized.
 	public static bool cnh()
 	{
 		return SteamManager.Instance.m_bInitialized;
 	}
 
-	/// <summary>True once Steam is running and the local user is signed in to the Steam servers.</summary>
+	// True once Steam is running and the local user is signed in to the Steam servers.
 	public static bool CheckSteamServersRequestStatus()
 	{
 		return SteamManager.cnh() && SteamStandIn.LoggedOn;

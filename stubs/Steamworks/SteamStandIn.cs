@@ -4,13 +4,11 @@ using System.Collections.Generic;
 
 namespace Steamworks
 {
-	/// <summary>
-	/// The in-process Steam. Everything happens at once; callbacks and call results wait for SteamAPI.RunCallbacks.
-	/// Host side: AddUser, RemoteCreateLobby, RemoteJoin, RemoteLeave, RemoteSetLobbyData, RemoteInvite, RemoteSend, TakeSent, Reset.
-	/// </summary>
+	// The in-process Steam. Everything happens at once; callbacks and call results wait for SteamAPI.RunCallbacks.
+	// Host side: AddUser, RemoteCreateLobby, RemoteJoin, RemoteLeave, RemoteSetLobbyData, RemoteInvite, RemoteSend, TakeSent.
 	public static class SteamStandIn
 	{
-		public sealed class Lobby
+		internal sealed class Lobby
 		{
 			public CSteamID Id;
 
@@ -44,10 +42,10 @@ namespace Steamworks
 
 		private const ulong FirstLobbyId = 109775240917000001UL;
 
-		/// <summary>Signed in to the Steam servers (SteamManager.CheckSteamServersRequestStatus; CreateLobby fails without it).</summary>
+		// Signed in to the Steam servers (SteamManager.CheckSteamServersRequestStatus; CreateLobby fails without it).
 		public static bool LoggedOn = true;
 
-		/// <summary>The overlay calls, e.g. "ActivateGameOverlayInviteDialog 109775240917000001" or "ActivateGameOverlayToUser <dialog> <user id>".</summary>
+		// The overlay calls, e.g. "ActivateGameOverlayInviteDialog 109775240917000001" or "ActivateGameOverlayToUser <dialog> <user id>".
 		public static readonly List<string> OverlayCalls = new List<string>();
 
 		internal static readonly Dictionary<CSteamID, Lobby> lobbies = new Dictionary<CSteamID, Lobby>();
@@ -67,16 +65,14 @@ namespace Steamworks
 		static SteamStandIn()
 		{
 			SteamStandIn.ClearState();
-			UnityEngine.PlayerLoop.AddResetHook(SteamStandIn.Reset);
+			UnityEngine.PlayerLoop.AddResetHook(delegate
+			{
+				SteamStandIn.ClearState();
+				CallbackRegistry.Reset();
+			});
 		}
 
-		/// <summary>Also run by PlayerLoop.Reset. Forgets all users but the local one ("Player"), all lobbies, packets, overlay calls, listeners and queued callbacks; signs in.</summary>
-		public static void Reset()
-		{
-			SteamStandIn.ClearState();
-			CallbackRegistry.Reset();
-		}
-
+		// Forgets all users but the local one ("Player"), all lobbies, packets and overlay calls; signs in. PlayerLoop.Reset also drops the listeners and queued callbacks.
 		private static void ClearState()
 		{
 			SteamStandIn.users.Clear();
@@ -100,7 +96,7 @@ namespace Steamworks
 
 		public static CSteamID RemoteCreateLobby(CSteamID user, LobbyType type, int maxMembers) => SteamStandIn.NewLobby(user, type, maxMembers).Id;
 
-		/// <summary>The remote user enters the lobby if it exists and has room; the local user, when a member, gets a chat-update callback.</summary>
+		// The remote user enters the lobby if it exists and has room; the local user, when a member, gets a chat-update callback.
 		public static bool RemoteJoin(CSteamID user, CSteamID lobby) => SteamStandIn.Enter(user, lobby) == 1U;
 
 		public static void RemoteLeave(CSteamID user, CSteamID lobby)
@@ -110,7 +106,7 @@ namespace Steamworks
 
 		public static bool RemoteSetLobbyData(CSteamID user, CSteamID lobby, string key, string value) => SteamStandIn.SetData(user, lobby, key, value);
 
-		/// <summary>The remote user invites the local user: the join-request (GameErrorResult) and invite (tj) callbacks are queued.</summary>
+		// The remote user invites the local user: the join-request (GameErrorResult) and invite (tj) callbacks are queued.
 		public static void RemoteInvite(CSteamID user, CSteamID lobby)
 		{
 			Lobby found;
@@ -129,7 +125,7 @@ namespace Steamworks
 			});
 		}
 
-		/// <summary>Queues a packet for the recipient; the first packet from a user the local user has no session with queues a session request.</summary>
+		// Queues a packet for the recipient; the first packet from a user the local user has no session with queues a session request.
 		public static void RemoteSend(CSteamID from, CSteamID to, byte[] data, int channel)
 		{
 			if (to.Equals(SteamStandIn.LocalUser) && SteamStandIn.sessions.Add(from))
@@ -149,7 +145,7 @@ namespace Steamworks
 			});
 		}
 
-		/// <summary>Takes (and removes) the packets waiting for a user, e.g. what the local user sent to a remote user.</summary>
+		// Takes (and removes) the packets waiting for a user, e.g. what the local user sent to a remote user.
 		public static List<Packet> TakeSent(CSteamID to)
 		{
 			List<Packet> inbox;
@@ -191,7 +187,7 @@ namespace Steamworks
 			return lobby;
 		}
 
-		/// <summary>Adds a member; returns the enter response (1 success, 2 does not exist, 3 not allowed, 4 full).</summary>
+		// Adds a member; returns the enter response (1 success, 2 does not exist, 3 not allowed, 4 full).
 		internal static uint Enter(CSteamID user, CSteamID lobbyId)
 		{
 			Lobby lobby = SteamStandIn.Find(lobbyId);

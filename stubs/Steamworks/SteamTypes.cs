@@ -15,13 +15,13 @@ namespace Steamworks
 			this.m_SteamID = id;
 		}
 
-		/// <summary>The id for a 64-bit number (Steamworks.NET's explicit conversion).</summary>
+		// The id for a 64-bit number (Steamworks.NET's explicit conversion).
 		public static CSteamID gew(ulong id) => new CSteamID(id);
 
-		/// <summary>Equality (Steamworks.NET's ==).</summary>
+		// Equality (Steamworks.NET's ==).
 		public static bool geu(CSteamID a, CSteamID b) => a.m_SteamID == b.m_SteamID;
 
-		/// <summary>IsValid: not Nil.</summary>
+		// IsValid: not Nil.
 		public bool get() => this.m_SteamID != 0UL;
 
 		public override string ToString() => this.m_SteamID.ToString();
@@ -45,19 +45,10 @@ namespace Steamworks
 	[Serializable]
 	public struct AppId_t
 	{
-		public static readonly AppId_t Invalid = new AppId_t(0U);
-
-		public uint m_AppId;
-
-		public AppId_t(uint value)
-		{
-			this.m_AppId = value;
-		}
-
-		public override string ToString() => this.m_AppId.ToString();
+		public static readonly AppId_t Invalid = default(AppId_t);
 	}
 
-	/// <summary>ELobbyType, with the two spellings the game uses.</summary>
+	// ELobbyType, with the two spellings the game uses.
 	public enum LobbyType
 	{
 		k_ELobbyTypePrivate = 0,
@@ -66,44 +57,35 @@ namespace Steamworks
 		k_ELobbyTypePublic = 2
 	}
 
-	/// <summary>EResult, with the two spellings of OK the game uses.</summary>
+	// EResult, with the two spellings of OK the game uses.
 	public enum ResultCode
 	{
 		OK = 1,
 		k_EResultOK = 1,
-		Fail = 2,
 		NoConnection = 3
 	}
 
-	/// <summary>EP2PSend.</summary>
+	// EP2PSend.
 	public enum SendType
 	{
 		k_EP2PSendUnreliableNoDelay = 1,
 		k_EP2PSendReliable = 2
 	}
 
-	/// <summary>EP2PSessionError.</summary>
+	// EP2PSessionError.
 	public enum bbu
 	{
-		k_EP2PSessionErrorNone = 0,
-		k_EP2PSessionErrorNotRunningApp = 1,
-		k_EP2PSessionErrorNoRightsToApp = 2,
-		k_EP2PSessionErrorDestinationNotLoggedIn = 3,
-		k_EP2PSessionErrorTimeout = 4
+		k_EP2PSessionErrorDestinationNotLoggedIn = 3
 	}
 
-	/// <summary>EChatMemberStateChange.</summary>
-	[Flags]
+	// EChatMemberStateChange.
 	public enum bbp
 	{
 		k_EChatMemberStateChangeEntered = 1,
-		k_EChatMemberStateChangeLeft = 2,
-		k_EChatMemberStateChangeDisconnected = 4,
-		k_EChatMemberStateChangeKicked = 8,
-		k_EChatMemberStateChangeBanned = 16
+		k_EChatMemberStateChangeLeft = 2
 	}
 
-	/// <summary>LobbyCreated_t: result, lobby id.</summary>
+	// LobbyCreated_t: result, lobby id.
 	public struct LobbyCreatedResult
 	{
 		public ResultCode dmx;
@@ -111,13 +93,13 @@ namespace Steamworks
 		public ulong drk;
 	}
 
-	/// <summary>LobbyMatchList_t: number of lobbies found.</summary>
+	// LobbyMatchList_t: number of lobbies found.
 	public struct LobbyListResult
 	{
 		public uint dry;
 	}
 
-	/// <summary>LobbyEnter_t: lobby id, chat permissions, locked, enter response (1 = success, 2 = does not exist, 3 = not allowed, 4 = full).</summary>
+	// LobbyEnter_t: lobby id, chat permissions, locked, enter response (1 = success, 2 = does not exist, 3 = not allowed, 4 = full).
 	public struct LobbyEnteredResult
 	{
 		public ulong drk;
@@ -129,7 +111,7 @@ namespace Steamworks
 		public uint dro;
 	}
 
-	/// <summary>LobbyChatUpdate_t: lobby id, user changed, user making the change, state change (bbp).</summary>
+	// LobbyChatUpdate_t: lobby id, user changed, user making the change, state change (bbp).
 	public struct LobbyDataUpdateResult
 	{
 		public ulong drk;
@@ -141,19 +123,19 @@ namespace Steamworks
 		public uint drs;
 	}
 
-	/// <summary>GameLobbyJoinRequested_t: the lobby the local user was asked to join.</summary>
+	// GameLobbyJoinRequested_t: the lobby the local user was asked to join.
 	public struct GameErrorResult
 	{
 		public CSteamID dnj;
 	}
 
-	/// <summary>P2PSessionRequest_t: the remote user that opened a P2P session.</summary>
+	// P2PSessionRequest_t: the remote user that opened a P2P session.
 	public struct LobbyChatErrorResult
 	{
 		public CSteamID dtd;
 	}
 
-	/// <summary>P2PSessionConnectFail_t: remote user, error (bbu).</summary>
+	// P2PSessionConnectFail_t: remote user, error (bbu).
 	public struct LobbyJoinRequestResult
 	{
 		public CSteamID dtd;
@@ -161,13 +143,13 @@ namespace Steamworks
 		public byte dte;
 	}
 
-	/// <summary>LobbyDataUpdate_t: the lobby whose data changed.</summary>
+	// LobbyDataUpdate_t: the lobby whose data changed.
 	public struct vr
 	{
 		public ulong drk;
 	}
 
-	/// <summary>LobbyInvite_t: inviting user, lobby.</summary>
+	// LobbyInvite_t: inviting user, lobby.
 	public struct tj
 	{
 		public ulong dns;
@@ -175,7 +157,7 @@ namespace Steamworks
 		public ulong dnk;
 	}
 
-	/// <summary>LobbyMatchList_t as a callback (the count is on LobbyListResult).</summary>
+	// LobbyMatchList_t as a callback (the count is on LobbyListResult).
 	public struct vt
 	{
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace EvroVel.UIGlow
 {
-	/// <summary>The camera that renders a UI mesh into a blurred glow texture; one per scene, made on first use.</summary>
+	// The camera that renders a UI mesh into a blurred glow texture; one per scene, made on first use.
 	public class UIGlowEffectCamera : MonoBehaviour
 	{
 		private static UIGlowEffectCamera instance;
@@ -18,7 +18,7 @@ namespace EvroVel.UIGlow
 			return UIGlowEffectCamera.instance;
 		}
 
-		/// <summary>Makes the glow texture for a mesh: the mesh bounds widened to the given width (the same padding added to the height), divided by the downsample count. Nothing is drawn.</summary>
+		// Makes the glow texture for a mesh: the mesh bounds widened to the given width (the same padding added to the height), divided by the downsample count. Nothing is drawn.
 		public RenderTexture dym(Mesh mesh, Texture source, float width, int downsample, int iterations, float intensity)
 		{
 			Vector3 size = mesh != null ? mesh.bounds.size : Vector3.zero;
@@ -31,7 +31,7 @@ namespace EvroVel.UIGlow
 		}
 	}
 
-	/// <summary>Keeps its object at the offset it had from its target when the target was set; cyh/cyi/cyj turn following on for x/y/z.</summary>
+	// Keeps its object at the offset it had from its target when the target was set; cyh/cyi/cyj turn following on for x/y/z.
 	public class ServiceBase : MonoBehaviour
 	{
 		public bool cyh;

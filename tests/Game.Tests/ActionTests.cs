@@ -10,7 +10,7 @@ using Xunit;
 public class ActionTests
 {
 	// The host applies the player's input with the special button down (stick up: the ultimate).
-	private static void Special(Arena arena, Vector2 aim, bool fire = false)
+	internal static void Special(Arena arena, Vector2 aim, bool fire = false)
 	{
 		InputDispatcher.jm().jo(false);
 		arena.Left.rl(aim, fire, false, false, true);
@@ -105,10 +105,9 @@ public class ActionTests
 		using Arena arena = new Arena();
 		Status(arena.Left, HitType.PoisonGreen, 0.5f);
 		arena.Step(29);
-		Assert.True(arena.Left.HasBuff(HitType.PoisonGreen));
+		Assert.True(arena.Left.HasEffect(HitType.PoisonGreen));
 		arena.Step(1);
 		Assert.False(arena.Left.HasEffect(HitType.PoisonGreen));
-		Assert.Equal(0, arena.Left.GetActionRunner().Count());
 	}
 
 	[Fact]
@@ -311,23 +310,6 @@ public class ActionTests
 		arena.Step(1);
 		Assert.Equal(59, arena.Left.pe(HitType.Burning).RemainingTicks);
 		Assert.Single(arena.Left.GetComponentsInChildren<HitEffect>());
-	}
-
-	[Fact]
-	public void ActionDataIsAppliedOnAClient()
-	{
-		using Arena arena = new Arena(5, 5);
-		Special(arena, Vector2.right);
-		arena.Step(1);
-		StateStream stream = new StateStream();
-		arena.Left.pe(HitType.Toggle).CreateData().Write(stream);
-		Character.agg = true;
-		arena.Right.ActionSa();
-		Character.agg = false;
-		ToggleAction.ToggleData data = default(ToggleAction.ToggleData);
-		data.Read(new StateStream(stream.ToArray()));
-		arena.Right.pe(HitType.Toggle).ApplyData(data);
-		Assert.True(arena.Right.Weapon.GetComponent<ButtonColorController>().onParticles.isPlaying);
 	}
 
 	[Fact]

@@ -251,8 +251,6 @@ public class ComponentTests
 		Screen.width = 2560;
 		Screen.height = 800;
 		PlayerLoop.Frames(70);
-		Screen.width = 1920;
-		Screen.height = 1080;
 		Assert.Equal(new Vector2(1280f, 720f), new Vector2(scaler.targetTexture.width, scaler.targetTexture.height));
 		go.SetActive(false);
 		Assert.Null(camera.targetTexture);

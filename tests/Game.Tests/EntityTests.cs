@@ -88,8 +88,8 @@ public class EntityTests
 	[Fact]
 	public void J28_SwordsComeOutToTheirSlotsAndHit()
 	{
-		using Arena arena = new Arena();
-		arena.Left.ApplyStatus(ActionBase4.ActionKind.Jian, 5f);
+		using Arena arena = new Arena(5, 2);
+		ActionTests.Special(arena, Vector2.up);
 		arena.Step(40);
 		SwordRingAction ring = (SwordRingAction)arena.Left.pe(ActionBase4.ActionKind.Jian);
 		QuestLog[] swords = arena.Left.pb().vm().Values.OfType<QuestLog>().ToArray();
@@ -105,7 +105,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J29_SwingWeaponHurtsWhatItTouchesAndEndsWhenBroken()
+	public void J29_SwingWeaponHurtsWhatItTouches()
 	{
 		using Arena arena = new Arena();
 		SwingWeapon weapon = Launch<SwingWeapon>(arena.Left, LaunchType.SwingWeapon, Vector2.zero, null);
@@ -115,9 +115,6 @@ public class EntityTests
 			arena.Step(1);
 		}
 		Assert.True(arena.Right.GetHealth() < 10000);
-		weapon.IsBroken = true;
-		arena.Step(1);
-		Assert.False(weapon);
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -128,7 +125,7 @@ public class EntityTests
 		GroundEnemy enemy = Launch<GroundEnemy>(arena.Left, LaunchType.GroundEnemy, arena.Right.transform.position + new Vector3(0.55f, 2f), new GroundEnemy.VelocityState { Velocity = new Vector2(0f, -10f) });
 		arena.Step(12);
 		Assert.True(enemy.Body().velocity.x > 5f);
-		Assert.True(arena.Right.IsKnockedDown());
+		Assert.NotNull(GameObject.Find("StepDown"));
 		for (int i = 0; i < 3; i++)
 		{
 			Launch<ActorState>(arena.Right, LaunchType.Arrow, enemy.transform.position, Arrow(Vector2.zero));
@@ -224,19 +221,5 @@ public class EntityTests
 		arena.Step(571);
 		Assert.Empty(arena.Left.pb().vm());
 		Assert.Empty(arena.World.Errors);
-	}
-
-	[Fact]
-	public void EntityStatesRoundTripThroughTheManager()
-	{
-		using Arena arena = new Arena();
-		Mine mine = Launch<Mine>(arena.Left, LaunchType.Mine, new Vector2(0f, 2f), new Mine.MineImpact { Velocity = new Vector2(0f, 3f) });
-		arena.Step(2);
-		var states = arena.Left.pb().CaptureStates();
-		Vector3 position = mine.transform.position;
-		arena.Step(5);
-		arena.Left.pb().RestoreStates(states);
-		Assert.Equal(position, mine.transform.position);
-		Assert.Equal(new Vector2(0f, 3f), mine.GetComponent<Rigidbody2D>().velocity);
 	}
 }

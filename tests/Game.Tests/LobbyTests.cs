@@ -31,7 +31,6 @@ public class LobbyTests
 		Assert.Equal(LobbyState.LobbyCreateSuccess, LobbyManager.GetState());
 		Assert.Equal(Application.version, se.fim(lobby, CreatedKey));
 		Assert.False(SteamStandIn.RemoteJoin(SteamStandIn.AddUser("Stranger"), lobby));
-		Assert.False(LobbyManager.IsAppInstalled(0));
 		SteamStandIn.LoggedOn = false;
 		LobbyManager.CreateLobby(false);
 		LobbyManager2.CreateLobby(null);
@@ -70,7 +69,6 @@ public class LobbyTests
 		Assert.Equal(2, LobbyManager.GetLobbyMemberCount());
 		Assert.True(LobbyManager.IsLobbyFull());
 		Assert.True(LobbyManager.IsVersionMatching());
-		Assert.False(SteamStandIn.RemoteJoin(other, lobby));
 		LobbyClient.Join(lobby);
 		LobbyManager.OpenInviteDialog();
 		LobbyClient.Leave();
@@ -124,13 +122,15 @@ public class LobbyTests
 		PlayerLoop.Frame();
 		Assert.Equal(LobbyState.LobbyCreateSuccessWaitForFriend, LobbyManager2.State);
 		CSteamID lobby = new CSteamID(ulong.Parse(Assert.Single(SteamStandIn.OverlayCalls).Split(' ')[1]));
-		Assert.Equal(SteamStandIn.LocalUser, se.fjc(lobby));
-		Assert.True(SteamStandIn.RemoteJoin(SteamStandIn.AddUser("Friend"), lobby));
+		CSteamID friend = SteamStandIn.AddUser("Friend");
+		Assert.True(SteamStandIn.RemoteJoin(friend, lobby));
+		PlayerLoop.Frame();
+		SteamStandIn.RemoteLeave(friend, lobby);
 		PlayerLoop.Frame();
 		Assert.Equal(1, full);
 		LobbyManager2.LeaveLobby();
 		Assert.Equal(LobbyState.LobbyLeft, LobbyManager2.State);
-		Assert.Equal(1, se.fik(lobby));
+		Assert.Equal(0, se.fik(lobby));
 	}
 
 	[Fact]

@@ -7,12 +7,12 @@ using Xunit;
 
 public class MatchTests
 {
-	internal static void Press(KeyCode key, int frames = 4)
+	internal static void Press(params KeyCode[] keys)
 	{
-		Input.SetKey(key, true);
+		Array.ForEach(keys, k => Input.SetKey(k, true));
 		PlayerLoop.Frame();
-		Input.SetKey(key, false);
-		PlayerLoop.Frames(frames);
+		Array.ForEach(keys, k => Input.SetKey(k, false));
+		PlayerLoop.Frames(4);
 	}
 
 	internal static void StartSession(CSteamID lobby = default(CSteamID))

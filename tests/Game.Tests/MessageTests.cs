@@ -31,11 +31,10 @@ public class MessageTests
 		MessageTests.client = SteamStandIn.AddUser("Client");
 		CSteamID lobby = SteamStandIn.RemoteCreateLobby(SteamStandIn.LocalUser, LobbyType.k_ELobbyTypePublic, 2);
 		SteamStandIn.RemoteJoin(MessageTests.client, lobby);
-		LobbyClient.Join(lobby);
 		try
 		{
-			GameSession session = new GameObject("Session").AddComponent<GameSession>();
-			PlayerLoop.Frames(3);
+			MatchTests.StartSession(lobby);
+			GameSession session = GameSession.Instance();
 			// The host's start sent its SetupMessage (wire id 0) to every member.
 			Assert.Equal(0, SteamStandIn.TakeSent(MessageTests.client)[0].Data[0]);
 			MessageTests.Echo(new ho { bj = 7, h = false, be = true, Cancel = true }, 2);

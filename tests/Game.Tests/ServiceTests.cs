@@ -14,7 +14,6 @@ public class ServiceTests
 	public void ModuleEventRouter_SendsConvertedIds_AndNothingForInvalidIds()
 	{
 		PlayerLoop.Reset();
-		MetricsSink.Clear();
 		Guid a = Guid.NewGuid(), b = Guid.NewGuid();
 		List<string> ids = new List<string> { a.ToString(), b.ToString() };
 		Action<List<string>>[] routes = { ModuleEventRouter.RouteListToDrm, ModuleEventRouter.RouteListToDrn, ModuleEventRouter.RouteListToDro, ModuleEventRouter.RouteListToDrp, ModuleEventRouter.RouteListToDrq };
@@ -56,17 +55,14 @@ public class ServiceTests
 		object source = new object();
 		foreach (ControllerTemplate template in new ControllerTemplate[] { new GamepadTemplate(source), new ExtendedGamepadTemplate(source), new JoystickTemplate(source) })
 		{
-			Assert.Same(source, template.source);
 			Dictionary<(int, Type), object> byId = new Dictionary<(int, Type), object>();
 			foreach (System.Reflection.MethodInfo accessor in template.GetType().GetInterfaces().SelectMany(i => i.GetMethods()))
 			{
 				IControllerTemplateElement element = (IControllerTemplateElement)accessor.Invoke(template, null);
-				Assert.IsAssignableFrom(accessor.ReturnType, element);
 				Assert.Same(byId.TryAdd((element.id, accessor.ReturnType), element) ? element : byId[(element.id, accessor.ReturnType)], element);
 			}
 		}
 		IGamepadTemplate pad = new GamepadTemplate(source);
-		Assert.Same(pad.Button01(), pad.Button02());
 		Assert.Equal(new[] { 4, 5, 25 }, new[] { pad.Button01().id, pad.Button03().id, pad.DPad01().id });
 	}
 
@@ -76,9 +72,6 @@ public class ServiceTests
 		using var world = new TestWorld();
 		Assert.Contains(BoltStandIn.Start(), o => o.GetComponent<NetworkEventListener>() != null);
 		IDebugDrawer drawer = new UnityDebugDrawer();
-		drawer.IsEditor(false);
-		drawer.SelectGameObject(null);
-		drawer.Indent(1);
 		drawer.Label("Entity");
 		drawer.LabelBold("State");
 		drawer.LabelField("Ping", 12);

@@ -3,37 +3,16 @@ using Xunit;
 
 public class SessionTests
 {
-	private static GameSession StartLocal()
-	{
-		LobbyClient.Leave();
-		GameSession session = new GameObject("Session").AddComponent<GameSession>();
-		PlayerLoop.Frames(3);
-		return session;
-	}
-
-	private static void Press(params KeyCode[] keys)
-	{
-		foreach (KeyCode key in keys)
-		{
-			Input.SetKey(key, true);
-		}
-		PlayerLoop.Frame();
-		foreach (KeyCode key in keys)
-		{
-			Input.SetKey(key, false);
-		}
-		PlayerLoop.Frames(3);
-	}
-
 	// J37: the start opens both boards; two confirms per player start the fight on the arena ground.
 	[Fact]
 	public void StartRunsFromBoardsToFight()
 	{
 		using var world = new TestWorld();
-		GameSession session = SessionTests.StartLocal();
+		MatchTests.StartSession();
+		GameSession session = GameSession.Instance();
 		Assert.True(MatchManager.GetLeftBoard().IsOpen && MatchManager.GetRightBoard().IsOpen);
-		Press(KeyCode.J, KeyCode.Keypad1);
-		Press(KeyCode.J, KeyCode.Keypad1);
+		MatchTests.Press(KeyCode.J, KeyCode.Keypad1);
+		MatchTests.Press(KeyCode.J, KeyCode.Keypad1);
 		PlayerLoop.Frames(60);
 		Assert.Equal(BattleDayCycle.a.Day, MatchManager.GetPhaseController().GetState());
 		Assert.Equal(a3ftgPlayer.PlayerPhase.FirstPawnFight, session.GetPlayer(false).Phase);
@@ -48,18 +27,39 @@ public class SessionTests
 	public void LocalKeysBecomeBoardAndAimInput()
 	{
 		using var world = new TestWorld();
-		SessionTests.StartLocal();
+		MatchTests.StartSession();
 		NumberedSlot left = MatchManager.GetLeftBoard().GetSelectedButton;
 		NumberedSlot right = MatchManager.GetRightBoard().GetSelectedButton;
-		Press(KeyCode.D);
+		MatchTests.Press(KeyCode.D);
 		Assert.NotSame(left, MatchManager.GetLeftBoard().GetSelectedButton);
 		Assert.Same(right, MatchManager.GetRightBoard().GetSelectedButton);
-		Press(KeyCode.J, KeyCode.Keypad1);
-		Press(KeyCode.J, KeyCode.Keypad1);
+		MatchTests.Press(KeyCode.J, KeyCode.Keypad1);
+		MatchTests.Press(KeyCode.J, KeyCode.Keypad1);
 		Input.SetKey(KeyCode.UpArrow, true);
 		PlayerLoop.Frames(3);
 		Assert.Equal(Vector2.up, MatchManager.GetFight(2).GetAim());
 		Assert.Equal(Vector2.zero, MatchManager.GetFight(0).GetAim());
+		Assert.Empty(world.Errors);
+	}
+
+	// J37's end: after a death moment the host sends in the second fighter; when that one dies too the
+	// end screen names the winner and Return starts a new session.
+	[Fact]
+	public void FallenFighterIsReplacedThenTheEndScreenRestarts()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		for (int i = 2; i < 4; i++)
+		{
+			Assert.Same(MatchManager.GetFight(i), GameSession.Instance().GetPlayer(false).dy());
+			MatchManager.GetFight(i).Die();
+			PlayerLoop.Frames(60);
+		}
+		HudController hud = HudController.GetInstance();
+		Assert.True(hud.timerView.gameObject.activeSelf);
+		Assert.Equal("Left player wins", hud.primaryMessage.text);
+		MatchTests.Press(KeyCode.Return);
+		Assert.True(MatchManager.GetLeftBoard().IsOpen && !MatchManager.AreFightsReady());
 		Assert.Empty(world.Errors);
 	}
 }

@@ -25,10 +25,6 @@ namespace PathologicalGames
 
 		internal List<Transform> _despawned = new List<Transform>();
 
-		public PrefabPool()
-		{
-		}
-
 		public PrefabPool(Transform prefab)
 		{
 			this.prefab = prefab;
@@ -43,17 +39,7 @@ namespace PathologicalGames
 
 		internal void PreloadInstances()
 		{
-			if (this.preloaded)
-			{
-				Debug.Log(string.Format("SpawnPool {0} ({1}): Already preloaded! You cannot preload twice.", this.spawnPool.PoolName, this.prefab.name));
-				return;
-			}
 			this.preloaded = true;
-			if (this.prefab == null)
-			{
-				Debug.LogError(string.Format("SpawnPool {0} ({1}): Prefab cannot be null.", this.spawnPool.PoolName, this.prefab));
-				return;
-			}
 			while (this.totalCount < this.preloadAmount)
 			{
 				Transform inst = this.SpawnNew(Vector3.zero, Quaternion.identity);
@@ -73,11 +59,6 @@ namespace PathologicalGames
 			{
 				inst = this._despawned[0];
 				this._despawned.RemoveAt(0);
-				if (inst == null)
-				{
-					Debug.LogError(string.Format("SpawnPool {0} ({1}): A despawned instance was destroyed outside of the pool.", this.spawnPool.PoolName, this.prefab.name));
-					return null;
-				}
 				this._spawned.Add(inst);
 				inst.position = pos;
 				inst.rotation = rot;
@@ -99,7 +80,6 @@ namespace PathologicalGames
 		{
 			this._spawned.Remove(xform);
 			this._despawned.Add(xform);
-			xform.gameObject.BroadcastMessage("OnDespawned", this.spawnPool, SendMessageOptions.DontRequireReceiver);
 			xform.gameObject.SetActive(false);
 			return true;
 		}
@@ -129,14 +109,14 @@ namespace PathologicalGames
 		{
 			foreach (Transform inst in this._despawned)
 			{
-				if (inst != null && this.spawnPool != null)
+				if (inst != null)
 				{
 					this.spawnPool.DespawnInstance(inst.gameObject);
 				}
 			}
 			foreach (Transform inst in this._spawned)
 			{
-				if (inst != null && this.spawnPool != null)
+				if (inst != null)
 				{
 					this.spawnPool.DespawnInstance(inst.gameObject);
 				}
