@@ -218,6 +218,20 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void DispatcherRecordsFightEventsOnlyInsideTheTurn()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		Character fighter = MatchManager.GetFight(0);
+		// Between turns the dispatcher is locked: a hurt changes health but records nothing.
+		fighter.ApplyHit(HurtType.Normal, 100, fighter.GetPosition(), Vector2.up);
+		Assert.Empty(InputDispatcher.jm().jp());
+		InputDispatcher.jm().jo(false);
+		fighter.ApplyHit(HurtType.Normal, 100, fighter.GetPosition(), Vector2.up);
+		Assert.Equal(FightEventType.SmallHurt, Assert.Single(InputDispatcher.jm().jp()).Type);
+	}
+
+	[Fact]
 	public void WorldStateTellsTwoCapturesApart()
 	{
 		using var world = new TestWorld();
