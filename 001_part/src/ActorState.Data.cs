@@ -33,64 +33,14 @@ public partial class ActorState
 		/// </summary>
 		public int Amount;
 
-		public ActorState.ActorPhase ul
-		{
-			get
-			{
-				return this.Kind;
-			}
-			set
-			{
-				this.Kind = value;
-			}
-		}
+		public ActorState.ActorPhase ul { get => this.Kind; set => this.Kind = value; }
 
-		public Vector2 uj
-		{
-			get
-			{
-				return this.Position;
-			}
-			set
-			{
-				this.Position = value;
-			}
-		}
+		public Vector2 uj { get => this.Position; set => this.Position = value; }
 
-		public Vector2 um
-		{
-			get
-			{
-				return this.Direction;
-			}
-			set
-			{
-				this.Direction = value;
-			}
-		}
+		public Vector2 um { get => this.Direction; set => this.Direction = value; }
 
-		public int un
-		{
-			get
-			{
-				return this.TargetId;
-			}
-			set
-			{
-				this.TargetId = value;
-			}
-		}
+		public int un { get => this.TargetId; set => this.TargetId = value; }
 
-		public int uo
-		{
-			get
-			{
-				return this.Amount;
-			}
-			set
-			{
-				this.Amount = value;
-			}
-		}
+		public int uo { get => this.Amount; set => this.Amount = value; }
 	}
 }

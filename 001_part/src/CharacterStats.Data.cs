@@ -34,65 +34,15 @@ public partial class CharacterStats
 
 		public CharacterStats.StatKind Stat;
 
-		public Vector2 uj
-		{
-			get
-			{
-				return this.Position;
-			}
-			set
-			{
-				this.Position = value;
-			}
-		}
+		public Vector2 uj { get => this.Position; set => this.Position = value; }
 
-		public float uk
-		{
-			get
-			{
-				return this.Angle;
-			}
-			set
-			{
-				this.Angle = value;
-			}
-		}
+		public float uk { get => this.Angle; set => this.Angle = value; }
 
-		public Vector2 @is
-		{
-			get
-			{
-				return this.Velocity;
-			}
-			set
-			{
-				this.Velocity = value;
-			}
-		}
+		public Vector2 @is { get => this.Velocity; set => this.Velocity = value; }
 
-		public Vector2 vk
-		{
-			get
-			{
-				return this.Acceleration;
-			}
-			set
-			{
-				this.Acceleration = value;
-			}
-		}
+		public Vector2 vk { get => this.Acceleration; set => this.Acceleration = value; }
 
-		public CharacterStats.StatKind gs
-		{
-			get
-			{
-				return this.Stat;
-			}
-			set
-			{
-				this.Stat = value;
-			}
-		}
+		public CharacterStats.StatKind gs { get => this.Stat; set => this.Stat = value; }
 	}
 
 	public partial struct CharacterEquipData
@@ -108,52 +58,12 @@ public partial class CharacterStats
 
 		public Vector2 Facing;
 
-		public CharacterStats.EquipSlot ul
-		{
-			get
-			{
-				return this.Kind;
-			}
-			set
-			{
-				this.Kind = value;
-			}
-		}
+		public CharacterStats.EquipSlot ul { get => this.Kind; set => this.Kind = value; }
 
-		public int vl
-		{
-			get
-			{
-				return this.Item;
-			}
-			set
-			{
-				this.Item = value;
-			}
-		}
+		public int vl { get => this.Item; set => this.Item = value; }
 
-		public Vector2 vm
-		{
-			get
-			{
-				return this.Offset;
-			}
-			set
-			{
-				this.Offset = value;
-			}
-		}
+		public Vector2 vm { get => this.Offset; set => this.Offset = value; }
 
-		public Vector2 vn
-		{
-			get
-			{
-				return this.Facing;
-			}
-			set
-			{
-				this.Facing = value;
-			}
-		}
+		public Vector2 vn { get => this.Facing; set => this.Facing = value; }
 	}
 }

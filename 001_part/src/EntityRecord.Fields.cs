@@ -18,39 +18,9 @@ public partial struct EntityRecord : ISerializable
 	/// </summary>
 	public int bcl;
 
-	public int sourceTeam
-	{
-		get
-		{
-			return this.EntityId;
-		}
-		set
-		{
-			this.EntityId = value;
-		}
-	}
+	public int sourceTeam { get => this.EntityId; set => this.EntityId = value; }
 
-	public FightEventType Type
-	{
-		get
-		{
-			return this.PayloadKind;
-		}
-		set
-		{
-			this.PayloadKind = value;
-		}
-	}
+	public FightEventType Type { get => this.PayloadKind; set => this.PayloadKind = value; }
 
-	public ISerializable actionInfo
-	{
-		get
-		{
-			return this.Payload;
-		}
-		set
-		{
-			this.Payload = value;
-		}
-	}
+	public ISerializable actionInfo { get => this.Payload; set => this.Payload = value; }
 }

@@ -21,40 +21,10 @@ public partial class GroundEnemy
 
 		public Vector2 Direction;
 
-		public GroundEnemy.HitKind ul
-		{
-			get
-			{
-				return this.Kind;
-			}
-			set
-			{
-				this.Kind = value;
-			}
-		}
+		public GroundEnemy.HitKind ul { get => this.Kind; set => this.Kind = value; }
 
-		public Vector2 uj
-		{
-			get
-			{
-				return this.Position;
-			}
-			set
-			{
-				this.Position = value;
-			}
-		}
+		public Vector2 uj { get => this.Position; set => this.Position = value; }
 
-		public Vector2 um
-		{
-			get
-			{
-				return this.Direction;
-			}
-			set
-			{
-				this.Direction = value;
-			}
-		}
+		public Vector2 um { get => this.Direction; set => this.Direction = value; }
 	}
 }

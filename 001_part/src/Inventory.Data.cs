@@ -4,16 +4,6 @@ public partial class Inventory
 	{
 		public de Slot;
 
-		public de uw
-		{
-			get
-			{
-				return this.Slot;
-			}
-			set
-			{
-				this.Slot = value;
-			}
-		}
+		public de uw { get => this.Slot; set => this.Slot = value; }
 	}
 }

@@ -20,40 +20,10 @@ public partial class QuestLog
 
 		public Vector2 Direction;
 
-		public QuestLog.QuestStatus ul
-		{
-			get
-			{
-				return this.Kind;
-			}
-			set
-			{
-				this.Kind = value;
-			}
-		}
+		public QuestLog.QuestStatus ul { get => this.Kind; set => this.Kind = value; }
 
-		public Vector2 uj
-		{
-			get
-			{
-				return this.Position;
-			}
-			set
-			{
-				this.Position = value;
-			}
-		}
+		public Vector2 uj { get => this.Position; set => this.Position = value; }
 
-		public Vector2 um
-		{
-			get
-			{
-				return this.Direction;
-			}
-			set
-			{
-				this.Direction = value;
-			}
-		}
+		public Vector2 um { get => this.Direction; set => this.Direction = value; }
 	}
 }

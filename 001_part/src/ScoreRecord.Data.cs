@@ -19,28 +19,8 @@ public partial class ScoreRecord
 		/// </summary>
 		public int SourceId;
 
-		public ScoreRecord.ScoreTier ul
-		{
-			get
-			{
-				return this.Kind;
-			}
-			set
-			{
-				this.Kind = value;
-			}
-		}
+		public ScoreRecord.ScoreTier ul { get => this.Kind; set => this.Kind = value; }
 
-		public int vy
-		{
-			get
-			{
-				return this.SourceId;
-			}
-			set
-			{
-				this.SourceId = value;
-			}
-		}
+		public int vy { get => this.SourceId; set => this.SourceId = value; }
 	}
 }
