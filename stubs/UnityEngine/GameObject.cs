@@ -345,8 +345,17 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
+			if (!this.Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
+			{
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			}
+		}
+
+		// Hands the message to every live MonoBehaviour of this object while it is active.
+		private bool Deliver(string methodName, object value)
+		{
 			bool received = false;
-			if (this.activeInHierarchy)
+			if (!this.isDestroyed && this.activeInHierarchy)
 			{
 				foreach (Component c in this.components.ToArray())
 				{
@@ -356,10 +365,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
+			return received;
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)
@@ -374,16 +380,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (GameObject go in targets)
 			{
-				if (!go.isDestroyed && go.activeInHierarchy)
-				{
-					foreach (Component c in go.components.ToArray())
-					{
-						if (c is MonoBehaviour mb && !mb.isDestroyed)
-						{
-							received |= Messages.Send(mb, methodName, parameter);
-						}
-					}
-				}
+				received |= go.Deliver(methodName, parameter);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
