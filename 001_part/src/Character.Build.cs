@@ -50,7 +50,8 @@ public partial class Character
 	/// children it looks up: Root/Weapon/Mesh and Root/Weapon/Hilt (sprites with their tint),
 	/// Root/Weapon/Anchor, ColliderRoot/Weapon (head collider), ColliderRoot/HandCollider (grip
 	/// collider), HeadSocket; plus the parts the skills use: a sprite trail, a bow, a spinner, the
-	/// particle fade controller with its scanner and the button colour controller.
+	/// particle fade controller with its scanner (its particles under Start, played with it) and, on
+	/// the Toggle kind's weapon, the button colour controller.
 	/// </summary>
 	public static WeaponController BuildWeapon(int slot)
 	{
@@ -76,7 +77,7 @@ public partial class Character
 		trail.gameObject.AddComponent<SpriteTrail.SpriteTrail>();
 		Transform bow = Character.Child(visualRoot, "Bow", (int)PhysicsLayer.Default);
 		bow.gameObject.AddComponent<BowAnimator>();
-		Character.Child(bow, "Glow", (int)PhysicsLayer.Default).gameObject.AddComponent<ParticleSystem>();
+		Character.Particles(Character.Child(bow, "Glow", (int)PhysicsLayer.Default), true);
 		Character.Child(visualRoot, "Spinner", (int)PhysicsLayer.Default).gameObject.AddComponent<Spinner>();
 
 		Transform colliderRoot = Character.Child(root.transform, "ColliderRoot", (int)PhysicsLayer.Default);
@@ -91,11 +92,11 @@ public partial class Character
 		socket.localPosition = new Vector2(2.4f, 0f);
 
 		Transform fx = Character.Child(root.transform, "Fx", (int)PhysicsLayer.Default);
-		Transform particleRoot = Character.Child(fx, "Particles", (int)PhysicsLayer.Default);
-		particleRoot.gameObject.AddComponent<ParticleSystem>();
-		particleRoot.gameObject.AddComponent<ParticleOverlapScanner>();
 		Transform start = Character.Child(fx, "Start", (int)PhysicsLayer.Default);
-		start.gameObject.AddComponent<ParticleSystem>();
+		Character.Particles(start, true);
+		Transform particleRoot = Character.Child(start, "Particles", (int)PhysicsLayer.Default);
+		Character.Particles(particleRoot, true);
+		particleRoot.gameObject.AddComponent<ParticleOverlapScanner>();
 		start.gameObject.AddComponent<SpriteRenderer>();
 		start.gameObject.AddComponent<FadeableEffect>();
 		CircleCollider2D startCollider = start.gameObject.AddComponent<CircleCollider2D>();
@@ -116,11 +117,26 @@ public partial class Character
 		fade.endObject = end.gameObject;
 		fade.startCollider = startCollider;
 		fade.endCollider = endCollider;
-		ButtonColorController buttons = root.AddComponent<ButtonColorController>();
-		buttons.onParticles = Character.Child(fx, "On", (int)PhysicsLayer.Default).gameObject.AddComponent<ParticleSystem>();
-		buttons.offParticles = Character.Child(fx, "Off", (int)PhysicsLayer.Default).gameObject.AddComponent<ParticleSystem>();
+		if (GameData.SaSkills[slot] == HitType.Toggle)
+		{
+			ButtonColorController buttons = root.AddComponent<ButtonColorController>();
+			buttons.onParticles = Character.Particles(Character.Child(fx, "On", (int)PhysicsLayer.Default), false);
+			buttons.offParticles = Character.Particles(Character.Child(fx, "Off", (int)PhysicsLayer.Default), false);
+		}
 		root.SetActive(true);
 		return weapon;
+	}
+
+	/// <summary>
+	/// A particle system that plays only when the code plays it (looping or a single burst).
+	/// </summary>
+	private static ParticleSystem Particles(Transform at, bool loop)
+	{
+		ParticleSystem particles = at.gameObject.AddComponent<ParticleSystem>();
+		ParticleSystem.MainModule main = particles.main;
+		main.playOnAwake = false;
+		main.loop = loop;
+		return particles;
 	}
 
 	private static Transform Child(Transform parent, string name, int layer)

@@ -216,10 +216,6 @@ public partial class Character : MonoBehaviour, IMover
 
 	private bool frozen;
 
-	private Transform focusTarget;
-
-	private Renderer[] headSprites;
-
 	private readonly HashSet<HitType> shownBuffs = new HashSet<HitType>();
 
 	private readonly Dictionary<int, GameObject> props = new Dictionary<int, GameObject>();
@@ -406,6 +402,14 @@ public partial class Character : MonoBehaviour, IMover
 		return this.isDead;
 	}
 
+	/// <summary>
+	/// In the arena at 0 health: its death is recorded again each step until it is dispatched.
+	/// </summary>
+	public bool IsDying()
+	{
+		return this.isFighting && !this.isDead && this.health == 0;
+	}
+
 	public bool IsActive()
 	{
 		return this.isFighting;
@@ -515,11 +519,6 @@ public partial class Character : MonoBehaviour, IMover
 		return this.actions.Has(kind) || this.shownBuffs.Contains(kind);
 	}
 
-	public int GetContinuousSparks()
-	{
-		return this.continuousSparks;
-	}
-
 	/// <summary>
 	/// Sparks shown at the weapon for a number of steps after a big weapon hit.
 	/// </summary>
@@ -533,13 +532,8 @@ public partial class Character : MonoBehaviour, IMover
 	/// </summary>
 	public void SetHeadFocus(Transform cameraTarget, Renderer[] sprites)
 	{
-		this.focusTarget = cameraTarget;
-		this.headSprites = sprites;
-	}
-
-	public Transform GetFocusTarget()
-	{
-		return this.focusTarget ? this.focusTarget : base.transform;
+		// The moments look at the body and head renderers: from now on both are the head's.
+		this.visuals.bodyRenderer = this.visuals.headRenderer = sprites[0];
 	}
 
 	/// <summary>
@@ -593,10 +587,6 @@ public partial class Character : MonoBehaviour, IMover
 		this.input.Reload = reload;
 		this.input.Interact = interact;
 		this.input.Special = special;
-		if (special)
-		{
-			this.UseSpecial();
-		}
 	}
 
 	public void ApplyAim(Vector2 aim)
@@ -836,17 +826,30 @@ public partial class Character : MonoBehaviour, IMover
 			}
 			return;
 		}
+		if (this.IsDying())
+		{
+			this.Record(FightEventType.DieMoment);
+		}
+		if (this.input.Special)
+		{
+			this.input.Special = false;
+			this.UseSpecial();
+		}
 		this.SyncPawn();
 		this.actions.Step();
 		this.entities.Step();
-		if (this.continuousSparks > 0)
+		if (this.continuousSparks > 0 && this.Weapon)
 		{
 			this.continuousSparks--;
+			if (this.continuousSparks > 0)
+			{
+				this.Weapon.SpawnHitEffect();
+			}
 		}
 	}
 
 	/// <summary>
-	/// After physics: the weapon stays at the hand, the movement is sampled, finished entities go.
+	/// After physics: the weapon stays at the hand (while SpinBlade runs the body follows the weapon), the movement is sampled, finished entities go.
 	/// </summary>
 	public void AfterPhysicsStep()
 	{
@@ -858,7 +861,12 @@ public partial class Character : MonoBehaviour, IMover
 			}
 			return;
 		}
-		if (this.Weapon && !this.isWeaponThrowing)
+		if (this.Weapon && !this.isWeaponThrowing && this.actions.Has(HitType.SpinBlade))
+		{
+			base.transform.position = this.Weapon.transform.position - (Vector3)this.handOffset;
+			this.body.velocity = this.Weapon.Body().velocity;
+		}
+		else if (this.Weapon && !this.isWeaponThrowing)
 		{
 			this.Weapon.transform.position = base.transform.position + (Vector3)this.handOffset;
 			if (this.Weapon.Body() && this.body)
@@ -1057,6 +1065,7 @@ public partial class Character : MonoBehaviour, IMover
 		}
 		this.isDead = true;
 		this.health = 0;
+		this.body.simulated = false;
 		this.Show("Die", base.transform.position);
 		this.PlayMoment(BehaviorController.MomentKind.Die, 1f);
 		this.actions.StopAll();
@@ -1116,9 +1125,16 @@ public partial class Character : MonoBehaviour, IMover
 		}
 	}
 
+	/// <summary>
+	/// The prop becomes the weapon of a type: it takes the name BuildWeapon gives that weapon.
+	/// </summary>
 	public void ChangeProp(int instanceId, int weaponType)
 	{
-		throw new NotImplementedException();
+		GameObject prop;
+		if (this.props.TryGetValue(instanceId, out prop) && prop)
+		{
+			prop.name = "Weapon" + weaponType;
+		}
 	}
 
 	#endregion

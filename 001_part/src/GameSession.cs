@@ -390,7 +390,10 @@ public class GameSession : MonoBehaviour
 		{
 			NetworkDriver.Instance().Process();
 		}
-		if (this.leftPlayer.ev() || this.rightPlayer.ev())
+		Character left;
+		Character right;
+		MatchManager.GetActiveFights(out left, out right);
+		if ((this.leftPlayer.ev() || this.rightPlayer.ev()) && !left.IsDying() && !right.IsDying())
 		{
 			this.EndMatch();
 		}
@@ -417,7 +420,6 @@ public class GameSession : MonoBehaviour
 		this.stage = Stage.End;
 		this.fightSyncRunning = false;
 		this.inputBlocked = true;
-		// One fighter dies per step (one moment per step), so only one side can be out.
 		string result = this.rightPlayer.ev() ? "Left player wins" : "Right player wins";
 		Debug.Log("[GameSession] " + result);
 		this.hud.SetMessage(true, result);

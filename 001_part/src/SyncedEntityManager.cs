@@ -75,7 +75,7 @@ public class SyncedEntityManager
 	}
 
 	/// <summary>
-	/// A plain prefab: an inactive body (Rigidbody2D, without gravity) on the Prop0 layer with the
+	/// A plain prefab: an inactive body (Rigidbody2D, with gravity for the falling kinds) on the Prop0 layer with the
 	/// entity component and a child "Hitbox" holding a small collider (a trigger for the entities
 	/// that hit by trigger), a sprite and its tint, plus the children and links the entity's Awake
 	/// and steps use (a ground enemy carries a swing weapon, launched with it).
@@ -86,7 +86,7 @@ public class SyncedEntityManager
 		root.SetActive(false);
 		root.layer = (int)PhysicsLayer.Prop0;
 		Rigidbody2D body = root.AddComponent<Rigidbody2D>();
-		body.gravityScale = 0f;
+		body.gravityScale = (type == LaunchType.RagdollPart || type == LaunchType.GroundEnemy || type == LaunchType.TongQian) ? 1f : 0f;
 		GameObject hitbox = new GameObject("Hitbox");
 		hitbox.layer = (int)PhysicsLayer.Prop0;
 		hitbox.transform.SetParent(root.transform, false);

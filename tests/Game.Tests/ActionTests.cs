@@ -5,31 +5,13 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Statuses started as their callers start them (ApplyStatus) and skills from the special input,
-// on fighters of the arena stepped as the host steps them.
+// Statuses started as their callers start them (ApplyStatus) and skills from player 0's special
+// key, in a local match stepped by the host's own turn.
 public class ActionTests
 {
-	// The host applies the player's input with the special button down (stick up: the ultimate).
-	internal static void Special(Arena arena, Vector2 aim, bool fire = false)
-	{
-		InputDispatcher.jm().jo(false);
-		arena.Left.rl(aim, fire, false, false, true);
-		arena.Step(1);
-		arena.Left.rl(aim, fire, false, false, false);
-	}
-
 	private static void Status(Character fighter, HitType kind, float seconds, ISerializable data = null)
 	{
-		InputDispatcher.jm().jo(false);
 		fighter.ApplyStatus(kind, seconds, data);
-	}
-
-	// The session's views (sockets) without starting a session.
-	private static void Views()
-	{
-		GameSession session = new GameObject("Session").AddComponent<GameSession>();
-		session.enabled = false;
-		typeof(GameSession).GetField("views", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(session, im.Create(6f, 4f));
 	}
 
 	private static List<T> Launched<T>(Arena arena, int steps, HashSet<T> seen = null) where T : SyncedEntity
@@ -48,19 +30,21 @@ public class ActionTests
 	{
 		using Arena arena = new Arena();
 		BowAnimator bow = arena.Left.Weapon.GetComponentInChildren<BowAnimator>();
-		Special(arena, Vector2.right, true);
+		arena.Special(KeyCode.D, KeyCode.J);
 		arena.Step(30);
 		Assert.Equal(0.5f, bow.drawProgress, 3);
-		arena.Left.rl(Vector2.right, false, false, false, false);
-		ActorState arrow = Assert.Single(Launched<ActorState>(arena, 1));
-		Assert.Equal(Mathf.Lerp(10f, 30f, 31f / 60f), arrow.GetComponent<Rigidbody2D>().velocity.magnitude, 1);
+		arena.Hold(false, KeyCode.J);
+		ActorState arrow = Assert.Single(Launched<ActorState>(arena, 2));
+		Assert.Equal(Mathf.Lerp(10f, 30f, 32f / 60f), arrow.GetComponent<Rigidbody2D>().velocity.magnitude, 1);
 		Assert.Equal(0f, bow.drawProgress);
-		Special(arena, Vector2.up);
-		Special(arena, Vector2.right, true);
+		arena.Hold(false, KeyCode.D);
+		arena.Special(KeyCode.W);
+		arena.Hold(false, KeyCode.W);
+		arena.Special(KeyCode.D, KeyCode.J);
 		arena.Step(59);
-		arena.Left.rl(Vector2.right, false, false, false, false);
+		arena.Hold(false, KeyCode.J);
 		HashSet<ActorState> before = new HashSet<ActorState>(arena.Left.pb().vm().Values.OfType<ActorState>());
-		List<ActorState> five = Launched<ActorState>(arena, 1).Except(before).ToList();
+		List<ActorState> five = Launched<ActorState>(arena, 2).Except(before).ToList();
 		Assert.Equal(5, five.Count);
 		Assert.All(five, a => Assert.Equal(30f, a.GetComponent<Rigidbody2D>().velocity.magnitude, 1));
 		Assert.Empty(arena.World.Errors);
@@ -89,7 +73,7 @@ public class ActionTests
 	{
 		using Arena arena = new Arena(5, 2);
 		FadeableEffect light = arena.Left.Weapon.BodySprite().GetComponent<FadeableEffect>();
-		Special(arena, Vector2.right);
+		arena.Special(KeyCode.D);
 		arena.Step(1);
 		Assert.Equal(Color.white, light.GetTint());
 		arena.Step(149);
@@ -115,7 +99,7 @@ public class ActionTests
 	{
 		using Arena arena = new Arena();
 		Status(arena.Left, HitType.IgnoreInput, 0.5f);
-		arena.Left.rl(Vector2.up, false, false, false, false);
+		arena.Hold(true, KeyCode.W);
 		arena.Step(5);
 		Assert.False(arena.Left.CanControl());
 		Assert.Equal(0f, arena.Left.Weapon.Body().angularVelocity);
@@ -151,7 +135,7 @@ public class ActionTests
 	public void J13_ChainHitEndsAfterSixCoinHits()
 	{
 		using Arena arena = new Arena(2, 0);
-		Special(arena, Vector2.up);
+		arena.Special(KeyCode.W);
 		Hits(arena.Left, LaunchType.Arrow, 1, default(ActorState.ProjectileInitState), default(ActorState.ActorStateData));
 		Hits(arena.Left, LaunchType.TongQian, 5, default(BouncingProjectile.VelocityState), null);
 		arena.Step(1);
@@ -169,7 +153,7 @@ public class ActionTests
 	{
 		using Arena arena = new Arena();
 		BowAnimator bow = arena.Left.Weapon.GetComponentInChildren<BowAnimator>();
-		Special(arena, Vector2.up);
+		arena.Special(KeyCode.W);
 		Assert.True(bow.AreEffectsActive());
 		Hits(arena.Left, LaunchType.Arrow, 4, default(ActorState.ProjectileInitState), default(ActorState.ActorStateData));
 		arena.Step(1);
@@ -195,11 +179,12 @@ public class ActionTests
 	public void J16_VelocityDashKeepsAFixedVelocity()
 	{
 		using Arena arena = new Arena(4, 2);
-		Special(arena, Vector2.right);
+		arena.Special(KeyCode.D);
 		arena.Left.Body().velocity = Vector2.zero;
-		arena.Left.rl(Vector2.up, false, false, false, false);
+		arena.Hold(false, KeyCode.D);
+		arena.Hold(true, KeyCode.W);
 		arena.Step(1);
-		Assert.Equal(new Vector2(Character.DashSpeed, 0f), arena.Left.Body().velocity);
+		Assert.Equal(Character.DashSpeed, arena.Left.Body().velocity.x);
 		Assert.Equal(0f, arena.Left.Weapon.Body().angularVelocity);
 	}
 
@@ -211,7 +196,7 @@ public class ActionTests
 		Assert.Equal(new Vector2(0f, 8f), arena.Left.Body().velocity);
 		arena.Left.Body().velocity = Vector2.zero;
 		arena.Step(2);
-		Assert.Equal(Vector2.zero, arena.Left.Body().velocity);
+		Assert.True(arena.Left.Body().velocity.y < 0f);
 		Assert.True(arena.Left.HasEffect(HitType.Hitback));
 	}
 
@@ -230,8 +215,7 @@ public class ActionTests
 	public void J19_TargetingShootsAtTheOpponentEvery45Ticks()
 	{
 		using Arena arena = new Arena(4, 2);
-		Views();
-		Special(arena, Vector2.up);
+		arena.Special(KeyCode.W);
 		List<ActorState> arrows = Launched<ActorState>(arena, 1);
 		Vector2 from = GameSession.GetInstance().GetViews().GetView(0).AssistSocket.position;
 		Vector2 aim = ((Vector2)arena.Right.GetVisuals().sprite.bounds.center - from).normalized;
@@ -245,7 +229,7 @@ public class ActionTests
 	public void J20_SweepDamageBurnsThoseTouchingTheStartCollider()
 	{
 		using Arena arena = new Arena(1, 2);
-		Special(arena, Vector2.up);
+		arena.Special(KeyCode.W);
 		arena.Right.transform.position = arena.Left.Weapon.GetComponent<ParticleFadeController>().startCollider.transform.position;
 		arena.Step(1);
 		Assert.True(arena.Right.HasEffect(HitType.Burning) && arena.Right.HasEffect(HitType.Damage));
@@ -258,14 +242,18 @@ public class ActionTests
 	public void J21_SpinBladeDrainsEnergyPoisonsAndEndsOnRelease()
 	{
 		using Arena arena = new Arena(3, 2);
-		Special(arena, Vector2.right, true);
-		arena.Right.transform.position = arena.Left.Weapon.WeaponCollider.bounds.center;
+		Vector3 start = arena.Left.transform.position;
+		arena.Special(KeyCode.D, KeyCode.J);
+		arena.Place(arena.Right, arena.Left.Weapon.WeaponCollider.bounds.center);
 		arena.Step(3);
+		// The weapon glows and drives the fighter with it.
+		Assert.Equal(new Color(1.7f, 1.7f, 1.7f, 1f), arena.Left.Weapon.ColorTint().GetTint());
+		Assert.True(Vector3.Distance(start, arena.Left.transform.position) > 0.1f);
 		Assert.Equal(10000 - 3 * 33, arena.Left.GetEnergy());
 		Assert.True(arena.Right.HasEffect(HitType.PoisonGreen));
 		Assert.True(arena.Left.GetIndicator().highlighted);
-		arena.Left.rl(Vector2.right, false, false, false, false);
-		arena.Step(1);
+		arena.Hold(false, KeyCode.J);
+		arena.Step(2);
 		Assert.False(arena.Left.HasEffect(HitType.SpinBlade) || arena.Left.GetIndicator().highlighted);
 		Assert.Empty(arena.World.Errors);
 	}
@@ -274,9 +262,10 @@ public class ActionTests
 	public void J22_SpinningDamageBurnsWhatTheSpinningWeaponTouches()
 	{
 		using Arena arena = new Arena(1, 2);
-		Special(arena, Vector2.right);
+		arena.Special(KeyCode.D);
 		arena.Right.transform.position = arena.Left.Weapon.GetComponent<ParticleFadeController>().endCollider.transform.position;
-		arena.Left.rl(Vector2.left, false, false, false, false);
+		arena.Hold(false, KeyCode.D);
+		arena.Hold(true, KeyCode.A);
 		arena.Step(2);
 		Assert.True(arena.Right.HasEffect(HitType.Burning));
 		Assert.Equal(1f, ((SpinningDamageAction.SpinData)arena.Left.pe(HitType.SpinningDamage).CreateData()).spin);
@@ -287,11 +276,9 @@ public class ActionTests
 	public void J23_RotatingBlastFiresItsBurstsOfCoinsThenEnds()
 	{
 		using Arena arena = new Arena(2, 0);
-		Views();
 		Spinner spinner = arena.Left.Weapon.GetComponentInChildren<Spinner>();
-		InputDispatcher.jm().jo(false);
-		arena.Left.sq(HurtType.TongQianChange, 3, Vector2.zero, Vector2.zero);
-		Special(arena, Vector2.right);
+		Hurter.At(arena.Left, HurtType.TongQianChange, 3);
+		arena.Special(KeyCode.D);
 		arena.Step(1);
 		Assert.Equal(Spinner.SpinMode.Triple, spinner.mode);
 		Assert.Equal(3, Launched<BouncingProjectile>(arena, 80).Count);
@@ -316,7 +303,7 @@ public class ActionTests
 	public void FighterSnapshotCarriesActionsAndEntitiesToAClient()
 	{
 		using Arena arena = new Arena(0, 0);
-		Special(arena, Vector2.right, true);
+		arena.Special(KeyCode.D, KeyCode.J);
 		arena.Left.Launch(LaunchType.Mine, new Vector2(0f, 6f), 30f, new Mine.MineImpact { Scale = 1f, Velocity = Vector2.right });
 		Status(arena.Right, HitType.Burning, 1f);
 		arena.Step(30);

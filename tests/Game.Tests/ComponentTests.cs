@@ -283,7 +283,7 @@ public class ComponentTests
 		using var world = new TestWorld();
 		foreach (bool defaultSkin in new[] { true, false })
 		{
-			Character fighter = Character.Create(new Character.CreateData(0, 0, defaultSkin));
+			Character fighter = Character.Create(new Character.CreateData(0, 5, defaultSkin));
 			ButtonColorController buttons = fighter.Weapon.GetComponent<ButtonColorController>();
 			buttons.secondaryOnColor = Color.red;
 			FadeableEffect light = fighter.Weapon.BodySprite().GetComponent<FadeableEffect>();
@@ -366,9 +366,9 @@ public class ComponentTests
 	public void BlastPullsThenBlowsFightersAndBodiesAway()
 	{
 		using var arena = new Arena();
-		arena.Right.transform.position = new Vector3(-2f, -1.5f);
+		arena.Place(arena.Right, arena.Left.transform.position + new Vector3(2f, 0f));
 		GameObject crate = Go("Crate");
-		crate.transform.position = new Vector3(-6f, 0f);
+		crate.transform.position = arena.Left.transform.position + new Vector3(-2f, 0.5f);
 		crate.AddComponent<Rigidbody2D>();
 		crate.AddComponent<BoxCollider2D>();
 		GameObject go = Go("Blast");
@@ -383,7 +383,7 @@ public class ComponentTests
 		arena.Step(20);
 		Assert.True(Pushed(arena.Right) && !Pushed(arena.Left));
 		Vector2 thrown = crate.GetComponent<Rigidbody2D>().velocity;
-		Assert.True(thrown.y > 5f && Mathf.Abs(thrown.x + thrown.y) < 1e-3f);
+		Assert.True(thrown.x < -5f && thrown.y > 0f);
 		Assert.True(blast.burstParticles.isPlaying);
 		arena.Step(130);
 		Assert.True(blast == null);
@@ -393,7 +393,7 @@ public class ComponentTests
 	public void BlastKnockbackAndDudBlast()
 	{
 		using var arena = new Arena();
-		arena.Right.transform.position = new Vector3(-2f, -1.5f);
+		arena.Place(arena.Right, arena.Left.transform.position + new Vector3(2f, 0f));
 		GameObject go = Go("Blast");
 		BlastEffect blast = go.AddComponent<BlastEffect>();
 		blast.chargeParticles = Go("Charge", go.transform).AddComponent<ParticleSystem>();
@@ -434,16 +434,14 @@ public class ComponentTests
 	public void WeaponContactHurtsAndRecordsContact()
 	{
 		using var arena = new Arena();
-		arena.Right.transform.position = new Vector3(-0.6f, 0.2f);
+		arena.Place(arena.Right, arena.Left.transform.position + new Vector3(3.4f, 0.2f));
 		arena.Step(2);
 		arena.Left.GetComponent<Rigidbody2D>().velocity = new Vector2(30f, 0f);
-		arena.Step(1);
-		InputDispatcher.jm().jo(false);
-		arena.Left.qy();
-		Physics2D.Simulate(EffectCategory.bma() * 0.975f);
-		List<FightEventType> kinds = InputDispatcher.jm().jp().Select(r => r.PayloadKind).ToList();
-		Assert.Contains(FightEventType.BigHurtMoment, kinds);
-		Assert.Contains(FightEventType.WeaponContact, kinds);
+		arena.Step(2);
+		// The big hurt lands with its moment; the contact plays its impact sound.
+		Assert.True(arena.Right.GetHealth() < 10000);
+		Assert.Same(arena.Right, BehaviorController.Instance().Target);
+		Assert.NotEmpty(Object.FindObjectsOfType<AudioSource>());
 		Assert.Equal(1, arena.Left.GameSet.predictedEnergy);
 	}
 

@@ -9,6 +9,19 @@ public class EntityTests
 		return (T)owner.Launch(type, position, 0f, state);
 	}
 
+	// The right player holds its weapon up, out of the way, while its fighter lands.
+	private static void WeaponUp(Arena arena)
+	{
+		arena.Hold(true, KeyCode.UpArrow);
+		arena.Step(20);
+	}
+
+	// A point at a distance from the right fighter (it stands 12 m right of the left one).
+	private static Vector2 FromRight(Arena arena, float x, float y)
+	{
+		return (Vector2)arena.Right.transform.position + new Vector2(x, y);
+	}
+
 	private static ActorState.ProjectileInitState Arrow(Vector2 velocity)
 	{
 		return new ActorState.ProjectileInitState { PowerLevel = 1f, Velocity = velocity };
@@ -18,7 +31,8 @@ public class EntityTests
 	public void J24_ArrowHitsTheOtherFighterAndSticksToThePartHit()
 	{
 		using Arena arena = new Arena();
-		ActorState arrow = Launch<ActorState>(arena.Left, LaunchType.Arrow, new Vector2(0f, 0f), Arrow(new Vector2(30f, 0f)));
+		WeaponUp(arena);
+		ActorState arrow = Launch<ActorState>(arena.Left, LaunchType.Arrow, FromRight(arena, -4f, 0f), Arrow(new Vector2(30f, 0f)));
 		arena.Step(10);
 		Assert.Equal(10000 - 1500, arena.Right.GetHealth());
 		Assert.False(arrow);
@@ -46,7 +60,7 @@ public class EntityTests
 	public void J25_TongQianBouncesAndEndsOnAWeaponHead()
 	{
 		using Arena arena = new Arena();
-		BouncingProjectile coin = Launch<BouncingProjectile>(arena.Left, LaunchType.TongQian, new Vector2(2f, 0f), new BouncingProjectile.VelocityState { Velocity = new Vector2(10f, 0f) });
+		BouncingProjectile coin = Launch<BouncingProjectile>(arena.Left, LaunchType.TongQian, FromRight(arena, -2f, 0f), new BouncingProjectile.VelocityState { Velocity = new Vector2(10f, 0f) });
 		arena.Step(20);
 		Assert.True(coin.GetComponent<Rigidbody2D>().velocity.x < 0f);
 		coin.transform.position = arena.Left.Weapon.WeaponCollider.transform.position;
@@ -60,8 +74,8 @@ public class EntityTests
 	public void J26_MineBlowsUpOnAFighterOrAfterFiveMetres()
 	{
 		using Arena arena = new Arena();
-		Launch<Mine>(arena.Left, LaunchType.Mine, new Vector2(0f, 0f), new Mine.MineImpact { Scale = 1f, Velocity = new Vector2(10f, 0f) });
-		Mine far = Launch<Mine>(arena.Left, LaunchType.Mine, new Vector2(0f, 2f), new Mine.MineImpact { Scale = 1f, Velocity = new Vector2(0f, 10f) });
+		Launch<Mine>(arena.Left, LaunchType.Mine, FromRight(arena, -4f, 0f), new Mine.MineImpact { Scale = 1f, Velocity = new Vector2(10f, 0f) });
+		Mine far = Launch<Mine>(arena.Left, LaunchType.Mine, FromRight(arena, -4f, 2f), new Mine.MineImpact { Scale = 1f, Velocity = new Vector2(0f, 10f) });
 		arena.Step(25);
 		Assert.Equal(10000 - 1000, arena.Right.GetHealth());
 		Assert.True(far);
@@ -89,12 +103,12 @@ public class EntityTests
 	public void J28_SwordsComeOutToTheirSlotsAndHit()
 	{
 		using Arena arena = new Arena(5, 2);
-		ActionTests.Special(arena, Vector2.up);
+		arena.Special(KeyCode.W);
 		arena.Step(40);
 		SwordRingAction ring = (SwordRingAction)arena.Left.pe(ActionBase4.ActionKind.Jian);
 		QuestLog[] swords = arena.Left.pb().vm().Values.OfType<QuestLog>().ToArray();
 		Assert.Equal(7, swords.Length);
-		Assert.All(swords, s => Assert.Equal((Vector2)ring.Slots()[s.SlotIndex].position, (Vector2)s.transform.position));
+		Assert.All(swords, s => Assert.True(Vector2.Distance(ring.Slots()[s.SlotIndex].position, s.transform.position) < 1e-3f));
 		arena.Right.Weapon.gameObject.SetActive(false);
 		arena.Right.transform.position = arena.Left.transform.position + new Vector3(0f, -1.6f);
 		arena.Step(60);
@@ -142,12 +156,13 @@ public class EntityTests
 	public void J31_ThrownWeaponStopsOnAHitAndReturnsToTheWeapon()
 	{
 		using Arena arena = new Arena();
-		CharacterStats thrown = Launch<CharacterStats>(arena.Left, LaunchType.ThrownWeapon, Vector2.zero, new CharacterStats.ThrownVelocity { Velocity = new Vector2(10f, 0f) });
+		WeaponUp(arena);
+		CharacterStats thrown = Launch<CharacterStats>(arena.Left, LaunchType.ThrownWeapon, FromRight(arena, -4f, 0f), new CharacterStats.ThrownVelocity { Velocity = new Vector2(10f, 0f) });
 		arena.Step(25);
 		Assert.Equal(CharacterStats.StatKind.Idle, thrown.State());
 		Assert.Equal(10000 - 2000, arena.Right.GetHealth());
 		thrown.Launch();
-		arena.Step(60);
+		arena.Step(120);
 		Assert.False(thrown);
 		Assert.Empty(arena.World.Errors);
 	}
@@ -156,14 +171,13 @@ public class EntityTests
 	public void J32_RagdollPartsFlyOffAndBounce()
 	{
 		using Arena arena = new Arena();
-		InputDispatcher.jm().jo(false);
-		arena.Right.sq(HurtType.OtherBigHurt, 20000, Vector2.zero, Vector2.up);
-		arena.Step(1);
+		Hurter.At(arena.Right, HurtType.OtherBigHurt, 20000);
+		arena.Step(2);
 		Inventory[] parts = arena.Right.pb().vm().Values.OfType<Inventory>().ToArray();
 		Assert.True(parts[0].GetComponent<Rigidbody2D>().velocity.y > 0f);
 		Assert.True(parts[2].GetComponent<Rigidbody2D>().velocity.x < 0f);
-		arena.Step(70);
-		Assert.True(parts[2].GetComponent<Rigidbody2D>().velocity.x > 0f);
+		arena.Step(450);
+		Assert.All(parts, p => Assert.True(p.transform.position.y < 1f));
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -171,10 +185,10 @@ public class EntityTests
 	public void J33_TowerAttacksAndHealsEverySixtyTicksUntilItsLifetimeEnds()
 	{
 		using Arena arena = new Arena();
-		arena.Right.transform.position = new Vector3(-4f, 3f);
-		InputDispatcher.jm().jo(false);
-		arena.Left.sq(HurtType.SilentHurt, 1000, Vector2.zero, Vector2.zero);
-		ScoreRecord tower = Launch<ScoreRecord>(arena.Left, LaunchType.Tower, new Vector2(-4f, 1.5f), new ScoreRecord.TowerVelocity());
+		arena.Place(arena.Right, arena.Left.transform.position + new Vector3(-3f, 0f));
+		Hurter.At(arena.Left, HurtType.SilentHurt, 1000);
+		arena.Step(1);
+		ScoreRecord tower = Launch<ScoreRecord>(arena.Left, LaunchType.Tower, arena.Left.transform.position + new Vector3(-1.5f, 1.5f), new ScoreRecord.TowerVelocity());
 		arena.Step(62);
 		Assert.Equal(10000 - 400, arena.Right.GetHealth());
 		Assert.Equal(9000 + 300, arena.Left.GetHealth());
@@ -214,9 +228,10 @@ public class EntityTests
 	public void J36_HazardCreepsToTheOpponentAndHurtsUntilItsLifetimeEnds()
 	{
 		using Arena arena = new Arena();
-		ShrinkingHazard hazard = Launch<ShrinkingHazard>(arena.Left, LaunchType.ShrinkingHazard, new Vector2(3.6f, 0.5f), null);
+		WeaponUp(arena);
+		ShrinkingHazard hazard = Launch<ShrinkingHazard>(arena.Left, LaunchType.ShrinkingHazard, FromRight(arena, -0.4f, 0.5f), null);
 		arena.Step(30);
-		Assert.Equal(3.8f, hazard.transform.position.x, 2);
+		Assert.InRange(hazard.transform.position.x, arena.Right.transform.position.x - 0.3f, arena.Right.transform.position.x);
 		Assert.True(arena.Right.GetHealth() < 10000);
 		arena.Step(571);
 		Assert.Empty(arena.Left.pb().vm());

@@ -2,60 +2,99 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Four fighters made as the match makes them (fighter kinds of 0 and 2 given) (fighters 0 and 2 in the arena), stepped as the host steps them.
+// A local match as the players start it: GameSession opens the boards, each player picks two
+// fighters with its keys (the first of the given kind), and each step is the host's own turn
+// (GameSession and MomentDriver) with the game's gravity. Player 0 fights on the left.
 internal sealed class Arena : System.IDisposable
 {
 	public readonly TestWorld World = new TestWorld();
 
 	public Arena(int leftKind = 0, int rightKind = 2)
 	{
-		MatchManager.CreateInstance();
-		FightsMessage message = new FightsMessage();
-		message.LeftFirst = new Character.CreateData(0, leftKind, true);
-		message.LeftSecond = new Character.CreateData(1, 1, true);
-		message.RightFirst = new Character.CreateData(2, rightKind, false);
-		message.RightSecond = new Character.CreateData(3, 3, true);
-		MatchManager.Instance().OnFightsCreated(message);
-		Physics2D.gravity = Vector2.zero;
-		for (int i = 0; i < 4; i++)
+		MatchTests.StartSession();
+		Arena.Pick(MatchManager.GetLeftBoard(), leftKind, KeyCode.W, KeyCode.S, KeyCode.A, KeyCode.D, KeyCode.J);
+		Arena.Pick(MatchManager.GetRightBoard(), rightKind, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.Keypad1);
+		PlayerLoop.Frames(2);
+	}
+
+	private static void Pick(PlayerSelectPanel board, int kind, KeyCode up, KeyCode down, KeyCode left, KeyCode right, KeyCode confirm)
+	{
+		int slot;
+		while ((slot = board.GetSelectedButton.GetSlotIndex()) != kind)
 		{
-			MatchManager.GetFight(i).SetFighting(i % 2 == 0);
+			MatchTests.Press(slot / 3 < kind / 3 ? down : slot / 3 > kind / 3 ? up : slot < kind ? right : left);
 		}
-		this.Left.transform.position = new Vector3(-4f, 0f);
-		this.Right.transform.position = new Vector3(4f, 0f);
-		this.Step(1);
+		MatchTests.Press(confirm);
+		MatchTests.Press(confirm);
 	}
 
 	public Character Left => MatchManager.GetFight(0);
 
 	public Character Right => MatchManager.GetFight(2);
 
-	// MomentDriver.RunFullSimulatedMoment without the network.
 	public void Step(int steps)
 	{
-		for (int s = 0; s < steps; s++)
-		{
-			InputDispatcher.jm().jo(false);
-			for (int i = 0; i < 4; i++)
-			{
-				MatchManager.GetFight(i).qy();
-			}
-			Physics2D.Simulate(EffectCategory.bma() * 0.975f);
-			for (int i = 0; i < 4; i++)
-			{
-				MatchManager.GetFight(i).qz();
-			}
-			MomentDispatcher.ProcessMoments(InputDispatcher.jm().jq(), InputDispatcher.jm().jp());
-			InputDispatcher.jm().jo(true);
-			InputDispatcher.jm().js();
-			PlayerLoop.Frame();
-		}
+		PlayerLoop.Frames(steps);
+	}
+
+	// Puts a fighter somewhere as if it had been standing there (its sampled movement too).
+	public void Place(Character fighter, Vector3 position)
+	{
+		fighter.transform.position = position;
+		fighter.Movement.Reset(position);
+	}
+
+	// Holds (or lets go of) keys of the players.
+	public void Hold(bool down, params KeyCode[] keys)
+	{
+		System.Array.ForEach(keys, k => Input.SetKey(k, down));
+	}
+
+	// Player 0 holds keys (aim, fire) and presses its special key (U); the host uses it a step later.
+	public void Special(params KeyCode[] held)
+	{
+		this.Hold(true, held);
+		this.Hold(true, KeyCode.U);
+		this.Step(1);
+		this.Hold(false, KeyCode.U);
+		this.Step(1);
 	}
 
 	public void Dispose()
 	{
 		InputDispatcher.ResetInstance();
 		this.World.Dispose();
+	}
+}
+
+// Something in the arena that hurts the fighter it touches, as weapons and entities do: in the
+// physics step of the host's turn.
+internal sealed class Hurter : MonoBehaviour
+{
+	private Character target;
+
+	private HurtType kind;
+
+	private int amount;
+
+	public static void At(Character target, HurtType kind, int amount)
+	{
+		GameObject go = new GameObject("Hurter");
+		go.transform.position = target.transform.position;
+		go.AddComponent<CircleCollider2D>().isTrigger = true;
+		Hurter hurter = go.AddComponent<Hurter>();
+		hurter.target = target;
+		hurter.kind = kind;
+		hurter.amount = amount;
+	}
+
+	private void OnTriggerEnter2D(Collider2D other)
+	{
+		if (other.attachedRigidbody && other.attachedRigidbody.gameObject == this.target.gameObject)
+		{
+			this.target.sq(this.kind, this.amount, other.transform.position, Vector2.up);
+			Object.Destroy(base.gameObject);
+		}
 	}
 }
 
@@ -66,22 +105,18 @@ public class FighterTests
 	{
 		using Arena arena = new Arena();
 		Character fighter = arena.Right;
-		InputDispatcher.jm().jo(false);
-		fighter.sq(HurtType.SmallHurt, 3000, Vector2.zero, Vector2.up);
-		fighter.sq(HurtType.Heal, 1000, Vector2.zero, Vector2.zero);
-		fighter.sq(HurtType.StReduction, 400, Vector2.zero, Vector2.zero);
-		fighter.sq(HurtType.TongQianChange, 3, Vector2.zero, Vector2.zero);
+		Hurter.At(fighter, HurtType.SmallHurt, 3000);
+		Hurter.At(fighter, HurtType.Heal, 1000);
+		Hurter.At(fighter, HurtType.StReduction, 400);
+		Hurter.At(fighter, HurtType.TongQianChange, 3);
 		arena.Step(1);
 		Assert.Equal(10000 - 3000 + 1000, fighter.GetHealth());
 		Assert.Equal(10000 - 400, fighter.GetEnergy());
 		Assert.Equal(3, fighter.GetCoins());
-		Assert.NotNull(GameObject.Find("SmallHurt"));
-		InputDispatcher.jm().jo(false);
-		fighter.sq(HurtType.Heal, 99999, Vector2.zero, Vector2.zero);
+		Hurter.At(fighter, HurtType.Heal, 99999);
 		arena.Step(1);
 		Assert.Equal(fighter.oy().rl, fighter.GetHealth());
-		InputDispatcher.jm().jo(false);
-		fighter.sq(HurtType.OtherBigHurt, 20000, Vector2.zero, Vector2.up);
+		Hurter.At(fighter, HurtType.OtherBigHurt, 20000);
 		arena.Step(3);
 		Assert.True(fighter.pj());
 		Assert.Equal(3, fighter.pb().vm().Values.OfType<Inventory>().Count());
@@ -89,16 +124,38 @@ public class FighterTests
 		Assert.Empty(arena.World.Errors);
 	}
 
+	// Both fighters in the arena fall in the same step: both die (one moment a step, so the second a
+	// step later), both players send in their second fighter, and after the second double knockout
+	// the end screen shows both dead.
+	[Fact]
+	public void DoubleKnockoutKillsBothBeforeTheEndScreen()
+	{
+		using Arena arena = new Arena();
+		GameSession session = GameSession.Instance();
+		for (int round = 0; round < 2; round++)
+		{
+			Character left = session.GetPlayer(true).dy();
+			Character right = session.GetPlayer(false).dy();
+			Hurter.At(left, HurtType.SmallHurt, 20000);
+			Hurter.At(right, HurtType.SmallHurt, 20000);
+			arena.Step(3);
+			Assert.True(left.IsDead() && right.IsDead());
+			arena.Step(120);
+		}
+		Assert.True(HudController.GetInstance().timerView.gameObject.activeSelf);
+		Assert.Empty(arena.World.Errors);
+	}
+
 	[Fact]
 	public void ReplayedHurtsAreNotRecordedAndHealthAtZeroIsDeath()
 	{
 		using Arena arena = new Arena();
-		InputDispatcher.jm().jo(false);
 		Character.agg = true;
-		arena.Right.sq(HurtType.SmallHurt, 10000, Vector2.zero, Vector2.up);
+		Hurter.At(arena.Right, HurtType.SmallHurt, 10000);
+		arena.Step(1);
 		Character.agg = false;
-		Assert.Empty(InputDispatcher.jm().jp());
-		arena.Right.sq(HurtType.SmallHurt, 10000, Vector2.zero, Vector2.up);
+		Assert.Equal(10000, arena.Right.GetHealth());
+		Hurter.At(arena.Right, HurtType.SmallHurt, 10000);
 		arena.Step(1);
 		Assert.True(arena.Right.pj());
 		Assert.False(arena.Left.pj());

@@ -183,13 +183,16 @@ public class MatchTests
 		{
 			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.BigHurtMoment, Payload = new HurtInfo { sendActionResult = 3000 } },
 			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.SmallHurt, Payload = new HurtInfo { sendActionResult = 100 } },
-			new EntityRecord { EntityId = 2, PayloadKind = FightEventType.DieMoment }
+			new EntityRecord { EntityId = 2, PayloadKind = FightEventType.DieMoment },
+			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.CreateProp, Payload = new CreatePropInfo { instanceId = 7, prefabPath = "Prop" } },
+			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.ChangeProp, Payload = new ChangePropInfo { instanceId = 7, weaponType = 9 } }
 		};
 		MomentDispatcher.ProcessMoments(phases, records);
 		Assert.True(MatchManager.GetPhaseController().chargeEffectRoot.gameObject.activeSelf);
 		Assert.Equal(9900, MatchManager.GetFight(0).GetHealth());
 		Assert.True(MatchManager.GetFight(2).IsDead());
 		Assert.Same(MatchManager.GetFight(2), BehaviorController.Instance().Target);
+		Assert.NotNull(GameObject.Find("Weapon9"));
 		Assert.Empty(world.Errors);
 	}
 
