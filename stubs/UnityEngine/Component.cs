@@ -181,11 +181,6 @@ namespace UnityEngine
 			this.messages = null;
 		}
 
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Input and KeyCode, written from the game's calls (keys, buttons and axes are set by the host).
+// Stand-in for the Unity engine's Input and KeyCode, written from the game's calls (keys and buttons are set by the host).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,65 +7,40 @@ namespace UnityEngine
 	{
 		private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		private static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 		private static readonly HashSet<string> buttons = new HashSet<string>();
-		private static readonly HashSet<string> buttonsDown = new HashSet<string>();
-		private static readonly HashSet<string> buttonsUp = new HashSet<string>();
-		private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-		// Host side: a press shows in GetKeyDown/GetButtonDown during the next frame only.
+		// Host side: a key press shows in GetKeyDown during the next frame only.
 		public static void SetKey(KeyCode key, bool down)
 		{
-			if (down ? Input.keys.Add(key) : Input.keys.Remove(key))
+			if (!down)
 			{
-				(down ? Input.keysDown : Input.keysUp).Add(key);
+				Input.keys.Remove(key);
+			}
+			else if (Input.keys.Add(key))
+			{
+				Input.keysDown.Add(key);
 			}
 		}
 
 		public static void SetButton(string name, bool down)
 		{
-			if (down ? Input.buttons.Add(name) : Input.buttons.Remove(name))
+			if (down)
 			{
-				(down ? Input.buttonsDown : Input.buttonsUp).Add(name);
+				Input.buttons.Add(name);
+			}
+			else
+			{
+				Input.buttons.Remove(name);
 			}
 		}
 
-		public static void SetAxis(string name, float value)
-		{
-			Input.axes[name] = value;
-		}
-
-		public static Vector3 mousePosition { get; set; }
-
 		public static bool GetKey(KeyCode key) => Input.keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => Input.keysDown.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => Input.keysUp.Contains(key);
 		public static bool GetButton(string buttonName) => Input.buttons.Contains(buttonName);
-		public static bool GetButtonDown(string buttonName) => Input.buttonsDown.Contains(buttonName);
-		public static bool GetButtonUp(string buttonName) => Input.buttonsUp.Contains(buttonName);
-		public static bool GetMouseButton(int button) => Input.GetKey(KeyCode.Mouse0 + button);
-		public static bool GetMouseButtonDown(int button) => Input.GetKeyDown(KeyCode.Mouse0 + button);
-		public static bool GetMouseButtonUp(int button) => Input.GetKeyUp(KeyCode.Mouse0 + button);
-		public static bool anyKey => Input.keys.Count > 0 || Input.buttons.Count > 0;
-		public static bool anyKeyDown => Input.keysDown.Count > 0 || Input.buttonsDown.Count > 0;
-
-		public static float GetAxis(string axisName)
-		{
-			return Input.axes.TryGetValue(axisName, out float v) ? v : 0f;
-		}
-
-		public static float GetAxisRaw(string axisName)
-		{
-			float v = Input.GetAxis(axisName);
-			return v > 0f ? 1f : v < 0f ? -1f : 0f;
-		}
 
 		internal static void EndFrame()
 		{
 			Input.keysDown.Clear();
-			Input.keysUp.Clear();
-			Input.buttonsDown.Clear();
-			Input.buttonsUp.Clear();
 		}
 
 		internal static void ResetState()
@@ -73,8 +48,6 @@ namespace UnityEngine
 			Input.EndFrame();
 			Input.keys.Clear();
 			Input.buttons.Clear();
-			Input.axes.Clear();
-			Input.mousePosition = Vector3.zero;
 		}
 	}
 

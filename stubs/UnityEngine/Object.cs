@@ -7,19 +7,6 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
-	}
-
 	public enum SendMessageOptions
 	{
 		RequireReceiver,
@@ -32,8 +19,6 @@ namespace UnityEngine
 		private int instanceId = Object.nextInstanceId++;
 		private string objectName = "";
 		internal bool isDestroyed;
-
-		public HideFlags hideFlags { get; set; }
 
 		public virtual string name
 		{

@@ -35,8 +35,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) => Debug.Write(LogType.Warning, Debug.Text(message));
 		public static void LogError(object message) => Debug.Write(LogType.Error, Debug.Text(message));
 		public static void LogError(object message, Object context) => Debug.Write(LogType.Error, Debug.Text(message));
-		public static void LogFormat(string format, params object[] args) => Debug.Write(LogType.Log, string.Format(format, args));
-		public static void LogWarningFormat(string format, params object[] args) => Debug.Write(LogType.Warning, string.Format(format, args));
 		public static void LogErrorFormat(string format, params object[] args) => Debug.Write(LogType.Error, string.Format(format, args));
 		public static void LogException(Exception exception) => Debug.Write(LogType.Exception, exception.ToString());
 		public static void LogException(Exception exception, Object context) => Debug.Write(LogType.Exception, exception.ToString());
@@ -138,8 +136,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static event Action quitting;
-
 		public static bool isPlaying => true;
 
 		public static RuntimePlatform platform
@@ -157,11 +153,7 @@ namespace UnityEngine
 		// Player settings' bundle version; the host may set it.
 		public static string version { get; set; } = "1.0";
 
-		public static int targetFrameRate { get; set; } = -1;
-
 		public static string LastOpenedUrl { get; set; }
-
-		public static string dataPath => AppContext.BaseDirectory;
 
 		public static string persistentDataPath
 		{
@@ -176,11 +168,6 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Application.LastOpenedUrl = url;
-		}
-
-		public static void Quit()
-		{
-			Application.quitting?.Invoke();
 		}
 	}
 
@@ -205,34 +192,9 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) => mask.m_Mask;
 		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
-		// Host side: the project's layer names (Project Settings > Tags and Layers).
-		public static void SetLayerName(int layer, string layerName)
-		{
-			LayerMask.names[layer] = layerName;
-		}
-
 		public static int NameToLayer(string layerName)
 		{
 			return layerName == null ? -1 : Array.IndexOf(LayerMask.names, layerName);
-		}
-
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < 32 ? LayerMask.names[layer] ?? "" : "";
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int layer = LayerMask.NameToLayer(n);
-				if (layer >= 0)
-				{
-					mask |= 1 << layer;
-				}
-			}
-			return mask;
 		}
 	}
 }

@@ -144,16 +144,6 @@ namespace UnityEngine
 			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
 		}
 
-		public void SetAsFirstSibling()
-		{
-			this.SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			this.SetSiblingIndex(int.MaxValue);
-		}
-
 		public Vector3 localPosition
 		{
 			get { return this.m_LocalPosition; }
@@ -234,11 +224,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 d)
 		{
 			return this.rotation * d;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Quaternion.Inverse(this.rotation) * d;
 		}
 
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self)

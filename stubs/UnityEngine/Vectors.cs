@@ -74,11 +74,6 @@ namespace UnityEngine
 			return inDirection - 2f * Vector2.Dot(inNormal, inDirection) * inNormal;
 		}
 
-		public static Vector2 Perpendicular(Vector2 inDirection)
-		{
-			return new Vector2(-inDirection.y, inDirection.x);
-		}
-
 		public static float Dot(Vector2 a, Vector2 b)
 		{
 			return a.x * b.x + a.y * b.y;

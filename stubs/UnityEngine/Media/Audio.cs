@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's audio (AudioClip, AudioSource playing for its clip's length, AudioListener), written from the game's calls.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,7 +10,6 @@ namespace UnityEngine
 		private int m_Frequency;
 
 		public float length { get { return this.m_Frequency > 0 ? (float)this.m_Samples / this.m_Frequency : 0f; } }
-		public int samples { get { return this.m_Samples; } }
 		public int channels { get { return this.m_Channels; } }
 		public int frequency { get { return this.m_Frequency; } }
 
@@ -38,23 +36,19 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
-		public float spatialBlend;
 		public int priority = 128;
 		public float time;
 		private bool playing;
 		private bool paused;
-		private List<float> oneShots = new List<float>();
 		private bool wasActive;
 		private bool controlled;
 
-		public bool isPlaying { get { return (this.playing && !this.paused) || this.oneShots.Count > 0; } }
+		public bool isPlaying { get { return this.playing && !this.paused; } }
 
 		internal override void OnEngineAdded()
 		{
 			this.playing = this.paused = this.wasActive = this.controlled = false;
-			this.oneShots = new List<float>();
 			this.time = 0f;
 			MediaClock.sources.Add(this);
 		}
@@ -72,31 +66,16 @@ namespace UnityEngine
 			this.playing = this.clip != null && this.clip.length > 0f;
 		}
 
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-		{
-			this.controlled = true;
-			if (clip != null && clip.length > 0f)
-			{
-				this.oneShots.Add(clip.length);
-			}
-		}
-
 		public void Stop()
 		{
 			this.controlled = true;
 			this.playing = this.paused = false;
 			this.time = 0f;
-			this.oneShots.Clear();
 		}
 
 		public void Pause()
 		{
 			this.paused = this.playing;
-		}
-
-		public void UnPause()
-		{
-			this.paused = false;
 		}
 
 		/// <summary>Advances play time; plays on activation (playOnAwake); ends at the clip's length unless looping.</summary>
@@ -113,7 +92,6 @@ namespace UnityEngine
 				if (!active)
 				{
 					this.playing = this.paused = this.controlled = false;
-					this.oneShots.Clear();
 				}
 			}
 			if (!active || this.paused)
@@ -121,14 +99,6 @@ namespace UnityEngine
 				return;
 			}
 			float step = dt * Math.Abs(this.pitch);
-			for (int i = this.oneShots.Count - 1; i >= 0; i--)
-			{
-				this.oneShots[i] -= step;
-				if (this.oneShots[i] <= 0f)
-				{
-					this.oneShots.RemoveAt(i);
-				}
-			}
 			if (!this.playing || this.clip == null)
 			{
 				this.playing = false;

@@ -45,10 +45,6 @@ namespace UnityEngine
 			PlayerLoop.AddSystem(Tick);
 		}
 
-		internal static void Touch()
-		{
-		}
-
 		static void Tick()
 		{
 			foreach (ParticleSystem ps in systems.ToArray())
@@ -167,11 +163,7 @@ namespace UnityEngine
 			public MinMaxCurve startLifetime { get { return this.ps.m_StartLifetime; } set { this.ps.m_StartLifetime = value; } }
 			public MinMaxCurve startSpeed { get { return this.ps.m_StartSpeed; } set { this.ps.m_StartSpeed = value; } }
 			public MinMaxCurve startSize { get { return this.ps.m_StartSize; } set { this.ps.m_StartSize = value; } }
-			public MinMaxCurve startRotation { get { return this.ps.m_StartRotation; } set { this.ps.m_StartRotation = value; } }
-			public MinMaxCurve gravityModifier { get { return this.ps.m_GravityModifier; } set { this.ps.m_GravityModifier = value; } }
 			public MinMaxGradient startColor { get { return this.ps.m_StartColor; } set { this.ps.m_StartColor = value; } }
-			public float simulationSpeed { get { return this.ps.m_SimulationSpeed; } set { this.ps.m_SimulationSpeed = value; } }
-			public int maxParticles { get { return this.ps.m_MaxParticles; } set { this.ps.m_MaxParticles = value; } }
 			public ParticleSystemSimulationSpace simulationSpace { get { return this.ps.m_SimulationSpace; } set { this.ps.m_SimulationSpace = value; } }
 		}
 
@@ -185,7 +177,6 @@ namespace UnityEngine
 			}
 
 			public bool enabled { get { return this.ps.m_EmissionEnabled; } set { this.ps.m_EmissionEnabled = value; } }
-			public MinMaxCurve rateOverTime { get { return this.ps.m_RateOverTime; } set { this.ps.m_RateOverTime = value; } }
 			public MinMaxCurve rateOverDistance { get { return this.ps.m_RateOverDistance; } set { this.ps.m_RateOverDistance = value; } }
 		}
 
@@ -196,14 +187,9 @@ namespace UnityEngine
 		private MinMaxCurve m_StartLifetime = 5f;
 		private MinMaxCurve m_StartSpeed = 5f;
 		private MinMaxCurve m_StartSize = 1f;
-		private MinMaxCurve m_StartRotation = 0f;
-		private MinMaxCurve m_GravityModifier = 0f;
 		private MinMaxGradient m_StartColor = Color.white;
-		private float m_SimulationSpeed = 1f;
-		private int m_MaxParticles = 1000;
 		private ParticleSystemSimulationSpace m_SimulationSpace;
 		private bool m_EmissionEnabled = true;
-		private MinMaxCurve m_RateOverTime = 10f;
 		private MinMaxCurve m_RateOverDistance = 0f;
 
 		// Runtime state: a clock of its own, the emission window and when the last particle dies.
@@ -213,7 +199,6 @@ namespace UnityEngine
 		private bool playing;
 		private bool paused;
 		private bool emitting;
-		private int emitted;
 		private bool wasActive;
 		private bool controlled;
 		private Particle[] custom;
@@ -223,7 +208,6 @@ namespace UnityEngine
 		public float startDelay { get { return this.m_StartDelay.constant; } set { this.m_StartDelay = value; } }
 		public float time { get { return this.clock - this.playStart; } }
 		public bool isPlaying { get { return this.playing && !this.paused; } }
-		public bool isPaused { get { return this.paused; } }
 		public bool isStopped { get { return !this.playing && !this.paused; } }
 		public bool isEmitting { get { return this.emitting && !this.paused; } }
 
@@ -236,7 +220,7 @@ namespace UnityEngine
 					return this.custom.Length;
 				}
 				bool live = (this.emitting && this.m_EmissionEnabled && this.clock - this.playStart >= this.m_StartDelay.constant) || this.clock < this.deadline;
-				return live ? Math.Min(Math.Max(1, this.emitted), this.m_MaxParticles) : 0;
+				return live ? 1 : 0;
 			}
 		}
 
@@ -244,7 +228,6 @@ namespace UnityEngine
 		{
 			this.clock = this.playStart = this.deadline = 0f;
 			this.playing = this.paused = this.emitting = this.wasActive = this.controlled = false;
-			this.emitted = 0;
 			this.custom = null;
 			MediaClock.systems.Add(this);
 		}
@@ -318,15 +301,8 @@ namespace UnityEngine
 			foreach (ParticleSystem ps in this.Family(withChildren))
 			{
 				ps.deadline = ps.clock;
-				ps.emitted = 0;
 				ps.custom = null;
 			}
-		}
-
-		public void Emit(int count)
-		{
-			this.emitted += count;
-			this.deadline = Math.Max(this.deadline, this.clock + this.m_StartLifetime.constant);
 		}
 
 		public bool IsAlive(bool withChildren = true)
@@ -358,8 +334,7 @@ namespace UnityEngine
 					startSize = this.m_StartSize.constant,
 					startColor = this.m_StartColor.color,
 					startLifetime = this.m_StartLifetime.constant,
-					remainingLifetime = this.emitting ? this.m_StartLifetime.constant : this.deadline - this.clock,
-					rotation = this.m_StartRotation.constant
+					remainingLifetime = this.emitting ? this.m_StartLifetime.constant : this.deadline - this.clock
 				};
 			}
 			return n;
@@ -409,7 +384,7 @@ namespace UnityEngine
 
 		private void Advance(float dt)
 		{
-			this.clock += dt * this.m_SimulationSpeed;
+			this.clock += dt;
 			if (this.emitting)
 			{
 				this.deadline = Math.Max(this.deadline, this.clock + this.m_StartLifetime.constant);
@@ -427,7 +402,6 @@ namespace UnityEngine
 			if (!this.emitting && this.clock >= this.deadline)
 			{
 				this.playing = false;
-				this.emitted = 0;
 			}
 		}
 	}

@@ -19,9 +19,6 @@ namespace UnityEngine.Networking
 
 	public class UnityWebRequestAsyncOperation : AsyncOperation
 	{
-		internal UnityWebRequest request;
-
-		public UnityWebRequest webRequest { get { return this.request; } }
 	}
 
 	public class UnityWebRequest : IDisposable
@@ -62,7 +59,6 @@ namespace UnityEngine.Networking
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
 			UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation();
-			op.request = this;
 			this.task = Task.Run(async () =>
 			{
 				try
@@ -93,10 +89,6 @@ namespace UnityEngine.Networking
 				op.isDone = true;
 			});
 			return op;
-		}
-
-		public void Abort()
-		{
 		}
 
 		public void Dispose()

@@ -11,8 +11,6 @@ namespace UnityEngine
 
 	public class PhysicsMaterial2D : Object
 	{
-		public float friction = 0.4f;
-		public float bounciness;
 	}
 
 	public abstract class Collider2D : Behaviour
@@ -147,9 +145,6 @@ namespace UnityEngine
 	{
 		public Rigidbody2D connectedBody;
 		public Vector2 anchor;
-		public Vector2 connectedAnchor;
-		public bool useLimits;
-		public bool useMotor;
 		public bool enableCollision;
 	}
 }

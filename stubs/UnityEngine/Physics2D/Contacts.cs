@@ -12,18 +12,6 @@ namespace UnityEngine
 			this.layerMask = layerMask;
 			this.useLayerMask = true;
 		}
-
-		public void ClearLayerMask()
-		{
-			this.useLayerMask = false;
-		}
-
-		public ContactFilter2D NoFilter()
-		{
-			this.useTriggers = true;
-			this.useLayerMask = false;
-			return this;
-		}
 	}
 
 	public struct ContactPoint2D
@@ -71,17 +59,11 @@ namespace UnityEngine
 		public Rigidbody2D otherRigidbody { get { return this.otherCollider.attachedRigidbody; } }
 		public GameObject gameObject { get { return this.collider.gameObject; } }
 		public Transform transform { get { return this.collider.transform; } }
-		public int contactCount { get { return this.contactList.Length; } }
 
 		public ContactPoint2D[] contacts
 		{
 			get { return (ContactPoint2D[])this.contactList.Clone(); }
 			internal set { this.contactList = value; }
-		}
-
-		public ContactPoint2D GetContact(int index)
-		{
-			return this.contactList[index];
 		}
 
 		public int GetContacts(ContactPoint2D[] contacts)

@@ -77,25 +77,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2)
-		{
-			return ignoredPairs.Contains(Key(collider1, collider2));
-		}
-
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			if (ignore)
-			{
-				layerMatrix[layer1] &= ~(1 << layer2);
-				layerMatrix[layer2] &= ~(1 << layer1);
-			}
-			else
-			{
-				layerMatrix[layer1] |= 1 << layer2;
-				layerMatrix[layer2] |= 1 << layer1;
-			}
-		}
-
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
 		{
 			return (layerMatrix[layer1] & (1 << layer2)) == 0;

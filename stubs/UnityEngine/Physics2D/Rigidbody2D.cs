@@ -39,11 +39,6 @@ namespace UnityEngine
 		public bool simulated = true;
 		public RigidbodyConstraints2D constraints;
 		private Vector2 force;
-		private float torque;
-		private bool hasMove;
-		private Vector2 movePosition;
-		private bool hasRotate;
-		private float moveRotation;
 
 		public bool isKinematic
 		{
@@ -102,30 +97,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-		{
-			if (mode == ForceMode2D.Impulse)
-			{
-				this.angularVelocity += torque / this.mass;
-			}
-			else
-			{
-				this.torque += torque;
-			}
-		}
-
-		public void MovePosition(Vector2 position)
-		{
-			this.hasMove = true;
-			this.movePosition = position;
-		}
-
-		public void MoveRotation(float angle)
-		{
-			this.hasRotate = true;
-			this.moveRotation = angle;
-		}
-
 		/// <summary>One step: forces and gravity (dynamic only), drag, constraints, then the move.</summary>
 		internal void Integrate(float dt)
 		{
@@ -133,28 +104,13 @@ namespace UnityEngine
 			{
 				return;
 			}
-			if (this.hasMove || this.hasRotate)
-			{
-				if (this.hasMove)
-				{
-					this.position = this.movePosition;
-				}
-				if (this.hasRotate)
-				{
-					this.rotation = this.moveRotation;
-				}
-				this.hasMove = this.hasRotate = false;
-				return;
-			}
 			if (this.bodyType == RigidbodyType2D.Dynamic)
 			{
 				this.velocity += (Physics2D.gravity * this.gravityScale + this.force * (1f / this.mass)) * dt;
-				this.angularVelocity += this.torque / this.mass * dt;
 				this.velocity *= 1f / (1f + dt * this.drag);
 				this.angularVelocity *= 1f / (1f + dt * this.angularDrag);
 			}
 			this.force = Vector2.zero;
-			this.torque = 0f;
 			if ((this.constraints & RigidbodyConstraints2D.FreezePositionX) != 0)
 			{
 				this.velocity.x = 0f;

@@ -13,13 +13,6 @@ namespace UnityEngine
 		Nothing = 4
 	}
 
-	public enum RenderMode
-	{
-		ScreenSpaceOverlay = 0,
-		ScreenSpaceCamera = 1,
-		WorldSpace = 2
-	}
-
 	public class Camera : Behaviour
 	{
 		internal static readonly List<Camera> all = new List<Camera>();
@@ -34,8 +27,6 @@ namespace UnityEngine
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture;
 		private float m_Aspect = -1f;
-		private int renderCount;
-		private Shader replacementShader;
 		private RenderBuffer colorTarget;
 		private RenderBuffer depthTarget;
 
@@ -53,10 +44,6 @@ namespace UnityEngine
 			get { return this.m_Aspect > 0f ? this.m_Aspect : (float)this.pixelWidth / Math.Max(1, this.pixelHeight); }
 			set { this.m_Aspect = value; }
 		}
-
-		/// <summary>Host side: how often Render/RenderWithShader ran, and the last replacement shader.</summary>
-		public int RenderCount { get { return this.renderCount; } }
-		public Shader LastReplacementShader { get { return this.replacementShader; } }
 
 		internal override void OnEngineAdded()
 		{
@@ -97,26 +84,12 @@ namespace UnityEngine
 			return this.Rotation * local + this.transform.position;
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = this.WorldToViewportPoint(position);
-			return new Vector3(v.x * this.pixelWidth, v.y * this.pixelHeight, v.z);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return this.ViewportToWorldPoint(new Vector3(position.x / this.pixelWidth, position.y / this.pixelHeight, position.z));
-		}
-
 		public void Render()
 		{
-			this.renderCount++;
 		}
 
 		public void RenderWithShader(Shader shader, string replacementTag)
 		{
-			this.replacementShader = shader;
-			this.renderCount++;
 		}
 
 		public void SetTargetBuffers(RenderBuffer colorBuffer, RenderBuffer depthBuffer)
@@ -215,18 +188,12 @@ namespace UnityEngine
 	public class Canvas : Behaviour
 	{
 		public Camera worldCamera;
-		public RenderMode renderMode;
 		public int sortingOrder;
-		public bool overrideSorting;
 		public float scaleFactor = 1f;
-		public float planeDistance = 100f;
 	}
 
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
-		public bool ignoreParentGroups;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Material and Shader (property tables, keywords, stable property ids), written from the game's calls.
+// Stand-in for the Unity engine's Material and Shader (property tables, stable property ids), written from the game's calls.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -43,7 +43,6 @@ namespace UnityEngine
 		public int renderQueue = 2000;
 		private Dictionary<int, Vector4> values = new Dictionary<int, Vector4>();
 		private Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
-		private List<string> keywords = new List<string>();
 
 		public Material(Shader shader)
 		{
@@ -59,12 +58,10 @@ namespace UnityEngine
 			this.renderQueue = source.renderQueue;
 			this.values = new Dictionary<int, Vector4>(source.values);
 			this.textures = new Dictionary<int, Texture>(source.textures);
-			this.keywords = new List<string>(source.keywords);
 		}
 
 		public Color color { get { return this.GetColor(ColorId); } set { this.SetColor(ColorId, value); } }
 		public Texture mainTexture { get { return this.GetTexture(MainTexId); } set { this.SetTexture(MainTexId, value); } }
-		public string[] shaderKeywords { get { return this.keywords.ToArray(); } }
 
 		private Vector4 Get(int id)
 		{
@@ -81,7 +78,6 @@ namespace UnityEngine
 		public void SetInt(string name, int value) { this.SetFloat(name, value); }
 		public int GetInt(string name) { return (int)this.GetFloat(name); }
 		public void SetVector(string name, Vector4 value) { this.values[Shader.PropertyToID(name)] = value; }
-		public Vector4 GetVector(string name) { return this.Get(Shader.PropertyToID(name)); }
 		public void SetColor(string name, Color value) { this.SetColor(Shader.PropertyToID(name), value); }
 		public void SetColor(int nameID, Color value) { this.values[nameID] = new Vector4(value.r, value.g, value.b, value.a); }
 		public Color GetColor(string name) { return this.GetColor(Shader.PropertyToID(name)); }
@@ -100,24 +96,6 @@ namespace UnityEngine
 		{
 			Texture t;
 			return this.textures.TryGetValue(nameID, out t) ? t : null;
-		}
-
-		public void EnableKeyword(string keyword)
-		{
-			if (!this.keywords.Contains(keyword))
-			{
-				this.keywords.Add(keyword);
-			}
-		}
-
-		public void DisableKeyword(string keyword)
-		{
-			this.keywords.Remove(keyword);
-		}
-
-		public bool IsKeywordEnabled(string keyword)
-		{
-			return this.keywords.Contains(keyword);
 		}
 	}
 }

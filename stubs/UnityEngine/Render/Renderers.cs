@@ -16,11 +16,9 @@ namespace UnityEngine
 		private Material[] m_Materials = new Material[0];
 		private bool m_Instanced;
 		public int sortingOrder;
-		public int sortingLayerID;
 		public string sortingLayerName = "Default";
 
 		public bool enabled { get { return this.m_Enabled; } set { this.m_Enabled = value; } }
-		public bool isVisible { get { return this.m_Enabled && this.gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial
 		{
@@ -190,6 +188,5 @@ namespace UnityEngine
 		public string text = "";
 		public Color color = Color.white;
 		public int fontSize;
-		public float characterSize = 1f;
 	}
 }

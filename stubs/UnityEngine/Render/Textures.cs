@@ -13,14 +13,6 @@ namespace UnityEngine
 		Trilinear = 2
 	}
 
-	public enum TextureWrapMode
-	{
-		Repeat = 0,
-		Clamp = 1,
-		Mirror = 2,
-		MirrorOnce = 3
-	}
-
 	public enum TextureFormat
 	{
 		Alpha8 = 1,
@@ -43,8 +35,6 @@ namespace UnityEngine
 		protected int m_Width;
 		protected int m_Height;
 		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode;
-		public int anisoLevel = 1;
 
 		public virtual int width { get { return this.m_Width; } set { this.m_Width = value; } }
 		public virtual int height { get { return this.m_Height; } set { this.m_Height = value; } }
@@ -67,27 +57,12 @@ namespace UnityEngine
 			this.pixels = new Color[width * height];
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			return this.pixels[Math.Clamp(y, 0, this.m_Height - 1) * this.m_Width + Math.Clamp(x, 0, this.m_Width - 1)];
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < this.m_Width && y < this.m_Height)
 			{
 				this.pixels[y * this.m_Width + x] = color;
 			}
-		}
-
-		public Color[] GetPixels()
-		{
-			return (Color[])this.pixels.Clone();
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			Array.Copy(colors, this.pixels, Math.Min(colors.Length, this.pixels.Length));
 		}
 
 		/// <summary>Copies from the active render texture; nothing is drawn, so the block reads as transparent black.</summary>
@@ -187,8 +162,6 @@ namespace UnityEngine
 		public int depth;
 		public RenderTextureFormat format;
 		public bool useMipMap;
-		public int antiAliasing = 1;
-		private bool created;
 		private bool temporaryInUse;
 
 		static RenderTexture()
@@ -213,18 +186,11 @@ namespace UnityEngine
 
 		public bool Create()
 		{
-			this.created = true;
 			return true;
-		}
-
-		public bool IsCreated()
-		{
-			return this.created;
 		}
 
 		public void Release()
 		{
-			this.created = false;
 		}
 
 		public void DiscardContents()
@@ -240,7 +206,6 @@ namespace UnityEngine
 				pool.Add(rt);
 			}
 			rt.temporaryInUse = true;
-			rt.created = true;
 			return rt;
 		}
 
@@ -301,8 +266,6 @@ namespace UnityEngine
 		public Vector2[] uv = new Vector2[0];
 		private bool dynamic;
 
-		public int vertexCount { get { return this.vertices.Length; } }
-
 		public Bounds bounds
 		{
 			get
@@ -333,10 +296,6 @@ namespace UnityEngine
 			this.triangles = new int[0];
 			this.colors = new Color[0];
 			this.uv = new Vector2[0];
-		}
-
-		public void RecalculateBounds()
-		{
 		}
 	}
 }

@@ -18,14 +18,6 @@ namespace UnityEngine
 		LowerRight = 8
 	}
 
-	public enum FontStyle
-	{
-		Normal = 0,
-		Bold = 1,
-		Italic = 2,
-		BoldAndItalic = 3
-	}
-
 	public class Font : Object
 	{
 	}
@@ -75,7 +67,6 @@ namespace UnityEngine.UI
 		public Vector4 tangent;
 		public Color32 color;
 		public Vector2 uv0;
-		public Vector2 uv1;
 
 		public static UIVertex simpleVert
 		{
@@ -89,23 +80,10 @@ namespace UnityEngine.UI
 		private readonly List<UIVertex> verts = new List<UIVertex>();
 		private readonly List<int> indices = new List<int>();
 
-		public int currentVertCount { get { return this.verts.Count; } }
-		public int currentIndexCount { get { return this.indices.Count; } }
-
 		public void Clear()
 		{
 			this.verts.Clear();
 			this.indices.Clear();
-		}
-
-		public void PopulateUIVertex(ref UIVertex vertex, int i)
-		{
-			vertex = this.verts[i];
-		}
-
-		public void SetUIVertex(UIVertex vertex, int i)
-		{
-			this.verts[i] = vertex;
 		}
 
 		public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
@@ -127,24 +105,6 @@ namespace UnityEngine.UI
 			this.indices.Add(idx0);
 			this.indices.Add(idx1);
 			this.indices.Add(idx2);
-		}
-
-		public void GetUIVertexStream(List<UIVertex> stream)
-		{
-			stream.Clear();
-			foreach (int i in this.indices)
-			{
-				stream.Add(this.verts[i]);
-			}
-		}
-
-		public void AddUIVertexTriangleStream(List<UIVertex> verts)
-		{
-			foreach (UIVertex v in verts)
-			{
-				this.indices.Add(this.verts.Count);
-				this.verts.Add(v);
-			}
 		}
 
 		public void FillMesh(Mesh mesh)
@@ -214,15 +174,6 @@ namespace UnityEngine.UI
 			this.dirty = true;
 		}
 
-		public virtual void SetMaterialDirty()
-		{
-		}
-
-		public virtual void SetAllDirty()
-		{
-			this.dirty = true;
-		}
-
 		internal void Rebuild()
 		{
 			this.dirty = false;
@@ -256,7 +207,6 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
 
 	public class Image : MaskableGraphic, ILayoutElement
@@ -272,7 +222,6 @@ namespace UnityEngine.UI
 		public Sprite sprite;
 		public Type type;
 		public float fillAmount = 1f;
-		public bool preserveAspect;
 
 		public override Texture mainTexture { get { return this.sprite != null ? this.sprite.texture : null; } }
 		public float preferredWidth { get { return this.sprite != null ? this.sprite.rect.width : 0f; } }
@@ -282,7 +231,6 @@ namespace UnityEngine.UI
 	public class RawImage : MaskableGraphic
 	{
 		public Texture texture;
-		public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 
 		public override Texture mainTexture { get { return this.texture; } }
 	}
@@ -292,9 +240,7 @@ namespace UnityEngine.UI
 		private string m_Text = "";
 		public Font font;
 		public int fontSize = 14;
-		public FontStyle fontStyle;
 		public TextAnchor alignment;
-		public bool supportRichText = true;
 		public float lineSpacing = 1f;
 
 		public virtual string text
@@ -329,17 +275,6 @@ namespace UnityEngine.UI
 
 	public class CanvasScaler : UIBehaviour
 	{
-		public enum ScaleMode
-		{
-			ConstantPixelSize = 0,
-			ScaleWithScreenSize = 1,
-			ConstantPhysicalSize = 2
-		}
-
-		public ScaleMode uiScaleMode;
-		public Vector2 referenceResolution = new Vector2(800f, 600f);
-		public float matchWidthOrHeight;
-		public float referencePixelsPerUnit = 100f;
 		private float m_ScaleFactor = 1f;
 
 		public float scaleFactor
