@@ -349,10 +349,11 @@ public class ComponentTests
 		ParticleOverlapScanner scanner = arena.Left.Weapon.GetComponentInChildren<ParticleOverlapScanner>();
 		ParticleSystem particles = scanner.GetComponent<ParticleSystem>();
 		scanner.transform.position = arena.Right.transform.position + new Vector3(0.6f, 0f);
+		ParticleSystem.MainModule main = particles.main;
+		main.startLifetime = 1f;
 		particles.Play();
 		PlayerLoop.Frame();
 		Assert.Same(arena.Right.GetComponent<Collider2D>(), Assert.Single(scanner.CollectOverlaps()));
-		ParticleSystem.MainModule main = particles.main;
 		main.startColor = new Color(1f, 1f, 1f, 0.3f);
 		Assert.Empty(scanner.CollectOverlaps());
 		main.startColor = Color.white;

@@ -219,7 +219,7 @@ namespace UnityEngine
 				{
 					return this.custom.Length;
 				}
-				bool live = (this.emitting && this.m_EmissionEnabled && this.clock - this.playStart >= this.m_StartDelay.constant) || this.clock < this.deadline;
+				bool live = this.m_StartLifetime.constant > 0f && ((this.emitting && this.m_EmissionEnabled && this.clock - this.playStart >= this.m_StartDelay.constant) || this.clock < this.deadline);
 				return live ? 1 : 0;
 			}
 		}
