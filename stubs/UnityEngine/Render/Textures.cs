@@ -42,18 +42,12 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public TextureFormat format;
 		private Color[] pixels;
-
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-		{
-		}
 
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			this.m_Width = width;
 			this.m_Height = height;
-			this.format = textureFormat;
 			this.pixels = new Color[width * height];
 		}
 
@@ -75,10 +69,6 @@ namespace UnityEngine
 					this.SetPixel(destX + x, destY + y, new Color(0f, 0f, 0f, 0f));
 				}
 			}
-		}
-
-		public void Apply()
-		{
 		}
 
 		/// <summary>RGBA 8-bit PNG of the pixels (row 0 is the bottom, as in the engine).</summary>
