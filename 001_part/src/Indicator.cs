@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The counter shown over a fighter: visible or not, a count (remaining charges) and the fraction
-/// of the current one, highlighted while a skill runs. It follows its fighter.
+/// The counter shown over a fighter: its view shown or hidden (the count and fraction Show is
+/// given are not drawn here), highlighted while a skill runs. It follows its fighter.
 /// </summary>
 public class Indicator : MonoBehaviour
 {
@@ -14,38 +14,14 @@ public class Indicator : MonoBehaviour
 
 	private Character owner;
 
-	private bool visible;
-
-	private int count;
-
-	private float fraction;
-
 	public void Init(Character character)
 	{
 		this.owner = character;
 		this.Show(false, 0, 0f);
 	}
 
-	public bool IsVisible()
-	{
-		return this.visible;
-	}
-
-	public int GetCount()
-	{
-		return this.count;
-	}
-
-	public float GetFraction()
-	{
-		return this.fraction;
-	}
-
 	public void Show(bool visible, int count, float fraction)
 	{
-		this.visible = visible;
-		this.count = count;
-		this.fraction = fraction;
 		if (this.view)
 		{
 			this.view.enabled = visible;

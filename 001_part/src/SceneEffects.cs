@@ -99,11 +99,6 @@ public class BeamEffect : MonoBehaviour
 
 	private float remaining;
 
-	public float Remaining()
-	{
-		return this.remaining;
-	}
-
 	public void ckt(float duration)
 	{
 		this.remaining = duration;

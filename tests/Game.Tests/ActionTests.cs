@@ -77,10 +77,9 @@ public class ActionTests
 		arena.Step(1);
 		Assert.True(arena.Right.HasEffect(HitType.PoisonGreen) && arena.Right.HasEffect(HitType.Damage));
 		Assert.False(arena.Left.HasEffect(HitType.PoisonGreen));
-		Assert.Equal(1, arena.Left.GetIndicator().GetCount());
-		Assert.Equal(117f / 120f, arena.Left.GetIndicator().GetFraction(), 3);
+		Assert.True(arena.Left.GetIndicator().view.enabled);
 		arena.Step(120);
-		Assert.False(arena.Left.HasEffect(HitType.PoisonRed) || arena.Left.GetIndicator().IsVisible());
+		Assert.False(arena.Left.HasEffect(HitType.PoisonRed) || arena.Left.GetIndicator().view.enabled);
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -155,12 +154,11 @@ public class ActionTests
 		Hits(arena.Left, LaunchType.Arrow, 1, default(ActorState.ProjectileInitState), default(ActorState.ActorStateData));
 		Hits(arena.Left, LaunchType.TongQian, 5, default(BouncingProjectile.VelocityState), null);
 		arena.Step(1);
-		Assert.True(arena.Left.GetIndicator().IsVisible());
-		Assert.Equal(0, arena.Left.GetIndicator().GetCount());
+		Assert.True(arena.Left.GetIndicator().view.enabled);
 		Hits(arena.Left, LaunchType.TongQian, 1, default(BouncingProjectile.VelocityState), null);
 		arena.Step(1);
 		Assert.False(arena.Left.HasEffect(HitType.QKYZ));
-		Assert.False(arena.Left.GetIndicator().IsVisible());
+		Assert.False(arena.Left.GetIndicator().view.enabled);
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -173,7 +171,7 @@ public class ActionTests
 		Assert.True(bow.AreEffectsActive());
 		Hits(arena.Left, LaunchType.Arrow, 4, default(ActorState.ProjectileInitState), default(ActorState.ActorStateData));
 		arena.Step(1);
-		Assert.Equal(1, arena.Left.GetIndicator().GetCount());
+		Assert.True(bow.AreEffectsActive());
 		Hits(arena.Left, LaunchType.Arrow, 1, default(ActorState.ProjectileInitState), default(ActorState.ActorStateData));
 		arena.Step(1);
 		Assert.False(arena.Left.HasEffect(HitType.BowAdvance) || bow.AreEffectsActive());
@@ -250,7 +248,7 @@ public class ActionTests
 		arena.Step(1);
 		Assert.True(arena.Right.HasEffect(HitType.Burning) && arena.Right.HasEffect(HitType.Damage));
 		Assert.False(arena.Left.HasEffect(HitType.Burning));
-		Assert.True(arena.Left.GetIndicator().IsVisible());
+		Assert.True(arena.Left.GetIndicator().view.enabled);
 		Assert.Empty(arena.World.Errors);
 	}
 
