@@ -2,45 +2,45 @@ using UnityEngine;
 
 public partial class ActorState
 {
-	/// <summary>
-	/// Where an arrow ended up; written in 0..5.
-	/// </summary>
-	public enum ActorPhase
-	{
-		OverStay,
-		OverFollowHead,
-		OverFollowBody,
-		OverFollowWeaponGrip,
-		OverBroken,
-		_End
-	}
+    /// <summary>
+    /// Where an arrow ended up; written in 0..5.
+    /// </summary>
+    public enum ActorPhase
+    {
+        OverStay,
+        OverFollowHead,
+        OverFollowBody,
+        OverFollowWeaponGrip,
+        OverBroken,
+        _End
+    }
 
-	public partial struct ActorStateData
-	{
-		public ActorState.ActorPhase Kind;
+    public partial struct ActorStateData
+    {
+        public ActorState.ActorPhase Kind;
 
-		public Vector2 Position;
+        public Vector2 Position;
 
-		public Vector2 Direction;
+        public Vector2 Direction;
 
-		/// <summary>
-		/// Fighter index the arrow sticks to, or -1.
-		/// </summary>
-		public int TargetId;
+        /// <summary>
+        /// Fighter index the arrow sticks to, or -1.
+        /// </summary>
+        public int TargetId;
 
-		/// <summary>
-		/// Session id of the entity the arrow sticks to, or -1.
-		/// </summary>
-		public int Amount;
+        /// <summary>
+        /// Session id of the entity the arrow sticks to, or -1.
+        /// </summary>
+        public int Amount;
 
-		public ActorState.ActorPhase ul { get => this.Kind; set => this.Kind = value; }
+        public ActorState.ActorPhase ul { get => Kind; set => Kind = value; }
 
-		public Vector2 uj { get => this.Position; set => this.Position = value; }
+        public Vector2 uj { get => Position; set => Position = value; }
 
-		public Vector2 um { get => this.Direction; set => this.Direction = value; }
+        public Vector2 um { get => Direction; set => Direction = value; }
 
-		public int un { get => this.TargetId; set => this.TargetId = value; }
+        public int un { get => TargetId; set => TargetId = value; }
 
-		public int uo { get => this.Amount; set => this.Amount = value; }
-	}
+        public int uo { get => Amount; set => Amount = value; }
+    }
 }

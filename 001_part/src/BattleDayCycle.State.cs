@@ -3,22 +3,22 @@
 /// </summary>
 public partial class BattleDayCycle
 {
-	/// <summary>
-	/// Disabled until StartBattle and after a player lost; Day counts 1800 ticks, FadeInNight 120,
-	/// PubgDown lasts until the falling attack hits, FadeInDay 120.
-	/// </summary>
-	public enum a
-	{
-		Disable,
-		Day,
-		FadeInNight,
-		PubgDown,
-		FadeInDay
-	}
+    /// <summary>
+    /// Disabled until StartBattle and after a player lost; Day counts 1800 ticks, FadeInNight 120,
+    /// PubgDown lasts until the falling attack hits, FadeInDay 120.
+    /// </summary>
+    public enum a
+    {
+        Disable,
+        Day,
+        FadeInNight,
+        PubgDown,
+        FadeInDay
+    }
 
-	private BattleDayCycle.a zx;
+    private BattleDayCycle.a zx;
 
-	public void bck(hc snapshot) => this.ApplySnapshot(snapshot);
+    public void bck(hc snapshot) => this.ApplySnapshot(snapshot);
 
-	public void bcm() => this.Tick();
+    public void bcm() => this.Tick();
 }

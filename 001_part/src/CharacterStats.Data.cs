@@ -2,68 +2,68 @@ using UnityEngine;
 
 public partial class CharacterStats
 {
-	/// <summary>
-	/// Flight state of the thrown weapon; written in 0..2.
-	/// </summary>
-	public enum StatKind
-	{
-		Idle,
-		Go,
-		Return
-	}
+    /// <summary>
+    /// Flight state of the thrown weapon; written in 0..2.
+    /// </summary>
+    public enum StatKind
+    {
+        Idle,
+        Go,
+        Return
+    }
 
-	/// <summary>
-	/// What the thrown weapon hit; written in 0..2.
-	/// </summary>
-	public enum EquipSlot
-	{
-		Explosion,
-		IdleStateHit,
-		_End
-	}
+    /// <summary>
+    /// What the thrown weapon hit; written in 0..2.
+    /// </summary>
+    public enum EquipSlot
+    {
+        Explosion,
+        IdleStateHit,
+        _End
+    }
 
-	public partial struct CharacterStatsData
-	{
-		public Vector2 Position;
+    public partial struct CharacterStatsData
+    {
+        public Vector2 Position;
 
-		public float Angle;
+        public float Angle;
 
-		public Vector2 Velocity;
+        public Vector2 Velocity;
 
-		public Vector2 Acceleration;
+        public Vector2 Acceleration;
 
-		public CharacterStats.StatKind Stat;
+        public CharacterStats.StatKind Stat;
 
-		public Vector2 uj { get => this.Position; set => this.Position = value; }
+        public Vector2 uj { get => Position; set => Position = value; }
 
-		public float uk { get => this.Angle; set => this.Angle = value; }
+        public float uk { get => Angle; set => Angle = value; }
 
-		public Vector2 @is { get => this.Velocity; set => this.Velocity = value; }
+        public Vector2 @is { get => Velocity; set => Velocity = value; }
 
-		public Vector2 vk { get => this.Acceleration; set => this.Acceleration = value; }
+        public Vector2 vk { get => Acceleration; set => Acceleration = value; }
 
-		public CharacterStats.StatKind gs { get => this.Stat; set => this.Stat = value; }
-	}
+        public CharacterStats.StatKind gs { get => Stat; set => Stat = value; }
+    }
 
-	public partial struct CharacterEquipData
-	{
-		public CharacterStats.EquipSlot Kind;
+    public partial struct CharacterEquipData
+    {
+        public CharacterStats.EquipSlot Kind;
 
-		/// <summary>
-		/// Layer of the collider that was hit.
-		/// </summary>
-		public int Item;
+        /// <summary>
+        /// Layer of the collider that was hit.
+        /// </summary>
+        public int Item;
 
-		public Vector2 Offset;
+        public Vector2 Offset;
 
-		public Vector2 Facing;
+        public Vector2 Facing;
 
-		public CharacterStats.EquipSlot ul { get => this.Kind; set => this.Kind = value; }
+        public CharacterStats.EquipSlot ul { get => Kind; set => Kind = value; }
 
-		public int vl { get => this.Item; set => this.Item = value; }
+        public int vl { get => Item; set => Item = value; }
 
-		public Vector2 vm { get => this.Offset; set => this.Offset = value; }
+        public Vector2 vm { get => Offset; set => Offset = value; }
 
-		public Vector2 vn { get => this.Facing; set => this.Facing = value; }
-	}
+        public Vector2 vn { get => Facing; set => Facing = value; }
+    }
 }

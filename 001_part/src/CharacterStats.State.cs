@@ -1,7 +1,7 @@
 public partial class CharacterStats
 {
-	/// <summary>
-	/// Flight stage of the thrown weapon: idle at the fighter, going out, or returning.
-	/// </summary>
-	private StatKind x;
+    /// <summary>
+    /// Flight stage of the thrown weapon: idle at the fighter, going out, or returning.
+    /// </summary>
+    private StatKind x;
 }

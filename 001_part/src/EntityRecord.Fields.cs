@@ -4,23 +4,23 @@
 /// </summary>
 public partial struct EntityRecord : ISerializable
 {
-	/// <summary>
-	/// Fighter index (0..3) given to MatchManager.GetFight.
-	/// </summary>
-	public int EntityId;
+    /// <summary>
+    /// Fighter index (0..3) given to MatchManager.GetFight.
+    /// </summary>
+    public int EntityId;
 
-	public FightEventType PayloadKind;
+    public FightEventType PayloadKind;
 
-	public ISerializable Payload;
+    public ISerializable Payload;
 
-	/// <summary>
-	/// Tick stamp set when the event is recorded; debug only, not on the wire.
-	/// </summary>
-	public int bcl;
+    /// <summary>
+    /// Tick stamp set when the event is recorded; debug only, not on the wire.
+    /// </summary>
+    public int bcl;
 
-	public int sourceTeam { get => this.EntityId; set => this.EntityId = value; }
+    public int sourceTeam { get => this.EntityId; set => this.EntityId = value; }
 
-	public FightEventType Type { get => this.PayloadKind; set => this.PayloadKind = value; }
+    public FightEventType Type { get => this.PayloadKind; set => this.PayloadKind = value; }
 
-	public ISerializable actionInfo { get => this.Payload; set => this.Payload = value; }
+    public ISerializable actionInfo { get => this.Payload; set => this.Payload = value; }
 }

@@ -1,9 +1,9 @@
 public partial class Inventory
 {
-	public partial struct ItemSlotData
-	{
-		public de Slot;
+    public partial struct ItemSlotData
+    {
+        public de Slot;
 
-		public de uw { get => this.Slot; set => this.Slot = value; }
-	}
+        public de uw { get => Slot; set => Slot = value; }
+    }
 }

@@ -3,20 +3,20 @@ global using LobbyState = LobbyManager.LobbyState;
 
 public static partial class LobbyManager
 {
-	// The state of the Steam lobby front end.
-	private static LobbyManager.LobbyState zx;
+    // The state of the Steam lobby front end.
+    private static LobbyManager.LobbyState zx;
 
-	public enum LobbyState
-	{
-		Idle,
-		LobbyCreating,
-		LobbyCreateSuccess,
-		LobbyCreateSuccessWaitForFriend,
-		LobbyCreateFailed,
-		LobbyJoining,
-		LobbyEntered,
-		LobbyLeft
-	}
+    public enum LobbyState
+    {
+        Idle,
+        LobbyCreating,
+        LobbyCreateSuccess,
+        LobbyCreateSuccessWaitForFriend,
+        LobbyCreateFailed,
+        LobbyJoining,
+        LobbyEntered,
+        LobbyLeft
+    }
 }
 
 public static partial class LobbyManager2

@@ -1,15 +1,15 @@
 public partial class OutlineEffect
 {
-	// How the outline is drawn (see OnPreRender / OnRenderImage).
-	public OutlineEffect.OutlineMode bux;
+    // How the outline is drawn (see OnPreRender / OnRenderImage).
+    public OutlineEffect.OutlineMode bux;
 
-	public enum OutlineMode
-	{
-		StretchAll,
-		StretchPart0,
-		StretchPart1,
-		VertexExpand,
-		ZoomInAll,
-		ZoomInPart
-	}
+    public enum OutlineMode
+    {
+        StretchAll,
+        StretchPart0,
+        StretchPart1,
+        VertexExpand,
+        ZoomInAll,
+        ZoomInPart
+    }
 }

@@ -1,26 +1,26 @@
 public partial class ScoreRecord
 {
-	/// <summary>
-	/// Written in 0..2.
-	/// </summary>
-	public enum ScoreTier
-	{
-		Attack,
-		Heal,
-		_End
-	}
+    /// <summary>
+    /// Written in 0..2.
+    /// </summary>
+    public enum ScoreTier
+    {
+        Attack,
+        Heal,
+        _End
+    }
 
-	public partial struct ScoreData
-	{
-		public ScoreRecord.ScoreTier Kind;
+    public partial struct ScoreData
+    {
+        public ScoreRecord.ScoreTier Kind;
 
-		/// <summary>
-		/// Fighter index of the tower's owner or target.
-		/// </summary>
-		public int SourceId;
+        /// <summary>
+        /// Fighter index of the tower's owner or target.
+        /// </summary>
+        public int SourceId;
 
-		public ScoreRecord.ScoreTier ul { get => this.Kind; set => this.Kind = value; }
+        public ScoreRecord.ScoreTier ul { get => Kind; set => Kind = value; }
 
-		public int vy { get => this.SourceId; set => this.SourceId = value; }
-	}
+        public int vy { get => SourceId; set => SourceId = value; }
+    }
 }
