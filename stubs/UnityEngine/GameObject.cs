@@ -332,11 +332,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return GameObject.All.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
-		}
-
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!this.Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
