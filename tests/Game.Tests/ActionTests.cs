@@ -274,8 +274,8 @@ public class ActionTests
 	public void J22_SpinningDamageAtRestHurtsNobody()
 	{
 		using Arena arena = new Arena(1, 2);
-		Special(arena, Vector2.right);
-		arena.Right.transform.position = arena.Left.Weapon.GetComponent<ParticleFadeController>().particleRoot.transform.position;
+		arena.Special();
+		arena.Place(arena.Right, arena.Left.Weapon.GetComponent<ParticleFadeController>().particleRoot.transform.position);
 		arena.Step(2);
 		Assert.Equal(0f, ((SpinningDamageAction.SpinData)arena.Left.pe(HitType.SpinningDamage).CreateData()).spin);
 		Assert.False(arena.Right.HasEffect(HitType.Burning));
