@@ -62,6 +62,19 @@ public static class Program
 		}
 	}
 
+	// A player presses its special key for one frame: with the stick up (instead of at the other) the
+	// ultimate.
+	static void Special(KeyCode aim, KeyCode up, KeyCode special, bool ult)
+	{
+		Input.SetKey(aim, !ult);
+		Input.SetKey(up, ult);
+		Input.SetKey(special, true);
+		Step(1);
+		Input.SetKey(special, false);
+		Input.SetKey(up, false);
+		Input.SetKey(aim, true);
+	}
+
 	static void Press(params KeyCode[] keys)
 	{
 		foreach (KeyCode key in keys)
@@ -86,18 +99,26 @@ public static class Program
 		new GameObject("GameSession").AddComponent<GameSession>();
 		Step(3);
 		Say("boards open: " + MatchManager.GetLeftBoard().IsOpen + " / " + MatchManager.GetRightBoard().IsOpen);
-		// Player 0 (WASD, J) and player 1 (arrows, keypad 1) each move the cursor and confirm two fighters.
-		Press(KeyCode.D, KeyCode.LeftArrow);
+		// Player 0 (WASD, J) and player 1 (arrows, keypad 1) each move the cursor to slot 4 and confirm
+		// two fighters (the cursor then stands on slot 5).
+		Press(KeyCode.D, KeyCode.RightArrow);
+		Press(KeyCode.S);
 		Press(KeyCode.J, KeyCode.Keypad1);
 		Press(KeyCode.J, KeyCode.Keypad1);
-		// The fight: both aim at the other and hold fire; the frames run without pause until the end screen.
+		// The fight: both aim at the other and hold fire; every 5 s they press their special key, every
+		// other time with the stick up (the ultimate); the frames run without pause until the end screen.
 		Input.SetKey(KeyCode.D, true);
 		Input.SetKey(KeyCode.J, true);
 		Input.SetKey(KeyCode.LeftArrow, true);
 		Input.SetKey(KeyCode.Keypad1, true);
 		DateTime started = DateTime.Now;
-		while (Time.frameCount < 60000 && !HudController.GetInstance().timerView.gameObject.activeSelf)
+		for (int frame = 1; Time.frameCount < 60000 && !HudController.GetInstance().timerView.gameObject.activeSelf; frame++)
 		{
+			if (frame % 300 == 0)
+			{
+				Special(KeyCode.D, KeyCode.W, KeyCode.U, frame % 600 == 0);
+				Special(KeyCode.LeftArrow, KeyCode.UpArrow, KeyCode.Keypad4, frame % 600 == 0);
+			}
 			Step(1);
 		}
 		Say("ran the fight in " + (DateTime.Now - started).TotalSeconds.ToString("0") + " s");
