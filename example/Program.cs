@@ -106,7 +106,7 @@ public static class Program
 			Input.SetKey(key, false);
 		}
 		HudController hud = HudController.GetInstance();
-		Say("end screen shown: " + hud.timerView.gameObject.activeSelf + ", message: " + hud.primaryMessage.text);
+		Say("end screen shown: " + hud.timerView.gameObject.activeSelf + ", fighters left: player " + (GameSession.Instance().GetPlayer(true).ev() ? 1 : 0));
 		Press(KeyCode.Return);
 		Say("after Return: end screen shown: " + hud.timerView.gameObject.activeSelf + ", boards open: " + MatchManager.GetLeftBoard().IsOpen + " / " + MatchManager.GetRightBoard().IsOpen);
 		return 0;

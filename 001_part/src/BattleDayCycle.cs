@@ -191,6 +191,7 @@ public partial class BattleDayCycle : MonoBehaviour
         Vector2 vector = this.worldBounds.GetCurrentSize();
         Vector2 a2 = a + vector.y * this.anchorOffsetY * Vector2.up;
         base.transform.position = a2;
+        CameraController.Current().Follow(a, vector);
     }
 
     private void UpdateHudPositions()

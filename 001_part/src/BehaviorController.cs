@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Plays the cinematic "moments" (ultimate, big hurt, death): a sequence of camera tasks
 /// (category "a3ftg") run one after the other, one tick per simulation step (Tick), on the moment's
-/// target fighter. PlayMomentComplete ends a moment (Complete), ResetMomentState clears the flags.
+/// target fighter. ResetMomentState clears the flags and, on the host, SetMomentPropertyValue logs
+/// the frame the moment starts at; PlayMomentComplete ends a moment (Complete).
 /// </summary>
 public class BehaviorController : MonoBehaviour
 {
@@ -97,6 +98,10 @@ public class BehaviorController : MonoBehaviour
 		this.Duration = Mathf.Clamp01(strength);
 		this.playing = true;
 		this.pending.Enqueue(new ResetMomentState());
+		if (MomentDriver.HudController())
+		{
+			this.pending.Enqueue(new SetMomentPropertyValue());
+		}
 		switch (kind)
 		{
 		case MomentKind.Ult:

@@ -47,15 +47,19 @@ public class CameraController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Creates the battle camera (orthographic, looking at the arena from z = -10).
+	/// Creates the battle camera (orthographic, with its CameraShake) in a rig looking at the arena
+	/// from z = -10; the rig follows the battle frame (Follow).
 	/// </summary>
 	public static CameraController Create()
 	{
+		GameObject rig = new GameObject("BattleCameraRig");
+		rig.transform.position = new Vector3(0f, 0f, -10f);
 		GameObject cameraObject = new GameObject("BattleCamera");
-		cameraObject.transform.position = new Vector3(0f, 0f, -10f);
+		cameraObject.transform.SetParent(rig.transform, false);
 		Camera camera = cameraObject.AddComponent<Camera>();
 		camera.orthographic = true;
-		CameraController controller = cameraObject.AddComponent<CameraController>();
+		cameraObject.AddComponent<CameraShake>().shakeAmount = 1f;
+		CameraController controller = rig.AddComponent<CameraController>();
 		controller.view = camera;
 		camera.orthographicSize = controller.baseSize;
 		return controller;
@@ -66,7 +70,7 @@ public class CameraController : MonoBehaviour
 		CameraController.current = this;
 		if (!this.view)
 		{
-			this.view = base.GetComponent<Camera>();
+			this.view = base.GetComponentInChildren<Camera>();
 		}
 	}
 
@@ -84,6 +88,15 @@ public class CameraController : MonoBehaviour
 		{
 			this.view.orthographicSize = this.baseSize * this.shakeStrength;
 		}
+	}
+
+	/// <summary>
+	/// Centres the rig on the battle frame and fits the view to the frame's height.
+	/// </summary>
+	public void Follow(Vector2 center, Vector2 size)
+	{
+		base.transform.position = new Vector3(center.x, center.y, base.transform.position.z);
+		this.baseSize = size.y / 2f;
 	}
 
 	public Vector3 WorldToViewport(Vector3 position)

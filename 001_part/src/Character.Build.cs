@@ -5,7 +5,7 @@ public partial class Character
 	/// <summary>
 	/// Builds a fighter of a select-board slot in code (blank art): the body (Rigidbody2D and a
 	/// collider on the fighter layer) with its visuals (CharacterAnimator, hat/head/body parts,
-	/// face controller), its Indicator, and its weapon (see BuildWeapon).
+	/// face controller) and its weapon (see BuildWeapon).
 	/// </summary>
 	public static Character BuildFighter(int slot)
 	{
@@ -29,10 +29,6 @@ public partial class Character
 		headOff.gameObject.SetActive(false);
 		animator.bodyRenderer = bodyPart.GetComponent<SpriteRenderer>();
 		animator.headRenderer = headOff.GetComponent<SpriteRenderer>();
-
-		Transform mark = Character.Child(root.transform, "Indicator", (int)PhysicsLayer.Default);
-		Indicator indicator = mark.gameObject.AddComponent<Indicator>();
-		indicator.view = mark.gameObject.AddComponent<SpriteRenderer>();
 
 		Character character = root.AddComponent<Character>();
 		character.HatPart = hat;

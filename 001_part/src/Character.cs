@@ -271,16 +271,11 @@ public partial class Character : MonoBehaviour, IMover
 	{
 		this.body = base.GetComponent<Rigidbody2D>();
 		this.visuals = base.GetComponentInChildren<CharacterAnimator>();
-		this.indicator = base.GetComponentInChildren<Indicator>();
 		this.actions = new ActionRunner(this);
 		this.actions.Stopped = this.OnActionStopped;
 		this.entities = new SyncedEntityManager(this);
 		this.health = this.stats.MaxHealth;
 		this.energy = this.stats.MaxEnergy;
-		if (this.indicator)
-		{
-			this.indicator.Init(this);
-		}
 	}
 
 	#region Creation
@@ -484,7 +479,7 @@ public partial class Character : MonoBehaviour, IMover
 	}
 
 	/// <summary>
-	/// The fighter's counter; the HUD's entry when there is a HUD.
+	/// The fighter's counter: its HUD entry, made on first use.
 	/// </summary>
 	public Indicator GetIndicator()
 	{
@@ -966,7 +961,6 @@ public partial class Character : MonoBehaviour, IMover
 	public void SmallHurt(int amount, Vector2 normal, Vector2 foc)
 	{
 		this.TakeDamage(amount);
-		this.Show("SmallHurt", foc);
 	}
 
 	public void SilentHurt(int amount)
@@ -982,21 +976,9 @@ public partial class Character : MonoBehaviour, IMover
 	public void BigHurt(int amount, Vector2 normal, Vector2 foc, bool isMoment)
 	{
 		this.TakeDamage(amount);
-		this.Show("BigHurt", foc);
 		if (isMoment)
 		{
 			this.PlayMoment(BehaviorController.MomentKind.BigHurt, (float)amount / (float)this.stats.MaxHealth);
-		}
-	}
-
-	// Shows a result on the fighter (on every peer): an effect at the point, its sound and the animator trigger of the same name.
-	private void Show(string name, Vector2 point)
-	{
-		EffectPool.Spawn(name, point, Quaternion.identity);
-		AudioController.Play(name);
-		if (this.visuals && this.visuals.GetAnimator())
-		{
-			this.visuals.GetAnimator().SetTrigger(name);
 		}
 	}
 
@@ -1018,7 +1000,6 @@ public partial class Character : MonoBehaviour, IMover
 	public void StepDown(int amount, Vector2 normal, Vector2 foc)
 	{
 		this.TakeDamage(amount);
-		this.Show("StepDown", foc);
 		this.PlayMoment(BehaviorController.MomentKind.BigHurt, (float)amount / (float)this.stats.MaxHealth);
 	}
 
@@ -1032,7 +1013,6 @@ public partial class Character : MonoBehaviour, IMover
 		if (!this.isDead)
 		{
 			this.health = Mathf.Clamp(this.health + amount, 0, this.stats.MaxHealth);
-			this.Show("Heal", base.transform.position);
 		}
 	}
 
@@ -1057,7 +1037,6 @@ public partial class Character : MonoBehaviour, IMover
 		}
 		this.isDead = true;
 		this.health = 0;
-		this.Show("Die", base.transform.position);
 		this.PlayMoment(BehaviorController.MomentKind.Die, 1f);
 		this.actions.StopAll();
 		this.entities.Clear();

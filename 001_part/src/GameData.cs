@@ -33,6 +33,9 @@ public class GameData : MonoBehaviour
 	// The day/night cycle (BattleDayCycle) with its bar, effects and beam.
 	public GameObject ub;
 
+	// The HUD's entry: an Indicator with its view on a child.
+	public GameObject HudEntryPrefab;
+
 	public const int SlotCount = 6;
 
 	// The weapon skills of each fighter kind (slot): the special skill and the ultimate.
@@ -56,6 +59,7 @@ public class GameData : MonoBehaviour
 		data.MenuLeftPlayerPrefab = GameData.CreateSelectPanel(root.transform, "MenuLeftPlayer", new Color(1f, 0.3f, 0.3f, 1f), confirmMark, choicePanel);
 		data.MenuRightPlayerPrefab = GameData.CreateSelectPanel(root.transform, "MenuRightPlayer", new Color(0.3f, 0.5f, 1f, 1f), confirmMark, choicePanel);
 		data.ub = GameData.CreateDayCycle(root.transform);
+		data.HudEntryPrefab = GameData.CreateHudEntry(root.transform);
 		return data;
 	}
 
@@ -92,6 +96,13 @@ public class GameData : MonoBehaviour
 		panel.confirmMarkPrefab = confirmMark;
 		panel.pawnPanelPrefab = choicePanel;
 		return panelObject;
+	}
+
+	private static GameObject CreateHudEntry(Transform parent)
+	{
+		GameObject entry = GameData.CreateChild(parent, "HudEntry");
+		entry.AddComponent<Indicator>().view = GameData.CreateSprite(entry.transform, "View", Color.white).GetComponent<SpriteRenderer>();
+		return entry;
 	}
 
 	private static GameObject CreateDayCycle(Transform parent)

@@ -212,6 +212,7 @@ public class GameSession : MonoBehaviour
 		hudObject.AddComponent<Canvas>().worldCamera = camera;
 		hudObject.AddComponent<CanvasScaler>();
 		HudController hud = hudObject.AddComponent<HudController>();
+		hud.entryPrefab = GameData.instance.HudEntryPrefab;
 		hud.versionText = GameSession.CreateText(hudObject.transform, "Version");
 		hud.primaryMessage = GameSession.CreateText(hudObject.transform, "PrimaryMessage");
 		hud.secondaryMessage = GameSession.CreateText(hudObject.transform, "SecondaryMessage");
@@ -417,10 +418,6 @@ public class GameSession : MonoBehaviour
 		this.stage = Stage.End;
 		this.fightSyncRunning = false;
 		this.inputBlocked = true;
-		// One fighter dies per step (one moment per step), so only one side can be out.
-		string result = this.rightPlayer.ev() ? "Left player wins" : "Right player wins";
-		Debug.Log("[GameSession] " + result);
-		this.hud.SetMessage(true, result);
 		this.hud.timerView.Show();
 	}
 

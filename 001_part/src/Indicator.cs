@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The counter shown over a fighter: visible or not, a count (remaining charges) and the fraction
-/// of the current one, highlighted while a skill runs. It follows its fighter.
+/// The counter shown over a fighter (its HUD entry): visible or not, a count (remaining charges)
+/// and the fraction of the current one, highlighted while a skill runs. It follows its fighter; its
+/// view (on a child, switched on and off by the HUD) shows while the counter is visible and the
+/// fighter's overlay is on.
 /// </summary>
 public class Indicator : MonoBehaviour
 {
@@ -46,10 +48,6 @@ public class Indicator : MonoBehaviour
 		this.visible = visible;
 		this.count = count;
 		this.fraction = fraction;
-		if (this.view)
-		{
-			this.view.enabled = visible;
-		}
 	}
 
 	private void LateUpdate()
@@ -57,6 +55,7 @@ public class Indicator : MonoBehaviour
 		if (this.owner)
 		{
 			base.transform.position = this.owner.transform.position + this.offset;
+			this.view.gameObject.SetActive(this.visible && this.owner.ow().boe().bea);
 		}
 	}
 }

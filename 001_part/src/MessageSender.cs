@@ -121,7 +121,6 @@ public static class MessageSender
 		NetMessage message = MessageSender.Deserialize(data, sender);
 		if (message == null)
 		{
-			Debug.LogWarning("[MessageSender] dropped an unknown packet from " + sender);
 			return;
 		}
 		MessageSender.Dispatch(message);

@@ -140,7 +140,7 @@ public class SyncedEntityManager
 		{
 			ScoreRecord tower = (ScoreRecord)entity;
 			tower.HasAttack = tower.HasHeal = true;
-			SyncedEntityManager.Child(root, "KW5pbWF0ZWRQYXJ0");
+			SyncedEntityManager.Child(root, StringDecoder.gss("KW5pbWF0ZWRQYXJ0"));
 			tower.attackLine = SyncedEntityManager.Child(root, "AttackLine").AddComponent<LineRenderer>();
 			tower.healLine = SyncedEntityManager.Child(root, "HealLine").AddComponent<LineRenderer>();
 			tower.attackLine.material = tower.healLine.material = new Material(Shader.Find("Sprites/Default"));

@@ -29,20 +29,10 @@ public class ComponentTests
 	}
 
 	[Fact]
-	public void HudAddsEntriesShowsMessagesAndTimersAndHandsTarget()
+	public void HudShowsMessagesAndTimersAndHandsTarget()
 	{
 		using var world = new TestWorld();
 		HudController hud = Session();
-		hud.entryPrefab = Go("Entry");
-		hud.entryPrefab.AddComponent<Indicator>().view = hud.entryPrefab.AddComponent<SpriteRenderer>();
-		Character fighter = Character.Create(new Character.CreateData(0, 0, true));
-		fighter.transform.position = new Vector3(3f, 1f, 0f);
-		Indicator entry = hud.AddEntry(fighter);
-		PlayerLoop.Frame();
-		Assert.Same(hud.transform, entry.transform.parent);
-		Near(new Vector3(3f, 3f, 0f), entry.transform.position);
-		hud.SetEntriesEnabled(true);
-		Assert.True(entry.view.enabled);
 		hud.SetMessage(true, "Go");
 		Assert.True(hud.primaryMessage.gameObject.activeSelf);
 		hud.SetMessage(true, "");
@@ -213,7 +203,6 @@ public class ComponentTests
 	{
 		using var world = new TestWorld();
 		GameObject go = Go("View", null, false);
-		go.AddComponent<SpriteRenderer>();
 		ViewBase2 view = go.AddComponent<ViewBase2>();
 		TweenAnimator animator = go.AddComponent<TweenAnimator>();
 		go.SetActive(true);
@@ -222,7 +211,7 @@ public class ComponentTests
 		animator.Animate(true, 0f, 1f, () => done += 10);
 		PlayerLoop.Frames(50);
 		Assert.Equal(10, done);
-		Assert.Equal(-0.08f, view.material.GetFloat("_Progress"), 3);
+		Assert.Equal(-0.08f, view.cxy, 3);
 		Vector2 direction = view.cyd;
 		animator.Animate(false);
 		PlayerLoop.Frames(40);

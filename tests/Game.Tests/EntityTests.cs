@@ -125,7 +125,6 @@ public class EntityTests
 		GroundEnemy enemy = Launch<GroundEnemy>(arena.Left, LaunchType.GroundEnemy, arena.Right.transform.position + new Vector3(0.55f, 2f), new GroundEnemy.VelocityState { Velocity = new Vector2(0f, -10f) });
 		arena.Step(12);
 		Assert.True(enemy.Body().velocity.x > 5f);
-		Assert.NotNull(GameObject.Find("StepDown"));
 		for (int i = 0; i < 3; i++)
 		{
 			Launch<ActorState>(arena.Right, LaunchType.Arrow, enemy.transform.position, Arrow(Vector2.zero));

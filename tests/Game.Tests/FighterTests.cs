@@ -10,6 +10,8 @@ internal sealed class Arena : System.IDisposable
 	public Arena(int leftKind = 0, int rightKind = 2)
 	{
 		MatchManager.CreateInstance();
+		// The session's HUD, which the fighters' marks join.
+		typeof(GameSession).GetMethod("CreateHud", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { null });
 		FightsMessage message = new FightsMessage();
 		message.LeftFirst = new Character.CreateData(0, leftKind, true);
 		message.LeftSecond = new Character.CreateData(1, 1, true);
@@ -75,7 +77,6 @@ public class FighterTests
 		Assert.Equal(10000 - 3000 + 1000, fighter.GetHealth());
 		Assert.Equal(10000 - 400, fighter.GetEnergy());
 		Assert.Equal(3, fighter.GetCoins());
-		Assert.NotNull(GameObject.Find("SmallHurt"));
 		InputDispatcher.jm().jo(false);
 		fighter.sq(HurtType.Heal, 99999, Vector2.zero, Vector2.zero);
 		arena.Step(1);

@@ -217,6 +217,28 @@ public class MatchTests
 		Assert.Empty(world.Errors);
 	}
 
+	// J43/J63: the battle camera's rig follows the frame round both fighters, even at the walls, and
+	// the falling attack's earthquake shakes the camera in it.
+	[Fact]
+	public void BattleCameraFramesBothFightersAndShakesWithTheFallingAttack()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		Camera camera = CameraController.Current().view;
+		MatchManager.GetFight(0).transform.position = new Vector3(-12.8f, 0f, 0f);
+		MatchManager.GetFight(2).transform.position = new Vector3(12.8f, 0f, 0f);
+		PlayerLoop.Frames(180);
+		foreach (Vector3 seen in new[] { 0, 2 }.Select(i => camera.WorldToViewportPoint(MatchManager.GetFight(i).transform.position)))
+		{
+			Assert.True(seen.x > 0f && seen.x < 1f && seen.y > 0f && seen.y < 1f, seen.ToString());
+		}
+		Vector3 still = camera.transform.localPosition;
+		MomentDispatcher.ProcessMoments(new List<PhaseEvent> { new PhaseEvent { Type = PhaseEventType.Attack, id = 2 } }, new List<EntityRecord>());
+		PlayerLoop.Frame();
+		Assert.NotEqual(still, camera.transform.localPosition);
+		Assert.Empty(world.Errors);
+	}
+
 	[Fact]
 	public void DispatcherRecordsFightEventsOnlyInsideTheTurn()
 	{

@@ -22,6 +22,7 @@ public class MomentTests
 		CameraController camera = CameraController.Current();
 		GameObject hud = GameSession.bpz().bpy().HudRoot;
 		MomentTests.Moments[moment](2);
+		string start = MomentDriver.HudController().FrameCount().ToString();
 		float zoom = 1f;
 		float dark = 0f;
 		bool hidden = false;
@@ -40,6 +41,8 @@ public class MomentTests
 		Assert.InRange(frames, 20, 90);
 		Assert.True(hud.activeSelf);
 		Assert.Equal((1f, 0f), (camera.shakeStrength, camera.chromaAmount));
+		// SetMomentPropertyValue logs the host's frame the moment starts at.
+		Assert.Contains(start, world.Logs);
 		Assert.Empty(world.Errors);
 	}
 
@@ -68,6 +71,25 @@ public class MomentTests
 		Assert.False(fighter.ow().boe().bea);
 		PlayerLoop.Frames(40);
 		Assert.True(controller.IsCompleted() && fighter.ow().boe().bea);
+		Assert.Empty(world.Errors);
+	}
+
+	// A shown mark hides while a big hurt turns its fighter's overlay off, and shows again after.
+	[Fact]
+	public void MarkFollowsTheOverlayThroughAMoment()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		Character fighter = MatchManager.GetFight(2);
+		fighter.ApplyStatus(ActionBase4.ActionKind.PoisonRed, 5f, null);
+		PlayerLoop.Frames(2);
+		GameObject mark = fighter.GetIndicator().view.gameObject;
+		Assert.True(mark.activeSelf);
+		ActionRouter.BigHurtMoment(2, new HurtInfo { sendActionResult = 1000 });
+		PlayerLoop.Frames(3);
+		Assert.False(mark.activeSelf);
+		PlayerLoop.Frames(40);
+		Assert.True(BehaviorController.Instance().IsCompleted() && mark.activeSelf);
 		Assert.Empty(world.Errors);
 	}
 

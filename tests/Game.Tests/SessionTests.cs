@@ -42,8 +42,29 @@ public class SessionTests
 		Assert.Empty(world.Errors);
 	}
 
+	// J53: a fighter's mark is its HUD entry: it sits under the HUD, follows the fighter, and a death
+	// moment turns the HUD's entries off until it ends.
+	[Fact]
+	public void FightersMarkIsItsHudEntryAndFollowsIt()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		Character fighter = MatchManager.GetFight(0);
+		Indicator mark = fighter.GetIndicator();
+		fighter.transform.position = new Vector3(-2f, 3f, 0f);
+		PlayerLoop.Frame();
+		Assert.Same(HudController.GetInstance().transform, mark.transform.parent);
+		Assert.Equal(fighter.transform.position + mark.offset, mark.transform.position);
+		ActionRouter.DieMoment(2);
+		PlayerLoop.Frames(3);
+		Assert.False(mark.view.enabled);
+		PlayerLoop.Frames(60);
+		Assert.True(mark.view.enabled);
+		Assert.Empty(world.Errors);
+	}
+
 	// J37's end: after a death moment the host sends in the second fighter; when that one dies too the
-	// end screen names the winner and Return starts a new session.
+	// end screen shows and Return starts a new session.
 	[Fact]
 	public void FallenFighterIsReplacedThenTheEndScreenRestarts()
 	{
@@ -57,7 +78,6 @@ public class SessionTests
 		}
 		HudController hud = HudController.GetInstance();
 		Assert.True(hud.timerView.gameObject.activeSelf);
-		Assert.Equal("Left player wins", hud.primaryMessage.text);
 		MatchTests.Press(KeyCode.Return);
 		Assert.True(MatchManager.GetLeftBoard().IsOpen && !MatchManager.AreFightsReady());
 		Assert.Empty(world.Errors);
