@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The counter shown over a fighter: its view shown or hidden (the count and fraction Show is
-/// given are not drawn here), highlighted while a skill runs. It follows its fighter.
+/// The counter shown over a fighter (its HUD entry): shown or hidden (the count and fraction Show
+/// is given are not drawn here), highlighted while a skill runs. It follows its fighter; its view
+/// (on a child, switched on and off by the HUD) shows while the counter is shown and the fighter's
+/// overlay is on.
 /// </summary>
 public class Indicator : MonoBehaviour
 {
@@ -14,6 +16,8 @@ public class Indicator : MonoBehaviour
 
 	private Character owner;
 
+	private bool visible;
+
 	public void Init(Character character)
 	{
 		this.owner = character;
@@ -22,10 +26,7 @@ public class Indicator : MonoBehaviour
 
 	public void Show(bool visible, int count, float fraction)
 	{
-		if (this.view)
-		{
-			this.view.enabled = visible;
-		}
+		this.visible = visible;
 	}
 
 	private void LateUpdate()
@@ -33,6 +34,7 @@ public class Indicator : MonoBehaviour
 		if (this.owner)
 		{
 			base.transform.position = this.owner.transform.position + this.offset;
+			this.view.gameObject.SetActive(this.visible && this.owner.ow().boe().bea);
 		}
 	}
 }

@@ -61,9 +61,9 @@ public class ActionTests
 		arena.Step(1);
 		Assert.True(arena.Right.HasEffect(HitType.PoisonGreen) && arena.Right.HasEffect(HitType.Damage));
 		Assert.False(arena.Left.HasEffect(HitType.PoisonGreen));
-		Assert.True(arena.Left.GetIndicator().view.enabled);
+		Assert.True(arena.Left.GetIndicator().view.gameObject.activeSelf);
 		arena.Step(120);
-		Assert.False(arena.Left.HasEffect(HitType.PoisonRed) || arena.Left.GetIndicator().view.enabled);
+		Assert.False(arena.Left.HasEffect(HitType.PoisonRed) || arena.Left.GetIndicator().view.gameObject.activeSelf);
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -135,14 +135,16 @@ public class ActionTests
 	{
 		using Arena arena = new Arena(2, 0);
 		arena.Special(KeyCode.W);
+		// The ultimate's moment hides the fighter's mark until it has played.
+		arena.StepThroughMoment();
 		Hits(arena.Left, LaunchType.Arrow, 1, default(ActorState.ProjectileInitState), default(ActorState.ActorStateData));
 		Hits(arena.Left, LaunchType.TongQian, 5, default(BouncingProjectile.VelocityState), null);
 		arena.Step(1);
-		Assert.True(arena.Left.GetIndicator().view.enabled);
+		Assert.True(arena.Left.GetIndicator().view.gameObject.activeSelf);
 		Hits(arena.Left, LaunchType.TongQian, 1, default(BouncingProjectile.VelocityState), null);
 		arena.Step(1);
 		Assert.False(arena.Left.HasEffect(HitType.QKYZ));
-		Assert.False(arena.Left.GetIndicator().view.enabled);
+		Assert.False(arena.Left.GetIndicator().view.gameObject.activeSelf);
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -232,7 +234,8 @@ public class ActionTests
 		arena.Step(1);
 		Assert.True(arena.Right.HasEffect(HitType.Burning) && arena.Right.HasEffect(HitType.Damage));
 		Assert.False(arena.Left.HasEffect(HitType.Burning));
-		Assert.True(arena.Left.GetIndicator().view.enabled);
+		arena.StepThroughMoment();
+		Assert.True(arena.Left.GetIndicator().view.gameObject.activeSelf);
 		Assert.Empty(arena.World.Errors);
 	}
 

@@ -44,6 +44,15 @@ internal sealed class Arena : System.IDisposable
 		fighter.Movement.Reset(position);
 	}
 
+	// Steps until the camera moment playing has ended.
+	public void StepThroughMoment()
+	{
+		while (BehaviorController.Instance().IsPlaying())
+		{
+			this.Step(1);
+		}
+	}
+
 	// Holds (or lets go of) keys of the players.
 	public void Hold(bool down, params KeyCode[] keys)
 	{
