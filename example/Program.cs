@@ -127,7 +127,9 @@ public static class Program
 			Input.SetKey(key, false);
 		}
 		HudController hud = HudController.GetInstance();
-		Say("end screen shown: " + hud.timerView.gameObject.activeSelf + ", fighters left: player " + (GameSession.Instance().GetPlayer(true).ev() ? 1 : 0));
+		Character left, right;
+		MatchManager.GetActiveFights(out left, out right);
+		Say("end screen shown: " + hud.timerView.gameObject.activeSelf + ", fighters left: player " + (GameSession.Instance().GetPlayer(true).ev() ? 1 : 0) + "; in the arena: " + left.name + (left.IsDead() ? " dead, " : " standing, ") + right.name + (right.IsDead() ? " dead" : " standing"));
 		Press(KeyCode.Return);
 		Say("after Return: end screen shown: " + hud.timerView.gameObject.activeSelf + ", boards open: " + MatchManager.GetLeftBoard().IsOpen + " / " + MatchManager.GetRightBoard().IsOpen);
 		return 0;
