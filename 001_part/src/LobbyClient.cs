@@ -1,10 +1,11 @@
 using System;
-using System.Collections.Generic;
 using Steamworks;
 
 /// <summary>
 /// The lobby a session plays in: the local user, the leader (host, who runs the simulation) and
-/// the members. A local session (no Steam lobby) has only the local user, who leads it.
+/// the members. The game's lobby front ends join the Steam lobby they enter (its members are read
+/// from Steam as they come and go); a local session (no Steam lobby) has only the local user, who
+/// leads it.
 /// </summary>
 public class LobbyClient
 {
@@ -14,7 +15,7 @@ public class LobbyClient
 
 	public CSteamID localId;
 
-	private readonly List<ulong> members = new List<ulong>();
+	private CSteamID lobby;
 
 	public static LobbyClient GetInstance()
 	{
@@ -29,11 +30,7 @@ public class LobbyClient
 		LobbyClient client = new LobbyClient();
 		client.localId = sq.fth();
 		client.leaderId = se.fjc(lobby);
-		int count = se.fik(lobby);
-		for (int i = 0; i < count; i++)
-		{
-			client.members.Add(se.fil(lobby, i).m_SteamID);
-		}
+		client.lobby = lobby;
 		LobbyClient.instance = client;
 		return client;
 	}
@@ -46,7 +43,6 @@ public class LobbyClient
 		LobbyClient client = new LobbyClient();
 		client.localId = CSteamID.gew(localUser);
 		client.leaderId = client.localId;
-		client.members.Add(localUser);
 		LobbyClient.instance = client;
 		return client;
 	}
@@ -61,9 +57,12 @@ public class LobbyClient
 		return this.localId.m_SteamID == this.leaderId.m_SteamID;
 	}
 
+	/// <summary>
+	/// The Steam lobby's members now; none in a local session.
+	/// </summary>
 	public int MemberCount()
 	{
-		return this.members.Count;
+		return se.fik(this.lobby);
 	}
 
 	/// <summary>
@@ -71,11 +70,12 @@ public class LobbyClient
 	/// </summary>
 	public void ForEachMember(Action<ulong> action)
 	{
-		for (int i = 0; i < this.members.Count; i++)
+		for (int i = 0; i < this.MemberCount(); i++)
 		{
-			if (this.members[i] != this.localId.m_SteamID)
+			ulong member = se.fil(this.lobby, i).m_SteamID;
+			if (member != this.localId.m_SteamID)
 			{
-				action(this.members[i]);
+				action(member);
 			}
 		}
 	}

@@ -132,6 +132,7 @@ public static partial class LobbyManager
         }
         Debug.LogError("------------------------------------");
         se.LeaveLobby(lobbyId);
+        LobbyClient.Leave();
         lobbyId = CSteamID.Nil;
         zx = LobbyManager.LobbyState.LobbyLeft;
     }
@@ -144,6 +145,7 @@ public static partial class LobbyManager
             return;
         }
         se.LeaveLobby(lobbyId);
+        LobbyClient.Leave();
         lobbyId = CSteamID.Nil;
         zx = LobbyManager.LobbyState.Idle;
     }
@@ -201,6 +203,7 @@ public static partial class LobbyManager
     {
         zx = LobbyManager.LobbyState.LobbyEntered;
         lobbyId = CSteamID.gew(result.drk);
+        LobbyClient.Join(lobbyId);
     }
 
     private static void OnLobbyDataUpdated(LobbyDataUpdateResult result)

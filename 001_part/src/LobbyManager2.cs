@@ -120,11 +120,13 @@ public static partial class LobbyManager2
 			StringDecoder.gxf("HC0tIA=="),
 			result.dro
 		}));
+		LobbyClient.Join(CSteamID.gew(result.drk));
 	}
 
 	public static void LeaveLobby()
 	{
 		se.LeaveLobby(lobbyId);
+		LobbyClient.Leave();
 		zx = LobbyState.LobbyLeft;
 	}
 }

@@ -34,6 +34,7 @@ public static class SteamLobbyService
 	private static void OnGameLobbyJoinRequested(LobbyEnteredResult result)
 	{
 		lobbyId = CSteamID.gew(result.drk);
+		LobbyClient.Join(lobbyId);
 		CSteamID owner = se.fjc(lobbyId);
 		bool isOwner = CSteamID.geu(sq.fth(), owner);
 		UnityEngine.Debug.LogError(string.Concat(new object[]
@@ -87,5 +88,6 @@ public static class SteamLobbyService
 	public static void LeaveLobby()
 	{
 		se.LeaveLobby(lobbyId);
+		LobbyClient.Leave();
 	}
 }

@@ -170,7 +170,6 @@ namespace Steamworks
 			}
 			byte[] data = new byte[cubData];
 			Array.Copy(pubData, data, (int)cubData);
-			SteamStandIn.OpenSession(steamIDRemote);
 			SteamStandIn.Queue(new SteamStandIn.Packet
 			{
 				From = SteamStandIn.LocalUser,

@@ -56,8 +56,6 @@ namespace Steamworks
 
 		private static readonly Dictionary<CSteamID, List<Packet>> inboxes = new Dictionary<CSteamID, List<Packet>>();
 
-		private static readonly HashSet<CSteamID> sessions = new HashSet<CSteamID>();
-
 		private static ulong nextUser;
 
 		private static ulong nextLobby;
@@ -80,7 +78,6 @@ namespace Steamworks
 			SteamStandIn.lobbies.Clear();
 			SteamStandIn.lobbyList.Clear();
 			SteamStandIn.inboxes.Clear();
-			SteamStandIn.sessions.Clear();
 			SteamStandIn.OverlayCalls.Clear();
 			SteamStandIn.LoggedOn = true;
 			SteamStandIn.nextUser = SteamStandIn.LocalUser.m_SteamID + 1UL;
@@ -125,16 +122,9 @@ namespace Steamworks
 			});
 		}
 
-		// Queues a packet for the recipient; the first packet from a user the local user has no session with queues a session request.
+		// Queues a packet for the recipient.
 		public static void RemoteSend(CSteamID from, CSteamID to, byte[] data, int channel)
 		{
-			if (to.Equals(SteamStandIn.LocalUser) && SteamStandIn.sessions.Add(from))
-			{
-				CallbackRegistry.PostCallback(new LobbyChatErrorResult
-				{
-					dtd = from
-				});
-			}
 			SteamStandIn.Queue(new Packet
 			{
 				From = from,
@@ -278,11 +268,6 @@ namespace Steamworks
 				inbox.RemoveAt(index);
 			}
 			return packet;
-		}
-
-		internal static void OpenSession(CSteamID remote)
-		{
-			SteamStandIn.sessions.Add(remote);
 		}
 
 		private static void NotifyMemberChange(Lobby lobby, CSteamID user, bbp change)

@@ -129,7 +129,7 @@ namespace Steamworks
 		public CSteamID dnj;
 	}
 
-	// P2PSessionRequest_t: the remote user that opened a P2P session.
+	// A lobby chat error about a remote user; nothing in this Steam causes one, so it is never raised.
 	public struct LobbyChatErrorResult
 	{
 		public CSteamID dtd;

@@ -69,9 +69,7 @@ public class LobbyTests
 		Assert.Equal(2, LobbyManager.GetLobbyMemberCount());
 		Assert.True(LobbyManager.IsLobbyFull());
 		Assert.True(LobbyManager.IsVersionMatching());
-		LobbyClient.Join(lobby);
 		LobbyManager.OpenInviteDialog();
-		LobbyClient.Leave();
 		LobbyManager.LogLobbyId();
 		Assert.Equal(new[] { "ActivateGameOverlayToUser EmhhdA== " + host, "ActivateGameOverlayInviteDialog " + lobby }, SteamStandIn.OverlayCalls);
 		LobbyManager.SendPacket(host, new byte[] { 1 }, false);

@@ -15,13 +15,27 @@ public class MatchTests
 		PlayerLoop.Frames(4);
 	}
 
-	internal static void StartSession(CSteamID lobby = default(CSteamID))
+	// The game's lobby front end enters a Steam lobby with a remote member: its own new lobby (the local
+	// user hosts; CreateLobby logs a divider as an error) or the member's (the member hosts).
+	internal static void EnterLobby(TestWorld world, CSteamID member, bool host)
 	{
-		LobbyClient.Leave();
-		if (lobby.m_SteamID != 0)
+		LobbyManager.Initialize();
+		if (host)
 		{
-			LobbyClient.Join(lobby);
+			LobbyManager.CreateLobby(false);
+			PlayerLoop.Frame();
+			SteamStandIn.RemoteJoin(member, LobbyManager.GetLobbyId());
+			world.Errors.Clear();
 		}
+		else
+		{
+			LobbyManager.JoinLobby(SteamStandIn.RemoteCreateLobby(member, LobbyType.k_ELobbyTypePublic, 2));
+			PlayerLoop.Frame();
+		}
+	}
+
+	internal static void StartSession()
+	{
 		new GameObject("GameSession").AddComponent<GameSession>();
 		PlayerLoop.Frames(5);
 	}
@@ -101,9 +115,8 @@ public class MatchTests
 	{
 		using var world = new TestWorld();
 		CSteamID client = SteamStandIn.AddUser("Client");
-		CSteamID lobby = SteamStandIn.RemoteCreateLobby(SteamStandIn.LocalUser, LobbyType.FriendsOnly, 2);
-		SteamStandIn.RemoteJoin(client, lobby);
-		MatchTests.StartSession(lobby);
+		MatchTests.EnterLobby(world, client, true);
+		MatchTests.StartSession();
 		// The client (right board) presses up, right, confirm, confirm while the host picks with D, J, J.
 		KeyCode[] hostKeys = { KeyCode.D, KeyCode.J, KeyCode.J, KeyCode.None };
 		for (int i = 0; i < 4; i++)
@@ -143,9 +156,8 @@ public class MatchTests
 	{
 		using var world = new TestWorld();
 		CSteamID host = SteamStandIn.AddUser("Host");
-		CSteamID lobby = SteamStandIn.RemoteCreateLobby(host, LobbyType.FriendsOnly, 2);
-		se.JoinLobby(lobby);
-		MatchTests.StartSession(lobby);
+		MatchTests.EnterLobby(world, host, false);
+		MatchTests.StartSession();
 		MatchTests.FromPeer(host, new SetupMessage());
 		PlayerLoop.Frames(2);
 		MatchTests.FromPeer(host, MatchTests.States(MatchTests.Card(ActionType.Move, false, 4, -1)));

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Resets the engine stand-in and collects what the game logs as errors and exceptions.
+// Resets the engine stand-in (and leaves the lobby a front end joined) and collects what the game logs as errors and exceptions.
 public sealed class TestWorld : IDisposable
 {
 	public readonly List<string> Errors = new List<string>();
@@ -12,6 +12,7 @@ public sealed class TestWorld : IDisposable
 	public TestWorld()
 	{
 		PlayerLoop.Reset();
+		LobbyClient.Leave();
 		Debug.Logged += this.OnLogged;
 	}
 
