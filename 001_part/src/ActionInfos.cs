@@ -238,3 +238,42 @@ public struct ChangePropInfo : ISerializable
 		return SizeTable.IntSize() * 2;
 	}
 }
+
+/// <summary>
+/// An event of a fighter's synced entity: its session id, its launch type and the entity's data
+/// (null for the kinds that send none).
+/// </summary>
+public struct EntityEventInfo : ISerializable
+{
+	public int SessionId;
+
+	public LaunchType Type;
+
+	public ISerializable Data;
+
+	public void Read(pl stream)
+	{
+		this.SessionId = stream.ReadInt();
+		this.Type = (LaunchType)StreamCodec.ReadInt(stream, 0, (int)LaunchType.TongQian);
+		this.Data = SyncedEntityManager.CreateEvent(this.Type);
+		if (this.Data != null)
+		{
+			this.Data.Read(stream);
+		}
+	}
+
+	public void Write(pl stream)
+	{
+		stream.WriteInt(this.SessionId);
+		StreamCodec.WriteInt(stream, (int)this.Type, 0, (int)LaunchType.TongQian);
+		if (this.Data != null)
+		{
+			this.Data.Write(stream);
+		}
+	}
+
+	public int GetSize()
+	{
+		return SizeTable.IntSize() + BitCounter.IntBits(0, (int)LaunchType.TongQian) + ((this.Data != null) ? this.Data.GetSize() : 0);
+	}
+}

@@ -156,13 +156,20 @@ public class ActionRunner
 			return default(SpinningDamageAction.SpinData);
 		case HitType.Toggle:
 			return default(ToggleAction.ToggleData);
+		case HitType.Jian:
+			return default(SwordRingAction.RingData);
+		case HitType.QKYZ:
+			return default(ChainHitAction.ChainData);
+		case HitType.RotatingBlast:
+			return default(RotatingBlastAction.BlastData);
 		default:
 			return null;
 		}
 	}
 
 	// A client takes the host's running actions: one it does not run is started for its remaining
-	// ticks without begin data, each gets its data, and one the host does not run is stopped.
+	// ticks with the snapshot's data (if its kind sends any), each gets its data, and one the host
+	// does not run is stopped.
 	public void Apply(List<HitType> kinds, List<int> ticks, List<ISerializable> data)
 	{
 		foreach (HitType kind in this.kinds.ToArray())
@@ -179,6 +186,10 @@ public class ActionRunner
 			{
 				action = ActionRunner.CreateAction(kinds[i]);
 				action.SetTicks(ticks[i]);
+				if (data[i] != null)
+				{
+					action.Begin(data[i]);
+				}
 				action.Attach(this.owner);
 				this.actions.Add(action);
 				this.kinds.Add(kinds[i]);

@@ -21,11 +21,12 @@ public class ChainHitAction : ActionBase4
 
     public override ISerializable CreateData()
     {
-        return base.CreateData();
+        return new ChainData { remaining = remainingHits };
     }
 
     public override void ApplyData(ISerializable actionData)
     {
+        remainingHits = ((ChainData)actionData).remaining;
         character.GetIndicator().Show(true, remainingHits / 2, 0f);
     }
 
@@ -48,6 +49,26 @@ public class ChainHitAction : ActionBase4
         if (entity.GetSlotIndex() == 17)
         {
             --remainingHits;
+        }
+    }
+
+    public struct ChainData : ISerializable
+    {
+        public int remaining;
+
+        public void Read(StateStream stream)
+        {
+            remaining = ValueCodec.ReadInt(stream);
+        }
+
+        public void Write(StateStream stream)
+        {
+            ValueCodec.WriteInt(stream, remaining);
+        }
+
+        public int GetSize()
+        {
+            return SizeTable.IntSize();
         }
     }
 }

@@ -799,6 +799,11 @@ public partial class Character : MonoBehaviour, IMover
 	/// </summary>
 	public SyncedEntity Launch(LaunchType type, Vector2 position, float angle, ISerializable initState)
 	{
+		// a client (it runs the NetworkDriver) launches nothing itself: the host's snapshots launch its entities there
+		if (NetworkDriver.Instance())
+		{
+			return null;
+		}
 		return this.entities.Launch(type, position, angle, initState);
 	}
 
@@ -894,6 +899,11 @@ public partial class Character : MonoBehaviour, IMover
 		{
 			return;
 		}
+		if (snapshot.Standing || snapshot.Ragdoll)
+		{
+			// the actions first: one starting here (a push) sets the body before the snapshot's body does
+			this.actions.Apply(snapshot.ActionKinds, snapshot.ActionTicks, snapshot.ActionData);
+		}
 		if (snapshot.Standing)
 		{
 			this.facing = snapshot.Facing;
@@ -932,8 +942,7 @@ public partial class Character : MonoBehaviour, IMover
 		}
 		if (snapshot.Standing || snapshot.Ragdoll)
 		{
-			this.actions.Apply(snapshot.ActionKinds, snapshot.ActionTicks, snapshot.ActionData);
-			this.entities.Apply(snapshot.EntityIds, snapshot.EntityTypes, snapshot.EntityStates);
+			this.entities.Apply(snapshot.EntityIds, snapshot.EntityTypes, snapshot.EntityInits, snapshot.EntityStates);
 		}
 		this.entities.Tick();
 	}

@@ -35,6 +35,8 @@ public static class ComponentFactory
 			return new DestroyPropInfo();
 		case FightEventType.ChangeProp:
 			return new ChangePropInfo();
+		case FightEventType.EntityEvent:
+			return new EntityEventInfo();
 		case FightEventType.ActionSa:
 		case FightEventType.ActionUltMoment:
 		case FightEventType.HitDownMoment:

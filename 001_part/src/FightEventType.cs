@@ -1,8 +1,8 @@
 global using gm = FightEventType;
 
 /// <summary>
-/// Kind of a recorded fight event (EntityRecord.PayloadKind); written in 0..20, so _End is the
-/// last value on the wire.
+/// Kind of a recorded fight event (EntityRecord.PayloadKind); written in 0..20, so EntityEvent is
+/// the last value on the wire.
 /// </summary>
 public enum FightEventType
 {
@@ -26,5 +26,7 @@ public enum FightEventType
 	StepDownMoment,
 	BigHurtMoment,
 	ActionUltMoment,
+	// an event of a synced entity (EntityEventInfo), applied where it is raised and on the clients
+	EntityEvent,
 	_End
 }

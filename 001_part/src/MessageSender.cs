@@ -135,6 +135,11 @@ public static class MessageSender
 	{
 		if (message is SetupMessage setup)
 		{
+			// the host restarted from its end screen first: its setup starts this side's new session
+			if (GameSession.Instance() && GameSession.Instance().IsOver())
+			{
+				GameSession.Instance().ShutDownThenRestart();
+			}
 			if (MatchManager.Instance())
 			{
 				MatchManager.Instance().OnSetup(setup);

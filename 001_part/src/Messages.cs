@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -349,10 +350,12 @@ public class ga : ISerializable
 
 	public List<ISerializable> ActionData = new List<ISerializable>();
 
-	// the live synced entities: session id, launch type, CaptureState payload
+	// the live synced entities: session id, launch type, launch state, CaptureState payload
 	public List<int> EntityIds = new List<int>();
 
 	public List<LaunchType> EntityTypes = new List<LaunchType>();
+
+	public List<ISerializable> EntityInits = new List<ISerializable>();
 
 	public List<ISerializable> EntityStates = new List<ISerializable>();
 
@@ -406,6 +409,7 @@ public class ga : ISerializable
 			{
 				snapshot.EntityIds.Add(id);
 				snapshot.EntityTypes.Add((LaunchType)entity.GetSlotIndex());
+				snapshot.EntityInits.Add(entity.GetState());
 				snapshot.EntityStates.Add(entity.CaptureState());
 			}
 		}
@@ -448,6 +452,7 @@ public class ga : ISerializable
 			this.EntityIds.Add(ValueCodec.ReadInt(stream));
 			LaunchType type = (LaunchType)StreamCodec.ReadInt(stream, 0, (int)LaunchType.TongQian);
 			this.EntityTypes.Add(type);
+			this.EntityInits.Add(ga.ReadPayload(stream, SyncedEntityManager.CreateState(type, true)));
 			this.EntityStates.Add(ga.ReadPayload(stream, SyncedEntityManager.CreateState(type, false)));
 		}
 	}
@@ -499,6 +504,10 @@ public class ga : ISerializable
 		{
 			ValueCodec.WriteInt(stream, this.EntityIds[i]);
 			StreamCodec.WriteInt(stream, (int)this.EntityTypes[i], 0, (int)LaunchType.TongQian);
+			if (this.EntityInits[i] != null)
+			{
+				this.EntityInits[i].Write(stream);
+			}
 			if (this.EntityStates[i] != null)
 			{
 				this.EntityStates[i].Write(stream);
@@ -522,7 +531,7 @@ public class ga : ISerializable
 		{
 			size += (payload != null) ? payload.GetSize() : 0;
 		}
-		foreach (ISerializable payload in this.EntityStates)
+		foreach (ISerializable payload in this.EntityInits.Concat(this.EntityStates))
 		{
 			size += (payload != null) ? payload.GetSize() : 0;
 		}

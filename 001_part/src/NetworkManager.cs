@@ -84,6 +84,7 @@ public class NetworkDriver : MonoBehaviour
         Character.agg = true;
         List<PhaseEvent> events = state.bet.r;
         List<EntityRecord> records = state.bet.q;
+        SyncedEntityManager.ApplyEvents(records);
         MomentDispatcher.ProcessMoments(events, records);
         Character.agg = false;
     }

@@ -35,6 +35,11 @@ public class RotatingBlastAction : ActionBase4
         blastData = (BlastData)actionData;
     }
 
+    public override ISerializable CreateData()
+    {
+        return blastData;
+    }
+
     protected override bool OnTick()
     {
         if (finished)

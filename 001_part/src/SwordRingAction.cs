@@ -21,6 +21,29 @@ public class SwordRingAction : ActionBase4
 
 	private Transform[] slots;
 
+	/// <summary>
+	/// The ring's turn (its z angle), sent with the snapshot: a client does not step the action.
+	/// </summary>
+	public struct RingData : ISerializable
+	{
+		public float Angle;
+
+		public void Read(StateStream stream)
+		{
+			this.Angle = ValueCodec.ReadAngle(stream);
+		}
+
+		public void Write(StateStream stream)
+		{
+			ValueCodec.WriteAngle(stream, this.Angle);
+		}
+
+		public int GetSize()
+		{
+			return SizeTable.AngleSize();
+		}
+	}
+
 	protected override void OnAttached()
 	{
 		this.character = (Character)this.owner;
@@ -52,6 +75,16 @@ public class SwordRingAction : ActionBase4
 	{
 		this.ring.localRotation = Quaternion.Euler(0f, 0f, this.ring.localEulerAngles.z + SwordRingAction.DegreesPerTick);
 		return false;
+	}
+
+	public override ISerializable CreateData()
+	{
+		return new RingData { Angle = this.ring.localEulerAngles.z };
+	}
+
+	public override void ApplyData(ISerializable actionData)
+	{
+		this.ring.localRotation = Quaternion.Euler(0f, 0f, ((RingData)actionData).Angle);
 	}
 
 	protected override void OnDetach()

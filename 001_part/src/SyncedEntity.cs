@@ -34,7 +34,7 @@ public abstract class SyncedEntity : MonoBehaviour
 		this.slotIndex = value;
 	}
 
-	protected ISerializable GetState()
+	public ISerializable GetState()
 	{
 		return this.initState;
 	}

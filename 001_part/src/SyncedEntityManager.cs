@@ -201,8 +201,8 @@ public class SyncedEntityManager
 		{
 			int sessionId = this.nextSessionId++;
 			this.entities[sessionId] = part;
-			// a part inside another prefab is a ground enemy's swing weapon: its own launch type
-			part.Initialize(sessionId, (int)((part.gameObject == instance) ? type : LaunchType.SwingWeapon), initState, this.owner);
+			// a part inside another prefab is a ground enemy's swing weapon: its own launch type, no launch state
+			part.Initialize(sessionId, (int)((part.gameObject == instance) ? type : LaunchType.SwingWeapon), (part.gameObject == instance) ? initState : null, this.owner);
 		}
 		return instance.GetComponent<SyncedEntity>();
 	}
@@ -220,8 +220,8 @@ public class SyncedEntityManager
 	}
 
 	/// <summary>
-	/// An event of an entity: the entity applies it (effects, sounds) and the fighter's running
-	/// actions hear of it.
+	/// An event of an entity: it is recorded with the fight events for the clients, the entity
+	/// applies it (effects, sounds) and the fighter's running actions hear of it.
 	/// </summary>
 	public void SendEvent(int sessionId, int slotIndex, ISerializable data)
 	{
@@ -230,8 +230,28 @@ public class SyncedEntityManager
 		{
 			return;
 		}
+		EntityEventInfo info = default(EntityEventInfo);
+		info.SessionId = sessionId;
+		info.Type = (LaunchType)slotIndex;
+		info.Data = data;
+		InputDispatcher.OnEvent(this.owner, FightEventType.EntityEvent, info);
 		entity.ApplyResult(data);
 		this.owner.GetActionRunner().OnEvent(entity);
+	}
+
+	/// <summary>
+	/// A client applies the entity events among the host's fight events.
+	/// </summary>
+	public static void ApplyEvents(List<EntityRecord> records)
+	{
+		foreach (EntityRecord record in records)
+		{
+			if (record.Type == FightEventType.EntityEvent)
+			{
+				EntityEventInfo info = (EntityEventInfo)record.Payload;
+				MatchManager.GetFight(record.EntityId).GetEntityManager().SendEvent(info.SessionId, (int)info.Type, info.Data);
+			}
+		}
 	}
 
 	/// <summary>
@@ -282,8 +302,8 @@ public class SyncedEntityManager
 		}
 	}
 
-	// An empty state of a launch type's entity: its CaptureState payload to read a snapshot into, or
-	// (init) its launch state to launch it on a client; null where the entity has none.
+	// An empty state of a launch type's entity to read a snapshot into: its CaptureState payload or
+	// (init) its launch state; null where the entity has none.
 	public static ISerializable CreateState(LaunchType type, bool init)
 	{
 		switch (type)
@@ -319,9 +339,31 @@ public class SyncedEntityManager
 		}
 	}
 
-	// A client takes the host's entities: one it lacks is launched with the host's session id, each
-	// gets its state, and one the host no longer has is released.
-	public void Apply(List<int> ids, List<LaunchType> types, List<ISerializable> states)
+	// An empty event of a launch type's entity (its SendEvent data) to read into; null where it sends none.
+	public static ISerializable CreateEvent(LaunchType type)
+	{
+		switch (type)
+		{
+		case LaunchType.Arrow:
+		case LaunchType.ArmorArrow:
+		case LaunchType.ArrowLightning:
+			return default(ActorState.ActorStateData);
+		case LaunchType.SwordRing:
+			return default(QuestLog.QuestProgressData);
+		case LaunchType.GroundEnemy:
+			return default(GroundEnemy.HitEvent);
+		case LaunchType.ThrownWeapon:
+			return default(CharacterStats.CharacterEquipData);
+		case LaunchType.Tower:
+			return default(ScoreRecord.ScoreData);
+		default:
+			return null;
+		}
+	}
+
+	// A client takes the host's entities: one it lacks is launched with the host's session id and
+	// launch state, each gets its state, and one the host no longer has is released.
+	public void Apply(List<int> ids, List<LaunchType> types, List<ISerializable> inits, List<ISerializable> states)
 	{
 		foreach (int id in new List<int>(this.entities.Keys))
 		{
@@ -341,7 +383,7 @@ public class SyncedEntityManager
 			{
 				int next = this.nextSessionId;
 				this.nextSessionId = ids[i];
-				this.Launch(types[i], Vector2.zero, 0f, SyncedEntityManager.CreateState(types[i], true));
+				this.Launch(types[i], Vector2.zero, 0f, inits[i]);
 				this.nextSessionId = Mathf.Max(next, this.nextSessionId);
 			}
 			this.Find(ids[i]).RestoreState(states[i]);

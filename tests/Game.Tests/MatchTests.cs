@@ -62,7 +62,7 @@ public class MatchTests
 		return frames;
 	}
 
-	private static void FromPeer(CSteamID peer, NetMessage message)
+	internal static void FromPeer(CSteamID peer, NetMessage message)
 	{
 		SteamStandIn.RemoteSend(peer, SteamStandIn.LocalUser, MessageSender.Serialize(message), 0);
 	}
