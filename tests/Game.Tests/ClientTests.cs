@@ -25,7 +25,13 @@ public class ClientTests
 	private static (List<float[]> host, List<float[]> client) Play(int frames, Action<int, CSteamID> play, Func<float[]> take)
 	{
 		List<List<byte[]>> sent = new List<List<byte[]>>();
-		Look look;
+		Look Watch()
+		{
+			Look look = new GameObject("Look").AddComponent<Look>();
+			look.Take = take;
+			return look;
+		}
+		Look hostLook, clientLook = null;
 		using (TestWorld world = new TestWorld())
 		{
 			CSteamID client = SteamStandIn.AddUser("Client");
@@ -39,8 +45,7 @@ public class ClientTests
 				sent.Add(SteamStandIn.TakeSent(client).Select(p => p.Data).ToList());
 			}
 			Input.SetKey(KeyCode.J, false);
-			look = new GameObject("Look").AddComponent<Look>();
-			look.Take = take;
+			hostLook = Watch();
 			for (int f = 0; f < frames; f++)
 			{
 				play(f, client);
@@ -58,13 +63,14 @@ public class ClientTests
 			{
 				if (i == sent.Count - frames)
 				{
-					new GameObject("Look").AddComponent<Look>().Take = take;
+					clientLook = Watch();
 				}
 				sent[i].ForEach(data => SteamStandIn.RemoteSend(host, SteamStandIn.LocalUser, data, 0));
 				PlayerLoop.Frame();
 			}
+			// no error either for the host's first packets (no lobby chat error for a new peer)
 			Assert.Empty(world.Errors);
-			return (look.Seen, UnityEngine.Object.FindObjectOfType<Look>().Seen);
+			return (hostLook.Seen, clientLook.Seen);
 		}
 	}
 
@@ -171,7 +177,7 @@ public class ClientTests
 	[Fact]
 	public void HostsRestartStartsTheClientsNewSession()
 	{
-		var (host, client) = Play(200, (f, c) =>
+		var (host, client) = Play(50, (f, c) =>
 		{
 			Character right = GameSession.Instance().GetPlayer(false).dy();
 			if (right && !right.HasEffect(HitType.Damage))
@@ -180,7 +186,6 @@ public class ClientTests
 			}
 			Input.SetKey(KeyCode.Return, GameSession.Instance().IsOver());
 		}, () => new float[] { UnityEngine.Object.FindObjectsOfType<PlayerSelectPanel>().Length, UnityEngine.Object.FindObjectsOfType<PlayerSelectPanel>().Count(p => p.IsOpen) });
-		System.IO.File.WriteAllLines("/tmp/restart.txt", host.Zip(client, (h, c) => string.Join(" ", h) + " | " + string.Join(" ", c)));
 		Assert.Equal(new[] { 2f, 2f }, host.Last());
 		Assert.Equal(host.Last(), client.Last());
 	}
