@@ -19,10 +19,6 @@ namespace UnityEngine
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b) : this(r, g, b, 1f)
-		{
-		}
-
 		public static Color white => new Color(1f, 1f, 1f, 1f);
 		public static Color black => new Color(0f, 0f, 0f, 1f);
 		public static Color red => new Color(1f, 0f, 0f, 1f);
@@ -31,22 +27,6 @@ namespace UnityEngine
 		public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f, 1f);
 		public static Color cyan => new Color(0f, 1f, 1f, 1f);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
-
-		public static Color Lerp(Color a, Color b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-
-		public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-		public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-		public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-		public static Color operator *(Color a, float f) => new Color(a.r * f, a.g * f, a.b * f, a.a * f);
-		public static Color operator *(float f, Color a) => a * f;
-		public static Color operator /(Color a, float f) => new Color(a.r / f, a.g / f, a.b / f, a.a / f);
-		public static bool operator ==(Color a, Color b) => (Vector4)a == (Vector4)b;
-		public static bool operator !=(Color a, Color b) => !(a == b);
 		public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
 		public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
 
@@ -114,12 +94,6 @@ namespace UnityEngine
 			set { this.m_Center = value; }
 		}
 
-		public Vector3 extents
-		{
-			get { return this.m_Extents; }
-			set { this.m_Extents = value; }
-		}
-
 		public Vector3 size
 		{
 			get { return this.m_Extents * 2f; }
@@ -155,15 +129,6 @@ namespace UnityEngine
 			this.Encapsulate(bounds.max);
 		}
 
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = this.min, hi = this.max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		public static bool operator ==(Bounds a, Bounds b) => a.m_Center == b.m_Center && a.m_Extents == b.m_Extents;
-		public static bool operator !=(Bounds a, Bounds b) => !(a == b);
-
 		public bool Equals(Bounds other) => this.m_Center.Equals(other.m_Center) && this.m_Extents.Equals(other.m_Extents);
 		public override bool Equals(object other) => other is Bounds b && this.Equals(b);
 		public override int GetHashCode() => this.m_Center.GetHashCode() ^ (this.m_Extents.GetHashCode() << 2);
@@ -189,30 +154,9 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y)
-		{
-		}
-
-		public Vector2 position => new Vector2(this.x, this.y);
-		public Vector2 size => new Vector2(this.width, this.height);
-		public Vector2 center => new Vector2(this.x + this.width * 0.5f, this.y + this.height * 0.5f);
-		public Vector2 min => new Vector2(this.xMin, this.yMin);
-		public Vector2 max => new Vector2(this.xMax, this.yMax);
-		public float xMin => Math.Min(this.x, this.x + this.width);
-		public float xMax => Math.Max(this.x, this.x + this.width);
-		public float yMin => Math.Min(this.y, this.y + this.height);
-		public float yMax => Math.Max(this.y, this.y + this.height);
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= this.xMin && point.x < this.xMax && point.y >= this.yMin && point.y < this.yMax;
-		}
-
 		public bool Equals(Rect other) => this.x == other.x && this.y == other.y && this.width == other.width && this.height == other.height;
 		public override bool Equals(object other) => other is Rect r && this.Equals(r);
 		public override int GetHashCode() => new Vector4(this.x, this.y, this.width, this.height).GetHashCode();
-		public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-		public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
 
 		public override string ToString()
 		{

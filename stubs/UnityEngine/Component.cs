@@ -36,35 +36,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return this.m_GameObject.tag; }
-			set { this.m_GameObject.tag = value; }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.m_GameObject.CompareTag(tag);
-		}
-
 		public T GetComponent<T>()
 		{
 			return this.m_GameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return this.m_GameObject.GetComponent(type);
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			return this.m_GameObject.TryGetComponent<T>(out component);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return this.m_GameObject.GetComponents<T>();
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -80,31 +54,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>(bool includeInactive = false)
 		{
 			return this.m_GameObject.GetComponentInParent<T>(includeInactive);
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			return this.m_GameObject.GetComponentsInParent<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			this.m_GameObject.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			this.m_GameObject.SendMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			this.m_GameObject.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			this.m_GameObject.BroadcastMessage(methodName, null, options);
 		}
 
 		// Engine hooks for engine-side components (physics, particles, audio...).
@@ -193,19 +142,6 @@ namespace UnityEngine
 				return null;
 			}
 			return PlayerLoop.StartCoroutine(this, routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			PlayerLoop.StopCoroutines(this, routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-			{
-				PlayerLoop.Finish(routine);
-			}
 		}
 
 		public void StopAllCoroutines()

@@ -21,14 +21,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
-		{
-			foreach (Type t in components)
-			{
-				this.AddComponent(t);
-			}
-		}
-
 		internal GameObject(string name, bool rectTransform)
 		{
 			this.name = name;
@@ -51,11 +43,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 
 		public string tag { get; set; } = "Untagged";
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
 
 		public bool activeSelf
 		{
@@ -242,19 +229,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = this.GetComponent<T>();
-			return component != null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			this.Collect(list, false, false);
-			return list.ToArray();
-		}
-
 		private void Collect<T>(List<T> list, bool children, bool includeInactive)
 		{
 			if (!includeInactive && children && !this.activeInHierarchy)
@@ -357,11 +331,6 @@ namespace UnityEngine
 			return received;
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			this.SendMessage(methodName, null, options);
-		}
-
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			List<GameObject> targets = new List<GameObject>();
@@ -375,11 +344,6 @@ namespace UnityEngine
 			{
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 			}
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			this.BroadcastMessage(methodName, null, options);
 		}
 
 		private void Collect(List<GameObject> list, GameObject go)

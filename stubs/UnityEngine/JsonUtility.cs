@@ -12,11 +12,6 @@ namespace UnityEngine
 {
 	public static class JsonUtility
 	{
-		public static string ToJson(object obj)
-		{
-			return JsonUtility.ToJson(obj, false);
-		}
-
 		public static string ToJson(object obj, bool prettyPrint)
 		{
 			if (obj == null)

@@ -95,11 +95,6 @@ namespace UnityEngine
 			Object.DestroyNow(obj);
 		}
 
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			Object.DestroyNow(obj);
-		}
-
 		internal static void DestroyNow(Object obj)
 		{
 			if (!Object.IsAlive(obj))
@@ -126,12 +121,6 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			T[] all = Object.FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -168,39 +157,9 @@ namespace UnityEngine
 			return (T)Object.Clone(original, parent, false, null, null);
 		}
 
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Object.Clone(original, parent, worldPositionStays, null, null);
-		}
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Object.Clone(original, null, true, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Object.Clone(original, parent, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return Object.Clone(original, null, false, null, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Object.Clone(original, parent, false, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Object.Clone(original, null, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Object.Clone(original, parent, true, position, rotation);
 		}
 
 		// ---- cloning ----

@@ -24,11 +24,6 @@ namespace UnityEngine
 			get { return Time.inFixed ? Time.fixedDeltaTime : Time.frameDelta; }
 		}
 
-		public static float fixedTime
-		{
-			get { return (float)Time.fixedTimeD; }
-		}
-
 		public static float fixedDeltaTime { get; set; } = 1f / 60f;
 
 		public static float unscaledTime
@@ -44,11 +39,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup
 		{
 			get { return (float)Time.unscaledD; }
-		}
-
-		public static float timeSinceLevelLoad
-		{
-			get { return (float)Time.timeD; }
 		}
 
 		public static int frameCount { get; private set; }
@@ -111,63 +101,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get; internal set; }
-	}
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-
-		public object Current
-		{
-			get { return null; }
-		}
-
-		public bool MoveNext()
-		{
-			return this.keepWaiting;
-		}
-
-		public virtual void Reset()
-		{
-		}
-	}
-
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		private readonly float seconds;
-		private float until = -1f;
-
-		public WaitForSecondsRealtime(float time)
-		{
-			this.seconds = time;
-		}
-
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (this.until < 0f)
-				{
-					this.until = Time.realtimeSinceStartup + this.seconds;
-				}
-				return Time.realtimeSinceStartup < this.until - 1e-6f;
-			}
-		}
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		private readonly Func<bool> predicate;
-
-		public WaitUntil(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return !this.predicate(); }
-		}
 	}
 
 	public sealed class Coroutine : YieldInstruction

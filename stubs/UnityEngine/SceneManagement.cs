@@ -11,11 +11,6 @@ namespace UnityEngine.SceneManagement
 			get { return this.sceneName ?? ""; }
 		}
 
-		public int buildIndex
-		{
-			get { return -1; }
-		}
-
 		public bool IsValid()
 		{
 			return this.handle != 0;

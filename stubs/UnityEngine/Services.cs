@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine's Debug, Random, Application, Screen and LayerMask, written from the game's calls.
 using System;
-using System.IO;
-using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -30,30 +28,10 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) => Debug.Write(LogType.Log, Debug.Text(message));
-		public static void Log(object message, Object context) => Debug.Write(LogType.Log, Debug.Text(message));
 		public static void LogWarning(object message) => Debug.Write(LogType.Warning, Debug.Text(message));
-		public static void LogWarning(object message, Object context) => Debug.Write(LogType.Warning, Debug.Text(message));
 		public static void LogError(object message) => Debug.Write(LogType.Error, Debug.Text(message));
-		public static void LogError(object message, Object context) => Debug.Write(LogType.Error, Debug.Text(message));
 		public static void LogErrorFormat(string format, params object[] args) => Debug.Write(LogType.Error, string.Format(format, args));
 		public static void LogException(Exception exception) => Debug.Write(LogType.Exception, exception.ToString());
-		public static void LogException(Exception exception, Object context) => Debug.Write(LogType.Exception, exception.ToString());
-
-		public static void Assert(bool condition)
-		{
-			if (!condition)
-			{
-				Debug.Write(LogType.Assert, "Assertion failed");
-			}
-		}
-
-		public static void Assert(bool condition, object message)
-		{
-			if (!condition)
-			{
-				Debug.Write(LogType.Assert, Debug.Text(message));
-			}
-		}
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true)
 		{
@@ -61,7 +39,7 @@ namespace UnityEngine
 
 	}
 
-	// Xorshift128 seeded as the engine seeds it; Range(int) excludes max, Range(float) and value include it.
+	// Xorshift128 seeded as the engine seeds it; Range(float) and value include max.
 	public static class Random
 	{
 		private static uint s0, s1, s2, s3;
@@ -100,19 +78,6 @@ namespace UnityEngine
 			return minInclusive + (maxInclusive - minInclusive) * t;
 		}
 
-		public static int Range(int minInclusive, int maxExclusive)
-		{
-			if (minInclusive == maxExclusive)
-			{
-				return minInclusive;
-			}
-			if (minInclusive < maxExclusive)
-			{
-				return minInclusive + (int)(Random.Next() % (uint)(maxExclusive - minInclusive));
-			}
-			return minInclusive - (int)(Random.Next() % (uint)(minInclusive - maxExclusive));
-		}
-
 		public static Vector2 insideUnitCircle
 		{
 			get
@@ -124,46 +89,14 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		LinuxPlayer = 13,
-		LinuxEditor = 16
-	}
-
 	public static class Application
 	{
 		public static bool isPlaying => true;
-
-		public static RuntimePlatform platform
-		{
-			get
-			{
-				if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
-				{
-					return RuntimePlatform.WindowsPlayer;
-				}
-				return RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-			}
-		}
 
 		// Player settings' bundle version; the host may set it.
 		public static string version { get; set; } = "1.0";
 
 		public static string LastOpenedUrl { get; set; }
-
-		public static string persistentDataPath
-		{
-			get
-			{
-				string path = Path.Combine(Path.GetTempPath(), "unity-standin-persistent");
-				Directory.CreateDirectory(path);
-				return path;
-			}
-		}
 
 		public static void OpenURL(string url)
 		{
@@ -189,7 +122,6 @@ namespace UnityEngine
 			set { this.m_Mask = value; }
 		}
 
-		public static implicit operator int(LayerMask mask) => mask.m_Mask;
 		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
 		public static int NameToLayer(string layerName)

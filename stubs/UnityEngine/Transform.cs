@@ -28,11 +28,6 @@ namespace UnityEngine
 			set { this.SetParent(value, true); }
 		}
 
-		public Transform root
-		{
-			get { return this.m_Parent == null ? this : this.m_Parent.root; }
-		}
-
 		public int childCount
 		{
 			get { return this.children.Count; }
@@ -197,12 +192,6 @@ namespace UnityEngine
 			set { this.rotation = Quaternion.FromToRotation(Vector3.right, value); }
 		}
 
-		public Vector3 up
-		{
-			get { return this.rotation * Vector3.up; }
-			set { this.rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		}
-
 		public Vector3 forward
 		{
 			get { return this.rotation * Vector3.forward; }
@@ -219,21 +208,6 @@ namespace UnityEngine
 		{
 			Vector3 v = this.m_Parent == null ? p : this.m_Parent.InverseTransformPoint(p);
 			return Transform.Div(Quaternion.Inverse(this.m_LocalRotation) * (v - this.m_LocalPosition), this.m_LocalScale);
-		}
-
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return this.rotation * d;
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			this.position += relativeTo == Space.Self ? this.TransformDirection(translation) : translation;
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
-		{
-			this.Translate(new Vector3(x, y, z), relativeTo);
 		}
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
@@ -254,12 +228,6 @@ namespace UnityEngine
 			this.Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
 		}
 
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? this.TransformDirection(axis) : axis);
-			this.rotation = q * this.rotation;
-		}
-
 		private static Vector3 Div(Vector3 a, Vector3 b)
 		{
 			return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
@@ -269,9 +237,6 @@ namespace UnityEngine
 	public sealed class RectTransform : Transform
 	{
 		private Vector2 m_SizeDelta = new Vector2(100f, 100f);
-		private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-		private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
-		private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
 		internal RectTransform()
 		{
@@ -281,45 +246,6 @@ namespace UnityEngine
 		{
 			get { return this.m_SizeDelta; }
 			set { this.m_SizeDelta = value; }
-		}
-
-		public Vector2 anchorMin
-		{
-			get { return this.m_AnchorMin; }
-			set { this.m_AnchorMin = value; }
-		}
-
-		public Vector2 anchorMax
-		{
-			get { return this.m_AnchorMax; }
-			set { this.m_AnchorMax = value; }
-		}
-
-		public Vector2 pivot
-		{
-			get { return this.m_Pivot; }
-			set { this.m_Pivot = value; }
-		}
-
-		// Anchors are taken to sit on the parent's pivot, so the anchored position is the local position.
-		public Vector2 anchoredPosition
-		{
-			get { return new Vector2(this.localPosition.x, this.localPosition.y); }
-			set { this.localPosition = new Vector3(value.x, value.y, this.localPosition.z); }
-		}
-
-		public Rect rect
-		{
-			get
-			{
-				Vector2 size = this.m_SizeDelta;
-				if (this.parent is RectTransform p)
-				{
-					Vector2 ps = p.rect.size;
-					size += new Vector2((this.m_AnchorMax.x - this.m_AnchorMin.x) * ps.x, (this.m_AnchorMax.y - this.m_AnchorMin.y) * ps.y);
-				}
-				return new Rect(-this.m_Pivot.x * size.x, -this.m_Pivot.y * size.y, size.x, size.y);
-			}
 		}
 	}
 }

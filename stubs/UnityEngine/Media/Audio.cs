@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's audio (AudioClip, AudioSource playing for its clip's length, AudioListener), written from the game's calls.
+// Stand-in for the Unity engine's audio (AudioClip, AudioSource playing for its clip's length), written from the game's calls.
 using System;
 
 namespace UnityEngine
@@ -6,28 +6,18 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		private int m_Samples;
-		private int m_Channels;
 		private int m_Frequency;
 
 		public float length { get { return this.m_Frequency > 0 ? (float)this.m_Samples / this.m_Frequency : 0f; } }
-		public int channels { get { return this.m_Channels; } }
-		public int frequency { get { return this.m_Frequency; } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
 			AudioClip clip = new AudioClip();
 			clip.name = name;
 			clip.m_Samples = lengthSamples;
-			clip.m_Channels = channels;
 			clip.m_Frequency = frequency;
 			return clip;
 		}
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
 	}
 
 	public class AudioSource : Behaviour
@@ -37,7 +27,6 @@ namespace UnityEngine
 		public float pitch = 1f;
 		public bool loop;
 		public bool playOnAwake = true;
-		public int priority = 128;
 		public float time;
 		private bool playing;
 		private bool paused;
@@ -71,11 +60,6 @@ namespace UnityEngine
 			this.controlled = true;
 			this.playing = this.paused = false;
 			this.time = 0f;
-		}
-
-		public void Pause()
-		{
-			this.paused = this.playing;
 		}
 
 		/// <summary>Advances play time; plays on activation (playOnAwake); ends at the clip's length unless looping.</summary>

@@ -6,9 +6,7 @@ namespace UnityEngine
 {
 	public enum ParticleSystemSimulationSpace
 	{
-		Local = 0,
-		World = 1,
-		Custom = 2
+		Local = 0
 	}
 
 	public enum ParticleSystemStopBehavior
@@ -19,19 +17,12 @@ namespace UnityEngine
 
 	public enum ParticleSystemCurveMode
 	{
-		Constant = 0,
-		Curve = 1,
-		TwoCurves = 2,
-		TwoConstants = 3
+		Constant = 0
 	}
 
 	public enum ParticleSystemGradientMode
 	{
-		Color = 0,
-		Gradient = 1,
-		TwoColors = 2,
-		TwoGradients = 3,
-		RandomColor = 4
+		Color = 0
 	}
 
 	/// <summary>Per-frame clock for particle systems and audio sources, hooked into the player loop once.</summary>
@@ -81,14 +72,6 @@ namespace UnityEngine
 				this.curveMultiplier = constant;
 			}
 
-			public MinMaxCurve(float min, float max)
-			{
-				this.mode = ParticleSystemCurveMode.TwoConstants;
-				this.constantMin = min;
-				this.constantMax = max;
-				this.curveMultiplier = max;
-			}
-
 			public float constant
 			{
 				get { return this.constantMax; }
@@ -129,12 +112,10 @@ namespace UnityEngine
 		public struct Particle
 		{
 			public Vector3 position;
-			public Vector3 velocity;
 			public float startSize;
 			public Color32 startColor;
 			public float remainingLifetime;
 			public float startLifetime;
-			public float rotation;
 
 			public float GetCurrentSize(ParticleSystem system)
 			{
@@ -159,7 +140,6 @@ namespace UnityEngine
 			public float duration { get { return this.ps.m_Duration; } set { this.ps.m_Duration = value; } }
 			public bool loop { get { return this.ps.m_Loop; } set { this.ps.m_Loop = value; } }
 			public bool playOnAwake { get { return this.ps.m_PlayOnAwake; } set { this.ps.m_PlayOnAwake = value; } }
-			public MinMaxCurve startDelay { get { return this.ps.m_StartDelay; } set { this.ps.m_StartDelay = value; } }
 			public MinMaxCurve startLifetime { get { return this.ps.m_StartLifetime; } set { this.ps.m_StartLifetime = value; } }
 			public MinMaxCurve startSpeed { get { return this.ps.m_StartSpeed; } set { this.ps.m_StartSpeed = value; } }
 			public MinMaxCurve startSize { get { return this.ps.m_StartSize; } set { this.ps.m_StartSize = value; } }
@@ -176,7 +156,6 @@ namespace UnityEngine
 				this.ps = ps;
 			}
 
-			public bool enabled { get { return this.ps.m_EmissionEnabled; } set { this.ps.m_EmissionEnabled = value; } }
 			public MinMaxCurve rateOverDistance { get { return this.ps.m_RateOverDistance; } set { this.ps.m_RateOverDistance = value; } }
 		}
 
@@ -206,7 +185,6 @@ namespace UnityEngine
 		public MainModule main { get { return new MainModule(this); } }
 		public EmissionModule emission { get { return new EmissionModule(this); } }
 		public float startDelay { get { return this.m_StartDelay.constant; } set { this.m_StartDelay = value; } }
-		public float time { get { return this.clock - this.playStart; } }
 		public bool isPlaying { get { return this.playing && !this.paused; } }
 		public bool isStopped { get { return !this.playing && !this.paused; } }
 		public bool isEmitting { get { return this.emitting && !this.paused; } }
@@ -287,15 +265,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Pause(bool withChildren = true)
-		{
-			foreach (ParticleSystem ps in this.Family(withChildren))
-			{
-				ps.controlled = true;
-				ps.paused = ps.playing;
-			}
-		}
-
 		public void Clear(bool withChildren = true)
 		{
 			foreach (ParticleSystem ps in this.Family(withChildren))
@@ -338,17 +307,6 @@ namespace UnityEngine
 				};
 			}
 			return n;
-		}
-
-		public void SetParticles(Particle[] particles, int size)
-		{
-			this.custom = new Particle[Math.Min(size, particles.Length)];
-			Array.Copy(particles, this.custom, this.custom.Length);
-		}
-
-		public void SetParticles(Particle[] particles)
-		{
-			this.SetParticles(particles, particles.Length);
 		}
 
 		/// <summary>Advances the clock; plays on activation (playOnAwake), ends a non-looping run after duration + lifetime.</summary>

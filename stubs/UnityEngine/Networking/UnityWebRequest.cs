@@ -9,7 +9,6 @@ namespace UnityEngine.Networking
 	{
 		internal byte[] bytes = new byte[0];
 
-		public byte[] data { get { return this.bytes; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(this.bytes); } }
 
 		public void Dispose()
@@ -28,8 +27,7 @@ namespace UnityEngine.Networking
 			InProgress = 0,
 			Success = 1,
 			ConnectionError = 2,
-			ProtocolError = 3,
-			DataProcessingError = 4
+			ProtocolError = 3
 		}
 
 		private static readonly HttpClient client = new HttpClient();
@@ -37,9 +35,7 @@ namespace UnityEngine.Networking
 		public string method = "GET";
 		public int timeout;
 		public DownloadHandler downloadHandler = new DownloadHandler();
-		private volatile bool done;
 		private Result m_Result = Result.InProgress;
-		private string m_Error;
 		private long m_ResponseCode;
 		private Task task;
 
@@ -48,9 +44,6 @@ namespace UnityEngine.Networking
 			return new UnityWebRequest { url = uri };
 		}
 
-		public bool isDone { get { return this.done; } }
-		public Result result { get { return this.m_Result; } }
-		public string error { get { return this.m_Error; } }
 		public long responseCode { get { return this.m_ResponseCode; } }
 		public bool isNetworkError { get { return this.m_Result == Result.ConnectionError; } }
 		public bool isHttpError { get { return this.m_Result == Result.ProtocolError; } }
@@ -76,16 +69,13 @@ namespace UnityEngine.Networking
 						else
 						{
 							this.m_Result = Result.ProtocolError;
-							this.m_Error = "HTTP/1.1 " + this.m_ResponseCode + " " + response.ReasonPhrase;
 						}
 					}
 				}
-				catch (Exception e)
+				catch (Exception)
 				{
 					this.m_Result = Result.ConnectionError;
-					this.m_Error = e is TaskCanceledException ? "Request timeout" : e.Message;
 				}
-				this.done = true;
 				op.isDone = true;
 			});
 			return op;

@@ -5,19 +5,13 @@ namespace UnityEngine
 {
 	public enum CapsuleDirection2D
 	{
-		Vertical = 0,
-		Horizontal = 1
-	}
-
-	public class PhysicsMaterial2D : Object
-	{
+		Vertical = 0
 	}
 
 	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger;
 		public Vector2 offset;
-		public PhysicsMaterial2D sharedMaterial;
 		internal int physicsId;
 
 		public Rigidbody2D attachedRigidbody
@@ -144,7 +138,6 @@ namespace UnityEngine
 	public class HingeJoint2D : Behaviour
 	{
 		public Rigidbody2D connectedBody;
-		public Vector2 anchor;
 		public bool enableCollision;
 	}
 }

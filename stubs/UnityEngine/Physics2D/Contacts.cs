@@ -18,26 +18,15 @@ namespace UnityEngine
 	{
 		private Vector2 m_Point;
 		private Vector2 m_Normal;
-		private Collider2D m_Collider;
-		private Collider2D m_OtherCollider;
-		private Vector2 m_RelativeVelocity;
 
-		internal ContactPoint2D(Vector2 point, Vector2 normal, Collider2D collider, Collider2D otherCollider, Vector2 relativeVelocity)
+		internal ContactPoint2D(Vector2 point, Vector2 normal)
 		{
 			this.m_Point = point;
 			this.m_Normal = normal;
-			this.m_Collider = collider;
-			this.m_OtherCollider = otherCollider;
-			this.m_RelativeVelocity = relativeVelocity;
 		}
 
 		public Vector2 point { get { return this.m_Point; } }
 		public Vector2 normal { get { return this.m_Normal; } }
-		public Collider2D collider { get { return this.m_Collider; } }
-		public Collider2D otherCollider { get { return this.m_OtherCollider; } }
-		public Rigidbody2D rigidbody { get { return this.m_Collider != null ? this.m_Collider.attachedRigidbody : null; } }
-		public Rigidbody2D otherRigidbody { get { return this.m_OtherCollider != null ? this.m_OtherCollider.attachedRigidbody : null; } }
-		public Vector2 relativeVelocity { get { return this.m_RelativeVelocity; } }
 	}
 
 	/// <summary>What a receiver gets in OnCollision*2D: collider is the other one, otherCollider its own.</summary>
@@ -56,9 +45,6 @@ namespace UnityEngine
 		public Collider2D otherCollider { get; private set; }
 		public Vector2 relativeVelocity { get; private set; }
 		public Rigidbody2D rigidbody { get { return this.collider.attachedRigidbody; } }
-		public Rigidbody2D otherRigidbody { get { return this.otherCollider.attachedRigidbody; } }
-		public GameObject gameObject { get { return this.collider.gameObject; } }
-		public Transform transform { get { return this.collider.transform; } }
 
 		public ContactPoint2D[] contacts
 		{
@@ -77,31 +63,15 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		private Collider2D m_Collider;
-		private Vector2 m_Point;
-		private Vector2 m_Normal;
-		private float m_Distance;
 		private float m_Fraction;
 
-		internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance, float fraction)
+		internal RaycastHit2D(Collider2D collider, float fraction)
 		{
 			this.m_Collider = collider;
-			this.m_Point = point;
-			this.m_Normal = normal;
-			this.m_Distance = distance;
 			this.m_Fraction = fraction;
 		}
 
 		public Collider2D collider { get { return this.m_Collider; } }
-		public Vector2 point { get { return this.m_Point; } }
-		public Vector2 normal { get { return this.m_Normal; } }
-		public float distance { get { return this.m_Distance; } }
 		public float fraction { get { return this.m_Fraction; } }
-		public Rigidbody2D rigidbody { get { return this.m_Collider != null ? this.m_Collider.attachedRigidbody : null; } }
-		public Transform transform { get { return this.m_Collider != null ? this.m_Collider.transform : null; } }
-
-		public static implicit operator bool(RaycastHit2D hit)
-		{
-			return hit.m_Collider != null;
-		}
 	}
 }

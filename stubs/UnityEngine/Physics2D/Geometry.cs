@@ -17,14 +17,6 @@ namespace UnityEngine
 			return new Shape { pts = new Vector2[] { c }, radius = r };
 		}
 
-		internal static Shape Box(Vector2 c, Vector2 size, float angle)
-		{
-			float rad = angle * (float)Math.PI / 180f;
-			Vector2 ax = new Vector2((float)Math.Cos(rad), (float)Math.Sin(rad)) * (size.x * 0.5f);
-			Vector2 ay = new Vector2(-(float)Math.Sin(rad), (float)Math.Cos(rad)) * (size.y * 0.5f);
-			return new Shape { pts = new Vector2[] { c - ax - ay, c + ax - ay, c + ax + ay, c - ax + ay }, radius = 0f };
-		}
-
 		/// <summary>Local point of a transform to world space, walking the parents (scale, rotation, position).</summary>
 		internal static Vector2 ToWorld(Transform t, Vector2 p)
 		{

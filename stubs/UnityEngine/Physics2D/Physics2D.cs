@@ -215,7 +215,7 @@ namespace UnityEngine
 			Collision2D c = new Collision2D(other, self, relVel);
 			if (withContact)
 			{
-				c.contacts = new ContactPoint2D[] { new ContactPoint2D(point, normal, other, self, relVel) };
+				c.contacts = new ContactPoint2D[] { new ContactPoint2D(point, normal) };
 			}
 			return c;
 		}
@@ -282,7 +282,6 @@ namespace UnityEngine
 		public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
 		{
 			List<RaycastHit2D> hits = new List<RaycastHit2D>();
-			Vector2 d = end - start;
 			foreach (Collider2D c in colliders.ToArray())
 			{
 				if (c == null || !c.IsLive() || !InMask(c, layerMask) || (c.isTrigger && !queriesHitTriggers))
@@ -293,7 +292,7 @@ namespace UnityEngine
 				Vector2 n;
 				if (Geometry.Raycast(c.Shape(), start, end, out t, out n))
 				{
-					hits.Add(new RaycastHit2D(c, start + d * t, n, d.magnitude * t, t));
+					hits.Add(new RaycastHit2D(c, t));
 				}
 			}
 			hits.Sort((x, y) => x.fraction.CompareTo(y.fraction));

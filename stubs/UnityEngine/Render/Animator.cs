@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
-		public float speed = 1f;
 		private Dictionary<int, float> floats = new Dictionary<int, float>();
 		private Dictionary<int, bool> bools = new Dictionary<int, bool>();
 
@@ -25,16 +24,6 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { this.floats[Shader.PropertyToID(name)] = value; }
 
-		public float GetFloat(string name)
-		{
-			float v;
-			return this.floats.TryGetValue(Shader.PropertyToID(name), out v) ? v : 0f;
-		}
-
 		public void SetTrigger(string name) { }
-
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-		{
-		}
 	}
 }

@@ -7,9 +7,6 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
 		Nothing = 4
 	}
 
@@ -21,7 +18,6 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
-		public float depth;
 		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
@@ -97,22 +93,6 @@ namespace UnityEngine
 			this.colorTarget = colorBuffer;
 			this.depthTarget = depthBuffer;
 		}
-
-		public void CopyFrom(Camera other)
-		{
-			this.orthographic = other.orthographic;
-			this.orthographicSize = other.orthographicSize;
-			this.fieldOfView = other.fieldOfView;
-			this.nearClipPlane = other.nearClipPlane;
-			this.farClipPlane = other.farClipPlane;
-			this.depth = other.depth;
-			this.cullingMask = other.cullingMask;
-			this.clearFlags = other.clearFlags;
-			this.backgroundColor = other.backgroundColor;
-			this.targetTexture = other.targetTexture;
-			this.transform.position = other.transform.position;
-			this.transform.rotation = other.transform.rotation;
-		}
 	}
 
 	public static class Graphics
@@ -179,16 +159,12 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		public float intensity = 1f;
-		public Color color = Color.white;
-		public float range = 10f;
 	}
 
 	[RequireComponent(typeof(RectTransform))]
 	public class Canvas : Behaviour
 	{
 		public Camera worldCamera;
-		public int sortingOrder;
 		public float scaleFactor = 1f;
 	}
 

@@ -60,7 +60,6 @@ namespace UnityEngine
 			this.textures = new Dictionary<int, Texture>(source.textures);
 		}
 
-		public Color color { get { return this.GetColor(ColorId); } set { this.SetColor(ColorId, value); } }
 		public Texture mainTexture { get { return this.GetTexture(MainTexId); } set { this.SetTexture(MainTexId, value); } }
 
 		private Vector4 Get(int id)
@@ -69,18 +68,14 @@ namespace UnityEngine
 			return this.values.TryGetValue(id, out v) ? v : new Vector4(0f, 0f, 0f, 0f);
 		}
 
-		public bool HasProperty(string name) { return this.HasProperty(Shader.PropertyToID(name)); }
-		public bool HasProperty(int nameID) { return this.values.ContainsKey(nameID) || this.textures.ContainsKey(nameID); }
 		public void SetFloat(string name, float value) { this.SetFloat(Shader.PropertyToID(name), value); }
 		public void SetFloat(int nameID, float value) { this.values[nameID] = new Vector4(value, 0f, 0f, 0f); }
 		public float GetFloat(string name) { return this.Get(Shader.PropertyToID(name)).x; }
-		public float GetFloat(int nameID) { return this.Get(nameID).x; }
 		public void SetInt(string name, int value) { this.SetFloat(name, value); }
 		public int GetInt(string name) { return (int)this.GetFloat(name); }
 		public void SetVector(string name, Vector4 value) { this.values[Shader.PropertyToID(name)] = value; }
 		public void SetColor(string name, Color value) { this.SetColor(Shader.PropertyToID(name), value); }
 		public void SetColor(int nameID, Color value) { this.values[nameID] = new Vector4(value.r, value.g, value.b, value.a); }
-		public Color GetColor(string name) { return this.GetColor(Shader.PropertyToID(name)); }
 
 		public Color GetColor(int nameID)
 		{
@@ -90,7 +85,6 @@ namespace UnityEngine
 
 		public void SetTexture(string name, Texture value) { this.SetTexture(Shader.PropertyToID(name), value); }
 		public void SetTexture(int nameID, Texture value) { this.textures[nameID] = value; }
-		public Texture GetTexture(string name) { return this.GetTexture(Shader.PropertyToID(name)); }
 
 		public Texture GetTexture(int nameID)
 		{

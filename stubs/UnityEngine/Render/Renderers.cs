@@ -5,9 +5,7 @@ namespace UnityEngine
 {
 	public enum SpriteDrawMode
 	{
-		Simple = 0,
-		Sliced = 1,
-		Tiled = 2
+		Simple = 0
 	}
 
 	public class Renderer : Component
@@ -34,12 +32,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])this.m_Materials.Clone(); }
-			set { this.m_Materials = (Material[])value.Clone(); this.m_Instanced = false; }
-		}
-
 		/// <summary>The renderer's own copies of its materials, made on first use (as the engine does).</summary>
 		public Material material
 		{
@@ -51,20 +43,6 @@ namespace UnityEngine
 			set
 			{
 				this.sharedMaterial = value;
-				this.m_Instanced = true;
-			}
-		}
-
-		public Material[] materials
-		{
-			get
-			{
-				this.Instance();
-				return (Material[])this.m_Materials.Clone();
-			}
-			set
-			{
-				this.sharedMaterials = value;
 				this.m_Instanced = true;
 			}
 		}
@@ -149,12 +127,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-
-		public Mesh mesh
-		{
-			get { return this.sharedMesh; }
-			set { this.sharedMesh = value; }
-		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -176,7 +148,6 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh;
 	}
 
 	public class LineRenderer : Renderer
@@ -186,7 +157,5 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
-		public int fontSize;
 	}
 }

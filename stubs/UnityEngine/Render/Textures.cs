@@ -9,25 +9,18 @@ namespace UnityEngine
 	public enum FilterMode
 	{
 		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
+		Bilinear = 1
 	}
 
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGBA32 = 4
 	}
 
 	public enum RenderTextureFormat
 	{
 		ARGB32 = 0,
-		Depth = 1,
-		ARGBHalf = 2,
-		Default = 7,
-		DefaultHDR = 9
+		Default = 7
 	}
 
 	public class Texture : Object
@@ -174,11 +167,6 @@ namespace UnityEngine
 		public RenderBuffer colorBuffer { get { return new RenderBuffer { owner = this }; } }
 		public RenderBuffer depthBuffer { get { return new RenderBuffer { owner = this, depth = true }; } }
 
-		public bool Create()
-		{
-			return true;
-		}
-
 		public void Release()
 		{
 		}
@@ -223,8 +211,6 @@ namespace UnityEngine
 
 		public Texture2D texture { get { return this.m_Texture; } }
 		public Rect rect { get { return this.m_Rect; } }
-		public Vector2 pivot { get { return this.m_Pivot; } }
-		public float pixelsPerUnit { get { return this.m_PixelsPerUnit; } }
 
 		/// <summary>Local box: size in units, centre offset from the pivot.</summary>
 		public Bounds bounds
@@ -235,16 +221,6 @@ namespace UnityEngine
 				Vector2 center = (new Vector2(this.m_Rect.width, this.m_Rect.height) * 0.5f - this.m_Pivot) * (1f / this.m_PixelsPerUnit);
 				return new Bounds(new Vector3(center.x, center.y, 0f), new Vector3(size.x, size.y, 0f));
 			}
-		}
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-		{
-			Sprite s = new Sprite();
-			s.m_Texture = texture;
-			s.m_Rect = rect;
-			s.m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-			s.m_PixelsPerUnit = pixelsPerUnit;
-			return s;
 		}
 	}
 

@@ -3,26 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
-namespace UnityEngine
-{
-	public enum TextAnchor
-	{
-		UpperLeft = 0,
-		UpperCenter = 1,
-		UpperRight = 2,
-		MiddleLeft = 3,
-		MiddleCenter = 4,
-		MiddleRight = 5,
-		LowerLeft = 6,
-		LowerCenter = 7,
-		LowerRight = 8
-	}
-
-	public class Font : Object
-	{
-	}
-}
-
 namespace UnityEngine.EventSystems
 {
 	public abstract class UIBehaviour : MonoBehaviour
@@ -33,11 +13,6 @@ namespace UnityEngine.EventSystems
 
 		protected virtual void OnDisable()
 		{
-		}
-
-		public virtual bool IsActive()
-		{
-			return this.LiveUI();
 		}
 
 		internal bool LiveUI()
@@ -52,7 +27,6 @@ namespace UnityEngine.UI
 	public interface ILayoutElement
 	{
 		float preferredWidth { get; }
-		float preferredHeight { get; }
 	}
 
 	public interface IMeshModifier
@@ -92,11 +66,6 @@ namespace UnityEngine.UI
 			v.position = position;
 			v.color = color;
 			v.uv0 = uv0;
-			this.verts.Add(v);
-		}
-
-		public void AddVert(UIVertex v)
-		{
 			this.verts.Add(v);
 		}
 
@@ -149,11 +118,9 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public bool raycastTarget = true;
-		public Material material;
 		internal bool dirty;
 
 		public RectTransform rectTransform { get { return this.transform as RectTransform; } }
-		public Canvas canvas { get { return this.GetComponentInParent<Canvas>(); } }
 		public virtual Texture mainTexture { get { return null; } }
 
 		internal override void OnEngineAdded()
@@ -211,21 +178,10 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic, ILayoutElement
 	{
-		public enum Type
-		{
-			Simple = 0,
-			Sliced = 1,
-			Tiled = 2,
-			Filled = 3
-		}
-
 		public Sprite sprite;
-		public Type type;
-		public float fillAmount = 1f;
 
 		public override Texture mainTexture { get { return this.sprite != null ? this.sprite.texture : null; } }
 		public float preferredWidth { get { return this.sprite != null ? this.sprite.rect.width : 0f; } }
-		public float preferredHeight { get { return this.sprite != null ? this.sprite.rect.height : 0f; } }
 	}
 
 	public class RawImage : MaskableGraphic
@@ -238,10 +194,7 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic, ILayoutElement
 	{
 		private string m_Text = "";
-		public Font font;
 		public int fontSize = 14;
-		public TextAnchor alignment;
-		public float lineSpacing = 1f;
 
 		public virtual string text
 		{
@@ -269,8 +222,6 @@ namespace UnityEngine.UI
 				return longest * this.fontSize * 0.5f;
 			}
 		}
-
-		public float preferredHeight { get { return this.m_Text.Split('\n').Length * this.fontSize * this.lineSpacing; } }
 	}
 
 	public class CanvasScaler : UIBehaviour
