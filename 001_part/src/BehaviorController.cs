@@ -47,7 +47,7 @@ public class BehaviorController : MonoBehaviour
 
 	/// <summary>
 	/// Creates the controller with its moment effects (an effect root holding the two particle
-	/// systems, hidden until a moment shows it).
+	/// systems, hidden until a moment shows it, and played by the tasks).
 	/// </summary>
 	public static BehaviorController Create()
 	{
@@ -61,6 +61,12 @@ public class BehaviorController : MonoBehaviour
 		GameObject secondary = new GameObject("SecondaryParticles");
 		secondary.transform.SetParent(controller.EffectRoot.transform, false);
 		controller.SecondaryParticles = secondary.AddComponent<ParticleSystem>();
+		foreach (ParticleSystem particles in new[] { controller.PrimaryParticles, controller.SecondaryParticles })
+		{
+			// the moment's tasks play them
+			ParticleSystem.MainModule main = particles.main;
+			main.playOnAwake = false;
+		}
 		controller.EffectRoot.SetActive(false);
 		return controller;
 	}
@@ -151,6 +157,14 @@ public class BehaviorController : MonoBehaviour
 		{
 			this.current.OnEnd();
 			this.current = null;
+		}
+		foreach (Task task in this.pending)
+		{
+			// a moment cut short still gets its exit's end (its target's overlay back on, the effects hidden)
+			if (task is CameraExit)
+			{
+				task.OnEnd();
+			}
 		}
 		this.pending.Clear();
 	}

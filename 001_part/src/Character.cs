@@ -902,12 +902,14 @@ public partial class Character : MonoBehaviour, IMover
 		{
 			return;
 		}
-		if (snapshot.Standing || snapshot.Ragdoll)
+		// a standing snapshot taken before the death starts no action and launches no entity on the dead fighter
+		bool standing = snapshot.Standing && !this.isDead;
+		if (standing || snapshot.Ragdoll)
 		{
 			// the actions first: one starting here (a push) sets the body before the snapshot's body does
 			this.actions.Apply(snapshot.ActionKinds, snapshot.ActionTicks, snapshot.ActionData);
 		}
-		if (snapshot.Standing)
+		if (standing)
 		{
 			this.facing = snapshot.Facing;
 			this.input.Aim = snapshot.Aim;
@@ -943,7 +945,7 @@ public partial class Character : MonoBehaviour, IMover
 				this.BodyPart.position = snapshot.HeadPosition;
 			}
 		}
-		if (snapshot.Standing || snapshot.Ragdoll)
+		if (standing || snapshot.Ragdoll)
 		{
 			this.entities.Apply(snapshot.EntityIds, snapshot.EntityTypes, snapshot.EntityInits, snapshot.EntityStates);
 		}

@@ -18,6 +18,9 @@ public class SyncedEntityManager
 
 	private int nextSessionId;
 
+	// entity events that reached a client before the snapshot that launches their entity
+	private readonly List<EntityEventInfo> waiting = new List<EntityEventInfo>();
+
 	public SyncedEntityManager(Character owner)
 	{
 		this.owner = owner;
@@ -240,7 +243,7 @@ public class SyncedEntityManager
 	}
 
 	/// <summary>
-	/// A client applies the entity events among the host's fight events.
+	/// A client applies the entity events among the host's fight events; one whose entity is not there yet waits for it.
 	/// </summary>
 	public static void ApplyEvents(List<EntityRecord> records)
 	{
@@ -249,7 +252,15 @@ public class SyncedEntityManager
 			if (record.Type == FightEventType.EntityEvent)
 			{
 				EntityEventInfo info = (EntityEventInfo)record.Payload;
-				MatchManager.GetFight(record.EntityId).GetEntityManager().SendEvent(info.SessionId, (int)info.Type, info.Data);
+				SyncedEntityManager manager = MatchManager.GetFight(record.EntityId).GetEntityManager();
+				if (manager.Find(info.SessionId))
+				{
+					manager.SendEvent(info.SessionId, (int)info.Type, info.Data);
+				}
+				else
+				{
+					manager.waiting.Add(info);
+				}
 			}
 		}
 	}
@@ -362,7 +373,7 @@ public class SyncedEntityManager
 	}
 
 	// A client takes the host's entities: one it lacks is launched with the host's session id and
-	// launch state, each gets its state, and one the host no longer has is released.
+	// launch state, each gets its state, one the host no longer has is released, and the events that waited for an entity apply.
 	public void Apply(List<int> ids, List<LaunchType> types, List<ISerializable> inits, List<ISerializable> states)
 	{
 		foreach (int id in new List<int>(this.entities.Keys))
@@ -388,6 +399,9 @@ public class SyncedEntityManager
 			}
 			this.Find(ids[i]).RestoreState(states[i]);
 		}
+		List<EntityEventInfo> arrived = this.waiting.FindAll(info => this.Find(info.SessionId));
+		this.waiting.RemoveAll(info => this.Find(info.SessionId));
+		arrived.ForEach(info => this.SendEvent(info.SessionId, (int)info.Type, info.Data));
 	}
 
 	/// <summary>

@@ -118,6 +118,27 @@ public class ClientTests
 		Assert.Equal(host.Last(), client.Last());
 	}
 
+	// The host's fighter dies while GuanDaoAdvance and the sword ring run: the client's snapshot from before
+	// the death (a frame behind its events) starts neither again.
+	[Fact]
+	public void DeadFighterGetsNoActionBackFromAnOlderSnapshot()
+	{
+		var (host, client) = Play(24, (f, c) =>
+		{
+			if (f == 12)
+			{
+				MatchManager.GetFight(0).ApplyStatus(HitType.GuanDaoAdvance, 10f, new SweepDamageAction.SweepData());
+				MatchManager.GetFight(0).ApplyStatus(HitType.Jian, 10f);
+			}
+			if (f == 18)
+			{
+				ClientTests.Kill(MatchManager.GetFight(0));
+			}
+		}, () => new float[] { MatchManager.GetFight(0).IsDead() ? 1f : 0f, (MatchManager.GetFight(0).HasEffect(HitType.GuanDaoAdvance) || MatchManager.GetFight(0).HasEffect(HitType.Jian) ? 1f : 0f), UnityEngine.Object.FindObjectsOfType<QuestLog>().Length });
+		Assert.Equal(new[] { 1f, 0f, 0f }, host.Last());
+		Same(host, client);
+	}
+
 	[Fact]
 	public void SwordRingTurnsOnTheClient()
 	{
@@ -129,6 +150,23 @@ public class ClientTests
 			}
 		}, () => MatchManager.GetFight(0).GetEffect(HitType.Jian) is SwordRingAction ring ? ring.Slots().SelectMany(s => new[] { s.position.x, s.position.y }).ToArray() : new float[0]);
 		Same(host, client);
+	}
+
+	// An arrow hits the client's fighter on the step after its launch: on the client the hit comes before the
+	// snapshot that launches the arrow, and shows once the arrow is there.
+	[Fact]
+	public void ArrowHitBeforeItsLaunchShowsOnTheClient()
+	{
+		var (host, client) = Play(30, (f, c) =>
+		{
+			if (f == 20)
+			{
+				Vector3 target = MatchManager.GetFight(2).transform.position;
+				MatchManager.GetFight(0).Launch(LaunchType.Arrow, target + new Vector3(-1.3f, 0f), 0f, new ActorState.ProjectileInitState { Velocity = new Vector2(30f, 0f), PowerLevel = 1f });
+			}
+		}, () => new float[] { UnityEngine.Object.FindObjectsOfType<ActorState>().Length, UnityEngine.Object.FindObjectsOfType<HitEffect>().Count(e => e.name == "MHR0YWNoQXJyb3c=") });
+		Assert.Equal(1f, host.Last()[1]);
+		Assert.Equal(host.Last(), client.Last());
 	}
 
 	// The client's fighter aims low to the left and shoots; the arrow sticks in the ground.

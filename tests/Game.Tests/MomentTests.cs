@@ -93,6 +93,25 @@ public class MomentTests
 		Assert.Empty(world.Errors);
 	}
 
+	// One ultimate cuts another short in its enter: the first fighter's mark shows again, and the second
+	// particles wait for the bounce.
+	[Fact]
+	public void MomentCutShortShowsItsMarkAgain()
+	{
+		using var world = new TestWorld();
+		MatchTests.StartLocalFight();
+		Character fighter = MatchManager.GetFight(0);
+		fighter.ApplyStatus(ActionBase4.ActionKind.PoisonRed, 5f, null);
+		ActionRouter.ActionUltMoment(0);
+		PlayerLoop.Frames(3);
+		GameObject mark = fighter.GetIndicator().view.gameObject;
+		Assert.False(mark.activeSelf || BehaviorController.Instance().SecondaryParticles.isPlaying);
+		ActionRouter.ActionUltMoment(2);
+		PlayerLoop.Frames(3);
+		Assert.True(mark.activeSelf && BehaviorController.Instance().IsPlaying());
+		Assert.Empty(world.Errors);
+	}
+
 	[Fact]
 	public void StateMachineSwitchesOnItsButtonAndHidesMeshes()
 	{
