@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Plays the cinematic "moments" (ultimate, big hurt, death): a sequence of camera tasks
 /// (category "a3ftg") run one after the other, one tick per simulation step (Tick), on the moment's
-/// target fighter. ResetMomentState clears the flags and, on the host, SetMomentPropertyValue logs
+/// target fighter. ResetMomentState sets the moment playing and, on the host, SetMomentPropertyValue logs
 /// the frame the moment starts at; PlayMomentComplete ends a moment (Complete).
 /// </summary>
 public class BehaviorController : MonoBehaviour
@@ -37,8 +37,6 @@ public class BehaviorController : MonoBehaviour
 	private Task current;
 
 	private bool playing;
-
-	private bool completed;
 
 	public static BehaviorController Instance()
 	{
@@ -87,11 +85,6 @@ public class BehaviorController : MonoBehaviour
 	public bool IsPlaying()
 	{
 		return this.playing;
-	}
-
-	public bool IsCompleted()
-	{
-		return this.completed;
 	}
 
 	/// <summary>
@@ -175,11 +168,13 @@ public class BehaviorController : MonoBehaviour
 	public void Complete()
 	{
 		this.playing = false;
-		this.completed = true;
 	}
 
+	/// <summary>
+	/// A moment's start: it plays until PlayMomentComplete.
+	/// </summary>
 	public void ResetFlags()
 	{
-		this.completed = false;
+		this.playing = true;
 	}
 }

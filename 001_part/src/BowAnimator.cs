@@ -8,16 +8,8 @@ public class BowAnimator : MonoBehaviour
 {
 	public float drawProgress;
 
-	private bool effectsActive;
-
-	public bool AreEffectsActive()
-	{
-		return this.effectsActive;
-	}
-
 	public void SetEffectsActive(bool active)
 	{
-		this.effectsActive = active;
 		foreach (ParticleSystem particles in base.GetComponentsInChildren<ParticleSystem>())
 		{
 			if (active)

@@ -527,8 +527,8 @@ public partial class Character : MonoBehaviour, IMover
 	/// </summary>
 	public void SetHeadFocus(Transform cameraTarget, Renderer[] sprites)
 	{
-		// The moments look at the body and head renderers: from now on both are the head's.
-		this.visuals.bodyRenderer = this.visuals.headRenderer = sprites[0];
+		// The moments look at the body and head renderers: from now on the head's is the one at the fallen head's camera target.
+		this.visuals.headRenderer = cameraTarget.GetComponent<Renderer>();
 	}
 
 	/// <summary>
@@ -949,6 +949,14 @@ public partial class Character : MonoBehaviour, IMover
 		{
 			this.entities.Apply(snapshot.EntityIds, snapshot.EntityTypes, snapshot.EntityInits, snapshot.EntityStates);
 		}
+		if (snapshot.Ragdoll)
+		{
+			// the ragdoll copies are there now: the parts they were copied from hide (see LaunchPart)
+			foreach (Transform part in new[] { this.HatPart, this.HeadPart, this.BodyPart })
+			{
+				part.gameObject.SetActive(false);
+			}
+		}
 		this.entities.Tick();
 	}
 
@@ -1077,8 +1085,11 @@ public partial class Character : MonoBehaviour, IMover
 		}
 		Inventory.ItemSlotData data = default(Inventory.ItemSlotData);
 		data.Slot = slot;
-		this.Launch(LaunchType.RagdollPart, part.position, part.eulerAngles.z, data);
-		part.gameObject.SetActive(false);
+		// on a client the part hides when the host's snapshot has launched its ragdoll copy
+		if (this.Launch(LaunchType.RagdollPart, part.position, part.eulerAngles.z, data))
+		{
+			part.gameObject.SetActive(false);
+		}
 	}
 
 	public void AddBuff(HitType kind, int id, int senderId)

@@ -43,11 +43,6 @@ public class CharacterStateMachine : MonoBehaviour
 
 	private oy current;
 
-	public oy Current()
-	{
-		return this.current;
-	}
-
 	public void ChangeState(Type stateType)
 	{
 		oy next;
@@ -68,19 +63,6 @@ public class CharacterStateMachine : MonoBehaviour
 	public void ChangeState<T>() where T : oy
 	{
 		this.ChangeState(typeof(T));
-	}
-
-	// The plain scene of the sample states: an owner with an Animator, in AnimatorResetState, and
-	// the light FlashlightState switches, under both names its Enter and Exit look up.
-	public static CharacterStateMachine Create()
-	{
-		GameObject owner = new GameObject("StateMachineOwner");
-		owner.AddComponent<Animator>();
-		new GameObject(StringDecoder.hax("InoXBQICAKw9PDCX")).AddComponent<Light>();
-		new GameObject(StringDecoder.hay("bkYKBDg6CIUyNDS8")).AddComponent<Light>();
-		CharacterStateMachine machine = owner.AddComponent<CharacterStateMachine>();
-		machine.ChangeState<AnimatorResetState>();
-		return machine;
 	}
 
 	private void Awake()

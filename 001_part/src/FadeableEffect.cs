@@ -25,16 +25,6 @@ public class FadeableEffect : MonoBehaviour
 		set { this.autoReset = value; }
 	}
 
-	public Color GetTint()
-	{
-		return this.tint;
-	}
-
-	public float GetAlpha()
-	{
-		return this.alpha;
-	}
-
 	private void OnEnable()
 	{
 		if (this.autoReset)

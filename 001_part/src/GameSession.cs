@@ -102,14 +102,6 @@ public class GameSession : MonoBehaviour
 	public bool bqa() => this.IsInputBlocked();
 
 	/// <summary>
-	/// On the end screen: the match is over.
-	/// </summary>
-	public bool IsOver()
-	{
-		return this.stage == Stage.End;
-	}
-
-	/// <summary>
 	/// The host accepts fight input (EntityMessage) only while this is true.
 	/// </summary>
 	public bool IsFightSyncRunning()

@@ -90,7 +90,6 @@ public partial class Inventory : SyncedEntity
         transform.position = load.transform.position;
         transform.rotation = load.transform.rotation;
         GameObject copy = Instantiate(load);
-        copy.SetActive(true); // a client copies the part after its own fighter hid it
         Transform copyTransform = copy.transform;
         copyTransform.parent = this.transform;
         copyTransform.localPosition = Vector2.zero;

@@ -134,8 +134,8 @@ public static class MessageSender
 	{
 		if (message is SetupMessage setup)
 		{
-			// the host restarted from its end screen first: its setup starts this side's new session
-			if (GameSession.Instance() && GameSession.Instance().IsOver())
+			// on the end screen (input blocked there) the host restarted first: its setup starts this side's new session
+			if (GameSession.Instance() && GameSession.Instance().IsInputBlocked())
 			{
 				GameSession.Instance().ShutDownThenRestart();
 			}

@@ -359,10 +359,6 @@ public class ga : ISerializable
 
 	public List<ISerializable> EntityStates = new List<ISerializable>();
 
-	public ga()
-	{
-	}
-
 	public ga(int index)
 	{
 		this.bl = index;

@@ -74,7 +74,7 @@ public class ParticleOverlapScanner : MonoBehaviour
         if (particleSize < 0.1f) // don't consider really small particles
             return false;
 
-        if (((Color)particle.GetCurrentColor(ps)).a < 0.5f) // don't consider transparent particles
+        if (particle.GetCurrentColor(ps).a < 0.5f) // don't consider transparent particles
             return false;
 
         radius = particleSize * PARTICLE_SIZE_RATIO;

@@ -85,7 +85,6 @@ public partial class QuestLog : SyncedEntity
         remainingCameOut = CameOutDuration;
         
         this.x = MoveStage.CameOut;
-        Physics2D.IgnoreCollision(GetComponentInChildren<Collider2D>(), owner.Weapon.WeaponCollider, true); // the swords circle through their own blade
     }
     
     public override void OnActivate()

@@ -11,7 +11,7 @@ public class RotatingBlastAction : ActionBase4
     private BlastData blastData;
 
     [NonSerialized]
-    public float spinRadius = 5f;
+    public float spinRadius;
 
     [NonSerialized]
     public Vector2 burstScale = new Vector2(0.9f, 1.2f);

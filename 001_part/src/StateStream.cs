@@ -40,17 +40,6 @@ public class StateStream
 		}
 	}
 
-	/// <summary>
-	/// Bits written so far (for a stream made from bytes, all of them).
-	/// </summary>
-	public int Length
-	{
-		get
-		{
-			return this.length;
-		}
-	}
-
 	public void WriteBits(uint value, int count)
 	{
 		if (count < 0 || count > 32)

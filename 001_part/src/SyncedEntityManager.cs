@@ -146,7 +146,6 @@ public class SyncedEntityManager
 			SyncedEntityManager.Child(root, StringDecoder.gss("KW5pbWF0ZWRQYXJ0"));
 			tower.attackLine = SyncedEntityManager.Child(root, "AttackLine").AddComponent<LineRenderer>();
 			tower.healLine = SyncedEntityManager.Child(root, "HealLine").AddComponent<LineRenderer>();
-			tower.attackLine.material = tower.healLine.material = new Material(Shader.Find("Sprites/Default"));
 			tower.attackBurst = SyncedEntityManager.Child(root, "AttackBurst").AddComponent<ParticleSystem>();
 			tower.healBurst = SyncedEntityManager.Child(root, "HealBurst").AddComponent<ParticleSystem>();
 			tower.attackCharge = SyncedEntityManager.Child(root, "AttackCharge").AddComponent<ParticleSystem>();
@@ -206,6 +205,11 @@ public class SyncedEntityManager
 			this.entities[sessionId] = part;
 			// a part inside another prefab is a ground enemy's swing weapon: its own launch type, no launch state
 			part.Initialize(sessionId, (int)((part.gameObject == instance) ? type : LaunchType.SwingWeapon), (part.gameObject == instance) ? initState : null, this.owner);
+		}
+		if (type == LaunchType.SwordRing)
+		{
+			// the swords circle through their own blade
+			Physics2D.IgnoreCollision(instance.GetComponentInChildren<Collider2D>(), this.owner.Weapon.WeaponCollider, true);
 		}
 		return instance.GetComponent<SyncedEntity>();
 	}

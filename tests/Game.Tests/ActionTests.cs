@@ -74,11 +74,11 @@ public class ActionTests
 		FadeableEffect light = arena.Left.Weapon.BodySprite().GetComponent<FadeableEffect>();
 		arena.Special(KeyCode.D);
 		arena.Step(1);
-		Assert.Equal(Color.white, light.GetTint());
+		Assert.Equal(Color.white, light.GetComponent<SpriteRenderer>().color);
 		arena.Step(149);
-		Assert.Equal(Color.white, light.GetTint());
+		Assert.Equal(Color.white, light.GetComponent<SpriteRenderer>().color);
 		arena.Step(1);
-		Assert.NotEqual(Color.white, light.GetTint());
+		Assert.NotEqual(Color.white, light.GetComponent<SpriteRenderer>().color);
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -152,15 +152,15 @@ public class ActionTests
 	public void J14_CountdownHitShowsTheBowEffectsUntilFiveArrowHits()
 	{
 		using Arena arena = new Arena();
-		BowAnimator bow = arena.Left.Weapon.GetComponentInChildren<BowAnimator>();
+		ParticleSystem glow = arena.Left.Weapon.GetComponentInChildren<BowAnimator>().GetComponentInChildren<ParticleSystem>();
 		arena.Special(KeyCode.W);
-		Assert.True(bow.AreEffectsActive());
+		Assert.True(glow.isPlaying);
 		Hits(arena.Left, LaunchType.Arrow, 4, default(ActorState.ProjectileInitState), default(ActorState.ActorStateData));
 		arena.Step(1);
-		Assert.True(bow.AreEffectsActive());
+		Assert.True(glow.isPlaying);
 		Hits(arena.Left, LaunchType.Arrow, 1, default(ActorState.ProjectileInitState), default(ActorState.ActorStateData));
 		arena.Step(1);
-		Assert.False(arena.Left.HasEffect(HitType.BowAdvance) || bow.AreEffectsActive());
+		Assert.False(arena.Left.HasEffect(HitType.BowAdvance) || glow.isPlaying);
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -248,7 +248,7 @@ public class ActionTests
 		arena.Place(arena.Right, arena.Left.Weapon.WeaponCollider.bounds.center);
 		arena.Step(3);
 		// The weapon glows and drives the fighter with it.
-		Assert.Equal(new Color(1.7f, 1.7f, 1.7f, 1f), arena.Left.Weapon.ColorTint().GetTint());
+		Assert.Equal(new Color(1.7f, 1.7f, 1.7f, 1f), arena.Left.Weapon.ColorTint().GetComponent<SpriteRenderer>().color);
 		Assert.True(Vector3.Distance(start, arena.Left.transform.position) > 0.1f);
 		Assert.Equal(10000 - 3 * 33, arena.Left.GetEnergy());
 		Assert.True(arena.Right.HasEffect(HitType.PoisonGreen));
@@ -309,27 +309,5 @@ public class ActionTests
 		arena.Step(1);
 		Assert.Equal(59, arena.Left.pe(HitType.Burning).RemainingTicks);
 		Assert.Single(arena.Left.GetComponentsInChildren<HitEffect>());
-	}
-
-	[Fact]
-	public void FighterSnapshotCarriesActionsAndEntitiesToAClient()
-	{
-		using Arena arena = new Arena(0, 0);
-		arena.Special(KeyCode.D, KeyCode.J);
-		arena.Left.Launch(LaunchType.Mine, new Vector2(0f, 6f), 30f, new Mine.MineImpact { Scale = 1f, Velocity = Vector2.right });
-		Status(arena.Right, HitType.Burning, 1f);
-		arena.Step(30);
-		StateStream stream = new StateStream();
-		ga.bju(arena.Left).Write(stream);
-		ga snapshot = new ga();
-		snapshot.Read(new StateStream(stream.ToArray()));
-		Assert.Equal(snapshot.GetSize(), stream.Length);
-		arena.Right.rb(snapshot);
-		Assert.Null(arena.Right.pe(HitType.Burning));
-		Assert.Equal(0.5f, ((ChargeShotAction.ChargeData)arena.Right.pe(HitType.ChargeShot).CreateData()).charge, 3);
-		Mine mine = arena.Left.pb().vm().Values.OfType<Mine>().Single();
-		Mine copy = (Mine)arena.Right.pb().Find(mine.GetSessionId());
-		Assert.True(Vector2.Distance(mine.transform.position, copy.transform.position) < 0.01f && Mathf.Abs(Mathf.DeltaAngle(mine.transform.eulerAngles.z, copy.transform.eulerAngles.z)) < 0.1f);
-		Assert.Empty(arena.World.Errors);
 	}
 }

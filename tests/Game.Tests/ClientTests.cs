@@ -148,7 +148,10 @@ public class ClientTests
 			{
 				MatchManager.GetFight(0).ApplyStatus(HitType.Jian, 10f);
 			}
-		}, () => MatchManager.GetFight(0).GetEffect(HitType.Jian) is SwordRingAction ring ? ring.Slots().SelectMany(s => new[] { s.position.x, s.position.y }).ToArray() : new float[0]);
+		}, () => MatchManager.GetFight(0).GetEffect(HitType.Jian) is SwordRingAction ring ? ring.Slots().Select(s => s.position - MatchManager.GetFight(0).transform.position).SelectMany(p => new[] { p.x, p.y }).ToArray() : new float[0]);
+		// the host's ring is there and has turned round its fighter
+		Assert.Equal(2 * SwordRingAction.SlotCount, host.Last().Length);
+		Assert.NotEqual(host.First(look => look.Length > 0), host.Last());
 		Same(host, client);
 	}
 
@@ -222,7 +225,7 @@ public class ClientTests
 			{
 				ClientTests.Kill(right);
 			}
-			Input.SetKey(KeyCode.Return, GameSession.Instance().IsOver());
+			Input.SetKey(KeyCode.Return, GameSession.Instance().IsInputBlocked());
 		}, () => new float[] { UnityEngine.Object.FindObjectsOfType<PlayerSelectPanel>().Length, UnityEngine.Object.FindObjectsOfType<PlayerSelectPanel>().Count(p => p.IsOpen) });
 		Assert.Equal(new[] { 2f, 2f }, host.Last());
 		Assert.Equal(host.Last(), client.Last());

@@ -277,10 +277,10 @@ public class ComponentTests
 			buttons.secondaryOnColor = Color.red;
 			FadeableEffect light = fighter.Weapon.BodySprite().GetComponent<FadeableEffect>();
 			PlayerLoop.Frame();
-			Assert.Equal(defaultSkin ? buttons.primaryOffColor : buttons.secondaryOffColor, light.GetTint());
+			Assert.Equal(defaultSkin ? buttons.primaryOffColor : buttons.secondaryOffColor, light.GetComponent<SpriteRenderer>().color);
 			buttons.SetState(true);
 			PlayerLoop.Frame();
-			Assert.Equal(defaultSkin ? Color.white : Color.red, light.GetTint());
+			Assert.Equal(defaultSkin ? Color.white : Color.red, light.GetComponent<SpriteRenderer>().color);
 			Assert.True(buttons.onParticles.isPlaying);
 		}
 	}
@@ -299,11 +299,11 @@ public class ComponentTests
 		group.PlayAll();
 		PlayerLoop.Frames(30);
 		Assert.True(group.particleSystems[0].isEmitting);
-		Assert.Equal(1f, group.fadeEffects[0].GetAlpha());
+		Assert.Equal(1f, group.fadeEffects[0].GetComponent<SpriteRenderer>().color.a);
 		group.StopAll();
 		PlayerLoop.Frames(30);
 		Assert.False(group.particleSystems[0].isEmitting);
-		Assert.Equal(0f, group.fadeEffects[0].GetAlpha());
+		Assert.Equal(0f, group.fadeEffects[0].GetComponent<SpriteRenderer>().color.a);
 	}
 
 	[Fact]
@@ -317,17 +317,17 @@ public class ComponentTests
 		fade.SetProgress(0.5f);
 		Assert.Equal(2.5f, fade.particleRoot.main.startLifetime.constant);
 		FadeableEffect start = fade.startObject.GetComponent<FadeableEffect>();
-		Assert.Equal(0f, start.GetAlpha());
+		Assert.Equal(0f, start.GetComponent<SpriteRenderer>().color.a);
 		fade.SetStartState(true);
-		Assert.Equal(new Color(1f, 1f, 1f, 0.7f), fade.glowTarget.GetTint());
+		Assert.Equal(new Color(1f, 1f, 1f, 0.7f), fade.glowTarget.GetComponent<SpriteRenderer>().color);
 		fade.SetEndState(true, true);
 		PlayerLoop.Frames(10);
 		Assert.True(fade.startObject.GetComponent<ParticleSystem>().isPlaying && fade.endObject.GetComponent<ParticleSystem>().isPlaying);
-		Assert.Equal(1f, start.GetAlpha());
+		Assert.Equal(1f, start.GetComponent<SpriteRenderer>().color.a);
 		fade.SetStartState(false);
-		Assert.Equal(Color.white, fade.glowTarget.GetTint());
+		Assert.Equal(Color.white, fade.glowTarget.GetComponent<SpriteRenderer>().color);
 		PlayerLoop.Frames(20);
-		Assert.Equal(0f, start.GetAlpha());
+		Assert.Equal(0f, start.GetComponent<SpriteRenderer>().color.a);
 		Assert.Empty(world.Errors);
 	}
 
@@ -344,6 +344,8 @@ public class ComponentTests
 		PlayerLoop.Frame();
 		Assert.Same(arena.Right.GetComponent<Collider2D>(), Assert.Single(scanner.CollectOverlaps()));
 		main.startColor = new Color(1f, 1f, 1f, 0.3f);
+		Assert.Single(scanner.CollectOverlaps());
+		main.startColor = new Color(1f, 1f, 1f, 0f);
 		Assert.Empty(scanner.CollectOverlaps());
 		main.startColor = Color.white;
 		main.startSize = 0.05f;
@@ -428,10 +430,11 @@ public class ComponentTests
 		arena.Step(2);
 		arena.Left.GetComponent<Rigidbody2D>().velocity = new Vector2(30f, 0f);
 		arena.Step(2);
-		// The big hurt lands with its moment; the contact plays its impact sound.
+		// The big hurt lands with its moment.
 		Assert.True(arena.Right.GetHealth() < 10000);
 		Assert.Same(arena.Right, BehaviorController.Instance().Target);
-		Assert.NotEmpty(Object.FindObjectsOfType<AudioSource>());
+		// The turn dispatched the recorded WeaponContact: its impact effect stands free at the contact.
+		Assert.Single(Object.FindObjectsOfType<HitEffect>(), effect => !effect.transform.parent);
 		Assert.Equal(1, arena.Left.GameSet.predictedEnergy);
 	}
 
@@ -469,7 +472,7 @@ public class ComponentTests
 		weapon.SetWeapon(false);
 		Assert.True(weapon.transform.Find("Root").localScale.y < 0f && weapon.transform.Find("ColliderRoot").localScale.y < 0f);
 		weapon.SetWeaponOutLine(false);
-		Assert.Equal(FightSettings.Instance.FightBlackWeaponColor, weapon.transform.Find("Root/Weapon/Hilt").GetComponent<FadeableEffect>().GetTint());
+		Assert.Equal(FightSettings.Instance.FightBlackWeaponColor, weapon.transform.Find("Root/Weapon/Hilt").GetComponent<FadeableEffect>().GetComponent<SpriteRenderer>().color);
 		Assert.False(weapon.IsHeadBlocked());
 		GameObject blocker = Go("");
 		blocker.transform.position = weapon.transform.position + weapon.transform.right;

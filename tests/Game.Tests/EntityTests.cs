@@ -175,8 +175,12 @@ public class EntityTests
 		Inventory[] parts = arena.Right.pb().vm().Values.OfType<Inventory>().ToArray();
 		Assert.True(parts[0].GetComponent<Rigidbody2D>().velocity.y > 0f);
 		Assert.True(parts[2].GetComponent<Rigidbody2D>().velocity.x < 0f);
+		Vector2 position = arena.Right.GetPosition();
 		arena.Step(450);
 		Assert.All(parts, p => Assert.True(p.transform.position.y < 1f));
+		// the fallen head is the moments' focus, not the fighter's position
+		Assert.Equal(position, arena.Right.GetPosition());
+		Assert.Same(parts[1].CameraTarget.GetComponent<Renderer>(), arena.Right.ow().wy);
 		Assert.Empty(arena.World.Errors);
 	}
 

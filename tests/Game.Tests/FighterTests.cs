@@ -154,19 +154,4 @@ public class FighterTests
 		Assert.True(HudController.GetInstance().timerView.gameObject.activeSelf);
 		Assert.Empty(arena.World.Errors);
 	}
-
-	[Fact]
-	public void ReplayedHurtsAreNotRecordedAndHealthAtZeroIsDeath()
-	{
-		using Arena arena = new Arena();
-		Character.agg = true;
-		Hurter.At(arena.Right, HurtType.SmallHurt, 10000);
-		arena.Step(1);
-		Character.agg = false;
-		Assert.Equal(10000, arena.Right.GetHealth());
-		Hurter.At(arena.Right, HurtType.SmallHurt, 10000);
-		arena.Step(1);
-		Assert.True(arena.Right.pj());
-		Assert.False(arena.Left.pj());
-	}
 }

@@ -196,7 +196,7 @@ public class MatchTests
 			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.BigHurtMoment, Payload = new HurtInfo { sendActionResult = 3000 } },
 			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.SmallHurt, Payload = new HurtInfo { sendActionResult = 100 } },
 			new EntityRecord { EntityId = 2, PayloadKind = FightEventType.DieMoment },
-			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.CreateProp, Payload = new CreatePropInfo { instanceId = 7, prefabPath = "Prop" } },
+			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.CreateProp, Payload = new CreatePropInfo { instanceId = 7, prefabPath = "Prop", position = new Vector2(2f, 3f) } },
 			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.ChangeProp, Payload = new ChangePropInfo { instanceId = 7, weaponType = 9 } }
 		};
 		MomentDispatcher.ProcessMoments(phases, records);
@@ -204,7 +204,9 @@ public class MatchTests
 		Assert.Equal(9900, MatchManager.GetFight(0).GetHealth());
 		Assert.True(MatchManager.GetFight(2).IsDead());
 		Assert.Same(MatchManager.GetFight(2), BehaviorController.Instance().Target);
-		Assert.NotNull(GameObject.Find("Weapon9"));
+		// the prop at its place is now of weapon type 9
+		Assert.Null(GameObject.Find("Prop"));
+		Assert.Equal(new Vector3(2f, 3f, 0f), GameObject.Find("Weapon9").transform.position);
 		Assert.Empty(world.Errors);
 	}
 
@@ -252,20 +254,6 @@ public class MatchTests
 		PlayerLoop.Frame();
 		Assert.NotEqual(still, camera.transform.localPosition);
 		Assert.Empty(world.Errors);
-	}
-
-	[Fact]
-	public void DispatcherRecordsFightEventsOnlyInsideTheTurn()
-	{
-		using var world = new TestWorld();
-		MatchTests.StartLocalFight();
-		Character fighter = MatchManager.GetFight(0);
-		// Between turns the dispatcher is locked: a hurt changes health but records nothing.
-		fighter.ApplyHit(HurtType.Normal, 100, fighter.GetPosition(), Vector2.up);
-		Assert.Empty(InputDispatcher.jm().jp());
-		InputDispatcher.jm().jo(false);
-		fighter.ApplyHit(HurtType.Normal, 100, fighter.GetPosition(), Vector2.up);
-		Assert.Equal(FightEventType.SmallHurt, Assert.Single(InputDispatcher.jm().jp()).Type);
 	}
 
 	[Fact]

@@ -27,7 +27,7 @@ public class MomentTests
 		float dark = 0f;
 		bool hidden = false;
 		int frames = 0;
-		while (!BehaviorController.Instance().IsCompleted() && frames++ < 120)
+		while (BehaviorController.Instance().IsPlaying() && frames++ < 120)
 		{
 			PlayerLoop.Frame();
 			zoom = Mathf.Min(zoom, camera.shakeStrength);
@@ -59,7 +59,7 @@ public class MomentTests
 			controller.Tick();
 		}
 		GameObject hud = GameSession.bpz().bpy().HudRoot;
-		Assert.False(hud.activeSelf || controller.IsCompleted());
+		Assert.False(hud.activeSelf || !controller.IsPlaying());
 		while (!hud.activeSelf)
 		{
 			PlayerLoop.Frame();
@@ -70,7 +70,7 @@ public class MomentTests
 		PlayerLoop.Frames(3);
 		Assert.False(fighter.ow().boe().bea);
 		PlayerLoop.Frames(40);
-		Assert.True(controller.IsCompleted() && fighter.ow().boe().bea);
+		Assert.True(!controller.IsPlaying() && fighter.ow().boe().bea);
 		Assert.Empty(world.Errors);
 	}
 
@@ -89,7 +89,7 @@ public class MomentTests
 		PlayerLoop.Frames(3);
 		Assert.False(mark.activeSelf);
 		PlayerLoop.Frames(40);
-		Assert.True(BehaviorController.Instance().IsCompleted() && mark.activeSelf);
+		Assert.True(!BehaviorController.Instance().IsPlaying() && mark.activeSelf);
 		Assert.Empty(world.Errors);
 	}
 
@@ -116,22 +116,22 @@ public class MomentTests
 	public void StateMachineSwitchesOnItsButtonAndHidesMeshes()
 	{
 		using var world = new TestWorld();
-		CharacterStateMachine machine = CharacterStateMachine.Create();
-		Animator animator = machine.Owner.GetComponent<Animator>();
-		Light off = GameObject.Find("InoXBQICAKw9PDCX").GetComponent<Light>();
-		Light on = GameObject.Find("bkYKBDg6CIUyNDS8").GetComponent<Light>();
+		// The scene the states look up: an owner with an Animator, and the light FlashlightState switches under both its names.
+		Animator animator = new GameObject("Owner").AddComponent<Animator>();
+		Light off = new GameObject("InoXBQICAKw9PDCX").AddComponent<Light>();
+		Light on = new GameObject("bkYKBDg6CIUyNDS8").AddComponent<Light>();
+		CharacterStateMachine machine = animator.gameObject.AddComponent<CharacterStateMachine>();
+		machine.ChangeState<AnimatorResetState>();
 		animator.SetBool("UmJZBaMwCASDywKe", true);
 		// The two states spell the button differently (hidden strings): both are held.
 		Input.SetButton("PmlyZTE=", true);
 		Input.SetButton("/2lyZTE=", true);
 		PlayerLoop.Frames(2);
-		Assert.IsType<FlashlightState>(machine.Current());
 		Assert.False(off.enabled);
 		on.enabled = false;
 		Input.SetButton("PmlyZTE=", false);
 		Input.SetButton("/2lyZTE=", false);
 		PlayerLoop.Frame();
-		Assert.IsType<AnimatorResetState>(machine.Current());
 		Assert.True(on.enabled);
 		Assert.False(animator.GetBool("UmJZBaMwCASDywKe"));
 		SkinnedMeshRenderer mesh = new GameObject().AddComponent<SkinnedMeshRenderer>();

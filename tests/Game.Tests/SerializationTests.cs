@@ -68,7 +68,7 @@ public class SerializationTests
 		{
 			value.Write(stream);
 			size += value.GetSize();
-			Assert.Equal(size, stream.Length);
+			Assert.Equal(size, stream.Position);
 		}
 
 		var reader = new StateStream(stream.ToArray());
@@ -93,7 +93,7 @@ public class SerializationTests
 		stream.WriteFloat(0f, 0f, 1f, 0.05f);
 		stream.WriteFloat(1f, 0f, 1f, 0.05f);
 		stream.WritePosition(new Vector2(-ValueCodec.PositionLimit, ValueCodec.PositionLimit));
-		Assert.Equal(BitCounter.IntBits(-5, 10) * 2 + 64 + 0 + BitCounter.FloatBits(0f, 1f, 0.05f) * 2 + SizeTable.PositionSize(), stream.Length);
+		Assert.Equal(BitCounter.IntBits(-5, 10) * 2 + 64 + 0 + BitCounter.FloatBits(0f, 1f, 0.05f) * 2 + SizeTable.PositionSize(), stream.Position);
 		Assert.Throws<ArgumentOutOfRangeException>(() => stream.WriteInt(11, -5, 10));
 		Assert.Throws<ArgumentOutOfRangeException>(() => stream.WriteInt(-6, -5, 10));
 
@@ -149,7 +149,7 @@ public class SerializationTests
 		var stream = new StateStream();
 		withPayload.Write(stream);
 		without.Write(stream);
-		Assert.Equal(withPayload.GetSize() + without.GetSize(), stream.Length);
+		Assert.Equal(withPayload.GetSize() + without.GetSize(), stream.Position);
 		Assert.Equal(SizeTable.IdSize() + BitCounter.IntBits(0, 20), without.GetSize());
 
 		var reader = new StateStream(stream.ToArray());
@@ -161,6 +161,6 @@ public class SerializationTests
 		Assert.Equal(-1, second.EntityId);
 		Assert.Equal(FightEventType.DieMoment, second.PayloadKind);
 		Assert.Null(second.Payload);
-		Assert.Equal(stream.Length, reader.Position);
+		Assert.Equal(stream.Position, reader.Position);
 	}
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 		/// <summary>Shaders the stand-in knows by name; every other name finds nothing, as with a missing shader.</summary>
-		private static readonly string[] builtIn = { "Sprites/Default", "Standard", "Unlit/Color", "Unlit/Texture", "UI/Default", "Hidden/Internal-Colored" };
+		private static readonly string[] builtIn = { "Sprites/Default", "Particles/Standard Unlit" };
 
 		public static Shader Find(string name)
 		{
@@ -38,7 +38,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		private static readonly int ColorId = Shader.PropertyToID("_Color");
-		private static readonly int MainTexId = Shader.PropertyToID("_MainTex");
 		public Shader shader;
 		public int renderQueue = 2000;
 		private Dictionary<int, Vector4> values = new Dictionary<int, Vector4>();
@@ -59,8 +58,6 @@ namespace UnityEngine
 			this.values = new Dictionary<int, Vector4>(source.values);
 			this.textures = new Dictionary<int, Texture>(source.textures);
 		}
-
-		public Texture mainTexture { get { return this.GetTexture(MainTexId); } set { this.SetTexture(MainTexId, value); } }
 
 		private Vector4 Get(int id)
 		{
@@ -85,11 +82,5 @@ namespace UnityEngine
 
 		public void SetTexture(string name, Texture value) { this.SetTexture(Shader.PropertyToID(name), value); }
 		public void SetTexture(int nameID, Texture value) { this.textures[nameID] = value; }
-
-		public Texture GetTexture(int nameID)
-		{
-			Texture t;
-			return this.textures.TryGetValue(nameID, out t) ? t : null;
-		}
 	}
 }

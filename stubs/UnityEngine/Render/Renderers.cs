@@ -152,6 +152,11 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
+		// A new line renderer draws with the engine's default material.
+		public LineRenderer()
+		{
+			this.sharedMaterial = new Material(Shader.Find("Sprites/Default"));
+		}
 	}
 
 	public class TextMesh : Component

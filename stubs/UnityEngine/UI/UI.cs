@@ -29,11 +29,6 @@ namespace UnityEngine.UI
 		float preferredWidth { get; }
 	}
 
-	public interface IMeshModifier
-	{
-		void ModifyMesh(VertexHelper verts);
-	}
-
 	public struct UIVertex
 	{
 		public Vector3 position;
@@ -243,7 +238,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
+	public abstract class BaseMeshEffect : UIBehaviour
 	{
 		private Graphic m_Graphic;
 
