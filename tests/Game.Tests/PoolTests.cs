@@ -125,6 +125,13 @@ public class PoolTests
 		// Spawned again, the same copies are reused.
 		Assert.Same(sound, pool.SpawnAudio(source, Vector3.zero, Quaternion.identity));
 		Assert.Same(emitter, pool.SpawnParticles(particles, Vector3.zero, Quaternion.identity));
+
+		// Looping particles that outlive MaxParticleWaitSeconds are despawned.
+		main = emitter.main;
+		main.loop = true;
+		pool.MaxParticleWaitSeconds = 0.5f;
+		PlayerLoop.Frames(60);
+		Assert.False(pool.IsSpawned(emitter.transform));
 	}
 
 	[Fact]

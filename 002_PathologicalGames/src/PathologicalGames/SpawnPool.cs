@@ -37,7 +37,7 @@ namespace PathologicalGames {
 			set
 			{
 				keepAlive = value;
-				if( GetPoolRoot() != null )
+				if( value && GetPoolRoot() != null )
 					GameObject.DontDestroyOnLoad(GetPoolRoot().gameObject);
 			}
 		}
@@ -702,10 +702,13 @@ namespace PathologicalGames {
             {
                 elapsedTime += Time.deltaTime;
 				if (elapsedTime > MaxParticleWaitSeconds )
+				{
 					Debug.LogWarning(
 						String.Format("SpawnPool '{0}': Particle system killed after {1} seconds", 
 					              		this.PoolName, MaxParticleWaitSeconds)
 					);
+					break;
+				}
 
                 yield return null;
             }
