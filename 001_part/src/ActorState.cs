@@ -83,6 +83,10 @@ public partial class ActorState : SyncedEntity
 
 	private void Hit(int layer, Collider2D other)
 	{
+		if (this.isDone)
+		{
+			return;
+		}
 		if (layer == (int)PhysicsLayer.GetChangeAndBuff)
 		{
 			IMover component = other.attachedRigidbody.GetComponent<IMover>();

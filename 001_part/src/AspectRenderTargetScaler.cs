@@ -55,6 +55,7 @@ public class AspectRenderTargetScaler : MonoBehaviour {
     void OnDisable() {
         if (targetTexture != null) {
             targetTexture.Release();
+            Destroy(targetTexture);
             targetTexture = null;
         }
 
@@ -96,6 +97,7 @@ public class AspectRenderTargetScaler : MonoBehaviour {
 
         if (targetTexture) {
             targetTexture.Release();
+            Destroy(targetTexture);
             targetTexture = null;
         }
         targetTexture = new RenderTexture(newWidth, newHeight, 24, RenderTextureFormat.Default);

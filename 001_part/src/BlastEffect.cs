@@ -43,9 +43,10 @@ public class BlastEffect : MonoBehaviour
             {
                 foreach (Collider2D collider in Physics2D.OverlapCircleAll(transform.position, pullRadius, 279297))
                 {
-                    Vector2 offset = (collider.transform.position - transform.position);
+                    Vector2 offset = (transform.position - collider.transform.position);
 
-                    collider.attachedRigidbody.AddForce(offset.normalized * pullForce);
+                    if (collider.attachedRigidbody)
+                        collider.attachedRigidbody.AddForce(offset.normalized * pullForce);
                 }
             }
 

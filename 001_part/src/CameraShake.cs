@@ -18,6 +18,7 @@ public class CameraShake : MonoBehaviour
 	{
         if (EffectCategory.GetEarthquakeRemainingTime() <= 0)
         {
+            transform.localPosition = Vector3.zero;
             return;
         }
         

@@ -90,6 +90,11 @@ public class ControllerBase : BaseMeshEffect
             _glowTexture.Release();
             _glowTexture = null;
         }
+        if (_mesh)
+        {
+            Object.Destroy(_mesh);
+            _mesh = null;
+        }
     }
 
     protected override void OnEnable()

@@ -205,7 +205,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
     public void ApplyHit(HurtType a, int b, Vector2 c, Vector2 d)
     {
         health -= b;
-        if (health < 0)
+        if (health <= 0)
         {
             isDead = true;
             return;

@@ -149,6 +149,10 @@ public class MomentDriver : UnityEngine.MonoBehaviour
 
     private void ApplyAim(AimInput input)
     {
+        if (input.ObjectId == -1)
+        {
+            return;
+        }
         MatchManager.GetFight(input.ObjectId).rm(input.Aim);
     }
 

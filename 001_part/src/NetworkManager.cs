@@ -262,7 +262,8 @@ public class PendingQueues : MonoBehaviour
             mInputQue.Enqueue(mLastInput);
         }
 
-        state = mInputQue.Dequeue();
+        if (!b)
+            state = mInputQue.Dequeue();
         return true;
     }
 

@@ -97,6 +97,10 @@ public class PlayerSelectPanel : MonoBehaviour
             if (result == LeftResultPack.SelectButton)
             {
                 result = GetUpButton(result, dir);
+                if (result == LeftResultPack.SelectButton)
+                {
+                    result = a;
+                }
             }
         }
         if (!result)

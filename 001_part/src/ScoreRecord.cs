@@ -125,7 +125,7 @@ public partial class ScoreRecord : SyncedEntity
             t.From();
         }
 
-        if (healBurst)
+        if (HasHeal)
         {
             healBurst.Play(true);
             Tweener tReal2 = TweenHelper.blc(EffectCategory.ChannelKind.General, healLine.transform, Vector3.zero,

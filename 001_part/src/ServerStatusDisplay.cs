@@ -96,11 +96,13 @@ public class ServerStatusDisplay : MonoBehaviour
                 else if (simpleServerDataRequest.responseCode == 200)
                 {
                     simpleServerDataRequestJson = simpleServerDataRequest.downloadHandler.text;
+                    simpleServerDataRequest.Dispose();
                     break;
                 }
                 else
                 {
                     statusText.text = StringDecoder.Decode("") + simpleServerDataRequest.responseCode;
+                    simpleServerDataRequest.Dispose();
 
                     yield return new WaitForSeconds(1.5f);
                 }

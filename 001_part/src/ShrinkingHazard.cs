@@ -33,6 +33,11 @@ public class ShrinkingHazard : SyncedEntity
     {
     }
 
+    private void OnDestroy()
+    {
+        Destroy(material);
+    }
+
     private float scale = 0f;
 
     private void Update()
@@ -74,7 +79,7 @@ public class ShrinkingHazard : SyncedEntity
     private void UpdateMaterialColor(Material material, float rat)
     {
         Color color = material.GetColor(AlphaId);
-        color.a *= rat;
+        color.a = rat;
         material.SetColor(AlphaId, color);
     }
 

@@ -22,7 +22,7 @@ public class SpikeController : MonoBehaviour
     {
         for (int i = targets.Count - 1; i >= 0; i--)
         {
-            if (!targets[i] || !targets[i].IsDead())
+            if (!targets[i] || targets[i].IsDead())
             {
                 targets.RemoveAt(i);
             }

@@ -32,6 +32,7 @@ public class ToggleAction : ActionBase4
     public override void ApplyData(ISerializable actionData)
     {
         ToggleData toggleData = (ToggleData)actionData;
+        toggled = toggleData.toggled;
         colorController.SetState(toggleData.toggled);
     }
 

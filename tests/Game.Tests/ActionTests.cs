@@ -75,10 +75,15 @@ public class ActionTests
 		arena.Special(KeyCode.D);
 		arena.Step(1);
 		Assert.Equal(Color.white, light.GetComponent<SpriteRenderer>().color);
+		ga early = ga.bju(arena.Left);
 		arena.Step(149);
 		Assert.Equal(Color.white, light.GetComponent<SpriteRenderer>().color);
 		arena.Step(1);
 		Assert.NotEqual(Color.white, light.GetComponent<SpriteRenderer>().color);
+		// a client takes the host's earlier state: the next ticks keep it
+		arena.Left.ApplySnapshot(early);
+		arena.Step(2);
+		Assert.Equal(Color.white, light.GetComponent<SpriteRenderer>().color);
 		Assert.Empty(arena.World.Errors);
 	}
 

@@ -261,9 +261,7 @@ public class ComponentTests
 		Vector3 shaken = go.transform.localPosition;
 		Assert.True(shaken != Vector3.zero && Mathf.Abs(shaken.x) <= 0.6f && Mathf.Abs(shaken.y) <= 0.6f);
 		PlayerLoop.Frames(40);
-		shaken = go.transform.localPosition;
-		PlayerLoop.Frame();
-		Assert.Equal(shaken, go.transform.localPosition);
+		Assert.Equal(Vector3.zero, go.transform.localPosition);
 	}
 
 	[Fact]
@@ -363,6 +361,8 @@ public class ComponentTests
 		crate.transform.position = arena.Left.transform.position + new Vector3(-2f, 0.5f);
 		crate.AddComponent<Rigidbody2D>();
 		crate.AddComponent<BoxCollider2D>();
+		// a collider with no body in the pull radius is left alone
+		Go("Post").AddComponent<BoxCollider2D>().transform.position = arena.Left.transform.position + new Vector3(1f, 1f);
 		GameObject go = Go("Blast");
 		go.transform.position = arena.Left.transform.position;
 		BlastEffect blast = go.AddComponent<BlastEffect>();
@@ -370,7 +370,7 @@ public class ComponentTests
 		blast.burstParticles = Go("Burst", go.transform).AddComponent<ParticleSystem>();
 		blast.Detonate(0.5f, arena.Left, true);
 		arena.Step(20);
-		Assert.True(crate.GetComponent<Rigidbody2D>().velocity.x < 0f);
+		Assert.True(crate.GetComponent<Rigidbody2D>().velocity.x > 0f);
 		Assert.False(Pushed(arena.Right));
 		arena.Step(20);
 		Assert.True(Pushed(arena.Right) && !Pushed(arena.Left));
@@ -398,9 +398,11 @@ public class ComponentTests
 	}
 
 	[Fact]
-	public void SpikesAlongEdgesAreKnockedNearDeadFighters()
+	public void SpikesAlongEdgesAreKnockedNearLivingFighters()
 	{
 		using var arena = new Arena();
+		arena.Place(arena.Left, new Vector3(1f, -1.5f));
+		arena.Place(arena.Right, new Vector3(7f, -1.5f));
 		GameObject wall = Go("Wall");
 		wall.transform.position = new Vector3(4f, -3f);
 		wall.AddComponent<BoxCollider2D>().size = new Vector2(8f, 1f);
@@ -413,10 +415,12 @@ public class ComponentTests
 		go.SetActive(true);
 		spikes.RefreshAllSpikes();
 		Assert.Equal(8, edge.spikes.Count);
+		arena.Step(2);
+		Assert.Equal(8, edge.spikes.Count(s => !s.gameObject.activeSelf));
 		arena.Right.Die();
 		arena.Step(2);
-		Assert.Same(arena.Right, Assert.Single(spikes.targets));
-		Assert.Equal(2, edge.spikes.Count(s => !s.gameObject.activeSelf));
+		Assert.Same(arena.Left, Assert.Single(spikes.targets));
+		Assert.Equal(4, edge.spikes.Count(s => !s.gameObject.activeSelf));
 		spikes.RefreshPack(spikes.FindPack(edge));
 		PlayerLoop.Frame();
 		Assert.Equal(8, wall.transform.childCount);

@@ -42,6 +42,11 @@ public class EntityTests
 		arena.Step(1);
 		Assert.Empty(arena.Left.pb().vm());
 		Assert.Equal(10000 - 1500, arena.Right.GetHealth());
+		// an arrow inside both fighters at once hurts only one of them
+		arena.Place(arena.Left, arena.Right.transform.position);
+		Launch<ActorState>(arena.Left, LaunchType.Arrow, arena.Right.transform.position, Arrow(Vector2.zero));
+		arena.Step(2);
+		Assert.Equal(10000 + 10000 - 1500 - 750, arena.Left.GetHealth() + arena.Right.GetHealth());
 		Assert.Empty(arena.World.Errors);
 	}
 

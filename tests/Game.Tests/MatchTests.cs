@@ -107,6 +107,12 @@ public class MatchTests
 		right.GetResults(out var rightPicks);
 		Assert.Equal((1, 0), (picks[0].ButtonIndex, picks[0].SkinIndex));
 		Assert.Equal((1, 1), (rightPicks[0].ButtonIndex, rightPicks[0].SkinIndex));
+		// up from slot 4 is the board's own pick, with nothing beyond it: the cursor stays
+		MatchTests.Press(KeyCode.S);
+		MatchTests.Press(KeyCode.A);
+		Assert.Equal(4, MatchTests.Slot(left));
+		MatchTests.Press(KeyCode.W);
+		Assert.Equal(4, MatchTests.Slot(left));
 		Assert.Empty(world.Errors);
 	}
 
@@ -148,6 +154,9 @@ public class MatchTests
 		Assert.Equal(Vector2.up, last.bex.Aim);
 		Assert.Equal(MatchManager.GetPhaseController().phaseTimer, last.bez.bbf);
 		Assert.Equal(BattleDayCycle.a.Day, last.bez.d);
+		// fresh buffers hand on the empty marker for both players: the simulated moment skips them
+		MomentDriver.HudController().ResetFrame();
+		MomentDriver.HudController().RunSimulatedMoment(false);
 		Assert.Empty(world.Errors);
 	}
 
@@ -307,7 +316,7 @@ public class MatchTests
 			queues.TryDequeueInput(out input);
 			handed.Add(input.bj);
 		}
-		// Over its depth for more than fifteen steps: the two oldest are dropped at each step.
-		Assert.Equal(new[] { 16, 19, 22 }, handed.Skip(14));
+		// Over its depth for more than fifteen steps: the oldest is dropped at each step.
+		Assert.Equal(new[] { 16, 18, 20 }, handed.Skip(14));
 	}
 }
