@@ -231,13 +231,13 @@ public partial class ActorState : SyncedEntity
 		switch (data.ul)
 		{
 		case ActorState.ActorPhase.OverStay:
-			hx.bmz(name, data.uj, pj.dze(data.um));
+			EffectPool.Spawn(name, data.uj, pj.dze(data.um));
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.Ground, this.body.velocity.magnitude);
 			break;
 		case ActorState.ActorPhase.OverFollowHead:
 		{
 			Character target = MatchManager.GetFight(data.un);
-			hx.bna(name, data.uj, pj.dze(data.um), target.agr);
+			EffectPool.SpawnAttached(name, data.uj, pj.dze(data.um), target.agr);
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.GetChangeAndBuff, this.body.velocity.magnitude);
 			break;
 		}
@@ -246,14 +246,14 @@ public partial class ActorState : SyncedEntity
 			Character target2 = MatchManager.GetFight(data.un);
 			if (data.uo == -1)
 			{
-				hx.bna(name, data.uj, pj.dze(data.um), target2.ags);
+				EffectPool.SpawnAttached(name, data.uj, pj.dze(data.um), target2.ags);
 			}
 			else
 			{
 				SyncedEntity entity;
 				if (target2.pb().vm().TryGetValue(data.uo, out entity))
 				{
-					hx.bna(name, data.uj, pj.dze(data.um), entity.transform);
+					EffectPool.SpawnAttached(name, data.uj, pj.dze(data.um), entity.transform);
 				}
 			}
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.GetChangeAndBuff, this.body.velocity.magnitude);
@@ -262,12 +262,12 @@ public partial class ActorState : SyncedEntity
 		case ActorState.ActorPhase.OverFollowWeaponGrip:
 		{
 			Character target3 = MatchManager.GetFight(data.un);
-			hx.bna(name, data.uj, pj.dze(data.um), target3.Weapon.transform);
+			EffectPool.SpawnAttached(name, data.uj, pj.dze(data.um), target3.Weapon.transform);
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.WeaponGripCollider, this.body.velocity.magnitude);
 			break;
 		}
 		case ActorState.ActorPhase.OverBroken:
-			hx.bmz(name2, data.uj, pj.dze(data.um));
+			EffectPool.Spawn(name2, data.uj, pj.dze(data.um));
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.WeaponHeadCollider, this.body.velocity.magnitude);
 			break;
 		default:

@@ -1,12 +1,12 @@
 using UnityEngine;
 
-public class AnimatorResetState : oy
+public class AnimatorResetState : CharacterState
 {
 	private Animator animator;
 
 	public override void Enter()
 	{
-		CharacterStateMachine stateMachine = (CharacterStateMachine)dxq();
+		CharacterStateMachine stateMachine = (CharacterStateMachine)GetMachine();
 		animator = stateMachine.Owner.GetComponent<Animator>();
 		animator.SetBool(StringDecoder.hav("UmJZBaMwCASDywKe"), false);
 	}
@@ -19,7 +19,7 @@ public class AnimatorResetState : oy
 	{
 		if (Input.GetButton(StringDecoder.haw("PmlyZTE=")))
 		{
-			dxn(typeof(FlashlightState));
+			ChangeState(typeof(FlashlightState));
 		}
 	}
 }

@@ -116,7 +116,7 @@ public partial class BattleDayCycle : MonoBehaviour
                         this.phaseTimer = 0;
                         InputDispatcher.ju(hb.Attack, target.oq());
                         InputDispatcher.ju(hb.FadeInDay, 0);
-                        target.sq(HurtType.OtherBigHurt, (int)((float)target.oy().rl * DamageRatio), target.ow().wx.transform.position, Vector2.up);
+                        target.sq(HurtType.OtherBigHurt, (int)((float)target.oy().rl * DamageRatio), target.ow().bodyRenderer.transform.position, Vector2.up);
                         this.zx = BattleDayCycle.a.FadeInDay;
                     }
                     break;
@@ -224,7 +224,7 @@ public partial class BattleDayCycle : MonoBehaviour
     {
         this.ChargeOver.Play(true);
         this.Charging.Stop(true);
-        this.cameraFollow.bsf = target.ow().wx.transform;
+        this.cameraFollow.bsf = target.ow().bodyRenderer.transform;
         this.cameraFollow.ckt(1f);
         this.ChargeOver.Play(true);
     }

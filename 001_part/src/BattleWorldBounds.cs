@@ -15,9 +15,9 @@ public class BattleWorldBounds
     {
         this.CalculateTarget(a, b, horizontalSpeed1, horizontalSpeed2);
         float d = 2f;
-        this._currentSize = Vector2.Lerp(this._currentSize, this._targetSize, d * EffectCategory.bma());
+        this._currentSize = Vector2.Lerp(this._currentSize, this._targetSize, d * EffectCategory.GetFixedDeltaTime());
         float d2 = 2f;
-        this._currentCenter = Vector2.Lerp(this._currentCenter, this._targetCenter, d2 * EffectCategory.bma());
+        this._currentCenter = Vector2.Lerp(this._currentCenter, this._targetCenter, d2 * EffectCategory.GetFixedDeltaTime());
     }
 
     private void CalculateTarget(Vector2 a, Vector2 b, float horizontalSpeed1, float horizontalSpeed2)

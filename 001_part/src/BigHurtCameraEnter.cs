@@ -28,10 +28,10 @@ public class BigHurtCameraEnter : BehaviorDesigner.Runtime.Tasks.Action
         float shakeStrength = Mathf.Lerp(ShakeStrengthMinMax.x, ShakeStrengthMinMax.y, controller.Duration);
         float radialBlurFactor = Mathf.Lerp(RadialBlurMinMax.x, RadialBlurMinMax.y, controller.Duration);
 
-        Vector3 posFocus = (target.ow().wx.bounds.center + target.ow().wy.bounds.center) * 0.5f;
+        Vector3 posFocus = (target.ow().bodyRenderer.bounds.center + target.ow().headRenderer.bounds.center) * 0.5f;
         Vector3 posCamera = CameraController.Current().WorldToViewport(posFocus);
 
-        target.ow().boe().bea = false;
+        target.ow().GetOverlay().visible = false;
         CameraController.Current().SetBlurOffset(Vector2.one * 7f);
         CameraController.Current().SetBlurCenter(posFocus);
         CameraController.Current().TweenChromaAmount(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
@@ -44,13 +44,13 @@ public class BigHurtCameraEnter : BehaviorDesigner.Runtime.Tasks.Action
         CameraController.Current().SetZoomScale(0f);
         CameraController.Current().TweenZoomScale(EffectCategory.ChannelKind.Moment, 1f, FadeDuration + normalTime + FadeDuration);
 
-        _startTime = EffectCategory.bme();
+        _startTime = EffectCategory.GetMomentTime();
         _stayDuration = normalTime;
     }
 
     public override TaskStatus OnUpdate()
     {
-        if (EffectCategory.bme() - _startTime >= FadeDuration + _stayDuration)
+        if (EffectCategory.GetMomentTime() - _startTime >= FadeDuration + _stayDuration)
         {
             return TaskStatus.Success;
         }

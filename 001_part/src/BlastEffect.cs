@@ -93,7 +93,7 @@ public class BlastEffect : MonoBehaviour
         chargeParticles.Stop(true);
         burstParticles.Play(true);
 
-        yield return EffectCategory.WaitForSeconds(2f, EffectCategory.ChannelKind.General);
+        yield return EffectCategory.Wait(2f, EffectCategory.ChannelKind.General);
         Destroy(gameObject);
         yield break;
     }

@@ -114,7 +114,7 @@ public class BouncingProjectile : SyncedEntity
     public override void OnRelease()
     {
         //사망 효과를 재생하도 되고, 폭발 시킬수도 있고.
-        hx.bmz(StringDecoder.gte("투척용도끼_파괴_폭발"), transform.position , Quaternion.identity);
+        EffectPool.Spawn(StringDecoder.gte("투척용도끼_파괴_폭발"), transform.position , Quaternion.identity);
         
         Destroy(gameObject);
     }
@@ -126,7 +126,7 @@ public class BouncingProjectile : SyncedEntity
 
     public override void ApplyResult(ISerializable a)
     {
-        hx.bmz(StringDecoder.gtf("투척용도끼_피격_철퍽"), transform.position , Quaternion.identity);
+        EffectPool.Spawn(StringDecoder.gtf("투척용도끼_피격_철퍽"), transform.position , Quaternion.identity);
         AudioController.bze(StringDecoder.gtf("총기.공통_명중_철퍽"));
     }
     

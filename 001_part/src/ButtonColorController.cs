@@ -32,7 +32,7 @@ public class ButtonColorController : MonoBehaviour
 
     void Start()
     {
-        bodyEffect.SetColor(primaryOffColor);
+        bodyEffect.SetTint(primaryOffColor);
     }
 
     void Update()
@@ -44,7 +44,7 @@ public class ButtonColorController : MonoBehaviour
 
     void setLight() {
         Color lightColor = GetLightColor();
-        bodyEffect.SetColor(lightColor);
+        bodyEffect.SetTint(lightColor);
     }
 
     Color GetLightColor() {

@@ -19,9 +19,9 @@ public class CameraEnter : BehaviorDesigner.Runtime.Tasks.Action
 	public override void OnStart()
 	{
 		Character target = BehaviorController.Instance().Target;
-		Vector3 center = (target.ow().wx.bounds.center + target.ow().wy.bounds.center) / 2f;
+		Vector3 center = (target.ow().bodyRenderer.bounds.center + target.ow().headRenderer.bounds.center) / 2f;
 		Vector3 viewportCenter = CameraController.Current().WorldToViewport(center);
-		target.ow().boe().bea = false;
+		target.ow().GetOverlay().visible = false;
 		CameraController.Current().SetShakeOffset(viewportCenter);
 		CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, ZoomInFactor, FadeDuration).SetEase(Ease.OutCubic);
 		CameraController.Current().SetBlurOffset(Vector2.one * 6f);
@@ -29,12 +29,12 @@ public class CameraEnter : BehaviorDesigner.Runtime.Tasks.Action
 		CameraController.Current().TweenChromaAmount(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
 		GameSession.bpz().bpy().bqq(false);
 		HudController.GetInstance().SetEntriesEnabled(false);
-		_startTime = EffectCategory.bme();
+		_startTime = EffectCategory.GetMomentTime();
 	}
 
 	public override TaskStatus OnUpdate()
 	{
-		if (EffectCategory.bme() - _startTime >= FadeDuration + Wait)
+		if (EffectCategory.GetMomentTime() - _startTime >= FadeDuration + Wait)
 		{
 			return TaskStatus.Success;
 		}

@@ -16,12 +16,12 @@ public class CameraExit : Action
 		CameraController.Current().TweenChromaAmount(EffectCategory.ChannelKind.Moment, 0f, FadeDuration);
 		GameSession.bpz().bpy().bqq(true);
 		HudController.GetInstance().SetEntriesEnabled(true);
-		_startTime = EffectCategory.bme();
+		_startTime = EffectCategory.GetMomentTime();
 	}
 
 	public override TaskStatus OnUpdate()
 	{
-		if (EffectCategory.bme() - _startTime >= FadeDuration)
+		if (EffectCategory.GetMomentTime() - _startTime >= FadeDuration)
 		{
 			return TaskStatus.Success;
 		}
@@ -31,7 +31,7 @@ public class CameraExit : Action
 	public override void OnEnd()
 	{
 		BehaviorController controller = BehaviorController.Instance();
-		controller.Target.ow().boe().bea = true;
+		controller.Target.ow().GetOverlay().visible = true;
 		controller.EffectRoot.SetActive(value: false);
 	}
 }

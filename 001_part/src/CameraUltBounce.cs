@@ -23,13 +23,13 @@ public class CameraUltBounce : Action
 		CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, endStrength, BounceDuration).SetEase(Ease.OutCubic);
 		CameraController.Current().SetBlurAmount(0f);
 		AudioController.bze("UltCamShake");
-		target.ow().bod().SetBool(StringDecoder.got("7Gx0"), value: false);
-		_startTime = EffectCategory.bme();
+		target.ow().GetAnimator().SetBool(StringDecoder.got("7Gx0"), value: false);
+		_startTime = EffectCategory.GetMomentTime();
 	}
 
 	public override TaskStatus OnUpdate()
 	{
-		if (EffectCategory.bme() - _startTime >= BounceDuration + Wait)
+		if (EffectCategory.GetMomentTime() - _startTime >= BounceDuration + Wait)
 		{
 			return TaskStatus.Success;
 		}

@@ -12,12 +12,6 @@ public class CharacterAnimator : MonoBehaviour
 	public class OverlayState
 	{
 		public bool visible = true;
-
-		public bool bea
-		{
-			get { return this.visible; }
-			set { this.visible = value; }
-		}
 	}
 
 	/// <summary>
@@ -38,21 +32,6 @@ public class CharacterAnimator : MonoBehaviour
 	private int colorVariant;
 
 	private readonly OverlayState overlay = new OverlayState();
-
-	public Renderer wx
-	{
-		get { return this.bodyRenderer; }
-	}
-
-	public Renderer wy
-	{
-		get { return this.headRenderer; }
-	}
-
-	public Renderer sprite
-	{
-		get { return this.bodyRenderer; }
-	}
 
 	/// <summary>
 	/// Picks colour set 0 or 1 (the two skins).
@@ -87,14 +66,4 @@ public class CharacterAnimator : MonoBehaviour
 		scale.x = Mathf.Abs(scale.x) * (faceLeft ? -1f : 1f);
 		base.transform.localScale = scale;
 	}
-
-	public void bob(int variant) => this.SetColorVariant(variant);
-
-	public BuffController boc() => this.GetBuffController();
-
-	public Animator bod() => this.GetAnimator();
-
-	public OverlayState boe() => this.GetOverlay();
-
-	public void boi(bool faceLeft, bool animate) => this.SetFacing(faceLeft, animate);
 }

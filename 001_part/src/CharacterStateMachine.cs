@@ -6,7 +6,7 @@ using UnityEngine;
 /// A state of a CharacterStateMachine: Enter when it becomes current, Update every frame while it
 /// is, Exit when it is left. dxq() is the machine, dxn(type) changes to another state.
 /// </summary>
-public abstract class oy
+public abstract class CharacterState
 {
 	private CharacterStateMachine machine;
 
@@ -15,12 +15,12 @@ public abstract class oy
 		this.machine = owner;
 	}
 
-	public CharacterStateMachine dxq()
+	public CharacterStateMachine GetMachine()
 	{
 		return this.machine;
 	}
 
-	public void dxn(Type stateType)
+	public void ChangeState(Type stateType)
 	{
 		this.machine.ChangeState(stateType);
 	}
@@ -39,16 +39,16 @@ public class CharacterStateMachine : MonoBehaviour
 {
 	public GameObject Owner;
 
-	private readonly Dictionary<Type, oy> states = new Dictionary<Type, oy>();
+	private readonly Dictionary<Type, CharacterState> states = new Dictionary<Type, CharacterState>();
 
-	private oy current;
+	private CharacterState current;
 
 	public void ChangeState(Type stateType)
 	{
-		oy next;
+		CharacterState next;
 		if (!this.states.TryGetValue(stateType, out next))
 		{
-			next = (oy)Activator.CreateInstance(stateType);
+			next = (CharacterState)Activator.CreateInstance(stateType);
 			next.Attach(this);
 			this.states.Add(stateType, next);
 		}
@@ -60,7 +60,7 @@ public class CharacterStateMachine : MonoBehaviour
 		this.current.Enter();
 	}
 
-	public void ChangeState<T>() where T : oy
+	public void ChangeState<T>() where T : CharacterState
 	{
 		this.ChangeState(typeof(T));
 	}

@@ -12,9 +12,9 @@ public partial class CharacterStats : SyncedEntity
             // Velocity and acceleration are written with the same encoder, so their sizes in
             // GetSize are equal terms.
             this.Velocity = pn.edg(stream);
-            Acceleration = pn.edg(stream);
+            MeasuredVelocity = pn.edg(stream);
             // The stat kind must stay within 0..2.
-            this.Stat = (CharacterStats.StatKind)pm.ecv(stream, 0, 2);
+            this.FlightStage = (CharacterStats.StatKind)pm.ecv(stream, 0, 2);
         }
 
         public void Write(pl stream)
@@ -22,8 +22,8 @@ public partial class CharacterStats : SyncedEntity
             pn.edo(stream, Position);
             pn.edx(stream, Angle);
             pn.edf(stream, this.Velocity);
-            pn.edf(stream, Acceleration);
-            pm.ecw(stream, (int)this.Stat, 0, 2);
+            pn.edf(stream, MeasuredVelocity);
+            pm.ecw(stream, (int)this.FlightStage, 0, 2);
         }
 
         public int GetSize()
@@ -40,17 +40,17 @@ public partial class CharacterStats : SyncedEntity
         public void Read(pl stream)
         {
             Kind = (CharacterStats.EquipSlot)pm.ecv(stream, 0, 2);
-            Item = pn.efh(stream);
-            Offset = pn.edp(stream);
-            Facing = pn.edv(stream);
+            HitLayer = pn.efh(stream);
+            HitPoint = pn.edp(stream);
+            HitNormal = pn.edv(stream);
         }
 
         public void Write(pl stream)
         {
             pm.ecw(stream, (int)Kind, 0, 2);
-            pn.efg(stream, Item);
-            pn.edo(stream, Offset);
-            pn.edu(stream, Facing);
+            pn.efg(stream, HitLayer);
+            pn.edo(stream, HitPoint);
+            pn.edu(stream, HitNormal);
         }
 
         public int GetSize()

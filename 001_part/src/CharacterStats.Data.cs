@@ -30,19 +30,9 @@ public partial class CharacterStats
 
         public Vector2 Velocity;
 
-        public Vector2 Acceleration;
+        public Vector2 MeasuredVelocity;
 
-        public CharacterStats.StatKind Stat;
-
-        public Vector2 uj { get => Position; set => Position = value; }
-
-        public float uk { get => Angle; set => Angle = value; }
-
-        public Vector2 @is { get => Velocity; set => Velocity = value; }
-
-        public Vector2 vk { get => Acceleration; set => Acceleration = value; }
-
-        public CharacterStats.StatKind gs { get => Stat; set => Stat = value; }
+        public CharacterStats.StatKind FlightStage;
     }
 
     public partial struct CharacterEquipData
@@ -52,18 +42,10 @@ public partial class CharacterStats
         /// <summary>
         /// Layer of the collider that was hit.
         /// </summary>
-        public int Item;
+        public int HitLayer;
 
-        public Vector2 Offset;
+        public Vector2 HitPoint;
 
-        public Vector2 Facing;
-
-        public CharacterStats.EquipSlot ul { get => Kind; set => Kind = value; }
-
-        public int vl { get => Item; set => Item = value; }
-
-        public Vector2 vm { get => Offset; set => Offset = value; }
-
-        public Vector2 vn { get => Facing; set => Facing = value; }
+        public Vector2 HitNormal;
     }
 }

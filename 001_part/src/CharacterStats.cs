@@ -30,7 +30,7 @@ public partial class CharacterStats : SyncedEntity
 
     public StatKind State()
     {
-        return x;
+        return flightStage;
     }
 
     private void Awake()
@@ -46,7 +46,7 @@ public partial class CharacterStats : SyncedEntity
 
     private void Update()
     {
-        if (x == StatKind.Return || x == StatKind.Go)
+        if (flightStage == StatKind.Return || flightStage == StatKind.Go)
 
         {
             motionTrail.enabled = true;
@@ -57,10 +57,10 @@ public partial class CharacterStats : SyncedEntity
                 AudioController.bze("s_space_gunTail");
             }
             else
-                soundTimer += EffectCategory.blx();
+                soundTimer += EffectCategory.GetDeltaTime();
         }
 
-        if (x == StatKind.Idle)
+        if (flightStage == StatKind.Idle)
 
         {
             motionTrail.enabled = false;
@@ -82,7 +82,7 @@ public partial class CharacterStats : SyncedEntity
 
         int layer = collision.collider.gameObject.layer;
 
-        if (x == StatKind.Go)
+        if (flightStage == StatKind.Go)
         {
             if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
             {
@@ -90,10 +90,10 @@ public partial class CharacterStats : SyncedEntity
             }
             else
             {
-                var pers = owner.Weapon.Colliders();
-                foreach (var box2D in pers)
+                var weaponColliders = owner.Weapon.Colliders();
+                foreach (var weaponCollider in weaponColliders)
                 {
-                    if (box2D == collision.collider)
+                    if (weaponCollider == collision.collider)
                     {
                         return;
                     }
@@ -102,16 +102,16 @@ public partial class CharacterStats : SyncedEntity
 
             EndFlight();
         }
-        else if (x == StatKind.Idle)
+        else if (flightStage == StatKind.Idle)
         {
             if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
             {
                 var target = collision.rigidbody.GetComponent<IMover>();
-                float ivf = Character.rq(movement.bgn(),
+                float crossSpeed = Character.rq(movement.bgn(),
                     target.Direction());
-                if (ivf > 10f)
+                if (crossSpeed > 10f)
                 {
-                    int damage = Character.rr(ivf);
+                    int damage = Character.rr(crossSpeed);
                     target.sq(HurtType.SmallHurt, damage, point, normal);
                 }
             }
@@ -119,10 +119,10 @@ public partial class CharacterStats : SyncedEntity
 
         CharacterEquipData info = new CharacterEquipData
         {
-            ul = EquipSlot.IdleStateHit,
-            vl = collision.collider.gameObject.layer,
-            vm = point,
-            vn = normal
+            Kind = EquipSlot.IdleStateHit,
+            HitLayer = collision.collider.gameObject.layer,
+            HitPoint = point,
+            HitNormal = normal
         };
         SendEvent(info);
         return;
@@ -136,7 +136,7 @@ public partial class CharacterStats : SyncedEntity
         }
 
         int layer = collision2D.collider.gameObject.layer;
-        if (x == StatKind.Idle)
+        if (flightStage == StatKind.Idle)
         {
             if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
             {
@@ -148,7 +148,7 @@ public partial class CharacterStats : SyncedEntity
 
     private void EndFlight()
     {
-        x = StatKind.Idle;
+        flightStage = StatKind.Idle;
         body.velocity = Vector2.zero;
         motionTrail.enabled = false;
         motionTrail.transform.localRotation = Quaternion.identity;
@@ -156,24 +156,24 @@ public partial class CharacterStats : SyncedEntity
         body.freezeRotation = false;
         CharacterEquipData info = new CharacterEquipData
         {
-            ul = EquipSlot.Explosion
+            Kind = EquipSlot.Explosion
         };
         SendEvent(info);
         Physics2D.IgnoreCollision(hurtCollider, owner.Weapon.GripCollider, false);
-        fader.bnq(new Color(1, 1, 1, 1f));
+        fader.SetTint(new Color(1, 1, 1, 1f));
     }
 
 
     protected override void OnInitialize()
     {
-        ThrownVelocity in1 = (ThrownVelocity) GetState();
-        body.velocity = in1.Velocity;
+        ThrownVelocity initState = (ThrownVelocity) GetState();
+        body.velocity = initState.Velocity;
         body.gravityScale = 0f;
         body.freezeRotation = true;
-        x = StatKind.Go;
-        travelSpeed = in1.Velocity.magnitude;
+        flightStage = StatKind.Go;
+        travelSpeed = initState.Velocity.magnitude;
         Physics2D.IgnoreCollision(hurtCollider, owner.Weapon.GripCollider, true);
-        fader.bnq(new Color(1, 1, 1, 0.75f));
+        fader.SetTint(new Color(1, 1, 1, 0.75f));
         soundTimer = SoundInterval;
         movement.bgq((Vector2) transform.position);
     }
@@ -190,11 +190,11 @@ public partial class CharacterStats : SyncedEntity
 
     private void MoveToWeapon()
     {
-        if (x == StatKind.Return)
+        if (flightStage == StatKind.Return)
         {
             Vector3 pos = owner.Weapon.WeaponCollider.transform.position;
             transform.position = Vector3.MoveTowards(transform.position, pos,
-                travelSpeed * EffectCategory.bma());
+                travelSpeed * EffectCategory.GetFixedDeltaTime());
             if ((pos - transform.position).sqrMagnitude < 0.01f)
             {
                 reachedReturn = true;
@@ -207,7 +207,7 @@ public partial class CharacterStats : SyncedEntity
     public override void OnRelease()
     {
         spriteTrail.coe();
-        hx.bmz(ImpactEffect, hurtCollider.bounds.center, Quaternion.identity);
+        EffectPool.Spawn(ImpactEffect, hurtCollider.bounds.center, Quaternion.identity);
         hurtCollider.enabled = false;
         Destroy(gameObject);
         if (Despawned != null)
@@ -220,35 +220,35 @@ public partial class CharacterStats : SyncedEntity
     {
         return new CharacterStatsData
         {
-            uj = transform.position,
-            uk = transform.eulerAngles.z,
-            @is = body.velocity,
-            vk = movement.bgn(),
-            gs = x
+            Position = transform.position,
+            Angle = transform.eulerAngles.z,
+            Velocity = body.velocity,
+            MeasuredVelocity = movement.bgn(),
+            FlightStage = flightStage
         };
     }
 
     public override void RestoreState(ISerializable information)
     {
         CharacterStatsData data = (CharacterStatsData) information;
-        transform.position = data.uj;
-        transform.eulerAngles = new Vector3(0, 0, data.uk);
-        body.velocity = data.@is;
-        movement.bgr(data.vk, (Vector2) transform.position);
-        x = data.gs;
+        transform.position = data.Position;
+        transform.eulerAngles = new Vector3(0, 0, data.Angle);
+        body.velocity = data.Velocity;
+        movement.bgr(data.MeasuredVelocity, (Vector2) transform.position);
+        flightStage = data.FlightStage;
     }
 
-    public override void ApplyResult(ISerializable p)
+    public override void ApplyResult(ISerializable result)
     {
-        CharacterEquipData data = (CharacterEquipData) p;
-        switch (data.ul)
+        CharacterEquipData data = (CharacterEquipData) result;
+        switch (data.Kind)
         {
             case EquipSlot.Explosion:
-                hx.bmz(ImpactEffect, hurtCollider.bounds.center, Quaternion.identity);
+                EffectPool.Spawn(ImpactEffect, hurtCollider.bounds.center, Quaternion.identity);
                 return;
             case EquipSlot.IdleStateHit:
-                WeaponController.PlayImpactSound((Int32) PhysicsLayer.WeaponHeadCollider, data.vl, movement.bgo());
-                WeaponController.PlayImpactEffect((Int32) PhysicsLayer.WeaponHeadCollider, data.vl, movement.bgo(), data.vm, data.vn);
+                WeaponController.PlayImpactSound((Int32) PhysicsLayer.WeaponHeadCollider, data.HitLayer, movement.bgo());
+                WeaponController.PlayImpactEffect((Int32) PhysicsLayer.WeaponHeadCollider, data.HitLayer, movement.bgo(), data.HitPoint, data.HitNormal);
                 return;
             default:
                 throw new ArgumentOutOfRangeException();
@@ -262,15 +262,15 @@ public partial class CharacterStats : SyncedEntity
         return reachedReturn;
     }
 
-    public void Launch()
+    public void Recall()
     {
-        if (x == StatKind.Go)
+        if (flightStage == StatKind.Go)
         {
             EndFlight();
         }
 
-        fader.bnq(new Color(1, 1, 1, 0.75f));
-        x = StatKind.Return;
+        fader.SetTint(new Color(1, 1, 1, 0.75f));
+        flightStage = StatKind.Return;
         body.isKinematic = true;
         hurtCollider.isTrigger = true;
         body.velocity = Vector2.zero;
@@ -281,19 +281,19 @@ public partial class CharacterStats : SyncedEntity
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (x == StatKind.Return)
+        if (flightStage == StatKind.Return)
         {
             if (other.gameObject.layer == (int) (PhysicsLayer.GetChangeAndBuff))
             {
                 IMover target = other.attachedRigidbody.GetComponent<IMover>();
-                float f = target.sy() == owner.sy() ? 0.5f : 1f;
-                int finalValue = (int) (this.ReturnDamage * f);
+                float teamFactor = target.sy() == owner.sy() ? 0.5f : 1f;
+                int finalValue = (int) (this.ReturnDamage * teamFactor);
 
                 target.sq(HurtType.SmallHurt, finalValue, target.GetPosition(),
                     (Vector2) (transform.position - target.AttachedTransform().position));
                 CharacterEquipData info = new CharacterEquipData
                 {
-                    ul = EquipSlot.Explosion,
+                    Kind = EquipSlot.Explosion,
                 };
                 SendEvent(info);
             }

@@ -11,34 +11,34 @@ public class ChoicePanel : MonoBehaviour
 	public GameObject lockMark;
 
 	// isRightSide is PlayerSelectPanel.IsRightSide: true for the left/host board.
-	public void Init(bool isRightSide)
+	public void Init(bool isLeftBoard)
 	{
 		Vector3 position = base.transform.position;
-		position.x = Mathf.Abs(position.x) * (isRightSide ? -1f : 1f);
+		position.x = Mathf.Abs(position.x) * (isLeftBoard ? -1f : 1f);
 		base.transform.position = position;
-		this.OnScientificControl();
+		this.ShowEmpty();
 	}
 
 	// Nothing under the cursor.
-	public void OnScientificControl()
+	public void ShowEmpty()
 	{
 		this.Show(-1, 0, false);
 	}
 
 	// The fighter under the cursor is locked.
-	public void OnSkinControl()
+	public void ShowLocked()
 	{
 		this.Show(-1, 0, true);
 	}
 
 	// Shows fighter `slot` with skin `skin` (0 or 1).
-	public void OnSkinControl(int slot, int skin)
+	public void ShowFighter(int slot, int skin)
 	{
 		this.Show(slot, skin, false);
 	}
 
 	// Fades the panel out (the board is leaving).
-	public void Down()
+	public void FadeOut()
 	{
 		foreach (SpriteRenderer sr in base.GetComponentsInChildren<SpriteRenderer>())
 		{

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ColorTinter : MonoBehaviour
 {
-	public void ApplyPreset(string sortingLayer)
+	public void SetSortingLayer(string sortingLayer)
 	{
 		Renderer target = base.GetComponent<Renderer>();
 		if (target)

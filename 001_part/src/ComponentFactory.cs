@@ -46,6 +46,4 @@ public static class ComponentFactory
 			throw new ArgumentOutOfRangeException(nameof(kind), kind, null);
 		}
 	}
-
-	public static ISerializable bkn(FightEventType kind) => ComponentFactory.CreatePayload(kind);
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class ComponentModule : IGameLoop
 {
-    private ModuleNode m_inst_refrence;
+    private ModuleNode m_Node;
 
     public virtual void Configure(ref BlockType type, ref List<Type> components)
     {
@@ -17,28 +17,28 @@ public class ComponentModule : IGameLoop
     public virtual void Shutdown()
     {
     }
-    public virtual void ReceiveArgs(object[] obj)
+    public virtual void ReceiveArgs(object[] args)
     {
     }
-    public void SetNode(ModuleNode inst)
+    public void SetNode(ModuleNode node)
     {
-        m_inst_refrence = inst;
+        m_Node = node;
     }
-    public bool TryRequest(Type type, object[] obj = null)
+    public bool TryRequest(Type type, object[] args = null)
     {
-        return m_inst_refrence.TryRequestChange(type, obj);
+        return m_Node.TryRequestChange(type, args);
     }
-    protected void SendToRoot(object[] obj)
+    protected void SendToRoot(object[] args)
     {
-        m_inst_refrence.ForwardToRoot(obj);
+        m_Node.ForwardToRoot(args);
     }
     public ComponentModule GetParentModule()
     {
-        return m_inst_refrence.GetParentModule();
+        return m_Node.GetParentModule();
     }
     public ModuleRoot GetRoot()
     {
-        return m_inst_refrence.GetRoot();
+        return m_Node.GetRoot();
     }
 
 }

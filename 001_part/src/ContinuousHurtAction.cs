@@ -19,9 +19,9 @@ public class ContinuousHurtAction : ActionBase4
 
     protected override bool OnTick()
     {
-        if (hurtData.SeedSource > 0)
+        if (hurtData.HurtAmount > 0)
         {
-            owner.ApplyHurt(HurtType.ContinuousHurt, hurtData.SeedSource, owner.GetPosition(), Vector2.up);
+            owner.ApplyHurt(HurtType.ContinuousHurt, hurtData.HurtAmount, owner.GetPosition(), Vector2.up);
         }
 
         return false;
@@ -33,16 +33,16 @@ public class ContinuousHurtAction : ActionBase4
 
     public struct HurtData : ISerializable
     {
-        public int SeedSource;
+        public int HurtAmount;
 
         public void Read(StateStream stream)
         {
-            SeedSource = ValueCodec.ReadInt(stream);
+            HurtAmount = ValueCodec.ReadInt(stream);
         }
 
         public void Write(StateStream stream)
         {
-            ValueCodec.WriteInt(stream, SeedSource);
+            ValueCodec.WriteInt(stream, HurtAmount);
         }
 
         public int GetSize()

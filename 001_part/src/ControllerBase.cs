@@ -14,7 +14,7 @@ public class ControllerBase : BaseMeshEffect
     private Mesh _mesh;
     private RawImage _glowImage;
 
-    public override void ModifyMesh(VertexHelper a)
+    public override void ModifyMesh(VertexHelper vh)
     {
         if (Application.isPlaying)
         {
@@ -23,7 +23,7 @@ public class ControllerBase : BaseMeshEffect
                 _mesh = new Mesh();
                 _mesh.MarkDynamic();
             }
-            a.FillMesh(_mesh);
+            vh.FillMesh(_mesh);
         }
     }
 

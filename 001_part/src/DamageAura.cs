@@ -61,15 +61,15 @@ public class DamageAura : SyncedEntity
 
     public override ISerializable CaptureState()
     {
-        PositionState s;
-        s.Position = transform.position;
-        return s;
+        PositionState state;
+        state.Position = transform.position;
+        return state;
     }
     
-    public override void RestoreState(ISerializable a)
+    public override void RestoreState(ISerializable data)
     {
-        PositionState s = (PositionState)a;
-        transform.position = s.Position;
+        PositionState state = (PositionState)data;
+        transform.position = state.Position;
     }
     
     public override bool IsFinished()
@@ -92,19 +92,19 @@ public class DamageAura : SyncedEntity
     {
         if (collider.gameObject.layer == (int)PhysicsLayer.GetChangeAndBuff)
         {
-            IMover e = collider.attachedRigidbody.GetComponent<IMover>();
+            IMover target = collider.attachedRigidbody.GetComponent<IMover>();
             
-            float d = IsEmpowered == true ? 1 : 0.6f;
-            int loss = (int) (BaseDamage * d);
+            float damageFactor = IsEmpowered == true ? 1 : 0.6f;
+            int damage = (int) (BaseDamage * damageFactor);
             
-            if (owner.GetTeam() == e.GetTeam())
+            if (owner.GetTeam() == target.GetTeam())
             {
-                loss = loss / 2;
+                damage = damage / 2;
             }
             
 
-            e.ApplyHit(HurtType.ContinuousHurt, loss, e.GetPosition(),Vector3.right * Mathf.Sign((transform.position - e.AttachedTransform().position).x));
-            e.ApplyStatus(gi.Shock, 0.5f, null);
+            target.ApplyHit(HurtType.ContinuousHurt, damage, target.GetPosition(),Vector3.right * Mathf.Sign((transform.position - target.AttachedTransform().position).x));
+            target.ApplyStatus(gi.Shock, 0.5f, null);
         }
     }
 
@@ -112,14 +112,14 @@ public class DamageAura : SyncedEntity
     {
         public Vector2 Position;
 
-        public void Read(pl a)
+        public void Read(pl stream)
         {
-            Position = pn.edp(a);
+            Position = pn.edp(stream);
         }
 
-        public void Write(pl a)
+        public void Write(pl stream)
         {
-            pn.edo(a, Position);
+            pn.edo(stream, Position);
         }
 
         public int GetSize()

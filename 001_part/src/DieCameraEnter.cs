@@ -21,7 +21,7 @@ public class DieCameraEnter : Action
 	public override void OnStart()
 	{
 		Character target = BehaviorController.Instance().Target;
-		Vector3 center = (target.ow().wx.bounds.center + target.ow().wy.bounds.center) / 2f;
+		Vector3 center = (target.ow().bodyRenderer.bounds.center + target.ow().headRenderer.bounds.center) / 2f;
 		Vector3 viewportCenter = CameraController.Current().WorldToViewport(center);
 		CameraController.Current().SetBlurOffset(Vector2.one * 2f);
 		CameraController.Current().SetBlurCenter(center);
@@ -36,12 +36,12 @@ public class DieCameraEnter : Action
 		CameraController.Current().TweenZoomScale(EffectCategory.ChannelKind.Moment, 1f, FadeDuration + 0.5f).SetEase(Ease.Linear);
 		GameSession.bpz().bpy().bqq(false);
 		HudController.GetInstance().SetEntriesEnabled(false);
-		_startTime = EffectCategory.bme();
+		_startTime = EffectCategory.GetMomentTime();
 	}
 
 	public override TaskStatus OnUpdate()
 	{
-		if (EffectCategory.bme() - _startTime >= FadeDuration)
+		if (EffectCategory.GetMomentTime() - _startTime >= FadeDuration)
 		{
 			return TaskStatus.Success;
 		}

@@ -44,7 +44,7 @@ public class EdgeHazardSpawner : MonoBehaviour
 	}
 
 	// Hides the spikes within the squared radius of any target and shows the others.
-	public void MarkSegmentsNear(List<Character> targets, float sqrRadius)
+	public void HideSpikesNear(List<Character> targets, float sqrRadius)
 	{
 		for (int i = 0; i < this.spikes.Count; i++)
 		{

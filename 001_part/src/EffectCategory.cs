@@ -56,8 +56,6 @@ public static class EffectCategory
 		}
 	}
 
-	public static IEnumerator WaitForSeconds(float seconds, ChannelKind channel) => EffectCategory.Wait(seconds, channel);
-
 	/// <summary>
 	/// Shakes the camera (CameraShake) for the given seconds of General time.
 	/// </summary>
@@ -79,13 +77,5 @@ public static class EffectCategory
 		return (now < earthquakeStartTime) ? 0f : Mathf.Max(0f, earthquakeEndTime - now);
 	}
 
-	public static float bls() => EffectCategory.GetRealTime();
-
-	public static float blx() => EffectCategory.GetDeltaTime();
-
-	public static float bma() => EffectCategory.GetFixedDeltaTime();
-
-	public static float bmd() => EffectCategory.GetTime();
-
-	public static float bme() => EffectCategory.GetTime(ChannelKind.Moment);
+	public static float GetMomentTime() => EffectCategory.GetTime(ChannelKind.Moment);
 }

@@ -6,9 +6,9 @@ public class EffectGroup : MonoBehaviour
 
     public void PlayAll()
     {
-        foreach (FadeableEffect lightView in this.fadeEffects)
+        foreach (FadeableEffect fadeEffect in this.fadeEffects)
         {
-            lightView.bnt(EffectCategory.ChannelKind.General, 1f, 0.4f, 0f, null);
+            fadeEffect.FadeAlpha(EffectCategory.ChannelKind.General, 1f, 0.4f, 0f, null);
         }
         foreach (ParticleSystem particleSystem in this.particleSystems)
         {
@@ -18,9 +18,9 @@ public class EffectGroup : MonoBehaviour
 
     public void StopAll()
     {
-        foreach (FadeableEffect lightView in this.fadeEffects)
+        foreach (FadeableEffect fadeEffect in this.fadeEffects)
         {
-            lightView.bnt(EffectCategory.ChannelKind.General, 0f, 0.4f, 0f, null);
+            fadeEffect.FadeAlpha(EffectCategory.ChannelKind.General, 0f, 0.4f, 0f, null);
         }
         foreach (ParticleSystem particleSystem in this.particleSystems)
         {

@@ -30,17 +30,3 @@ public static class EffectPool
 		return gameObject.AddComponent<HitEffect>();
 	}
 }
-
-public static class hx
-{
-	public static HitEffect bmz(string name, Vector3 position, Quaternion rotation) => EffectPool.Spawn(name, position, rotation);
-
-	public static HitEffect bna(string name, Vector3 position, Quaternion rotation, Transform parent) => EffectPool.SpawnAttached(name, position, rotation, parent);
-}
-
-public static class VfxController
-{
-	public static HitEffect PlayFromPool(string name, Vector3 position, Quaternion rotation) => EffectPool.Spawn(name, position, rotation);
-
-	public static HitEffect PlayFromPool(string name, Vector3 position, Quaternion rotation, Transform parent) => EffectPool.SpawnAttached(name, position, rotation, parent);
-}

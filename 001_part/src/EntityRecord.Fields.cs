@@ -16,11 +16,7 @@ public partial struct EntityRecord : ISerializable
     /// <summary>
     /// Tick stamp set when the event is recorded; debug only, not on the wire.
     /// </summary>
-    public int bcl;
+    public int TickStamp;
 
     public int sourceTeam { get => this.EntityId; set => this.EntityId = value; }
-
-    public FightEventType Type { get => this.PayloadKind; set => this.PayloadKind = value; }
-
-    public ISerializable actionInfo { get => this.Payload; set => this.Payload = value; }
 }

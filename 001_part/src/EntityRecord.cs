@@ -8,7 +8,7 @@ public partial struct EntityRecord
         PayloadKind = (gm)pm.ecv(stream, 0, 20);
         // The factory builds an empty payload for the kind read from the stream. If it returns
         // null, no payload bits are consumed.
-        this.Payload = ComponentFactory.bkn(PayloadKind);
+        this.Payload = ComponentFactory.CreatePayload(PayloadKind);
         if (this.Payload != null)
         {
             this.Payload.Read(stream);

@@ -19,12 +19,6 @@ public class FadeableEffect : MonoBehaviour
 
 	private Tweener fade;
 
-	public bool bgr
-	{
-		get { return this.autoReset; }
-		set { this.autoReset = value; }
-	}
-
 	private void OnEnable()
 	{
 		if (this.autoReset)
@@ -93,12 +87,4 @@ public class FadeableEffect : MonoBehaviour
 	{
 		this.KillFade();
 	}
-
-	public void SetColor(Color color) => this.SetTint(color);
-
-	public void SetWeaponColor(Color color) => this.SetTint(color);
-
-	public void bnq(Color color) => this.SetTint(color);
-
-	public void bnt(EffectCategory.ChannelKind channel, float to, float duration, float delay, Action onDone) => this.FadeAlpha(channel, to, duration, delay, onDone);
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class FlashlightState : oy
+public class FlashlightState : CharacterState
 {
 	public override void Enter()
 	{
@@ -16,7 +16,7 @@ public class FlashlightState : oy
 	{
 		if (!Input.GetButton(StringDecoder.haz("/2lyZTE=")))
 		{
-			dxn(typeof(AnimatorResetState));
+			ChangeState(typeof(AnimatorResetState));
 		}
 	}
 }

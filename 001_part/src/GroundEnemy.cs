@@ -43,20 +43,20 @@ public partial class GroundEnemy : SyncedEntity, IMover
         VelocityState b = (VelocityState)GetState();
         body.velocity = b.Velocity;
 
-        characterAnimator.bob(owner.f.of() ? 0 : 1);
-        characterAnimator.boc().bng(BuffController.EmotionType.Angry, -1);
+        characterAnimator.SetColorVariant(owner.f.of() ? 0 : 1);
+        characterAnimator.GetBuffController().bng(BuffController.EmotionType.Angry, -1);
 
         health = MaxHealth;
         
         
-        telegraph = hx.bna(StringDecoder.gta("포션몬스터_경고_붉은색_표시"), Vector3.zero, Quaternion.identity, transform);
+        telegraph = EffectPool.SpawnAttached(StringDecoder.gta("포션몬스터_경고_붉은색_표시"), Vector3.zero, Quaternion.identity, transform);
         telegraph.bfj = false;
         telegraph.bmp().Stop(true);
     }
     
     void Update()
     {
-        if (telegraph && EffectCategory.bmd() > telegraphEndTime)
+        if (telegraph && EffectCategory.GetTime() > telegraphEndTime)
         {
             telegraph.bmu(false);
         }
@@ -66,11 +66,11 @@ public partial class GroundEnemy : SyncedEntity, IMover
     {
         movement.bgp(transform.position);
 
-        Vector3 v = owner.agk.ow().wy.transform.position - transform.position;
+        Vector3 v = owner.agk.ow().headRenderer.transform.position - transform.position;
 
         isFacingLeft = v.x < 0;
         
-        characterAnimator.boi(isFacingLeft, false);
+        characterAnimator.SetFacing(isFacingLeft, false);
         
         SecondaryBody().angularVelocity = AngularSpeed; //회전 속도
         
@@ -79,8 +79,8 @@ public partial class GroundEnemy : SyncedEntity, IMover
     
     public override void OnRelease()
     {
-        hx.bmz(StringDecoder.gtb("감자적_파괴_폭팔"), transform.position, Quaternion.identity);
-        hx.bmz(StringDecoder.gtb("감자_피격_체액"), transform.position, Quaternion.identity);
+        EffectPool.Spawn(StringDecoder.gtb("감자적_파괴_폭팔"), transform.position, Quaternion.identity);
+        EffectPool.Spawn(StringDecoder.gtb("감자_피격_체액"), transform.position, Quaternion.identity);
         AudioController.bze(StringDecoder.gtb("감자적_사망"));
             
         telegraph.bmr();
@@ -111,7 +111,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
         body.velocity = s.Velocity;
         
         isFacingLeft = s.FacingLeft;
-        characterAnimator.boi(isFacingLeft, false);
+        characterAnimator.SetFacing(isFacingLeft, false);
     }
     
     public override bool IsFinished()
@@ -177,7 +177,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
     {
         telegraph.bmv(a, Quaternion.LookRotation(b), transform);
         telegraph.bmu(true);
-        telegraphEndTime = EffectCategory.bmd() + 0.2f;
+        telegraphEndTime = EffectCategory.GetTime() + 0.2f;
     }
 
     #region 인터페이스 구현
@@ -268,16 +268,16 @@ public partial class GroundEnemy : SyncedEntity, IMover
         switch (b.ul)
         {
             case HitKind.OneShotHurt:
-                characterAnimator.bod().SetTrigger(StringDecoder.gtc(""));
-                hx.bna(StringDecoder.gtc(""), b.uj, Quaternion.LookRotation(b.um), transform);
+                characterAnimator.GetAnimator().SetTrigger(StringDecoder.gtc(""));
+                EffectPool.SpawnAttached(StringDecoder.gtc(""), b.uj, Quaternion.LookRotation(b.um), transform);
                 AudioController.bze(StringDecoder.gtc(""));
                 break;
             case HitKind.ContinuousHurt:
                 StartTelegraph(b.uj, b.um);
                 break;
             case HitKind.Ground:
-                hx.bmz(StringDecoder.gtc(""), b.uj, Quaternion.LookRotation(b.um));
-                characterAnimator.bod().SetTrigger(StringDecoder.gtc(""));
+                EffectPool.Spawn(StringDecoder.gtc(""), b.uj, Quaternion.LookRotation(b.um));
+                characterAnimator.GetAnimator().SetTrigger(StringDecoder.gtc(""));
 
                 float speed = movement.bgo();
                 if (speed < 4f)

@@ -1,10 +1,10 @@
 using UnityEngine;
 
-public class HideMeshState : oy
+public class HideMeshState : CharacterState
 {
 	public override void Enter()
 	{
-		SkinnedMeshRenderer[] componentsInChildren = ((CharacterStateMachine)dxq()).Owner.GetComponentsInChildren<SkinnedMeshRenderer>();
+		SkinnedMeshRenderer[] componentsInChildren = ((CharacterStateMachine)GetMachine()).Owner.GetComponentsInChildren<SkinnedMeshRenderer>();
 		if (componentsInChildren.Length != 0)
 		{
 			SkinnedMeshRenderer[] array = componentsInChildren;

@@ -34,7 +34,7 @@ public class Indicator : MonoBehaviour
 		if (this.owner)
 		{
 			base.transform.position = this.owner.transform.position + this.offset;
-			this.view.gameObject.SetActive(this.visible && this.owner.ow().boe().bea);
+			this.view.gameObject.SetActive(this.visible && this.owner.ow().GetOverlay().visible);
 		}
 	}
 }

@@ -238,7 +238,7 @@ public class InputDispatcher
 		record.EntityId = owner.oq();
 		record.PayloadKind = type;
 		record.Payload = info;
-		record.bcl = InputDispatcher.CurrentTick();
+		record.TickStamp = InputDispatcher.CurrentTick();
 		dispatcher.fightEvents.Add(record);
 	}
 }

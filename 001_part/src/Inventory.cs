@@ -31,7 +31,7 @@ public partial class Inventory : SyncedEntity
                 break;
 
             case de.Head:
-                owner.ow().wy.gameObject.SetActive(true);
+                owner.ow().headRenderer.gameObject.SetActive(true);
                 AttachPart(owner.agr.gameObject);
                 SetFacing(false);
                 owner.ru(CameraTarget, sprites);
@@ -102,8 +102,8 @@ public partial class Inventory : SyncedEntity
         FadeableEffect effect = GetComponentInChildren<FadeableEffect>();
         if (effect)
         {
-            effect.bgr = false;
-            effect.bnq(new Color(0.6f, 0.6f, 0.6f, 0.9f));
+            effect.autoReset = false;
+            effect.SetTint(new Color(0.6f, 0.6f, 0.6f, 0.9f));
         }
 
         BuffController light = GetComponentInChildren<BuffController>();
@@ -155,7 +155,7 @@ public partial class Inventory : SyncedEntity
                 Vector2.Lerp(movement.bgn().normalized, -normal, 0.33333f),
                 normal) * d * 0.8f;
             body.velocity = newVelocity;
-            hx.bmz("FX_BeadShootHit", position, Quaternion.LookRotation(normal));
+            EffectPool.Spawn("FX_BeadShootHit", position, Quaternion.LookRotation(normal));
         }
     }
 

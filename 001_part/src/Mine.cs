@@ -32,7 +32,7 @@ public class Mine : SyncedEntity
         Multiplier = data.Scale;
         startPosition = transform.position;
         AudioController.bze("s_space_boxhit");
-        hx.bmz("FX_BoxShootHit", startPosition, Quaternion.identity);
+        EffectPool.Spawn("FX_BoxShootHit", startPosition, Quaternion.identity);
     }
 
     public override void OnActivate()
@@ -49,7 +49,7 @@ public class Mine : SyncedEntity
         }
 
         Destroy(gameObject);
-        hx.bmz("FX_BoxBoom", transform.position, Quaternion.identity);
+        EffectPool.Spawn("FX_BoxBoom", transform.position, Quaternion.identity);
         AudioController.bze("s_space_boxExplode");
     }
 
@@ -112,7 +112,7 @@ public class Mine : SyncedEntity
             damage = (int) (damage * rat);
             Vector2 position = fighter.GetPosition();
             Vector2 ol = (Vector2) transform.position - position;
-            hx.bmz("FX_BoxHit", position, Quaternion.identity);
+            EffectPool.Spawn("FX_BoxHit", position, Quaternion.identity);
             fighter.sq(HurtType.SmallHurt, damage, position + ol * 0.2f, ol);
             detonated = true;
             hurtCollider.enabled = false;

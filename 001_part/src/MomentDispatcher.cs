@@ -62,54 +62,54 @@ public static class MomentDispatcher
 
         private static void ProcessActionBig(EntityRecord record)
         {
-            switch (record.Type)
+            switch (record.PayloadKind)
             {
                 default:
                     return;
                 case FightEventType.Bounce:
-                    ActionRouter.Bounce(record.sourceTeam, record.actionInfo);
+                    ActionRouter.Bounce(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.WeaponContact:
-                    ActionRouter.WeaponContact(record.sourceTeam, record.actionInfo);
+                    ActionRouter.WeaponContact(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.ActionSa:
                     ActionRouter.ActionSa(record.sourceTeam);
                     return;
                 case FightEventType.SmallHurt:
-                    ActionRouter.SmallHurt(record.sourceTeam, record.actionInfo);
+                    ActionRouter.SmallHurt(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.SilentHurt:
-                    ActionRouter.SilentHurt(record.sourceTeam, record.actionInfo);
+                    ActionRouter.SilentHurt(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.ContinuousHurt:
-                    ActionRouter.ContinuousHurt(record.sourceTeam, record.actionInfo);
+                    ActionRouter.ContinuousHurt(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.Heal:
-                    ActionRouter.Heal(record.sourceTeam, record.actionInfo);
+                    ActionRouter.Heal(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.StReduction:
-                    ActionRouter.StReduction(record.sourceTeam, record.actionInfo);
+                    ActionRouter.StReduction(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.TongQianChange:
-                    ActionRouter.TongQianChange(record.sourceTeam, record.actionInfo);
+                    ActionRouter.TongQianChange(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.BigHurt:
-                    ActionRouter.BigHurt(record.sourceTeam, record.actionInfo);
+                    ActionRouter.BigHurt(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.AddBuff:
-                    ActionRouter.AddBuff(record.sourceTeam, record.actionInfo);
+                    ActionRouter.AddBuff(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.RemoveBuff:
-                    ActionRouter.RemoveBuff(record.sourceTeam, record.actionInfo);
+                    ActionRouter.RemoveBuff(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.CreateProp:
-                    ActionRouter.CreateProp(record.sourceTeam, record.actionInfo);
+                    ActionRouter.CreateProp(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.DestroyProp:
-                    ActionRouter.DestroyProp(record.sourceTeam, record.actionInfo);
+                    ActionRouter.DestroyProp(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.ChangeProp:
-                    ActionRouter.ChangeProp(record.sourceTeam, record.actionInfo);
+                    ActionRouter.ChangeProp(record.sourceTeam, record.Payload);
                     return;
             }
         }
@@ -120,7 +120,7 @@ public static class MomentDispatcher
             for (int i = 0; i < records.Count; i++)
             {
                 EntityRecord record = records[i];
-                switch (records[i].Type)
+                switch (records[i].PayloadKind)
                 {
                     case FightEventType.DieMoment:
                         if (record.sourceTeam == 0 || record.sourceTeam == 1)
@@ -196,7 +196,7 @@ public static class MomentDispatcher
                 {
                     EntityRecord selected = pendingMoments[j];
                     ProcessActionSmall(selected);
-                    UnityEngine.Debug.Log(StringDecoder.MomentLogText("") + selected.Type + StringDecoder.MomentLogText("qA==") + j);
+                    UnityEngine.Debug.Log(StringDecoder.MomentLogText("") + selected.PayloadKind + StringDecoder.MomentLogText("qA==") + j);
                     break;
                 }
             }
@@ -211,7 +211,7 @@ public static class MomentDispatcher
 
         private static void ProcessActionSmall(EntityRecord record)
         {
-            switch (record.Type)
+            switch (record.PayloadKind)
             {
                 default:
                     return;
@@ -219,10 +219,10 @@ public static class MomentDispatcher
                     ActionRouter.ActionUltMoment(record.sourceTeam);
                     return;
                 case FightEventType.BigHurtMoment:
-                    ActionRouter.BigHurtMoment(record.sourceTeam, record.actionInfo);
+                    ActionRouter.BigHurtMoment(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.StepDownMoment:
-                    ActionRouter.StepDownMoment(record.sourceTeam, record.actionInfo);
+                    ActionRouter.StepDownMoment(record.sourceTeam, record.Payload);
                     return;
                 case FightEventType.HitDownMoment:
                     ActionRouter.HitDownMoment(record.sourceTeam);

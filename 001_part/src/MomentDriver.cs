@@ -85,7 +85,7 @@ public class MomentDriver : UnityEngine.MonoBehaviour
         this.ApplyAim(req);
         this.ApplyAim(respPlayer2);
         this.SyncPawns();
-        UnityEngine.Physics2D.Simulate(EffectCategory.bma() * 0.975f);
+        UnityEngine.Physics2D.Simulate(EffectCategory.GetFixedDeltaTime() * 0.975f);
         this.TickBehaviorController();
         if (broadcast)
         {
@@ -106,7 +106,7 @@ public class MomentDriver : UnityEngine.MonoBehaviour
         InputDispatcher.jm().jo(false);
         this.BeforePawnSimulation();
         this.UpdatePhaseController();
-        UnityEngine.Physics2D.Simulate(EffectCategory.bma() * 0.975f);
+        UnityEngine.Physics2D.Simulate(EffectCategory.GetFixedDeltaTime() * 0.975f);
         this.AfterPawnSimulation();
         this.TickBehaviorController();
         MomentDispatcher.ProcessMoments(InputDispatcher.jm().jq(), InputDispatcher.jm().jp());

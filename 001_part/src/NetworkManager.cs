@@ -117,7 +117,7 @@ public class NetworkDriver : MonoBehaviour
 
     public void Step()
     {
-        Physics2D.Simulate(EffectCategory.bma() * 0.975f);
+        Physics2D.Simulate(EffectCategory.GetFixedDeltaTime() * 0.975f);
 
         StateSnapshotMessage state;
         if (PendingQueues.Instance().TryDequeueState(out state))
@@ -130,7 +130,7 @@ public class NetworkDriver : MonoBehaviour
             Debug.Log("PlayerHahdle[" + v.bcl + StringDecoder.gol("TQ==") + InputDispatcher.jm().jr().Count);
 
         foreach (EntityRecord v in InputDispatcher.jm().jp())
-            Debug.Log("EnemyHandle:" + v.bcl + StringDecoder.gol("TQ==") + InputDispatcher.jm().jp().Count);
+            Debug.Log("EnemyHandle:" + v.TickStamp + StringDecoder.gol("TQ==") + InputDispatcher.jm().jp().Count);
 
         foreach (PhaseEvent v in InputDispatcher.jm().jq())
             Debug.Log("BulletHandle:" + v.bcl + StringDecoder.gol("TQ==") + InputDispatcher.jm().jq().Count);

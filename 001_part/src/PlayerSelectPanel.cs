@@ -60,17 +60,17 @@ public class PlayerSelectPanel : MonoBehaviour
         if (m_CurrConfirmButton == null)
         {
             cursor.gameObject.SetActive(false);
-            m_Selector.OnScientificControl();
+            m_Selector.ShowEmpty();
             return;
         }
         cursor.transform.position = m_CurrConfirmButton.transform.position;
         if (GameData.instance.buttonState[m_CurrConfirmButton.GetSlotIndex()].Lock)
         {
-            m_Selector.OnSkinControl();
+            m_Selector.ShowLocked();
             return;
         }
         var show02 = CheckSkin2(m_CurrConfirmButton.GetSlotIndex()) ? 1 : 0;
-        m_Selector.OnSkinControl(m_CurrConfirmButton.GetSlotIndex(), show02);
+        m_Selector.ShowFighter(m_CurrConfirmButton.GetSlotIndex(), show02);
     }
     NumberedSlot GetUpButton(NumberedSlot a, Direction dir)
     {
@@ -111,7 +111,7 @@ public class PlayerSelectPanel : MonoBehaviour
     }
     public void PlayFadeIn()
     {
-        m_Selector.Down();
+        m_Selector.FadeOut();
         foreach (var sr in GetComponentsInChildren<SpriteRenderer>())
         {
             TweenHelper.OverlapFade(EffectCategory.ChannelKind.General, sr, 0f, 0.4f);

@@ -57,7 +57,7 @@ public class PoisonCloudAction : ActionBase4
                 if (target != owner)
                 {
                     ContinuousHurtAction.HurtData hurt = default(ContinuousHurtAction.HurtData);
-                    hurt.SeedSource = HurtAmount;
+                    hurt.HurtAmount = HurtAmount;
                     target.ReceiveHit(HitType.Damage, 1f, hurt);
                     target.ReceiveHit(HitType.PoisonGreen, 1f, null);
                 }

@@ -119,7 +119,7 @@ public partial class QuestLog : SyncedEntity
                     p.position = (Vector2)Vector2.Lerp(s.iy().position, t.position, 1 - ( 1 * remainingCameOut / CameOutDuration));
                     p.rotation = t.rotation;
                     
-                    remainingCameOut -= EffectCategory.bma(); //도중에 끼어들수도 있는데 프레임을 따로 계산.
+                    remainingCameOut -= EffectCategory.GetFixedDeltaTime(); //도중에 끼어들수도 있는데 프레임을 따로 계산.
                     if (remainingCameOut <= 0)
                     {
                         this.x = MoveStage.Surround;
@@ -145,10 +145,10 @@ public partial class QuestLog : SyncedEntity
         switch (b.ul)
         {
             case QuestStatus.OverExplode:
-                hx.bmz(StringDecoder.gsz("이펙트 필요"), transform.position, Quaternion.identity);
+                EffectPool.Spawn(StringDecoder.gsz("이펙트 필요"), transform.position, Quaternion.identity);
                 break;
             case QuestStatus.OverBroken:
-                hx.bmz(StringDecoder.gsz("이펙트 필요"), transform.position, Quaternion.identity);
+                EffectPool.Spawn(StringDecoder.gsz("이펙트 필요"), transform.position, Quaternion.identity);
                 WeaponController.PlayImpactSound((int) PhysicsLayer.WeaponHeadCollider,(int) PhysicsLayer.WeaponHeadCollider, 25);
                 break;
             case QuestStatus._End:

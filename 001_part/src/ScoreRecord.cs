@@ -51,7 +51,7 @@ public partial class ScoreRecord : SyncedEntity
     {
         Character parent = owner.agk;
         if (parent.pj()) return;
-        bool nearEnough = Vector2.Distance(parent.ow().wx.bounds.center, transform.position) <= Radius;
+        bool nearEnough = Vector2.Distance(parent.ow().bodyRenderer.bounds.center, transform.position) <= Radius;
         if (attackTimer <= 0 & nearEnough)
         {
             attackTimer = AttackCooldown;
@@ -61,7 +61,7 @@ public partial class ScoreRecord : SyncedEntity
                 vy = parent.oq()
             };
             SendEvent(hitAction);
-            parent.sq(HurtType.SilentHurt, AttackDamage, parent.ow().wx.transform.position, Vector2.up);
+            parent.sq(HurtType.SilentHurt, AttackDamage, parent.ow().bodyRenderer.transform.position, Vector2.up);
         }
         else
         {
@@ -73,7 +73,7 @@ public partial class ScoreRecord : SyncedEntity
     {
         Character target = owner;
         if (target.pj()) return;
-        bool isCloser = Vector2.Distance(target.ow().wx.bounds.center, transform.position) <= Radius;
+        bool isCloser = Vector2.Distance(target.ow().bodyRenderer.bounds.center, transform.position) <= Radius;
         if (healTimer <= 0 & isCloser)
         {
             healTimer = AttackCooldown;
@@ -171,7 +171,7 @@ public partial class ScoreRecord : SyncedEntity
             case ScoreTier.Attack:
                 Character p1 = MatchManager.GetFight(data.vy);
                 attackEffect.bse = transform;
-                attackEffect.bsf = p1.ow().wx.transform;
+                attackEffect.bsf = p1.ow().bodyRenderer.transform;
                 attackEffect.ckt(0.6f);
                 AudioController.bze("a_space_live");
                 break;
@@ -179,7 +179,7 @@ public partial class ScoreRecord : SyncedEntity
             case ScoreTier.Heal:
                 Character p2 = MatchManager.GetFight(data.vy);
                 healEffect.bse = transform;
-                healEffect.bsf = p2.ow().wx.transform;
+                healEffect.bsf = p2.ow().bodyRenderer.transform;
                 healEffect.ckt(0.6f);
                 AudioController.bze("a_space_live");
                 break;

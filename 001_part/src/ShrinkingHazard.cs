@@ -42,7 +42,7 @@ public class ShrinkingHazard : SyncedEntity
 
     private void Update()
     {
-        scale = Mathf.MoveTowards(scale, 1f, EffectCategory.blx() * 4.0f);
+        scale = Mathf.MoveTowards(scale, 1f, EffectCategory.GetDeltaTime() * 4.0f);
         AnimatedPart.localScale = Vector3.one * scale;
     }
 
@@ -65,7 +65,7 @@ public class ShrinkingHazard : SyncedEntity
     {
         hitbox.gameObject.SetActive(false);
         Particles.Stop(true);
-        fader.bnt(EffectCategory.ChannelKind.General, 0f, 0.5f, 0f, null);
+        fader.FadeAlpha(EffectCategory.ChannelKind.General, 0f, 0.5f, 0f, null);
         TweenHelper.bky(EffectCategory.ChannelKind.General, 1f, 0f, 0.5f, delegate(Single output)
         {
             UpdateMaterialColor(material, output);

@@ -30,7 +30,7 @@ public class SpikeController : MonoBehaviour
 
         float spikeKnockRadius = spikeRange * spikeRange;
         int frameCount = UnityEngine.Time.frameCount % packs.Length;
-        packs[frameCount].SpikeGroup.MarkSegmentsNear(targets, spikeKnockRadius);
+        packs[frameCount].SpikeGroup.HideSpikesNear(targets, spikeKnockRadius);
     }
 
     [ContextMenu("Refresh Spikes")]

@@ -39,7 +39,7 @@ public class SpinBladeAction : ActionBase4
             bladeSound.gameObject.AddComponent<StopSoundOnParentDisable>();
         }
 
-        character.Weapon.ColorTint().SetColor(GlowTint);
+        character.Weapon.ColorTint().SetTint(GlowTint);
     }
 
     protected override void OnDataChanged(ISerializable actionData)
@@ -77,7 +77,7 @@ public class SpinBladeAction : ActionBase4
                 IMover target = collider.attachedRigidbody.GetComponent<IMover>();
                 if (target != owner)
                 {
-                    ContinuousHurtAction.HurtData hurt = new ContinuousHurtAction.HurtData { SeedSource = HurtAmount };
+                    ContinuousHurtAction.HurtData hurt = new ContinuousHurtAction.HurtData { HurtAmount = HurtAmount };
                     target.ReceiveHit(HitType.Damage, DamageScale, hurt);
                     target.ReceiveHit(HitType.PoisonGreen, DamageScale, null);
                 }
@@ -99,6 +99,6 @@ public class SpinBladeAction : ActionBase4
             bladeSound.Stop();
         }
 
-        character.Weapon.ColorTint().SetColor(Vector4.one);
+        character.Weapon.ColorTint().SetTint(Vector4.one);
     }
 }

@@ -25,7 +25,7 @@ public class SpinScaleFade : MonoBehaviour
 	private void Update()
 	{
 		this.spinSpeed = Mathf.Lerp(this.MinSpin, this.MaxSpin, this.Progress);
-		this.spinTransform.Rotate(0f, 0f, this.spinSpeed * EffectCategory.blx());
+		this.spinTransform.Rotate(0f, 0f, this.spinSpeed * EffectCategory.GetDeltaTime());
 		this.glowColor = new Color(0f, 0f, 0f, this.Progress * 0.25f);
 		this.glowRenderer.color = this.glowColor;
 		if (this.Progress >= 0f && this.Progress < 1f)

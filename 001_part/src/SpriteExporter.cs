@@ -13,9 +13,9 @@ public class SpriteExporter : MonoBehaviour
 			CharacterAnimator componentInChildren = this.targets[i].GetComponentInChildren<CharacterAnimator>();
 			if (componentInChildren)
 			{
-				componentInChildren.bob(0);
+				componentInChildren.SetColorVariant(0);
 				this.imageExporter.dyq(this.targets[i].name + StringDecoder.gue("YzAucG5n"), this.imageExporter.buz, this.imageExporter.cyp);
-				componentInChildren.bob(1);
+				componentInChildren.SetColorVariant(1);
 				this.imageExporter.dyq(this.targets[i].name + StringDecoder.gue("YzEucG5n"), this.imageExporter.buz, this.imageExporter.cyp);
 			}
 			else

@@ -114,7 +114,7 @@ public class WorldState
                 si.Physics.HeadPosition = pawn.ags.transform.position;
             }
         }
-        Duration = EffectCategory.bls();
+        Duration = EffectCategory.GetRealTime();
 
         Tick = pj.dzh();
     }

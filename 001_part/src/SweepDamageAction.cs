@@ -62,7 +62,7 @@ public class SweepDamageAction : ActionBase4
         IMover target = collider.attachedRigidbody.GetComponent<IMover>();
         if (target != owner)
         {
-            ContinuousHurtAction.HurtData hurt = new ContinuousHurtAction.HurtData { SeedSource = HurtAmount };
+            ContinuousHurtAction.HurtData hurt = new ContinuousHurtAction.HurtData { HurtAmount = HurtAmount };
             target.ReceiveHit(HitType.Damage, 1f, hurt);
             target.ReceiveHit(HitType.Burning, 1f, null);
         }

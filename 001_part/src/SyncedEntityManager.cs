@@ -253,7 +253,7 @@ public class SyncedEntityManager
 	{
 		foreach (EntityRecord record in records)
 		{
-			if (record.Type == FightEventType.EntityEvent)
+			if (record.PayloadKind == FightEventType.EntityEvent)
 			{
 				EntityEventInfo info = (EntityEventInfo)record.Payload;
 				SyncedEntityManager manager = MatchManager.GetFight(record.EntityId).GetEntityManager();

@@ -154,7 +154,7 @@ public class WeaponController : MonoBehaviour
     public void SpawnHitEffect()
     {
         StopHitEffect();
-        vfxContinuousCollision = VfxController.PlayFromPool(StringDecoder.HitEffectPath(""), weaponCollider.bounds.center, ((Component)weaponCollider).transform.rotation, transform);
+        vfxContinuousCollision = EffectPool.SpawnAttached(StringDecoder.HitEffectPath(""), weaponCollider.bounds.center, ((Component)weaponCollider).transform.rotation, transform);
     }
     
     
@@ -200,7 +200,7 @@ public class WeaponController : MonoBehaviour
     public void SetTint(bool white)
     {
         Color color = white ? FightSettings.Instance.FightWhiteWeaponColor : FightSettings.Instance.FightBlackWeaponColor;
-        ((Component)weaponFrontRenderer).GetComponent<FadeableEffect>().SetWeaponColor(color);
+        ((Component)weaponFrontRenderer).GetComponent<FadeableEffect>().SetTint(color);
     }
 
 
@@ -275,7 +275,7 @@ public class WeaponController : MonoBehaviour
     {
         foreach (var sr in GetComponentsInChildren<ColorTinter>())
         {
-            sr.ApplyPreset(owner.GetVisuals().MySortingLayer);
+            sr.SetSortingLayer(owner.GetVisuals().MySortingLayer);
         }
     }
 
@@ -326,16 +326,16 @@ public class WeaponController : MonoBehaviour
         {
             if (cross >= BigHurtThreshold)
             {
-                VfxController.PlayFromPool(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
+                EffectPool.Spawn(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
             }
             else if (cross >= 1f)
             {
-                VfxController.PlayFromPool(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
+                EffectPool.Spawn(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
             }
         }
         else if (myLayer == (int)PhysicsLayer.WeaponGripCollider && cross >= 1f)
         {
-            VfxController.PlayFromPool(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
+            EffectPool.Spawn(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
         }
     }
 

@@ -173,7 +173,7 @@ public class ActionTests
 	public void J15_ContinuousHurtHurtsEveryTickUntilItEnds()
 	{
 		using Arena arena = new Arena();
-		Status(arena.Left, HitType.Damage, 0.5f, new ContinuousHurtAction.HurtData { SeedSource = 10 });
+		Status(arena.Left, HitType.Damage, 0.5f, new ContinuousHurtAction.HurtData { HurtAmount = 10 });
 		arena.Step(10);
 		Assert.Equal(10000 - 100, arena.Left.GetHealth());
 		arena.Step(30);
@@ -223,7 +223,7 @@ public class ActionTests
 		arena.Special(KeyCode.W);
 		List<ActorState> arrows = Launched<ActorState>(arena, 1);
 		Vector2 from = GameSession.GetInstance().GetViews().GetView(0).AssistSocket.position;
-		Vector2 aim = ((Vector2)arena.Right.GetVisuals().sprite.bounds.center - from).normalized;
+		Vector2 aim = ((Vector2)arena.Right.GetVisuals().bodyRenderer.bounds.center - from).normalized;
 		Assert.Equal(21f * aim.x, Assert.Single(arrows).GetComponent<Rigidbody2D>().velocity.x, 1);
 		Assert.Single(Launched(arena, 44, new HashSet<ActorState>(arrows)));
 		Assert.Equal(2, Launched(arena, 1, new HashSet<ActorState>(arrows)).Count);

@@ -85,7 +85,7 @@ public class ClientTests
 
 	private static void Kill(Character fighter)
 	{
-		fighter.ApplyStatus(HitType.Damage, 1f, new ContinuousHurtAction.HurtData { SeedSource = 20000 });
+		fighter.ApplyStatus(HitType.Damage, 1f, new ContinuousHurtAction.HurtData { HurtAmount = 20000 });
 	}
 
 	[Fact]

@@ -165,7 +165,7 @@ public class EntityTests
 		arena.Step(25);
 		Assert.Equal(CharacterStats.StatKind.Idle, thrown.State());
 		Assert.Equal(10000 - 2000, arena.Right.GetHealth());
-		thrown.Launch();
+		thrown.Recall();
 		arena.Step(120);
 		Assert.False(thrown);
 		Assert.Empty(arena.World.Errors);
@@ -185,7 +185,7 @@ public class EntityTests
 		Assert.All(parts, p => Assert.True(p.transform.position.y < 1f));
 		// the fallen head is the moments' focus, not the fighter's position
 		Assert.Equal(position, arena.Right.GetPosition());
-		Assert.Same(parts[1].CameraTarget.GetComponent<Renderer>(), arena.Right.ow().wy);
+		Assert.Same(parts[1].CameraTarget.GetComponent<Renderer>(), arena.Right.ow().headRenderer);
 		Assert.Empty(arena.World.Errors);
 	}
 

@@ -68,9 +68,9 @@ public class MomentTests
 		ActionRouter.BigHurtMoment(2, new HurtInfo { sendActionResult = 1000 });
 		Assert.False(controller.EffectRoot.activeSelf);
 		PlayerLoop.Frames(3);
-		Assert.False(fighter.ow().boe().bea);
+		Assert.False(fighter.ow().GetOverlay().visible);
 		PlayerLoop.Frames(40);
-		Assert.True(!controller.IsPlaying() && fighter.ow().boe().bea);
+		Assert.True(!controller.IsPlaying() && fighter.ow().GetOverlay().visible);
 		Assert.Empty(world.Errors);
 	}
 

@@ -44,8 +44,8 @@ public class SerializationTests
 		{
 			new ActorState.ActorStateData { Kind = ActorState.ActorPhase.OverFollowBody, Position = new Vector2(-12.3f, 4.5f), Direction = new Vector2(0.6f, -0.8f), TargetId = 2, Amount = -1 },
 			new ActorState.ProjectileInitState { PowerLevel = 0.73f, Velocity = new Vector2(30f, -2.25f) },
-			new CharacterStats.CharacterStatsData { Position = new Vector2(1f, 2f), Angle = 123.4f, Velocity = new Vector2(-5f, 9.9f), Acceleration = new Vector2(0.5f, 0f), Stat = CharacterStats.StatKind.Return },
-			new CharacterStats.CharacterEquipData { Kind = CharacterStats.EquipSlot.IdleStateHit, Item = 9, Offset = new Vector2(3f, -4f), Facing = new Vector2(0f, 1f) },
+			new CharacterStats.CharacterStatsData { Position = new Vector2(1f, 2f), Angle = 123.4f, Velocity = new Vector2(-5f, 9.9f), MeasuredVelocity = new Vector2(0.5f, 0f), FlightStage = CharacterStats.StatKind.Return },
+			new CharacterStats.CharacterEquipData { Kind = CharacterStats.EquipSlot.IdleStateHit, HitLayer = 9, HitPoint = new Vector2(3f, -4f), HitNormal = new Vector2(0f, 1f) },
 			new GroundEnemy.HitEvent { Kind = GroundEnemy.HitKind.Ground, Position = new Vector2(7f, -1f), Direction = new Vector2(-1f, 0f) },
 			new GroundEnemy.BodySnapshot { Position = new Vector2(0.1f, 0.2f), Angle = 350f, Velocity = new Vector2(1f, 1f), FacingLeft = true },
 			new Inventory.ItemSlotData { Slot = BodyPart.Head },
@@ -58,7 +58,7 @@ public class SerializationTests
 			new SpinningDamageAction.SpinData { spin = 0.26f },
 			new ToggleAction.ToggleData { toggled = true },
 			new PoisonCloudAction.CloudData { ticks = 1800 },
-			new ContinuousHurtAction.HurtData { SeedSource = -123456 },
+			new ContinuousHurtAction.HurtData { HurtAmount = -123456 },
 			new VelocityPushAction.KnockbackInfo { velocity = new Vector2(-8f, 12f) },
 			new CreatePropInfo { id = 4, instanceId = 77, prefabPath = "Prop/Tower", SenderId = 1, position = new Vector2(2f, 3f) },
 		};
