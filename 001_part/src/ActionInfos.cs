@@ -65,24 +65,24 @@ public struct WeaponContactInfo : ISerializable
 /// </summary>
 public struct HurtInfo : ISerializable
 {
-	public int sendActionResult;
+	public int amount;
 
 	public Vector2 normal;
 
-	public Vector2 foc;
+	public Vector2 point;
 
 	public void Read(pl stream)
 	{
-		this.sendActionResult = stream.ReadInt();
+		this.amount = stream.ReadInt();
 		this.normal = stream.ReadVector2();
-		this.foc = stream.ReadPosition();
+		this.point = stream.ReadPosition();
 	}
 
 	public void Write(pl stream)
 	{
-		stream.WriteInt(this.sendActionResult);
+		stream.WriteInt(this.amount);
 		stream.WriteVector2(this.normal);
-		stream.WritePosition(this.foc);
+		stream.WritePosition(this.point);
 	}
 
 	public int GetSize()
@@ -93,16 +93,16 @@ public struct HurtInfo : ISerializable
 
 public struct ActionResultInfo : ISerializable
 {
-	public int sendActionResult;
+	public int amount;
 
 	public void Read(pl stream)
 	{
-		this.sendActionResult = stream.ReadInt();
+		this.amount = stream.ReadInt();
 	}
 
 	public void Write(pl stream)
 	{
-		stream.WriteInt(this.sendActionResult);
+		stream.WriteInt(this.amount);
 	}
 
 	public int GetSize()
@@ -113,23 +113,23 @@ public struct ActionResultInfo : ISerializable
 
 public struct AddBuffInfo : ISerializable
 {
-	public HitType messageType;
+	public HitType kind;
 
-	public int id;
+	public int ticks;
 
 	public int SenderId;
 
 	public void Read(pl stream)
 	{
-		this.messageType = (HitType)stream.ReadInt();
-		this.id = stream.ReadInt();
+		this.kind = (HitType)stream.ReadInt();
+		this.ticks = stream.ReadInt();
 		this.SenderId = stream.ReadInt();
 	}
 
 	public void Write(pl stream)
 	{
-		stream.WriteInt((int)this.messageType);
-		stream.WriteInt(this.id);
+		stream.WriteInt((int)this.kind);
+		stream.WriteInt(this.ticks);
 		stream.WriteInt(this.SenderId);
 	}
 
@@ -141,16 +141,16 @@ public struct AddBuffInfo : ISerializable
 
 public struct RemoveBuffInfo : ISerializable
 {
-	public HitType messageType;
+	public HitType kind;
 
 	public void Read(pl stream)
 	{
-		this.messageType = (HitType)stream.ReadInt();
+		this.kind = (HitType)stream.ReadInt();
 	}
 
 	public void Write(pl stream)
 	{
-		stream.WriteInt((int)this.messageType);
+		stream.WriteInt((int)this.kind);
 	}
 
 	public int GetSize()

@@ -10,7 +10,7 @@ public partial class ActorState : SyncedEntity
             Position = pn.edp(stream);
             Direction = pn.edv(stream);
             TargetId = pn.een(stream);
-            Amount = pn.eee(stream);
+            EntityId = pn.eee(stream);
         }
 
         public void Write(pl stream)
@@ -19,13 +19,13 @@ public partial class ActorState : SyncedEntity
             pn.edo(stream, Position);
             pn.edu(stream, Direction);
             pn.eem(stream, TargetId);
-            pn.eed(stream, Amount);
+            pn.eed(stream, EntityId);
         }
 
         public int GetSize()
         {
             // Adds one term for each field, in the same order as Write.
-            return fw.bjf(0, 5) + fv.bhf() + fv.bhl() + fv.bid() + fv.bhu();
+            return BitCounter.IntBits(0, 5) + fv.bhf() + fv.bhl() + fv.bid() + fv.bhu();
         }
     }
 }

@@ -31,16 +31,6 @@ public partial class ActorState
         /// <summary>
         /// Session id of the entity the arrow sticks to, or -1.
         /// </summary>
-        public int Amount;
-
-        public ActorState.ActorPhase ul { get => Kind; set => Kind = value; }
-
-        public Vector2 uj { get => Position; set => Position = value; }
-
-        public Vector2 um { get => Direction; set => Direction = value; }
-
-        public int un { get => TargetId; set => TargetId = value; }
-
-        public int uo { get => Amount; set => Amount = value; }
+        public int EntityId;
     }
 }

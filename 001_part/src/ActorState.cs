@@ -15,8 +15,8 @@ public partial class ActorState : SyncedEntity
 		Collider2D collider2D = other;
 		if (collider2D.attachedRigidbody)
 		{
-			ActorState component = collider2D.attachedRigidbody.GetComponent<ActorState>();
-			if (component && component.owner != this.owner)
+			ActorState otherArrow = collider2D.attachedRigidbody.GetComponent<ActorState>();
+			if (otherArrow && otherArrow.owner != this.owner)
 			{
 				this.ReportBroken();
 				return;
@@ -89,32 +89,32 @@ public partial class ActorState : SyncedEntity
 		}
 		if (layer == (int)PhysicsLayer.GetChangeAndBuff)
 		{
-			IMover component = other.attachedRigidbody.GetComponent<IMover>();
-			int num = this.BaseDamage;
+			IMover target = other.attachedRigidbody.GetComponent<IMover>();
+			int damage = this.BaseDamage;
 			if (this.reducesDamage)
 			{
-				num /= 3;
+				damage /= 3;
 			}
-			if (component.sy() == this.owner.sy())
+			if (target.sy() == this.owner.sy())
 			{
-				num /= 2;
+				damage /= 2;
 			}
-			float t = pj.dyw(this.DamageScale, 0f, 1f, 0.5f, 1f);
-			num = (int)((float)num * t);
-			Vector2 targetPosition = component.GetPosition();
+			float damageFactor = pj.dyw(this.DamageScale, 0f, 1f, 0.5f, 1f);
+			damage = (int)((float)damage * damageFactor);
+			Vector2 targetPosition = target.GetPosition();
 			Vector2 direction = (Vector2)base.transform.position - targetPosition;
-			Debug.Log(StringDecoder.gsl("VHJ5SGl0LCBiYXNlIDogHisgc3BlZWREcm9wUmF0ZSA6IOIB"+"rQ==") + num + StringDecoder.gsl("2Q==") + this.DamageScale + StringDecoder.gsl("2Q==") + t);
-			component.sq(HurtType.SmallHurt, num, targetPosition + direction * 0.2f, direction);
+			Debug.Log(StringDecoder.gsl("VHJ5SGl0LCBiYXNlIDogHisgc3BlZWREcm9wUmF0ZSA6IOIB"+"rQ==") + damage + StringDecoder.gsl("2Q==") + this.DamageScale + StringDecoder.gsl("2Q==") + damageFactor);
+			target.sq(HurtType.SmallHurt, damage, targetPosition + direction * 0.2f, direction);
 			if (this.causesShock)
 			{
-				component.sz(gi.Shock, 0.5f, null);
+				target.sz(HitType.Shock, 0.5f, null);
 			}
-			Character character = component as Character;
-			SyncedEntity entity = component as SyncedEntity;
+			Character character = target as Character;
+			SyncedEntity entity = target as SyncedEntity;
 			if (character)
 			{
-				de hitPart = character.sr(this.hitbox.transform.position);
-				this.ReportHit(character.oq(), -1, hitPart);
+				BodyPart hitPart = character.GetHitPart(this.hitbox.transform.position);
+				this.ReportHit(character.GetId(), -1, hitPart);
 				return;
 			}
 			if (entity)
@@ -126,15 +126,15 @@ public partial class ActorState : SyncedEntity
 		}
 		else if (layer == (int)PhysicsLayer.Prop0)
 		{
-			SyncedEntity component2 = other.attachedRigidbody.GetComponent<SyncedEntity>();
-			this.ReportHit(component2.GetOwner().oq(), component2.GetSessionId(), de.Body);
+			SyncedEntity hitEntity = other.attachedRigidbody.GetComponent<SyncedEntity>();
+			this.ReportHit(hitEntity.GetOwner().GetId(), hitEntity.GetSessionId(), BodyPart.Body);
 		}
 		else if (layer == (int)PhysicsLayer.WeaponGripCollider)
 		{
-			WeaponController component3 = other.attachedRigidbody.GetComponent<WeaponController>();
-			if (component3)
+			WeaponController hitWeapon = other.attachedRigidbody.GetComponent<WeaponController>();
+			if (hitWeapon)
 			{
-				this.ReportWeaponGripHit(component3.owner.oq(), -1);
+				this.ReportWeaponGripHit(hitWeapon.owner.GetId(), -1);
 			}
 			else
 			{
@@ -155,18 +155,18 @@ public partial class ActorState : SyncedEntity
 		}
 	}
 
-	private void ReportHit(int targetId, int entityId, de part)
+	private void ReportHit(int targetId, int entityId, BodyPart part)
 	{
 		if (this.isDone)
 		{
 			return;
 		}
 		ActorState.ActorStateData data = default(ActorState.ActorStateData);
-		data.ul = ((part == de.Body) ? ActorState.ActorPhase.OverFollowBody : ActorState.ActorPhase.OverFollowHead);
-		data.uj = base.transform.position;
-		data.um = base.transform.right;
-		data.un = targetId;
-		data.uo = entityId;
+		data.Kind = ((part == BodyPart.Body) ? ActorState.ActorPhase.OverFollowBody : ActorState.ActorPhase.OverFollowHead);
+		data.Position = base.transform.position;
+		data.Direction = base.transform.right;
+		data.TargetId = targetId;
+		data.EntityId = entityId;
 		this.SendEvent(data);
 		this.Disable();
 	}
@@ -178,11 +178,11 @@ public partial class ActorState : SyncedEntity
 			return;
 		}
 		ActorState.ActorStateData data = default(ActorState.ActorStateData);
-		data.ul = ActorState.ActorPhase.OverFollowWeaponGrip;
-		data.uj = base.transform.position;
-		data.um = base.transform.right;
-		data.un = targetId;
-		data.uo = entityId;
+		data.Kind = ActorState.ActorPhase.OverFollowWeaponGrip;
+		data.Position = base.transform.position;
+		data.Direction = base.transform.right;
+		data.TargetId = targetId;
+		data.EntityId = entityId;
 		this.SendEvent(data);
 		this.Disable();
 	}
@@ -194,10 +194,10 @@ public partial class ActorState : SyncedEntity
 			return;
 		}
 		ActorState.ActorStateData data = default(ActorState.ActorStateData);
-		data.ul = ActorState.ActorPhase.OverBroken;
-		data.uj = base.transform.position;
-		data.um = base.transform.right;
-		data.un = -1;
+		data.Kind = ActorState.ActorPhase.OverBroken;
+		data.Position = base.transform.position;
+		data.Direction = base.transform.right;
+		data.TargetId = -1;
 		this.SendEvent(data);
 		this.Disable();
 	}
@@ -209,10 +209,10 @@ public partial class ActorState : SyncedEntity
 			return;
 		}
 		ActorState.ActorStateData data = default(ActorState.ActorStateData);
-		data.ul = ActorState.ActorPhase.OverStay;
-		data.uj = base.transform.position;
-		data.um = base.transform.right;
-		data.un = -1;
+		data.Kind = ActorState.ActorPhase.OverStay;
+		data.Position = base.transform.position;
+		data.Direction = base.transform.right;
+		data.TargetId = -1;
 		this.SendEvent(data);
 		this.Disable();
 	}
@@ -225,35 +225,35 @@ public partial class ActorState : SyncedEntity
 
 	public override void ApplyResult(ISerializable result)
 	{
-		string name = this.reducesDamage ? StringDecoder.gsm("") : StringDecoder.gsm("MHR0YWNoQXJyb3c=");
-		string name2 = this.reducesDamage ? StringDecoder.gsm("") : StringDecoder.gsm("M3Jva2VuQXJyb3c=");
+		string attachEffectName = this.reducesDamage ? StringDecoder.gsm("") : StringDecoder.gsm("MHR0YWNoQXJyb3c=");
+		string brokenEffectName = this.reducesDamage ? StringDecoder.gsm("") : StringDecoder.gsm("M3Jva2VuQXJyb3c=");
 		ActorState.ActorStateData data = (ActorState.ActorStateData)result;
-		switch (data.ul)
+		switch (data.Kind)
 		{
 		case ActorState.ActorPhase.OverStay:
-			EffectPool.Spawn(name, data.uj, pj.dze(data.um));
+			EffectPool.Spawn(attachEffectName, data.Position, pj.dze(data.Direction));
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.Ground, this.body.velocity.magnitude);
 			break;
 		case ActorState.ActorPhase.OverFollowHead:
 		{
-			Character target = MatchManager.GetFight(data.un);
-			EffectPool.SpawnAttached(name, data.uj, pj.dze(data.um), target.agr);
+			Character target = MatchManager.GetFight(data.TargetId);
+			EffectPool.SpawnAttached(attachEffectName, data.Position, pj.dze(data.Direction), target.HeadPart);
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.GetChangeAndBuff, this.body.velocity.magnitude);
 			break;
 		}
 		case ActorState.ActorPhase.OverFollowBody:
 		{
-			Character target2 = MatchManager.GetFight(data.un);
-			if (data.uo == -1)
+			Character target = MatchManager.GetFight(data.TargetId);
+			if (data.EntityId == -1)
 			{
-				EffectPool.SpawnAttached(name, data.uj, pj.dze(data.um), target2.ags);
+				EffectPool.SpawnAttached(attachEffectName, data.Position, pj.dze(data.Direction), target.TorsoPart);
 			}
 			else
 			{
 				SyncedEntity entity;
-				if (target2.pb().vm().TryGetValue(data.uo, out entity))
+				if (target.GetEntityManager().vm().TryGetValue(data.EntityId, out entity))
 				{
-					EffectPool.SpawnAttached(name, data.uj, pj.dze(data.um), entity.transform);
+					EffectPool.SpawnAttached(attachEffectName, data.Position, pj.dze(data.Direction), entity.transform);
 				}
 			}
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.GetChangeAndBuff, this.body.velocity.magnitude);
@@ -261,13 +261,13 @@ public partial class ActorState : SyncedEntity
 		}
 		case ActorState.ActorPhase.OverFollowWeaponGrip:
 		{
-			Character target3 = MatchManager.GetFight(data.un);
-			EffectPool.SpawnAttached(name, data.uj, pj.dze(data.um), target3.Weapon.transform);
+			Character target = MatchManager.GetFight(data.TargetId);
+			EffectPool.SpawnAttached(attachEffectName, data.Position, pj.dze(data.Direction), target.Weapon.transform);
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.WeaponGripCollider, this.body.velocity.magnitude);
 			break;
 		}
 		case ActorState.ActorPhase.OverBroken:
-			EffectPool.Spawn(name2, data.uj, pj.dze(data.um));
+			EffectPool.Spawn(brokenEffectName, data.Position, pj.dze(data.Direction));
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.WeaponHeadCollider, this.body.velocity.magnitude);
 			break;
 		default:
@@ -319,9 +319,9 @@ public partial class ActorState : SyncedEntity
 
 		public int GetSize()
 		{
-			int num = fw.bji(0f, 1f, 0.1f) + fv.bgw();
-			Debug.Log(StringDecoder.gsk("+HJyb3cgZGF0YSA6IA==") + num);
-			return fw.bji(0f, 1f, 0.1f) + fv.bgw();
+			int size = BitCounter.FloatBits(0f, 1f, 0.1f) + fv.bgw();
+			Debug.Log(StringDecoder.gsk("+HJyb3cgZGF0YSA6IA==") + size);
+			return BitCounter.FloatBits(0f, 1f, 0.1f) + fv.bgw();
 		}
 
 		public float PowerLevel;

@@ -29,10 +29,6 @@ public static class AudioController
 		return sound;
 	}
 
-	public static void bze(string name) => AudioController.Play(name);
-
-	public static void bzf(string name, float volume) => AudioController.Play(name, volume);
-
 	public static void PlayOnVoice(string name, float volume, float a, float b) => AudioController.Play(name, volume);
 
 	public static BaseComponentJn PlayGuardedSound(string name) => AudioController.Play(name);

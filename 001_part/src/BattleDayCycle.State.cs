@@ -7,7 +7,7 @@ public partial class BattleDayCycle
     /// Disabled until StartBattle and after a player lost; Day counts 1800 ticks, FadeInNight 120,
     /// PubgDown lasts until the falling attack hits, FadeInDay 120.
     /// </summary>
-    public enum a
+    public enum DayPhase
     {
         Disable,
         Day,
@@ -16,9 +16,5 @@ public partial class BattleDayCycle
         FadeInDay
     }
 
-    private BattleDayCycle.a zx;
-
-    public void bck(hc snapshot) => this.ApplySnapshot(snapshot);
-
-    public void bcm() => this.Tick();
+    private BattleDayCycle.DayPhase phase;
 }

@@ -3,8 +3,8 @@ using UnityEngine;
 
 public partial class BattleDayCycle : MonoBehaviour
 {
-    public BattleDayCycle.a GetState() {
-        return this.zx;
+    public BattleDayCycle.DayPhase GetState() {
+        return this.phase;
     }
 
     private void Update()
@@ -15,7 +15,7 @@ public partial class BattleDayCycle : MonoBehaviour
     public void ApplySnapshot(hc snapshot)
     {
         this.phaseTimer = snapshot.bbf;
-        this.zx = snapshot.d;
+        this.phase = snapshot.d;
     }
 
     private Vector2 MoveTowardsTarget(Vector2 from, Vector2 to)
@@ -40,68 +40,68 @@ public partial class BattleDayCycle : MonoBehaviour
 
     private void UpdateBounds()
     {
-        Character fighter;
-        Character fighter2;
-        MatchManager.GetActiveFights(out fighter, out fighter2);
-        if (fighter && fighter2)
+        Character left;
+        Character right;
+        MatchManager.GetActiveFights(out left, out right);
+        if (left && right)
         {
-            this.worldBounds.Update(fighter.transform.position, fighter2.transform.position, fighter.sw().x, fighter2.sw().x);
+            this.worldBounds.Update(left.transform.position, right.transform.position, left.Velocity().x, right.Velocity().x);
         }
         else
         {
-            im.BattleViewPack battleViewPack = GameSession.bpz().bpy().bqp(true);
-            im.BattleViewPack battleViewPack2 = GameSession.bpz().bpy().bqp(false);
-            this.worldBounds.Update(battleViewPack.SpawnSocket.position, battleViewPack2.SpawnSocket.position, 0f, 0f);
+            BattleViews.BattleViewPack leftView = GameSession.bpz().bpy().GetView(true);
+            BattleViews.BattleViewPack rightView = GameSession.bpz().bpy().GetView(false);
+            this.worldBounds.Update(leftView.SpawnSocket.position, rightView.SpawnSocket.position, 0f, 0f);
         }
     }
 
     private void StepPhase()
     {
-        bool flag = GameSession.bps().ev();
-        bool flag2 = GameSession.bpt().ev();
-        if ((flag || flag2) && this.zx != BattleDayCycle.a.Disable)
+        bool leftLost = GameSession.bps().ev();
+        bool rightLost = GameSession.bpt().ev();
+        if ((leftLost || rightLost) && this.phase != BattleDayCycle.DayPhase.Disable)
         {
             this.phaseTimer = 0;
             InputDispatcher.ju(hb.FadeInDay, 0);
-            this.zx = BattleDayCycle.a.Disable;
+            this.phase = BattleDayCycle.DayPhase.Disable;
         }
-        switch (this.zx)
+        switch (this.phase)
         {
-            case BattleDayCycle.a.Disable:
+            case BattleDayCycle.DayPhase.Disable:
                 this.phaseTimer = 0;
                 break;
-            case BattleDayCycle.a.Day:
+            case BattleDayCycle.DayPhase.Day:
                 this.phaseTimer++;
                 if (this.phaseTimer == 1800)
                 {
                     this.phaseTimer = 0;
                     InputDispatcher.ju(hb.FadeInNight, 0);
-                    this.zx = BattleDayCycle.a.FadeInNight;
+                    this.phase = BattleDayCycle.DayPhase.FadeInNight;
                 }
                 break;
-            case BattleDayCycle.a.FadeInNight:
+            case BattleDayCycle.DayPhase.FadeInNight:
                 this.phaseTimer++;
                 if (this.phaseTimer == 120)
                 {
                     this.phaseTimer = 0;
                     InputDispatcher.ju(hb.PubgDown, 0);
-                    this.zx = BattleDayCycle.a.PubgDown;
+                    this.phase = BattleDayCycle.DayPhase.PubgDown;
                 }
                 break;
-            case BattleDayCycle.a.PubgDown:
+            case BattleDayCycle.DayPhase.PubgDown:
                 {
                     this.phaseTimer++;
-                    Vector3 b = new Vector3(0f, this.spawnHeight - this.fallSpeed * (float)this.phaseTimer / 60f, 0f) - Vector3.up * this.attackRadius;
+                    Vector3 attackCenter = new Vector3(0f, this.spawnHeight - this.fallSpeed * (float)this.phaseTimer / 60f, 0f) - Vector3.up * this.attackRadius;
                     Character target = null;
-                    Vector2 b2 = b;
-                    Vector2 a = this.leftTarget.transform.position;
-                    Vector2 a2 = this.rightTarget.transform.position;
-                    Vector2 vector = a - b2;
-                    Vector2 vector2 = a2 - b2;
-                    float magnitude = vector.magnitude;
-                    if (vector2.magnitude <= this.attackRadius)
+                    Vector2 attackCenter2D = attackCenter;
+                    Vector2 leftPosition = this.leftTarget.transform.position;
+                    Vector2 rightPosition = this.rightTarget.transform.position;
+                    Vector2 leftOffset = leftPosition - attackCenter2D;
+                    Vector2 rightOffset = rightPosition - attackCenter2D;
+                    float leftDistance = leftOffset.magnitude;
+                    if (rightOffset.magnitude <= this.attackRadius)
                     {
-                        if (magnitude <= this.attackRadius)
+                        if (leftDistance <= this.attackRadius)
                         {
                             break;
                         }
@@ -114,20 +114,20 @@ public partial class BattleDayCycle : MonoBehaviour
                     if (target)
                     {
                         this.phaseTimer = 0;
-                        InputDispatcher.ju(hb.Attack, target.oq());
+                        InputDispatcher.ju(hb.Attack, target.GetId());
                         InputDispatcher.ju(hb.FadeInDay, 0);
-                        target.sq(HurtType.OtherBigHurt, (int)((float)target.oy().rl * DamageRatio), target.ow().bodyRenderer.transform.position, Vector2.up);
-                        this.zx = BattleDayCycle.a.FadeInDay;
+                        target.sq(HurtType.OtherBigHurt, (int)((float)target.GetStats().MaxHealth * DamageRatio), target.GetVisuals().bodyRenderer.transform.position, Vector2.up);
+                        this.phase = BattleDayCycle.DayPhase.FadeInDay;
                     }
                     break;
                 }
-            case BattleDayCycle.a.FadeInDay:
+            case BattleDayCycle.DayPhase.FadeInDay:
                 this.phaseTimer++;
                 if (this.phaseTimer == 120)
                 {
                     this.phaseTimer = 0;
                     InputDispatcher.ju(hb.ToDay, 0);
-                    this.zx = BattleDayCycle.a.Day;
+                    this.phase = BattleDayCycle.DayPhase.Day;
                 }
                 break;
             default:
@@ -137,26 +137,26 @@ public partial class BattleDayCycle : MonoBehaviour
 
     private void UpdateVisuals()
     {
-        switch (this.zx)
+        switch (this.phase)
         {
-            case BattleDayCycle.a.Disable:
-                this.lightingController.Fill = 0f;
+            case BattleDayCycle.DayPhase.Disable:
+                this.lightingBar.Fill = 0f;
                 break;
-            case BattleDayCycle.a.Day:
-                this.lightingController.Fill = 1f * (float)this.phaseTimer / 1800f;
+            case BattleDayCycle.DayPhase.Day:
+                this.lightingBar.Fill = 1f * (float)this.phaseTimer / 1800f;
                 break;
-            case BattleDayCycle.a.FadeInNight:
-                this.lightingController.Fill = 1f;
+            case BattleDayCycle.DayPhase.FadeInNight:
+                this.lightingBar.Fill = 1f;
                 break;
-            case BattleDayCycle.a.PubgDown:
+            case BattleDayCycle.DayPhase.PubgDown:
                 {
                     Vector3 position = new Vector3(0f, this.spawnHeight - this.fallSpeed * (float)this.phaseTimer / 60f, 0f);
                     this.effectsInstance.transform.position = position;
-                    this.lightingController.Fill = 1f;
+                    this.lightingBar.Fill = 1f;
                     break;
                 }
-            case BattleDayCycle.a.FadeInDay:
-                this.lightingController.Fill = 0f;
+            case BattleDayCycle.DayPhase.FadeInDay:
+                this.lightingBar.Fill = 0f;
                 break;
             default:
                 throw new ArgumentOutOfRangeException();
@@ -173,38 +173,38 @@ public partial class BattleDayCycle : MonoBehaviour
     public void StartBattle()
     {
         base.gameObject.SetActive(true);
-        im.BattleViewPack battleViewPack = GameSession.bpz().bpy().bqp(true);
-        im.BattleViewPack battleViewPack2 = GameSession.bpz().bpy().bqp(false);
-        this.worldBounds.SnapToTarget(battleViewPack.SpawnSocket.position, battleViewPack2.SpawnSocket.position);
+        BattleViews.BattleViewPack leftView = GameSession.bpz().bpy().GetView(true);
+        BattleViews.BattleViewPack rightView = GameSession.bpz().bpy().GetView(false);
+        this.worldBounds.SnapToTarget(leftView.SpawnSocket.position, rightView.SpawnSocket.position);
         this.UpdateAnchor();
         this.UpdateHudPositions();
         this.phaseTimer = 0;
-        this.lightingController.Fill = 0f;
-        this.zx = BattleDayCycle.a.Day;
+        this.lightingBar.Fill = 0f;
+        this.phase = BattleDayCycle.DayPhase.Day;
         this.chargeEffectRoot.gameObject.SetActive(false);
         this.Charging.Stop(true);
     }
 
     private void UpdateAnchor()
     {
-        Vector2 a = this.worldBounds.GetCurrentCenter();
-        Vector2 vector = this.worldBounds.GetCurrentSize();
-        Vector2 a2 = a + vector.y * this.anchorOffsetY * Vector2.up;
-        base.transform.position = a2;
-        CameraController.Current().Follow(a, vector);
+        Vector2 center = this.worldBounds.GetCurrentCenter();
+        Vector2 size = this.worldBounds.GetCurrentSize();
+        Vector2 anchorPosition = center + size.y * this.anchorOffsetY * Vector2.up;
+        base.transform.position = anchorPosition;
+        CameraController.Current().Follow(center, size);
     }
 
     private void UpdateHudPositions()
     {
-        im.BattleViewPack battleViewPack = GameSession.bpz().bpy().bqp(true);
-        im.BattleViewPack battleViewPack2 = GameSession.bpz().bpy().bqp(false);
-        Transform upperHudGroup = battleViewPack.UpperHudGroup;
-        Transform upperHudGroup2 = battleViewPack2.UpperHudGroup;
-        float num = this.worldBounds.GetCurrentCenter().x - this.worldBounds.GetCurrentSize().x / 2f;
-        float num2 = this.worldBounds.GetCurrentCenter().x + this.worldBounds.GetCurrentSize().x / 2f;
+        BattleViews.BattleViewPack leftView = GameSession.bpz().bpy().GetView(true);
+        BattleViews.BattleViewPack rightView = GameSession.bpz().bpy().GetView(false);
+        Transform leftHudGroup = leftView.UpperHudGroup;
+        Transform rightHudGroup = rightView.UpperHudGroup;
+        float leftEdge = this.worldBounds.GetCurrentCenter().x - this.worldBounds.GetCurrentSize().x / 2f;
+        float rightEdge = this.worldBounds.GetCurrentCenter().x + this.worldBounds.GetCurrentSize().x / 2f;
         float y = base.transform.position.y;
-        upperHudGroup.position = new Vector2(num, y) + this.hudInset * this.worldBounds.GetCurrentSize().x * Vector2.right;
-        upperHudGroup2.position = new Vector2(num2, y) - this.hudInset * this.worldBounds.GetCurrentSize().x * Vector2.right;
+        leftHudGroup.position = new Vector2(leftEdge, y) + this.hudInset * this.worldBounds.GetCurrentSize().x * Vector2.right;
+        rightHudGroup.position = new Vector2(rightEdge, y) - this.hudInset * this.worldBounds.GetCurrentSize().x * Vector2.right;
     }
 
     public void BeginCharge()
@@ -224,8 +224,8 @@ public partial class BattleDayCycle : MonoBehaviour
     {
         this.ChargeOver.Play(true);
         this.Charging.Stop(true);
-        this.cameraFollow.bsf = target.ow().bodyRenderer.transform;
-        this.cameraFollow.ckt(1f);
+        this.beam.bsf = target.GetVisuals().bodyRenderer.transform;
+        this.beam.ckt(1f);
         this.ChargeOver.Play(true);
     }
 
@@ -250,7 +250,7 @@ public partial class BattleDayCycle : MonoBehaviour
 
     private void OnDrawGizmos()
     {
-        if (this.effectsInstance && this.zx == BattleDayCycle.a.PubgDown)
+        if (this.effectsInstance && this.phase == BattleDayCycle.DayPhase.PubgDown)
         {
             Gizmos.DrawWireSphere(new Vector3(0f, this.spawnHeight - this.fallSpeed * (float)this.phaseTimer / 60f, 0f) - Vector3.up * this.attackRadius, this.attackRadius);
         }
@@ -280,7 +280,7 @@ public partial class BattleDayCycle : MonoBehaviour
 
     public Character rightTarget;
 
-    public ScalableBar lightingController;
+    public ScalableBar lightingBar;
 
     public Transform chargeEffectRoot;
 
@@ -290,7 +290,7 @@ public partial class BattleDayCycle : MonoBehaviour
 
     public ParticleSystem ChargeOver;
 
-    public BeamEffect cameraFollow;
+    public BeamEffect beam;
 
     private const float DamageRatio = 0.15f;
 

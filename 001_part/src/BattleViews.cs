@@ -5,7 +5,7 @@ using UnityEngine;
 /// The battle view sockets of both sides: where fighters spawn, where the upper HUD group sits and
 /// where assists (arrows, blasts) come from. Cinematic moments hide and show it (bqq).
 /// </summary>
-public class im : MonoBehaviour
+public class BattleViews : MonoBehaviour
 {
 	[Serializable]
 	public class BattleViewPack
@@ -26,14 +26,14 @@ public class im : MonoBehaviour
 	/// <summary>
 	/// Builds the views with their sockets: spawns at x = ∓spawnDistance, assists above them.
 	/// </summary>
-	public static im Create(float spawnDistance, float assistHeight)
+	public static BattleViews Create(float spawnDistance, float assistHeight)
 	{
 		GameObject root = new GameObject("BattleViews");
-		im views = root.AddComponent<im>();
+		BattleViews views = root.AddComponent<BattleViews>();
 		views.HudRoot = new GameObject("BattleHud");
 		views.HudRoot.transform.SetParent(root.transform, false);
-		views.Left = im.CreatePack(root.transform, views.HudRoot.transform, "Left", -spawnDistance, assistHeight);
-		views.Right = im.CreatePack(root.transform, views.HudRoot.transform, "Right", spawnDistance, assistHeight);
+		views.Left = BattleViews.CreatePack(root.transform, views.HudRoot.transform, "Left", -spawnDistance, assistHeight);
+		views.Right = BattleViews.CreatePack(root.transform, views.HudRoot.transform, "Right", spawnDistance, assistHeight);
 		return views;
 	}
 
@@ -56,8 +56,6 @@ public class im : MonoBehaviour
 		return isLeft ? this.Left : this.Right;
 	}
 
-	public BattleViewPack bqp(bool isLeft) => this.GetView(isLeft);
-
 	/// <summary>
 	/// View of a player side: 0 = left, 1 = right.
 	/// </summary>
@@ -69,7 +67,7 @@ public class im : MonoBehaviour
 	/// <summary>
 	/// Shows or hides the battle HUD (hidden during cinematic moments).
 	/// </summary>
-	public void bqq(bool visible)
+	public void SetHudVisible(bool visible)
 	{
 		this.HudRoot.SetActive(visible);
 	}

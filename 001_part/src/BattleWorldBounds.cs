@@ -4,80 +4,80 @@ using UnityEngine;
 [Serializable]
 public class BattleWorldBounds
 {
-    public void SnapToTarget(Vector2 a, Vector2 b)
+    public void SnapToTarget(Vector2 position1, Vector2 position2)
     {
-        this.CalculateTarget(a, b, 0f, 0f);
+        this.CalculateTarget(position1, position2, 0f, 0f);
         this._currentSize = this._targetSize;
         this._currentCenter = this._targetCenter;
     }
 
-    public void Update(Vector2 a, Vector2 b, float horizontalSpeed1, float horizontalSpeed2)
+    public void Update(Vector2 position1, Vector2 position2, float horizontalSpeed1, float horizontalSpeed2)
     {
-        this.CalculateTarget(a, b, horizontalSpeed1, horizontalSpeed2);
-        float d = 2f;
-        this._currentSize = Vector2.Lerp(this._currentSize, this._targetSize, d * EffectCategory.GetFixedDeltaTime());
-        float d2 = 2f;
-        this._currentCenter = Vector2.Lerp(this._currentCenter, this._targetCenter, d2 * EffectCategory.GetFixedDeltaTime());
+        this.CalculateTarget(position1, position2, horizontalSpeed1, horizontalSpeed2);
+        float sizeLerpSpeed = 2f;
+        this._currentSize = Vector2.Lerp(this._currentSize, this._targetSize, sizeLerpSpeed * EffectCategory.GetFixedDeltaTime());
+        float centerLerpSpeed = 2f;
+        this._currentCenter = Vector2.Lerp(this._currentCenter, this._targetCenter, centerLerpSpeed * EffectCategory.GetFixedDeltaTime());
     }
 
-    private void CalculateTarget(Vector2 a, Vector2 b, float horizontalSpeed1, float horizontalSpeed2)
+    private void CalculateTarget(Vector2 position1, Vector2 position2, float horizontalSpeed1, float horizontalSpeed2)
     {
-        float num;
-        float x2;
-        if (a.x > b.x)
+        float leftEdge;
+        float leftSpeed;
+        if (position1.x > position2.x)
         {
-            num = b.x;
-            x2 = horizontalSpeed2;
+            leftEdge = position2.x;
+            leftSpeed = horizontalSpeed2;
         }
         else
         {
-            num = a.x;
-            x2 = horizontalSpeed1;
+            leftEdge = position1.x;
+            leftSpeed = horizontalSpeed1;
         }
-        float num2 = Mathf.Abs(x2);
-        float num3 = Mathf.Sign(x2);
-        num -= this.HorizontalExtra;
-        Debug.DrawLine(new Vector3(num, 5f), new Vector3(num, -5f), Color.blue);
-        num += num3 * pj.dyw(num2, 0f, 5f, 0f, this.HorizontalSpeedModify);
-        Debug.DrawLine(new Vector3(num, 5f), new Vector3(num, -5f), Color.cyan);
-        if (num < this.LeftBoundary)
+        float leftSpeedAbs = Mathf.Abs(leftSpeed);
+        float leftSpeedSign = Mathf.Sign(leftSpeed);
+        leftEdge -= this.HorizontalExtra;
+        Debug.DrawLine(new Vector3(leftEdge, 5f), new Vector3(leftEdge, -5f), Color.blue);
+        leftEdge += leftSpeedSign * pj.dyw(leftSpeedAbs, 0f, 5f, 0f, this.HorizontalSpeedModify);
+        Debug.DrawLine(new Vector3(leftEdge, 5f), new Vector3(leftEdge, -5f), Color.cyan);
+        if (leftEdge < this.LeftBoundary)
         {
-            num = this.LeftBoundary;
+            leftEdge = this.LeftBoundary;
         }
-        float num4;
-        float x3;
-        if (a.x > b.x)
+        float rightEdge;
+        float rightSpeed;
+        if (position1.x > position2.x)
         {
-            num4 = a.x;
-            x3 = horizontalSpeed1;
+            rightEdge = position1.x;
+            rightSpeed = horizontalSpeed1;
         }
         else
         {
-            num4 = b.x;
-            x3 = horizontalSpeed2;
+            rightEdge = position2.x;
+            rightSpeed = horizontalSpeed2;
         }
-        float num5 = Mathf.Abs(x3);
-        float num6 = Mathf.Sign(x3);
-        num4 += this.HorizontalExtra;
-        Debug.DrawLine(new Vector3(num4, 5f), new Vector3(num4, -5f), Color.blue);
-        num4 += num6 * pj.dyw(num5, 0f, 5f, 0f, this.HorizontalSpeedModify);
-        Debug.DrawLine(new Vector3(num4, 5f), new Vector3(num4, -5f), Color.cyan);
-        if (num4 > this.RightBoundary)
+        float rightSpeedAbs = Mathf.Abs(rightSpeed);
+        float rightSpeedSign = Mathf.Sign(rightSpeed);
+        rightEdge += this.HorizontalExtra;
+        Debug.DrawLine(new Vector3(rightEdge, 5f), new Vector3(rightEdge, -5f), Color.blue);
+        rightEdge += rightSpeedSign * pj.dyw(rightSpeedAbs, 0f, 5f, 0f, this.HorizontalSpeedModify);
+        Debug.DrawLine(new Vector3(rightEdge, 5f), new Vector3(rightEdge, -5f), Color.cyan);
+        if (rightEdge > this.RightBoundary)
         {
-            num4 = this.RightBoundary;
+            rightEdge = this.RightBoundary;
         }
-        float b2 = pj.dyw(Mathf.Abs(a.x - b.x), 0f, 25f, this.MinSizeXModify, 0f);
-        float a2 = Mathf.Abs(num4 - num);
-        this._targetSize.x = Mathf.Clamp(a2, this.MinSizeX - b2, this.MaxSizeX);
-        float num7 = this._targetSize.x / 2f;
-        this._targetCenter.x = Mathf.Lerp(num, num4, 0.5f);
-        if (this._targetCenter.x < this.LeftBoundary + num7)
+        float minSizeReduction = pj.dyw(Mathf.Abs(position1.x - position2.x), 0f, 25f, this.MinSizeXModify, 0f);
+        float width = Mathf.Abs(rightEdge - leftEdge);
+        this._targetSize.x = Mathf.Clamp(width, this.MinSizeX - minSizeReduction, this.MaxSizeX);
+        float halfWidth = this._targetSize.x / 2f;
+        this._targetCenter.x = Mathf.Lerp(leftEdge, rightEdge, 0.5f);
+        if (this._targetCenter.x < this.LeftBoundary + halfWidth)
         {
-            this._targetCenter.x = this.LeftBoundary + num7;
+            this._targetCenter.x = this.LeftBoundary + halfWidth;
         }
-        if (this._targetCenter.x > this.RightBoundary - num7)
+        if (this._targetCenter.x > this.RightBoundary - halfWidth)
         {
-            this._targetCenter.x = this.RightBoundary - num7;
+            this._targetCenter.x = this.RightBoundary - halfWidth;
         }
         this._targetSize.y = this._targetSize.x * 9f / 16f;
         this._targetCenter.y = pj.dyw(this._targetSize.x, this.MinSizeX, this.MaxSizeX, this.DefaultY - this.VerticalModify, this.DefaultY);
@@ -86,26 +86,26 @@ public class BattleWorldBounds
     public Vector2 GetCurrentSize() {
         return this._currentSize;
     }
-    public void SetCurrentSize(Vector2 a) {
-        this._currentSize = a;
+    public void SetCurrentSize(Vector2 value) {
+        this._currentSize = value;
     }
     public Vector2 GetCurrentCenter() {
         return this._currentCenter;
     }
-    public void SetCurrentCenter(Vector2 a) {
-        this._currentCenter = a;
+    public void SetCurrentCenter(Vector2 value) {
+        this._currentCenter = value;
     }
     public Vector2 GetTargetSize() {
         return this._targetSize;
     }
-    public void SetTargetSize(Vector2 a) {
-        this._targetSize = a;
+    public void SetTargetSize(Vector2 value) {
+        this._targetSize = value;
     }
     public Vector2 GetTargetCenter() {
         return this._targetCenter;
     }
-    public void SetTargetCenter(Vector2 a) {
-        this._targetCenter = a;
+    public void SetTargetCenter(Vector2 value) {
+        this._targetCenter = value;
     }
     
     public float MaxSizeX = 28f;

@@ -24,7 +24,7 @@ public class BehaviorController : MonoBehaviour
 	/// <summary>
 	/// Strength of the moment, 0..1 (BigHurtCameraEnter lerps with it).
 	/// </summary>
-	public float Duration;
+	public float Strength;
 
 	public ParticleSystem PrimaryParticles;
 
@@ -94,7 +94,7 @@ public class BehaviorController : MonoBehaviour
 	{
 		this.Stop();
 		this.Target = target;
-		this.Duration = Mathf.Clamp01(strength);
+		this.Strength = Mathf.Clamp01(strength);
 		this.playing = true;
 		this.pending.Enqueue(new ResetMomentState());
 		if (MomentDriver.HudController())
@@ -173,7 +173,7 @@ public class BehaviorController : MonoBehaviour
 	/// <summary>
 	/// A moment's start: it plays until PlayMomentComplete.
 	/// </summary>
-	public void ResetFlags()
+	public void MarkPlaying()
 	{
 		this.playing = true;
 	}

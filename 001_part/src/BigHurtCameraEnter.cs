@@ -23,29 +23,29 @@ public class BigHurtCameraEnter : BehaviorDesigner.Runtime.Tasks.Action
         BehaviorController controller = BehaviorController.Instance();
         Character target = controller.Target;
 
-        float normalTime = Mathf.Lerp(0.02f, 0.15f, controller.Duration);
-        float zoomInFactor = Mathf.Lerp(ZoomInDeltaMinMax.x, ZoomInDeltaMinMax.y, controller.Duration);
-        float shakeStrength = Mathf.Lerp(ShakeStrengthMinMax.x, ShakeStrengthMinMax.y, controller.Duration);
-        float radialBlurFactor = Mathf.Lerp(RadialBlurMinMax.x, RadialBlurMinMax.y, controller.Duration);
+        float stayDuration = Mathf.Lerp(0.02f, 0.15f, controller.Strength);
+        float zoomInFactor = Mathf.Lerp(ZoomInDeltaMinMax.x, ZoomInDeltaMinMax.y, controller.Strength);
+        float shakeStrength = Mathf.Lerp(ShakeStrengthMinMax.x, ShakeStrengthMinMax.y, controller.Strength);
+        float radialBlurFactor = Mathf.Lerp(RadialBlurMinMax.x, RadialBlurMinMax.y, controller.Strength);
 
-        Vector3 posFocus = (target.ow().bodyRenderer.bounds.center + target.ow().headRenderer.bounds.center) * 0.5f;
-        Vector3 posCamera = CameraController.Current().WorldToViewport(posFocus);
+        Vector3 posFocus = (target.GetVisuals().bodyRenderer.bounds.center + target.GetVisuals().headRenderer.bounds.center) * 0.5f;
+        Vector3 viewportFocus = CameraController.Current().WorldToViewport(posFocus);
 
-        target.ow().GetOverlay().visible = false;
-        CameraController.Current().SetBlurOffset(Vector2.one * 7f);
-        CameraController.Current().SetBlurCenter(posFocus);
-        CameraController.Current().TweenChromaAmount(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
-        CameraController.Current().SetShakeOffset(posCamera);
-        CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, zoomInFactor, FadeDuration);
-        CameraController.Current().SetBlurAmount(shakeStrength);
-        CameraController.Current().TweenBlurAmount(EffectCategory.ChannelKind.Moment, 0f, FadeDuration + normalTime + FadeDuration);
-        CameraController.Current().SetZoomCenter(posCamera);
-        CameraController.Current().SetZoomStrength(radialBlurFactor);
-        CameraController.Current().SetZoomScale(0f);
-        CameraController.Current().TweenZoomScale(EffectCategory.ChannelKind.Moment, 1f, FadeDuration + normalTime + FadeDuration);
+        target.GetVisuals().GetOverlay().visible = false;
+        CameraController.Current().SetMaskSize(Vector2.one * 7f);
+        CameraController.Current().SetMaskCenter(posFocus);
+        CameraController.Current().TweenMaskAlpha(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
+        CameraController.Current().SetZoomFocus(viewportFocus);
+        CameraController.Current().TweenZoomFactor(EffectCategory.ChannelKind.Moment, zoomInFactor, FadeDuration);
+        CameraController.Current().SetShakeAmount(shakeStrength);
+        CameraController.Current().TweenShakeAmount(EffectCategory.ChannelKind.Moment, 0f, FadeDuration + stayDuration + FadeDuration);
+        CameraController.Current().SetRadialBlurCenter(viewportFocus);
+        CameraController.Current().SetRadialBlurStrength(radialBlurFactor);
+        CameraController.Current().SetRadialBlurScale(0f);
+        CameraController.Current().TweenRadialBlurScale(EffectCategory.ChannelKind.Moment, 1f, FadeDuration + stayDuration + FadeDuration);
 
         _startTime = EffectCategory.GetMomentTime();
-        _stayDuration = normalTime;
+        _stayDuration = stayDuration;
     }
 
     public override TaskStatus OnUpdate()

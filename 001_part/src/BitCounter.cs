@@ -56,10 +56,3 @@ public static class BitCounter
 		return bits;
 	}
 }
-
-public static class fw
-{
-	public static int bjf(int min, int max) => BitCounter.IntBits(min, max);
-
-	public static int bji(float min, float max, float precision) => BitCounter.FloatBits(min, max, precision);
-}

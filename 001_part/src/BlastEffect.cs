@@ -13,7 +13,7 @@ public class BlastEffect : MonoBehaviour
     private static readonly float EXPLOSION_RANGE = 5f;
 
     [ContextMenu("Do")]
-    void Testo()
+    void TestDetonate()
     {
         Detonate(5, null, true);
     }
@@ -28,16 +28,16 @@ public class BlastEffect : MonoBehaviour
         this.owner = owner;
         this.allowExplosion = shouldExplode;
 
-        StartCoroutine(SpawnCoroutine(waitSeconds));
+        StartCoroutine(DetonateRoutine(waitSeconds));
     }
 
-    IEnumerator SpawnCoroutine(float seconds)
+    IEnumerator DetonateRoutine(float seconds)
     {
         chargeParticles.Play(true);
 
-        float lifeTimer = EffectCategory.GetTime();
+        float startTime = EffectCategory.GetTime();
 
-        while (EffectCategory.GetTime() - lifeTimer < seconds)
+        while (EffectCategory.GetTime() - startTime < seconds)
         {
             if (allowExplosion)
             {
@@ -69,17 +69,17 @@ public class BlastEffect : MonoBehaviour
 
                 if (collidedRigidbody)
                 {
-                    Character collidedFiterBase = collidedRigidbody.GetComponent<Character>();
+                    Character collidedCharacter = collidedRigidbody.GetComponent<Character>();
 
                     //If the collided thing is a character
-                    if (collidedFiterBase)
+                    if (collidedCharacter)
                     {
                         //If the collided character is not the thing that expoded
-                        if (owner != collidedFiterBase)
+                        if (owner != collidedCharacter)
                         {
-                            collidedFiterBase.ApplyHit(HitType.IgnoreInput, 0.5f, null);
+                            collidedCharacter.ApplyHit(HitType.IgnoreInput, 0.5f, null);
                             VelocityPushAction.KnockbackInfo hitback = new VelocityPushAction.KnockbackInfo { velocity = dir * expForce };
-                            collidedFiterBase.ApplyHit(HitType.Hitback, 0.8f, hitback);
+                            collidedCharacter.ApplyHit(HitType.Hitback, 0.8f, hitback);
                         }
                     }
                     else if (collider.attachedRigidbody)

@@ -6,14 +6,14 @@ public class BouncingProjectile : SyncedEntity
     {
         public Vector2 Velocity;
 
-        public void Read(pl a)
+        public void Read(pl stream)
         {
-            Velocity = pn.edg(a);
+            Velocity = pn.edg(stream);
         }
     
-        public void Write(pl a)
+        public void Write(pl stream)
         {
-            pn.edf(a, Velocity);
+            pn.edf(stream, Velocity);
         }
 
         public int GetSize()
@@ -27,16 +27,16 @@ public class BouncingProjectile : SyncedEntity
         public Vector2 Position;
         public Vector2 Velocity;
     
-        public void Read(pl a)
+        public void Read(pl stream)
         {
-            Position = pn.edp(a);
-            Velocity = pn.edg(a);
+            Position = pn.edp(stream);
+            Velocity = pn.edg(stream);
         }
     
-        public void Write(pl a)
+        public void Write(pl stream)
         {
-            pn.edo(a, Position);
-            pn.edf(a, Velocity);
+            pn.edo(stream, Position);
+            pn.edf(stream, Velocity);
         }
 
         public int GetSize()
@@ -67,18 +67,18 @@ public class BouncingProjectile : SyncedEntity
         movement  = new MovementProperty();
     }
     
-    private void OnCollisionEnter2D(Collision2D a)
+    private void OnCollisionEnter2D(Collision2D collision)
     {
-        Collider2D g = a.collider;
+        Collider2D hitCollider = collision.collider;
         
-        if(g.gameObject.layer == (int) PhysicsLayer.WeaponHeadCollider)
+        if(hitCollider.gameObject.layer == (int) PhysicsLayer.WeaponHeadCollider)
         {
-            lastWeaponCollider = g;
+            lastWeaponCollider = hitCollider;
             
             if (ChangeAmount > 0)
             {
-                WeaponController wia = lastWeaponCollider.GetComponentInParent<WeaponController>();
-                if(wia && wia.name.Contains(StringDecoder.gtd("만능도끼"))) { wia.owner.ApplyHit(HurtType.TongQianChange,  ChangeAmount, Vector2.zero, Vector2.zero); }
+                WeaponController weapon = lastWeaponCollider.GetComponentInParent<WeaponController>();
+                if(weapon && weapon.name.Contains(StringDecoder.gtd("만능도끼"))) { weapon.owner.ApplyHit(HurtType.TongQianChange,  ChangeAmount, Vector2.zero, Vector2.zero); }
                 else
                 {
                     SendEvent(default);
@@ -90,20 +90,20 @@ public class BouncingProjectile : SyncedEntity
         }
         
         //작은 도끼 계속 밀어낸다
-        if (a.contacts.Length == 0) return;
+        if (collision.contacts.Length == 0) return;
         
-        ContactPoint2D k = a.contacts[0];
+        ContactPoint2D contact = collision.contacts[0];
         
-        Vector3 l = Vector2.Lerp(movement.bgn().normalized, -k.normal, SlideFactor); // 관성
-        Vector3 m = movement.bgo() * BounceStrength * Vector2.Reflect(l, k.normal); //미끄러지는 방향
+        Vector3 slideDirection = Vector2.Lerp(movement.bgn().normalized, -contact.normal, SlideFactor); // 관성
+        Vector3 bounceVelocity = movement.bgo() * BounceStrength * Vector2.Reflect(slideDirection, contact.normal); //미끄러지는 방향
         
-        body.velocity = m;
+        body.velocity = bounceVelocity;
     }
     
     protected override void OnInitialize()
     {
-        BouncingProjectile.VelocityState b = (BouncingProjectile.VelocityState)GetState(); 
-        body.velocity = b.Velocity;
+        BouncingProjectile.VelocityState initState = (BouncingProjectile.VelocityState)GetState(); 
+        body.velocity = initState.Velocity;
     }
     
     public override void OnActivate()
@@ -124,25 +124,25 @@ public class BouncingProjectile : SyncedEntity
         return isFinished;
     }
 
-    public override void ApplyResult(ISerializable a)
+    public override void ApplyResult(ISerializable result)
     {
         EffectPool.Spawn(StringDecoder.gtf("투척용도끼_피격_철퍽"), transform.position , Quaternion.identity);
-        AudioController.bze(StringDecoder.gtf("총기.공통_명중_철퍽"));
+        AudioController.Play(StringDecoder.gtf("총기.공통_명중_철퍽"));
     }
     
     public override ISerializable CaptureState()
     {
-        PositionVelocitySnapshot s;
-        s.Position = transform.position;
-        s.Velocity = body.velocity;
+        PositionVelocitySnapshot snapshot;
+        snapshot.Position = transform.position;
+        snapshot.Velocity = body.velocity;
 
-        return s;
+        return snapshot;
     }
     
-    public override void RestoreState(ISerializable a)
+    public override void RestoreState(ISerializable data)
     {
-        PositionVelocitySnapshot s = (PositionVelocitySnapshot)a;
-        transform.position = s.Position;
-        body.velocity = s.Velocity;
+        PositionVelocitySnapshot snapshot = (PositionVelocitySnapshot)data;
+        transform.position = snapshot.Position;
+        body.velocity = snapshot.Velocity;
     }
 }

@@ -58,6 +58,4 @@ public class BuffController : MonoBehaviour
 			}
 		}
 	}
-
-	public void bng(EmotionType value, float duration) => this.SetEmotion(value, duration);
 }

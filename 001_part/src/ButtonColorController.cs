@@ -49,7 +49,7 @@ public class ButtonColorController : MonoBehaviour
 
     Color GetLightColor() {
         Color lightColor;
-        if (weaponController.owner.GetColorData().TriggerType() == 0) {
+        if (weaponController.owner.GetCreateData().GetColorVariant() == 0) {
             lightColor = isOn ? primaryOnColor : primaryOffColor;
         }
         else {

@@ -15,31 +15,31 @@ public class CameraController : MonoBehaviour
 
 	public float baseSize = 5f;
 
-	public float shakeStrength = 1f;
+	public float zoomFactor = 1f;
 
-	public Vector3 shakeOffset = new Vector3(0.5f, 0.5f, 0f);
+	public Vector3 zoomFocus = new Vector3(0.5f, 0.5f, 0f);
 
-	public float blurAmount;
+	public float shakeAmount;
 
-	public Vector2 blurOffset;
+	public Vector2 maskSize;
 
-	public Vector3 blurCenter;
+	public Vector3 maskCenter;
 
-	public float chromaAmount;
+	public float maskAlpha;
 
-	public Vector3 zoomCenter;
+	public Vector3 radialBlurCenter;
 
-	public float zoomStrength;
+	public float radialBlurStrength;
 
-	public float zoomScale;
+	public float radialBlurScale;
 
-	private Tweener shakeTween;
+	private Tweener zoomFactorTween;
 
-	private Tweener blurTween;
+	private Tweener shakeAmountTween;
 
-	private Tweener chromaTween;
+	private Tweener maskAlphaTween;
 
-	private Tweener zoomTween;
+	private Tweener radialBlurTween;
 
 	public static CameraController Current()
 	{
@@ -86,7 +86,7 @@ public class CameraController : MonoBehaviour
 	{
 		if (this.view)
 		{
-			this.view.orthographicSize = this.baseSize * this.shakeStrength;
+			this.view.orthographicSize = this.baseSize * this.zoomFactor;
 		}
 	}
 
@@ -118,77 +118,77 @@ public class CameraController : MonoBehaviour
 		return TweenHelper.To(channel, from, to, duration, setter);
 	}
 
-	public float GetShakeStrength()
+	public float GetZoomFactor()
 	{
-		return this.shakeStrength;
+		return this.zoomFactor;
 	}
 
-	public void SetShakeStrength(float value)
+	public void SetZoomFactor(float value)
 	{
-		this.shakeStrength = value;
+		this.zoomFactor = value;
 	}
 
-	public Tweener TweenShakeStrength(EffectCategory.ChannelKind channel, float to, float duration)
+	public Tweener TweenZoomFactor(EffectCategory.ChannelKind channel, float to, float duration)
 	{
-		this.shakeTween = CameraController.Restart(this.shakeTween, channel, this.shakeStrength, to, duration, this.SetShakeStrength);
-		return this.shakeTween;
+		this.zoomFactorTween = CameraController.Restart(this.zoomFactorTween, channel, this.zoomFactor, to, duration, this.SetZoomFactor);
+		return this.zoomFactorTween;
 	}
 
-	public void SetShakeOffset(Vector3 viewportPosition)
+	public void SetZoomFocus(Vector3 viewportPosition)
 	{
-		this.shakeOffset = viewportPosition;
+		this.zoomFocus = viewportPosition;
 	}
 
-	public void SetBlurAmount(float value)
+	public void SetShakeAmount(float value)
 	{
-		this.blurAmount = value;
+		this.shakeAmount = value;
 	}
 
-	public Tweener TweenBlurAmount(EffectCategory.ChannelKind channel, float to, float duration)
+	public Tweener TweenShakeAmount(EffectCategory.ChannelKind channel, float to, float duration)
 	{
-		this.blurTween = CameraController.Restart(this.blurTween, channel, this.blurAmount, to, duration, this.SetBlurAmount);
-		return this.blurTween;
+		this.shakeAmountTween = CameraController.Restart(this.shakeAmountTween, channel, this.shakeAmount, to, duration, this.SetShakeAmount);
+		return this.shakeAmountTween;
 	}
 
-	public void SetBlurOffset(Vector2 offset)
+	public void SetMaskSize(Vector2 offset)
 	{
-		this.blurOffset = offset;
+		this.maskSize = offset;
 	}
 
-	public void SetBlurCenter(Vector3 worldPosition)
+	public void SetMaskCenter(Vector3 worldPosition)
 	{
-		this.blurCenter = worldPosition;
+		this.maskCenter = worldPosition;
 	}
 
-	public void SetChromaAmount(float value)
+	public void SetMaskAlpha(float value)
 	{
-		this.chromaAmount = value;
+		this.maskAlpha = value;
 	}
 
-	public Tweener TweenChromaAmount(EffectCategory.ChannelKind channel, float to, float duration)
+	public Tweener TweenMaskAlpha(EffectCategory.ChannelKind channel, float to, float duration)
 	{
-		this.chromaTween = CameraController.Restart(this.chromaTween, channel, this.chromaAmount, to, duration, this.SetChromaAmount);
-		return this.chromaTween;
+		this.maskAlphaTween = CameraController.Restart(this.maskAlphaTween, channel, this.maskAlpha, to, duration, this.SetMaskAlpha);
+		return this.maskAlphaTween;
 	}
 
-	public void SetZoomCenter(Vector3 viewportPosition)
+	public void SetRadialBlurCenter(Vector3 viewportPosition)
 	{
-		this.zoomCenter = viewportPosition;
+		this.radialBlurCenter = viewportPosition;
 	}
 
-	public void SetZoomStrength(float value)
+	public void SetRadialBlurStrength(float value)
 	{
-		this.zoomStrength = value;
+		this.radialBlurStrength = value;
 	}
 
-	public void SetZoomScale(float value)
+	public void SetRadialBlurScale(float value)
 	{
-		this.zoomScale = value;
+		this.radialBlurScale = value;
 	}
 
-	public Tweener TweenZoomScale(EffectCategory.ChannelKind channel, float to, float duration)
+	public Tweener TweenRadialBlurScale(EffectCategory.ChannelKind channel, float to, float duration)
 	{
-		this.zoomTween = CameraController.Restart(this.zoomTween, channel, this.zoomScale, to, duration, this.SetZoomScale);
-		return this.zoomTween;
+		this.radialBlurTween = CameraController.Restart(this.radialBlurTween, channel, this.radialBlurScale, to, duration, this.SetRadialBlurScale);
+		return this.radialBlurTween;
 	}
 }

@@ -19,15 +19,15 @@ public class CameraEnter : BehaviorDesigner.Runtime.Tasks.Action
 	public override void OnStart()
 	{
 		Character target = BehaviorController.Instance().Target;
-		Vector3 center = (target.ow().bodyRenderer.bounds.center + target.ow().headRenderer.bounds.center) / 2f;
+		Vector3 center = (target.GetVisuals().bodyRenderer.bounds.center + target.GetVisuals().headRenderer.bounds.center) / 2f;
 		Vector3 viewportCenter = CameraController.Current().WorldToViewport(center);
-		target.ow().GetOverlay().visible = false;
-		CameraController.Current().SetShakeOffset(viewportCenter);
-		CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, ZoomInFactor, FadeDuration).SetEase(Ease.OutCubic);
-		CameraController.Current().SetBlurOffset(Vector2.one * 6f);
-		CameraController.Current().SetBlurCenter(center);
-		CameraController.Current().TweenChromaAmount(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
-		GameSession.bpz().bpy().bqq(false);
+		target.GetVisuals().GetOverlay().visible = false;
+		CameraController.Current().SetZoomFocus(viewportCenter);
+		CameraController.Current().TweenZoomFactor(EffectCategory.ChannelKind.Moment, ZoomInFactor, FadeDuration).SetEase(Ease.OutCubic);
+		CameraController.Current().SetMaskSize(Vector2.one * 6f);
+		CameraController.Current().SetMaskCenter(center);
+		CameraController.Current().TweenMaskAlpha(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
+		GameSession.bpz().bpy().SetHudVisible(false);
 		HudController.GetInstance().SetEntriesEnabled(false);
 		_startTime = EffectCategory.GetMomentTime();
 	}

@@ -12,9 +12,9 @@ public class CameraExit : Action
 	public override void OnStart()
 	{
 		_ = BehaviorController.Instance().Target;
-		CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, 1f, FadeDuration).SetEase(Ease.OutCubic);
-		CameraController.Current().TweenChromaAmount(EffectCategory.ChannelKind.Moment, 0f, FadeDuration);
-		GameSession.bpz().bpy().bqq(true);
+		CameraController.Current().TweenZoomFactor(EffectCategory.ChannelKind.Moment, 1f, FadeDuration).SetEase(Ease.OutCubic);
+		CameraController.Current().TweenMaskAlpha(EffectCategory.ChannelKind.Moment, 0f, FadeDuration);
+		GameSession.bpz().bpy().SetHudVisible(true);
 		HudController.GetInstance().SetEntriesEnabled(true);
 		_startTime = EffectCategory.GetMomentTime();
 	}
@@ -31,7 +31,7 @@ public class CameraExit : Action
 	public override void OnEnd()
 	{
 		BehaviorController controller = BehaviorController.Instance();
-		controller.Target.ow().GetOverlay().visible = true;
+		controller.Target.GetVisuals().GetOverlay().visible = true;
 		controller.EffectRoot.SetActive(value: false);
 	}
 }

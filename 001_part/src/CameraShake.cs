@@ -22,9 +22,9 @@ public class CameraShake : MonoBehaviour
             return;
         }
         
-        Vector3 origPos = Vector3.zero;
-        origPos.x += Random.Range(-shakeRange, shakeRange);
-        origPos.y += Random.Range(-shakeRange, shakeRange);
-        transform.localPosition = Vector3.Lerp(Vector3.zero, origPos, shakeAmount);
+        Vector3 offset = Vector3.zero;
+        offset.x += Random.Range(-shakeRange, shakeRange);
+        offset.y += Random.Range(-shakeRange, shakeRange);
+        transform.localPosition = Vector3.Lerp(Vector3.zero, offset, shakeAmount);
     }
 }

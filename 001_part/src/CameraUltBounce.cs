@@ -17,13 +17,13 @@ public class CameraUltBounce : Action
 		Character target = controller.Target;
 		controller.PrimaryParticles.Stop(true);
 		controller.SecondaryParticles.Play(withChildren: true);
-		float startStrength = CameraController.Current().GetShakeStrength() - 0.15f;
-		float endStrength = CameraController.Current().GetShakeStrength() + 0.3f;
-		CameraController.Current().SetShakeStrength(startStrength);
-		CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, endStrength, BounceDuration).SetEase(Ease.OutCubic);
-		CameraController.Current().SetBlurAmount(0f);
-		AudioController.bze("UltCamShake");
-		target.ow().GetAnimator().SetBool(StringDecoder.got("7Gx0"), value: false);
+		float startZoom = CameraController.Current().GetZoomFactor() - 0.15f;
+		float endZoom = CameraController.Current().GetZoomFactor() + 0.3f;
+		CameraController.Current().SetZoomFactor(startZoom);
+		CameraController.Current().TweenZoomFactor(EffectCategory.ChannelKind.Moment, endZoom, BounceDuration).SetEase(Ease.OutCubic);
+		CameraController.Current().SetShakeAmount(0f);
+		AudioController.Play("UltCamShake");
+		target.GetVisuals().GetAnimator().SetBool(StringDecoder.got("7Gx0"), value: false);
 		_startTime = EffectCategory.GetMomentTime();
 	}
 

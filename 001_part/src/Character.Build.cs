@@ -33,7 +33,7 @@ public partial class Character
 		Character character = root.AddComponent<Character>();
 		character.HatPart = hat;
 		character.HeadPart = head;
-		character.BodyPart = bodyPart;
+		character.TorsoPart = bodyPart;
 		character.Weapon = Character.BuildWeapon(slot);
 		character.Weapon.owner = character;
 		character.Weapon.GetComponent<HingeJoint2D>().connectedBody = root.GetComponent<Rigidbody2D>();

@@ -32,12 +32,10 @@ public partial class Character : MonoBehaviour, IMover
 		/// <summary>
 		/// Colour set of the skin: 0 for the default one, 1 for the other.
 		/// </summary>
-		public int TriggerType()
+		public int GetColorVariant()
 		{
 			return this.DefaultSkin ? 0 : 1;
 		}
-
-		public bool of() => this.DefaultSkin;
 
 		public void Read(StateStream stream)
 		{
@@ -134,11 +132,6 @@ public partial class Character : MonoBehaviour, IMover
 		public int MaxHealth = 10000;
 
 		public int MaxEnergy = 10000;
-
-		public int rl
-		{
-			get { return this.MaxHealth; }
-		}
 	}
 
 	/// <summary>
@@ -152,7 +145,7 @@ public partial class Character : MonoBehaviour, IMover
 	/// <summary>
 	/// True while events received from the host are being replayed: nothing is recorded then.
 	/// </summary>
-	public static bool agg;
+	public static bool IsReplaying;
 
 	public WeaponController Weapon;
 
@@ -162,13 +155,13 @@ public partial class Character : MonoBehaviour, IMover
 
 	public bool IsGoingToThrow;
 
-	public EnergyPrediction GameSet = new EnergyPrediction();
+	public EnergyPrediction PendingEnergy = new EnergyPrediction();
 
 	public Transform HatPart;
 
 	public Transform HeadPart;
 
-	public Transform BodyPart;
+	public Transform TorsoPart;
 
 	public Vector2 handOffset = new Vector2(0f, 0.5f);
 
@@ -220,26 +213,6 @@ public partial class Character : MonoBehaviour, IMover
 
 	private readonly Dictionary<int, GameObject> props = new Dictionary<int, GameObject>();
 
-	public CreateData f
-	{
-		get { return this.createData; }
-	}
-
-	public Transform agq
-	{
-		get { return this.HatPart; }
-	}
-
-	public Transform agr
-	{
-		get { return this.HeadPart; }
-	}
-
-	public Transform ags
-	{
-		get { return this.BodyPart; }
-	}
-
 	/// <summary>
 	/// The fighter of the other side that is in the arena now (null if none).
 	/// </summary>
@@ -256,11 +229,6 @@ public partial class Character : MonoBehaviour, IMover
 			MatchManager.GetActiveFights(out left, out right);
 			return (this.GetTeam() == PlayerTeam.Left) ? right : left;
 		}
-	}
-
-	public Character agk
-	{
-		get { return this.Opponent; }
 	}
 
 	private void Awake()
@@ -345,7 +313,7 @@ public partial class Character : MonoBehaviour, IMover
 	{
 		if (this.visuals)
 		{
-			this.visuals.SetColorVariant(this.createData.TriggerType());
+			this.visuals.SetColorVariant(this.createData.GetColorVariant());
 		}
 	}
 
@@ -467,7 +435,7 @@ public partial class Character : MonoBehaviour, IMover
 		return this.stats;
 	}
 
-	public CreateData GetColorData()
+	public CreateData GetCreateData()
 	{
 		return this.createData;
 	}
@@ -534,13 +502,13 @@ public partial class Character : MonoBehaviour, IMover
 	/// <summary>
 	/// The part hit at a point: the head when it is nearer to the head than to the body.
 	/// </summary>
-	public de GetHitPart(Vector3 position)
+	public BodyPart GetHitPart(Vector3 position)
 	{
-		if (this.HeadPart && this.BodyPart && (this.HeadPart.position - position).sqrMagnitude < (this.BodyPart.position - position).sqrMagnitude)
+		if (this.HeadPart && this.TorsoPart && (this.HeadPart.position - position).sqrMagnitude < (this.TorsoPart.position - position).sqrMagnitude)
 		{
-			return de.Head;
+			return BodyPart.Head;
 		}
-		return de.Body;
+		return BodyPart.Body;
 	}
 
 	#endregion
@@ -673,7 +641,7 @@ public partial class Character : MonoBehaviour, IMover
 	/// <summary>
 	/// The velocity the fighter really moved with in the last step (not normalized).
 	/// </summary>
-	public Vector2 Direction()
+	public Vector2 Velocity()
 	{
 		return this.Movement.CurrVel;
 	}
@@ -689,7 +657,7 @@ public partial class Character : MonoBehaviour, IMover
 	/// </summary>
 	public void ApplyHit(HurtType kind, int amount, Vector2 point, Vector2 normal)
 	{
-		if (Character.agg || this.isDead)
+		if (Character.IsReplaying || this.isDead)
 		{
 			return;
 		}
@@ -735,11 +703,11 @@ public partial class Character : MonoBehaviour, IMover
 			return;
 		}
 		this.actions.Start(kind, duration, data);
-		if (!Character.agg)
+		if (!Character.IsReplaying)
 		{
 			AddBuffInfo info = default(AddBuffInfo);
-			info.messageType = kind;
-			info.id = ActionRunner.SecondsToTicks(duration);
+			info.kind = kind;
+			info.ticks = ActionRunner.SecondsToTicks(duration);
 			info.SenderId = this.GetId();
 			InputDispatcher.OnEvent(this, FightEventType.AddBuff, info);
 		}
@@ -747,10 +715,10 @@ public partial class Character : MonoBehaviour, IMover
 
 	private void OnActionStopped(HitType kind)
 	{
-		if (!Character.agg)
+		if (!Character.IsReplaying)
 		{
 			RemoveBuffInfo info = default(RemoveBuffInfo);
-			info.messageType = kind;
+			info.kind = kind;
 			InputDispatcher.OnEvent(this, FightEventType.RemoveBuff, info);
 		}
 	}
@@ -758,22 +726,22 @@ public partial class Character : MonoBehaviour, IMover
 	private void RecordHurt(FightEventType type, int amount, Vector2 normal, Vector2 point)
 	{
 		HurtInfo info = default(HurtInfo);
-		info.sendActionResult = amount;
+		info.amount = amount;
 		info.normal = normal;
-		info.foc = point;
+		info.point = point;
 		InputDispatcher.OnEvent(this, type, info);
 	}
 
 	private void RecordResult(FightEventType type, int amount)
 	{
 		ActionResultInfo info = default(ActionResultInfo);
-		info.sendActionResult = amount;
+		info.amount = amount;
 		InputDispatcher.OnEvent(this, type, info);
 	}
 
 	private void Record(FightEventType type)
 	{
-		if (!Character.agg)
+		if (!Character.IsReplaying)
 		{
 			InputDispatcher.OnEvent(this, type, null);
 		}
@@ -795,7 +763,7 @@ public partial class Character : MonoBehaviour, IMover
 	/// <summary>
 	/// Crossing speed of two velocities (how fast they meet).
 	/// </summary>
-	public static float GetCross(Vector2 a, Vector2 b)
+	public static float GetCrossingSpeed(Vector2 a, Vector2 b)
 	{
 		return (a - b).magnitude;
 	}
@@ -835,7 +803,7 @@ public partial class Character : MonoBehaviour, IMover
 			this.input.Special = false;
 			this.UseSpecial();
 		}
-		this.SyncPawn();
+		this.TurnWeaponToAim();
 		this.actions.Step();
 		this.entities.Step();
 		if (this.continuousSparks > 0 && this.Weapon)
@@ -881,7 +849,7 @@ public partial class Character : MonoBehaviour, IMover
 	/// <summary>
 	/// The weapon turns toward the aim (faster at higher speed levels).
 	/// </summary>
-	public void SyncPawn()
+	public void TurnWeaponToAim()
 	{
 		if (!this.Weapon || !this.Weapon.Body() || !this.CanControl() || this.input.Aim.magnitude < 0.1f)
 		{
@@ -940,9 +908,9 @@ public partial class Character : MonoBehaviour, IMover
 			{
 				this.HeadPart.position = snapshot.RightFootPosition;
 			}
-			if (this.BodyPart)
+			if (this.TorsoPart)
 			{
-				this.BodyPart.position = snapshot.HeadPosition;
+				this.TorsoPart.position = snapshot.HeadPosition;
 			}
 		}
 		if (standing || snapshot.Ragdoll)
@@ -952,7 +920,7 @@ public partial class Character : MonoBehaviour, IMover
 		if (snapshot.Ragdoll)
 		{
 			// the ragdoll copies are there now: the parts they were copied from hide (see LaunchPart)
-			foreach (Transform part in new[] { this.HatPart, this.HeadPart, this.BodyPart })
+			foreach (Transform part in new[] { this.HatPart, this.HeadPart, this.TorsoPart })
 			{
 				part.gameObject.SetActive(false);
 			}
@@ -985,7 +953,7 @@ public partial class Character : MonoBehaviour, IMover
 		}
 	}
 
-	public void SmallHurt(int amount, Vector2 normal, Vector2 foc)
+	public void SmallHurt(int amount, Vector2 normal, Vector2 point)
 	{
 		this.TakeDamage(amount);
 	}
@@ -995,12 +963,12 @@ public partial class Character : MonoBehaviour, IMover
 		this.TakeDamage(amount);
 	}
 
-	public void ContinuousHurt(int amount, Vector2 normal, Vector2 foc)
+	public void ContinuousHurt(int amount, Vector2 normal, Vector2 point)
 	{
 		this.TakeDamage(amount);
 	}
 
-	public void BigHurt(int amount, Vector2 normal, Vector2 foc, bool isMoment)
+	public void BigHurt(int amount, Vector2 normal, Vector2 point, bool isMoment)
 	{
 		this.TakeDamage(amount);
 		if (isMoment)
@@ -1024,7 +992,7 @@ public partial class Character : MonoBehaviour, IMover
 	/// <summary>
 	/// Stepped on from above: the fighter is knocked down.
 	/// </summary>
-	public void StepDown(int amount, Vector2 normal, Vector2 foc)
+	public void StepDown(int amount, Vector2 normal, Vector2 point)
 	{
 		this.TakeDamage(amount);
 		this.PlayMoment(BehaviorController.MomentKind.BigHurt, (float)amount / (float)this.stats.MaxHealth);
@@ -1072,12 +1040,12 @@ public partial class Character : MonoBehaviour, IMover
 		{
 			this.Weapon.gameObject.SetActive(false);
 		}
-		this.LaunchPart(de.Hat, this.HatPart);
-		this.LaunchPart(de.Head, this.HeadPart);
-		this.LaunchPart(de.Body, this.BodyPart);
+		this.LaunchPart(BodyPart.Hat, this.HatPart);
+		this.LaunchPart(BodyPart.Head, this.HeadPart);
+		this.LaunchPart(BodyPart.Body, this.TorsoPart);
 	}
 
-	private void LaunchPart(de slot, Transform part)
+	private void LaunchPart(BodyPart slot, Transform part)
 	{
 		if (!part)
 		{
@@ -1092,7 +1060,7 @@ public partial class Character : MonoBehaviour, IMover
 		}
 	}
 
-	public void AddBuff(HitType kind, int id, int senderId)
+	public void AddBuff(HitType kind, int ticks, int senderId)
 	{
 		this.shownBuffs.Add(kind);
 	}
@@ -1137,54 +1105,6 @@ public partial class Character : MonoBehaviour, IMover
 			prop.name = "Weapon" + weaponType;
 		}
 	}
-
-	#endregion
-
-	#region Other spellings
-
-	public int oq() => this.GetId();
-
-	public bool op() => this.IsFacingRight();
-
-	public CharacterAnimator ow() => this.GetVisuals();
-
-	public FighterStats oy() => this.GetStats();
-
-	public SyncedEntityManager pb() => this.GetEntityManager();
-
-	public ActionBase4 pe(HitType kind) => this.GetEffect(kind);
-
-	public bool ph() => this.IsStanding();
-
-	public bool pj() => this.IsDead();
-
-	public int pl() => this.GetFacing();
-
-	public Vector2 pm() => this.GetAim();
-
-	public void qy() => this.BeforePhysicsStep();
-
-	public void qz() => this.AfterPhysicsStep();
-
-	public void ra() => this.SyncPawn();
-
-	public void rb(ga snapshot) => this.ApplySnapshot(snapshot);
-
-	public void rl(Vector2 aim, bool fire, bool reload, bool interact, bool special) => this.ApplyInput(aim, fire, reload, interact, special);
-
-	public void rm(Vector2 aim) => this.ApplyAim(aim);
-
-	public static float rq(Vector2 a, Vector2 b) => Character.GetCross(a, b);
-
-	public static int rr(float cross) => Character.GetHarm(cross);
-
-	public void ru(Transform cameraTarget, Renderer[] sprites) => this.SetHeadFocus(cameraTarget, sprites);
-
-	public de sr(Vector3 position) => this.GetHitPart(position);
-
-	public Rigidbody2D su() => this.Body();
-
-	public Vector2 sw() => this.Direction();
 
 	#endregion
 }

@@ -54,7 +54,7 @@ public partial class CharacterStats : SyncedEntity
             if (soundTimer > SoundInterval)
             {
                 soundTimer = 0;
-                AudioController.bze("s_space_gunTail");
+                AudioController.Play("s_space_gunTail");
             }
             else
                 soundTimer += EffectCategory.GetDeltaTime();
@@ -107,11 +107,11 @@ public partial class CharacterStats : SyncedEntity
             if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
             {
                 var target = collision.rigidbody.GetComponent<IMover>();
-                float crossSpeed = Character.rq(movement.bgn(),
-                    target.Direction());
+                float crossSpeed = Character.GetCrossingSpeed(movement.bgn(),
+                    target.Velocity());
                 if (crossSpeed > 10f)
                 {
-                    int damage = Character.rr(crossSpeed);
+                    int damage = Character.GetHarm(crossSpeed);
                     target.sq(HurtType.SmallHurt, damage, point, normal);
                 }
             }

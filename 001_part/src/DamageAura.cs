@@ -104,7 +104,7 @@ public class DamageAura : SyncedEntity
             
 
             target.ApplyHit(HurtType.ContinuousHurt, damage, target.GetPosition(),Vector3.right * Mathf.Sign((transform.position - target.AttachedTransform().position).x));
-            target.ApplyStatus(gi.Shock, 0.5f, null);
+            target.ApplyStatus(HitType.Shock, 0.5f, null);
         }
     }
 

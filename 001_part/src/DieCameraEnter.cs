@@ -21,20 +21,20 @@ public class DieCameraEnter : Action
 	public override void OnStart()
 	{
 		Character target = BehaviorController.Instance().Target;
-		Vector3 center = (target.ow().bodyRenderer.bounds.center + target.ow().headRenderer.bounds.center) / 2f;
+		Vector3 center = (target.GetVisuals().bodyRenderer.bounds.center + target.GetVisuals().headRenderer.bounds.center) / 2f;
 		Vector3 viewportCenter = CameraController.Current().WorldToViewport(center);
-		CameraController.Current().SetBlurOffset(Vector2.one * 2f);
-		CameraController.Current().SetBlurCenter(center);
-		CameraController.Current().TweenChromaAmount(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
-		CameraController.Current().SetShakeOffset(viewportCenter);
-		CameraController.Current().TweenShakeStrength(EffectCategory.ChannelKind.Moment, ZoomInFactor, FadeDuration);
-		CameraController.Current().SetBlurAmount(ShakeStrength);
-		CameraController.Current().TweenBlurAmount(EffectCategory.ChannelKind.Moment, 0f, FadeDuration + 0.36f);
-		CameraController.Current().SetZoomCenter(viewportCenter);
-		CameraController.Current().SetZoomStrength(RadialBlurFactor);
-		CameraController.Current().SetZoomScale(0f);
-		CameraController.Current().TweenZoomScale(EffectCategory.ChannelKind.Moment, 1f, FadeDuration + 0.5f).SetEase(Ease.Linear);
-		GameSession.bpz().bpy().bqq(false);
+		CameraController.Current().SetMaskSize(Vector2.one * 2f);
+		CameraController.Current().SetMaskCenter(center);
+		CameraController.Current().TweenMaskAlpha(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
+		CameraController.Current().SetZoomFocus(viewportCenter);
+		CameraController.Current().TweenZoomFactor(EffectCategory.ChannelKind.Moment, ZoomInFactor, FadeDuration);
+		CameraController.Current().SetShakeAmount(ShakeStrength);
+		CameraController.Current().TweenShakeAmount(EffectCategory.ChannelKind.Moment, 0f, FadeDuration + 0.36f);
+		CameraController.Current().SetRadialBlurCenter(viewportCenter);
+		CameraController.Current().SetRadialBlurStrength(RadialBlurFactor);
+		CameraController.Current().SetRadialBlurScale(0f);
+		CameraController.Current().TweenRadialBlurScale(EffectCategory.ChannelKind.Moment, 1f, FadeDuration + 0.5f).SetEase(Ease.Linear);
+		GameSession.bpz().bpy().SetHudVisible(false);
 		HudController.GetInstance().SetEntriesEnabled(false);
 		_startTime = EffectCategory.GetMomentTime();
 	}

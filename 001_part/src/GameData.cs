@@ -114,12 +114,12 @@ public class GameData : MonoBehaviour
 		GameObject cycleObject = GameData.CreateChild(parent, "BattleDayCycle");
 		BattleDayCycle cycle = cycleObject.AddComponent<BattleDayCycle>();
 		cycle.worldBounds = new BattleWorldBounds();
-		cycle.lightingController = GameData.CreateChild(cycleObject.transform, "LightingBar").AddComponent<ScalableBar>();
+		cycle.lightingBar = GameData.CreateChild(cycleObject.transform, "LightingBar").AddComponent<ScalableBar>();
 		cycle.chargeEffectRoot = GameData.CreateChild(cycleObject.transform, "ChargeEffect").transform;
 		cycle.chargeParticles = GameData.CreateChild(cycle.chargeEffectRoot, "ChargeParticles").AddComponent<ParticleSystem>();
 		cycle.Charging = GameData.CreateChild(cycleObject.transform, "Charging").AddComponent<ParticleSystem>();
 		cycle.ChargeOver = GameData.CreateChild(cycleObject.transform, "ChargeOver").AddComponent<ParticleSystem>();
-		cycle.cameraFollow = GameData.CreateChild(cycleObject.transform, "Beam").AddComponent<BeamEffect>();
+		cycle.beam = GameData.CreateChild(cycleObject.transform, "Beam").AddComponent<BeamEffect>();
 		cycle.effectsPrefab = effects;
 		return cycleObject;
 	}

@@ -35,7 +35,7 @@ public class GameSession : MonoBehaviour
 
 	private a3ftgPlayer rightPlayer;
 
-	private im views;
+	private BattleViews views;
 
 	private HudController hud;
 
@@ -79,12 +79,12 @@ public class GameSession : MonoBehaviour
 
 	public a3ftgPlayer bqg(bool isLeft) => this.GetPlayer(isLeft);
 
-	public im GetViews()
+	public BattleViews GetViews()
 	{
 		return this.views;
 	}
 
-	public im bpy() => this.GetViews();
+	public BattleViews bpy() => this.GetViews();
 
 	public bool IsHost()
 	{
@@ -166,7 +166,7 @@ public class GameSession : MonoBehaviour
 		this.sessionObjects.Add(S4Godness.Create().gameObject);
 		this.hud = GameSession.CreateHud(camera.view);
 		this.sessionObjects.Add(this.hud.gameObject);
-		this.views = im.Create(this.spawnDistance, this.assistHeight);
+		this.views = BattleViews.Create(this.spawnDistance, this.assistHeight);
 		this.sessionObjects.Add(this.views.gameObject);
 		this.sessionObjects.Add(GameSession.CreateArena());
 		this.leftPlayer = new a3ftgPlayer(PlayerTeam.Left);

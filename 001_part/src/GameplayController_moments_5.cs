@@ -15,7 +15,7 @@ public class ResetMomentState : Action
 {
 	public override void OnStart()
 	{
-		BehaviorController.Instance().ResetFlags();
+		BehaviorController.Instance().MarkPlaying();
 	}
 }
 

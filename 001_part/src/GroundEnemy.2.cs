@@ -21,7 +21,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
 
         public int GetSize()
         {
-            return fw.bjf(0, 3) + fv.bhf() + fv.bhl();
+            return BitCounter.IntBits(0, 3) + fv.bhf() + fv.bhl();
         }
     }
 }

@@ -43,8 +43,8 @@ public partial class GroundEnemy : SyncedEntity, IMover
         VelocityState b = (VelocityState)GetState();
         body.velocity = b.Velocity;
 
-        characterAnimator.SetColorVariant(owner.f.of() ? 0 : 1);
-        characterAnimator.GetBuffController().bng(BuffController.EmotionType.Angry, -1);
+        characterAnimator.SetColorVariant(owner.GetCreateData().DefaultSkin ? 0 : 1);
+        characterAnimator.GetBuffController().SetEmotion(BuffController.EmotionType.Angry, -1);
 
         health = MaxHealth;
         
@@ -66,7 +66,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
     {
         movement.bgp(transform.position);
 
-        Vector3 v = owner.agk.ow().headRenderer.transform.position - transform.position;
+        Vector3 v = owner.Opponent.GetVisuals().headRenderer.transform.position - transform.position;
 
         isFacingLeft = v.x < 0;
         
@@ -74,14 +74,14 @@ public partial class GroundEnemy : SyncedEntity, IMover
         
         SecondaryBody().angularVelocity = AngularSpeed; //회전 속도
         
-        if ((owner.agk.Weapon.transform.position - transform.position).x > 0) SecondaryBody().angularVelocity *= -1; //반대로 회전
+        if ((owner.Opponent.Weapon.transform.position - transform.position).x > 0) SecondaryBody().angularVelocity *= -1; //반대로 회전
     }
     
     public override void OnRelease()
     {
         EffectPool.Spawn(StringDecoder.gtb("감자적_파괴_폭팔"), transform.position, Quaternion.identity);
         EffectPool.Spawn(StringDecoder.gtb("감자_피격_체액"), transform.position, Quaternion.identity);
-        AudioController.bze(StringDecoder.gtb("감자적_사망"));
+        AudioController.Play(StringDecoder.gtb("감자적_사망"));
             
         telegraph.bmr();
         Destroy(gameObject);
@@ -229,7 +229,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
         }
     }
     
-    public void ApplyStatus(gi a, float b, ISerializable c = null)
+    public void ApplyStatus(HitType a, float b, ISerializable c = null)
     {
         
     }
@@ -250,7 +250,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
         return owner.GetPlayerId();
     }
 
-    public Vector2 Direction()
+    public Vector2 Velocity()
     {
         return movement.bgn();
     }
@@ -270,7 +270,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
             case HitKind.OneShotHurt:
                 characterAnimator.GetAnimator().SetTrigger(StringDecoder.gtc(""));
                 EffectPool.SpawnAttached(StringDecoder.gtc(""), b.uj, Quaternion.LookRotation(b.um), transform);
-                AudioController.bze(StringDecoder.gtc(""));
+                AudioController.Play(StringDecoder.gtc(""));
                 break;
             case HitKind.ContinuousHurt:
                 StartTelegraph(b.uj, b.um);
@@ -282,23 +282,23 @@ public partial class GroundEnemy : SyncedEntity, IMover
                 float speed = movement.bgo();
                 if (speed < 4f)
                 {
-                    AudioController.bze(StringDecoder.gtc(""));
+                    AudioController.Play(StringDecoder.gtc(""));
                 }
                 else if (speed < 6f)
                 {
-                    AudioController.bze(StringDecoder.gtc(""));
+                    AudioController.Play(StringDecoder.gtc(""));
                 }
                 else if (speed < 8f)
                 {
-                    AudioController.bze(StringDecoder.gtc(""));
+                    AudioController.Play(StringDecoder.gtc(""));
                 }
                 else if (speed < 10f)
                 {
-                    AudioController.bze(StringDecoder.gtc(""));
+                    AudioController.Play(StringDecoder.gtc(""));
                 }
                 else
                 {
-                    AudioController.bze(StringDecoder.gtc(""));
+                    AudioController.Play(StringDecoder.gtc(""));
                 }
                 break;
             case HitKind._End:

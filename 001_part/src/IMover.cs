@@ -30,7 +30,7 @@ public interface IMover
     /// Current heading; callers should not assume it is normalized unless the implementer
     /// guarantees it.
     /// </summary>
-    Vector2 Direction();
+    Vector2 Velocity();
 
     float Speed();
 

@@ -34,7 +34,7 @@ public class Indicator : MonoBehaviour
 		if (this.owner)
 		{
 			base.transform.position = this.owner.transform.position + this.offset;
-			this.view.gameObject.SetActive(this.visible && this.owner.ow().GetOverlay().visible);
+			this.view.gameObject.SetActive(this.visible && this.owner.GetVisuals().GetOverlay().visible);
 		}
 	}
 }

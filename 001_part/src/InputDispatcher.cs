@@ -235,7 +235,7 @@ public class InputDispatcher
 			return;
 		}
 		EntityRecord record = default(EntityRecord);
-		record.EntityId = owner.oq();
+		record.EntityId = owner.GetId();
 		record.PayloadKind = type;
 		record.Payload = info;
 		record.TickStamp = InputDispatcher.CurrentTick();

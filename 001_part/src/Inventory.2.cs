@@ -5,7 +5,7 @@ public partial class Inventory : SyncedEntity
         public void Read(pl stream)
         {
             // The slot is limited to 0..3, and the width comes from that range in GetSize.
-            Slot = (de)pm.ecv(stream, 0, 3);
+            Slot = (BodyPart)pm.ecv(stream, 0, 3);
         }
 
         public void Write(pl stream)
@@ -15,7 +15,7 @@ public partial class Inventory : SyncedEntity
 
         public int GetSize()
         {
-            return fw.bjf(0, 3);
+            return BitCounter.IntBits(0, 3);
         }
     }
 }

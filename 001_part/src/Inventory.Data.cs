@@ -2,8 +2,8 @@ public partial class Inventory
 {
     public partial struct ItemSlotData
     {
-        public de Slot;
+        public BodyPart Slot;
 
-        public de uw { get => Slot; set => Slot = value; }
+        public BodyPart uw { get => Slot; set => Slot = value; }
     }
 }

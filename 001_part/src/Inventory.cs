@@ -25,22 +25,22 @@ public partial class Inventory : SyncedEntity
         ItemSlotData re = (ItemSlotData) GetState();
         switch (re.uw)
         {
-            case de.Hat:
-                AttachPart(owner.agq.gameObject);
+            case BodyPart.Hat:
+                AttachPart(owner.HatPart.gameObject);
                 body.velocity = Vector2.up * 10;
                 break;
 
-            case de.Head:
-                owner.ow().headRenderer.gameObject.SetActive(true);
-                AttachPart(owner.agr.gameObject);
+            case BodyPart.Head:
+                owner.GetVisuals().headRenderer.gameObject.SetActive(true);
+                AttachPart(owner.HeadPart.gameObject);
                 SetFacing(false);
-                owner.ru(CameraTarget, sprites);
-                body.velocity = Vector2.up * 6 + 6 * (owner.op() ? -1 : 1) * Vector2.right;
+                owner.SetHeadFocus(CameraTarget, sprites);
+                body.velocity = Vector2.up * 6 + 6 * (owner.IsFacingRight() ? -1 : 1) * Vector2.right;
                 break;
-            case de.Body:
-                AttachPart(owner.ags.gameObject);
+            case BodyPart.Body:
+                AttachPart(owner.TorsoPart.gameObject);
                 SetFacing(true);
-                body.velocity = 8 * (owner.op() ? 1 : -1) * Vector2.right;
+                body.velocity = 8 * (owner.IsFacingRight() ? 1 : -1) * Vector2.right;
                 break;
             default:
                 Debug.LogError("");

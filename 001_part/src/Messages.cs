@@ -366,25 +366,25 @@ public class ga : ISerializable
 
 	public static ga bju(Character fighter)
 	{
-		ga snapshot = new ga(fighter.oq());
-		if (fighter.ph())
+		ga snapshot = new ga(fighter.GetId());
+		if (fighter.IsStanding())
 		{
 			snapshot.Standing = true;
-			snapshot.Facing = fighter.pl();
-			snapshot.Aim = fighter.pm();
+			snapshot.Facing = fighter.GetFacing();
+			snapshot.Aim = fighter.GetAim();
 			snapshot.BodyPosition = fighter.transform.position;
-			snapshot.BodyVelocity = fighter.su().velocity;
+			snapshot.BodyVelocity = fighter.Body().velocity;
 			snapshot.WeaponPosition = fighter.Weapon.transform.position;
 			snapshot.WeaponAngle = fighter.Weapon.transform.eulerAngles.z;
 			snapshot.WeaponVelocity = fighter.Weapon.bdl().velocity;
 			snapshot.WeaponAngularVelocity = fighter.Weapon.bdl().angularVelocity;
 		}
-		else if (fighter.pj())
+		else if (fighter.IsDead())
 		{
 			snapshot.Ragdoll = true;
-			snapshot.LeftFootPosition = fighter.agq.transform.position;
-			snapshot.RightFootPosition = fighter.agr.transform.position;
-			snapshot.HeadPosition = fighter.ags.transform.position;
+			snapshot.LeftFootPosition = fighter.HatPart.transform.position;
+			snapshot.RightFootPosition = fighter.HeadPart.transform.position;
+			snapshot.HeadPosition = fighter.TorsoPart.transform.position;
 		}
 		for (HitType kind = 0; kind < HitType._End; kind++)
 		{
@@ -396,11 +396,11 @@ public class ga : ISerializable
 				snapshot.ActionData.Add(action.CreateData());
 			}
 		}
-		List<int> ids = new List<int>(fighter.pb().vm().Keys);
+		List<int> ids = new List<int>(fighter.GetEntityManager().vm().Keys);
 		ids.Sort();
 		foreach (int id in ids)
 		{
-			SyncedEntity entity = fighter.pb().Find(id);
+			SyncedEntity entity = fighter.GetEntityManager().Find(id);
 			if (entity)
 			{
 				snapshot.EntityIds.Add(id);
@@ -542,7 +542,7 @@ public class hc : ISerializable
 {
 	public int bbf;
 
-	public BattleDayCycle.a d;
+	public BattleDayCycle.DayPhase d;
 
 	public static hc bkr(BattleDayCycle cycle)
 	{
@@ -555,7 +555,7 @@ public class hc : ISerializable
 	public void Read(pl stream)
 	{
 		this.bbf = ValueCodec.ReadInt(stream);
-		this.d = (BattleDayCycle.a)StreamCodec.ReadInt(stream, 0, 4);
+		this.d = (BattleDayCycle.DayPhase)StreamCodec.ReadInt(stream, 0, 4);
 	}
 
 	public void Write(pl stream)

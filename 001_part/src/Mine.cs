@@ -31,7 +31,7 @@ public class Mine : SyncedEntity
         body.velocity = data.Velocity;
         Multiplier = data.Scale;
         startPosition = transform.position;
-        AudioController.bze("s_space_boxhit");
+        AudioController.Play("s_space_boxhit");
         EffectPool.Spawn("FX_BoxShootHit", startPosition, Quaternion.identity);
     }
 
@@ -50,7 +50,7 @@ public class Mine : SyncedEntity
 
         Destroy(gameObject);
         EffectPool.Spawn("FX_BoxBoom", transform.position, Quaternion.identity);
-        AudioController.bze("s_space_boxExplode");
+        AudioController.Play("s_space_boxExplode");
     }
 
     public override ISerializable CaptureState()
@@ -146,9 +146,9 @@ public class Mine : SyncedEntity
 
         public int GetSize()
         {
-            int bv = fw.bji(0, 1, 0.1f) + fv.bgw();
+            int bv = BitCounter.FloatBits(0, 1, 0.1f) + fv.bgw();
             UnityEngine.Debug.Log(StringDecoder.gsv("/XJyb3cgZGF0YSA6IA==") + bv);
-            return fw.bji(0, 1, 0.1f) + fv.bgw();
+            return BitCounter.FloatBits(0, 1, 0.1f) + fv.bgw();
         }
     }
 

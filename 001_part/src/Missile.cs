@@ -79,7 +79,7 @@ public class Missile : SyncedEntity
         
         EffectPool.Spawn(StringDecoder.gtg("투원적_출발_FX") , owner.Weapon.BodySprite().bounds.center, Quaternion.identity);
         
-        AudioController.bzf(StringDecoder.gtg("마법사.투원온_점화_회전"),0.75f); 
+        AudioController.Play(StringDecoder.gtg("마법사.투원온_점화_회전"),0.75f); 
         
     }
     

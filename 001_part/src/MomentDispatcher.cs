@@ -307,63 +307,63 @@ public static class ActionRouter
     public static void SmallHurt(int team, ISerializable data)
     {
         var info = (HurtInfo)data;
-        MatchManager.GetFight(team).SmallHurt(info.sendActionResult, info.normal, info.foc);
+        MatchManager.GetFight(team).SmallHurt(info.amount, info.normal, info.point);
     }
     
     
     public static void SilentHurt(int team, ISerializable data)
     {
         var info = (ActionResultInfo)data;
-        MatchManager.GetFight(team).SilentHurt(info.sendActionResult);
+        MatchManager.GetFight(team).SilentHurt(info.amount);
     }
     
     
     public static void ContinuousHurt(int team, ISerializable data)
     {
         var info = (HurtInfo)data;
-        MatchManager.GetFight(team).ContinuousHurt(info.sendActionResult, info.normal, info.foc);
+        MatchManager.GetFight(team).ContinuousHurt(info.amount, info.normal, info.point);
     }
     
     
     public static void Heal(int team, ISerializable data)
     {
         var info = (ActionResultInfo)data;
-        MatchManager.GetFight(team).Heal(info.sendActionResult);
+        MatchManager.GetFight(team).Heal(info.amount);
     }
     
     
     public static void StReduction(int team, ISerializable data)
     {
         var info = (ActionResultInfo)data;
-        MatchManager.GetFight(team).ReduceSt(info.sendActionResult);
+        MatchManager.GetFight(team).ReduceSt(info.amount);
     }
     
     
     public static void TongQianChange(int team, ISerializable data)
     {
         var info = (ActionResultInfo)data;
-        MatchManager.GetFight(team).ChangeTongQian(info.sendActionResult);
+        MatchManager.GetFight(team).ChangeTongQian(info.amount);
     }
     
     
     public static void BigHurt(int team, ISerializable data)
     {
         var info = (HurtInfo)data;
-        MatchManager.GetFight(team).BigHurt(info.sendActionResult, info.normal, info.foc, false);
+        MatchManager.GetFight(team).BigHurt(info.amount, info.normal, info.point, false);
     }
 
 
     public static void BigHurtMoment(int team, ISerializable data)
     {
         var info = (HurtInfo)data;
-        MatchManager.GetFight(team).BigHurt(info.sendActionResult, info.normal, info.foc, true);
+        MatchManager.GetFight(team).BigHurt(info.amount, info.normal, info.point, true);
     }
     
     
     public static void StepDownMoment(int team, ISerializable data)
     {
         var info = (HurtInfo)data;
-        MatchManager.GetFight(team).StepDown(info.sendActionResult, info.normal, info.foc);
+        MatchManager.GetFight(team).StepDown(info.amount, info.normal, info.point);
     }
     
     
@@ -382,14 +382,14 @@ public static class ActionRouter
     public static void AddBuff(int team, ISerializable data)
     {
         var info = (AddBuffInfo)data;
-        MatchManager.GetFight(team).AddBuff(info.messageType, info.id, info.SenderId);
+        MatchManager.GetFight(team).AddBuff(info.kind, info.ticks, info.SenderId);
     }
     
     
     public static void RemoveBuff(int team, ISerializable data)
     {
         var info = (RemoveBuffInfo)data;
-        MatchManager.GetFight(team).RemoveBuff(info.messageType);
+        MatchManager.GetFight(team).RemoveBuff(info.kind);
     }
 
 

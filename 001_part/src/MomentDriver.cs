@@ -144,7 +144,7 @@ public class MomentDriver : UnityEngine.MonoBehaviour
         {
             return;
         }
-        MatchManager.GetFight(input.ObjectId).rl(input.Aim, input.Fire, input.Reload, input.Interact, input.Special);
+        MatchManager.GetFight(input.ObjectId).ApplyInput(input.Aim, input.Fire, input.Reload, input.Interact, input.Special);
     }
 
     private void ApplyAim(AimInput input)
@@ -153,36 +153,36 @@ public class MomentDriver : UnityEngine.MonoBehaviour
         {
             return;
         }
-        MatchManager.GetFight(input.ObjectId).rm(input.Aim);
+        MatchManager.GetFight(input.ObjectId).ApplyAim(input.Aim);
     }
 
     private void SyncPawns()
     {
-        MatchManager.GetLeftFirstPawn().ra();
-        MatchManager.GetLeftSecondPawn().ra();
-        MatchManager.GetRightFirstPawn().ra();
-        MatchManager.GetRightSecondPawn().ra();
+        MatchManager.GetLeftFirstPawn().TurnWeaponToAim();
+        MatchManager.GetLeftSecondPawn().TurnWeaponToAim();
+        MatchManager.GetRightFirstPawn().TurnWeaponToAim();
+        MatchManager.GetRightSecondPawn().TurnWeaponToAim();
     }
 
     private void BeforePawnSimulation()
     {
-        MatchManager.GetLeftFirstPawn().qy();
-        MatchManager.GetLeftSecondPawn().qy();
-        MatchManager.GetRightFirstPawn().qy();
-        MatchManager.GetRightSecondPawn().qy();
+        MatchManager.GetLeftFirstPawn().BeforePhysicsStep();
+        MatchManager.GetLeftSecondPawn().BeforePhysicsStep();
+        MatchManager.GetRightFirstPawn().BeforePhysicsStep();
+        MatchManager.GetRightSecondPawn().BeforePhysicsStep();
     }
 
     private void AfterPawnSimulation()
     {
-        MatchManager.GetLeftFirstPawn().qz();
-        MatchManager.GetLeftSecondPawn().qz();
-        MatchManager.GetRightFirstPawn().qz();
-        MatchManager.GetRightSecondPawn().qz();
+        MatchManager.GetLeftFirstPawn().AfterPhysicsStep();
+        MatchManager.GetLeftSecondPawn().AfterPhysicsStep();
+        MatchManager.GetRightFirstPawn().AfterPhysicsStep();
+        MatchManager.GetRightSecondPawn().AfterPhysicsStep();
     }
 
     private void UpdatePhaseController()
     {
-        MatchManager.GetPhaseController().bcm();
+        MatchManager.GetPhaseController().Tick();
     }
 
     private void TickBehaviorController()

@@ -81,22 +81,22 @@ public class NetworkDriver : MonoBehaviour
 
     private void ApplyMoments(StateSnapshotMessage state)
     {
-        Character.agg = true;
+        Character.IsReplaying = true;
         List<PhaseEvent> events = state.bet.r;
         List<EntityRecord> records = state.bet.q;
         SyncedEntityManager.ApplyEvents(records);
         MomentDispatcher.ProcessMoments(events, records);
-        Character.agg = false;
+        Character.IsReplaying = false;
     }
 
     private void ApplyFightInput(ga input)
     {
-        MatchManager.GetFight(input.bl).rb(input);
+        MatchManager.GetFight(input.bl).ApplySnapshot(input);
     }
 
     private void ApplyPhaseInput(hc input)
     {
-        MatchManager.GetPhaseController().bck(input);
+        MatchManager.GetPhaseController().ApplySnapshot(input);
     }
 
     private void ApplyCardEvents(StateSnapshotMessage state)

@@ -59,7 +59,7 @@ public class PoisonCloud : SyncedEntity
         
         i.ApplyHit(HurtType.SmallHurt, Damage, i.GetPosition(), n);
         
-        e.ApplyStatus(gi.PoisonRed, PoisonDuration, null);
+        e.ApplyStatus(HitType.PoisonRed, PoisonDuration, null);
         e.ApplyHit(HurtType.StReduction, 25600, Vector2.zero, Vector2.zero);
 
         isActive = false; //이거 해제 전까진 충돌 무시                    

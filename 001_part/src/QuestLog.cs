@@ -106,7 +106,7 @@ public partial class QuestLog : SyncedEntity
 
     void FollowTarget()
     {
-        bt s = (bt)owner.pe(gi.Jian);
+        bt s = (bt)owner.GetEffect(HitType.Jian);
         if (s != null)
         {
             Transform t = s.iz()[slotIndex];
@@ -178,7 +178,7 @@ public partial class QuestLog : SyncedEntity
     
     public override bool IsFinished()
     {
-        if(owner.pe(gi.Jian) == null)
+        if(owner.GetEffect(HitType.Jian) == null)
         {
             return true;
         }

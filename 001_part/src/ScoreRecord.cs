@@ -49,19 +49,19 @@ public partial class ScoreRecord : SyncedEntity
 
     private void TryAttack()
     {
-        Character parent = owner.agk;
-        if (parent.pj()) return;
-        bool nearEnough = Vector2.Distance(parent.ow().bodyRenderer.bounds.center, transform.position) <= Radius;
+        Character parent = owner.Opponent;
+        if (parent.IsDead()) return;
+        bool nearEnough = Vector2.Distance(parent.GetVisuals().bodyRenderer.bounds.center, transform.position) <= Radius;
         if (attackTimer <= 0 & nearEnough)
         {
             attackTimer = AttackCooldown;
             ScoreData hitAction = new ScoreData
             {
                 ul = ScoreTier.Attack,
-                vy = parent.oq()
+                vy = parent.GetId()
             };
             SendEvent(hitAction);
-            parent.sq(HurtType.SilentHurt, AttackDamage, parent.ow().bodyRenderer.transform.position, Vector2.up);
+            parent.sq(HurtType.SilentHurt, AttackDamage, parent.GetVisuals().bodyRenderer.transform.position, Vector2.up);
         }
         else
         {
@@ -72,15 +72,15 @@ public partial class ScoreRecord : SyncedEntity
     private void TryHeal()
     {
         Character target = owner;
-        if (target.pj()) return;
-        bool isCloser = Vector2.Distance(target.ow().bodyRenderer.bounds.center, transform.position) <= Radius;
+        if (target.IsDead()) return;
+        bool isCloser = Vector2.Distance(target.GetVisuals().bodyRenderer.bounds.center, transform.position) <= Radius;
         if (healTimer <= 0 & isCloser)
         {
             healTimer = AttackCooldown;
             ScoreData healAction = new ScoreData
             {
                 ul = ScoreTier.Heal,
-                vy = target.oq()
+                vy = target.GetId()
             };
             SendEvent(healAction);
             target.sq(HurtType.Heal, HealAmount, Vector2.zero,
@@ -171,17 +171,17 @@ public partial class ScoreRecord : SyncedEntity
             case ScoreTier.Attack:
                 Character p1 = MatchManager.GetFight(data.vy);
                 attackEffect.bse = transform;
-                attackEffect.bsf = p1.ow().bodyRenderer.transform;
+                attackEffect.bsf = p1.GetVisuals().bodyRenderer.transform;
                 attackEffect.ckt(0.6f);
-                AudioController.bze("a_space_live");
+                AudioController.Play("a_space_live");
                 break;
 
             case ScoreTier.Heal:
                 Character p2 = MatchManager.GetFight(data.vy);
                 healEffect.bse = transform;
-                healEffect.bsf = p2.ow().bodyRenderer.transform;
+                healEffect.bsf = p2.GetVisuals().bodyRenderer.transform;
                 healEffect.ckt(0.6f);
-                AudioController.bze("a_space_live");
+                AudioController.Play("a_space_live");
                 break;
             default:
                 throw new ArgumentOutOfRangeException();

@@ -156,7 +156,7 @@ public static class InputSender
         else if (NetworkDriver.Instance())
             message.bj = NetworkDriver.Instance().CurrentTick();
 
-        message.bl = pawn.oq();
+        message.bl = pawn.GetId();
 
         if (GameSession.bpz().bqa())
         {

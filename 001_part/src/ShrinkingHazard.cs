@@ -56,7 +56,7 @@ public class ShrinkingHazard : SyncedEntity
 
     public override void OnActivate()
     {
-        Vector2 right = (Vector2) owner.agk.AttachedTransform().position + Vector2.up * 0.5f;
+        Vector2 right = (Vector2) owner.Opponent.AttachedTransform().position + Vector2.up * 0.5f;
         Vector2 go = Vector2.MoveTowards(transform.position, right, StepDistance);
         transform.position = go;
     }

@@ -95,23 +95,23 @@ public class WorldState
         foreach (var si in Pawns)
         {
             var pawn = si.Pawn;
-            if (pawn.ph())
+            if (pawn.IsStanding())
             {
-                si.Input.Facing = pawn.pl();
-                si.Input.Aim = pawn.pm();
+                si.Input.Facing = pawn.GetFacing();
+                si.Input.Aim = pawn.GetAim();
                 si.Physics.BodyPosition = pawn.transform.position;
                 si.Physics.WeaponPosition = pawn.Weapon.transform.position;
                 si.Physics.WeaponAngle = pawn.Weapon.transform.eulerAngles.z;
 
-                si.Physics.BodyVelocity = pawn.su().velocity;
+                si.Physics.BodyVelocity = pawn.Body().velocity;
                 si.Physics.WeaponVelocity = pawn.Weapon.bdl().velocity;
                 si.Physics.WeaponAngularVelocity = pawn.Weapon.bdl().angularVelocity;
             }
-            else if (pawn.pj())
+            else if (pawn.IsDead())
             {
-                si.Physics.LeftFootPosition = pawn.agq.transform.position;
-                si.Physics.RightFootPosition = pawn.agr.transform.position;
-                si.Physics.HeadPosition = pawn.ags.transform.position;
+                si.Physics.LeftFootPosition = pawn.HatPart.transform.position;
+                si.Physics.RightFootPosition = pawn.HeadPart.transform.position;
+                si.Physics.HeadPosition = pawn.TorsoPart.transform.position;
             }
         }
         Duration = EffectCategory.GetRealTime();
@@ -133,7 +133,7 @@ public class WorldState
             {
                 var judge = true;
 
-                if (d1.Pawn.ph())
+                if (d1.Pawn.IsStanding())
                 {
                     var s1 = d1.Pawn.name + "PlayerData ";
                     var s2 = d1.Pawn.name + "WeaponData ";
@@ -142,7 +142,7 @@ public class WorldState
                     judge &= judgePosition(s2, d1.Physics.WeaponPosition, d2.Physics.WeaponPosition);
                     judge &= judgeAngle(s3, d1.Physics.WeaponAngle, d2.Physics.WeaponAngle);
                 }
-                else if (d1.Pawn.pj())
+                else if (d1.Pawn.IsDead())
                 {
                     var s1 = d1.Pawn.name + "Eprojectile0 ";
                     var s2 = d1.Pawn.name + "Eprojectile2 ";
@@ -181,28 +181,28 @@ public class PawnState
     public static PawnState Create ( Character p )
     {
         var data = new PawnState();
-        data.IsOwner = p.op();
-        data.Id = p.oq();
+        data.IsOwner = p.IsFacingRight();
+        data.Id = p.GetId();
         data.SlotIndex = -1;
         data.Pawn = p;
 
-        if (p.ph())
+        if (p.IsStanding())
         {
-            data.Input.Facing = p.pl();
-            data.Input.Aim = p.pm();
+            data.Input.Facing = p.GetFacing();
+            data.Input.Aim = p.GetAim();
             data.Physics.BodyPosition = p.transform.position;
             data.Physics.WeaponPosition = p.Weapon.transform.position;
             data.Physics.WeaponAngle = p.Weapon.transform.eulerAngles.z;
 
-            data.Physics.BodyVelocity = p.su().velocity;
+            data.Physics.BodyVelocity = p.Body().velocity;
             data.Physics.WeaponVelocity = p.Weapon.bdl().velocity;
             data.Physics.WeaponAngularVelocity = p.Weapon.bdl().angularVelocity;
         }
-        else if (p.pj())
+        else if (p.IsDead())
         {
-            data.Physics.LeftFootPosition = p.agq.transform.position;
-            data.Physics.RightFootPosition = p.agr.transform.position;
-            data.Physics.HeadPosition = p.ags.transform.position;
+            data.Physics.LeftFootPosition = p.HatPart.transform.position;
+            data.Physics.RightFootPosition = p.HeadPart.transform.position;
+            data.Physics.HeadPosition = p.TorsoPart.transform.position;
         }
 
         return data;

@@ -58,7 +58,7 @@ public abstract class SyncedEntity : MonoBehaviour
 
 	protected void SendEvent(ISerializable data)
 	{
-		this.owner.pb().vx(this.sessionId, this.GetSlotIndex(), data);
+		this.owner.GetEntityManager().vx(this.sessionId, this.GetSlotIndex(), data);
 	}
 
 	private int sessionId;

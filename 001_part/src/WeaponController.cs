@@ -103,14 +103,14 @@ public class WeaponController : MonoBehaviour
         if (otherLayer == (int)PhysicsLayer.WeaponHeadCollider && myLayer == (int)PhysicsLayer.GetChangeAndBuff)
         {
             var otherWeapon = collision.rigidbody.GetComponent<IMover>();
-            var cSpeed = Character.GetCross(owner.Movement.CurrVel, otherWeapon.Direction());
+            var cSpeed = Character.GetCrossingSpeed(owner.Movement.CurrVel, otherWeapon.Velocity());
             if (cSpeed > 10f)
             {
                 var harm = Character.GetHarm(cSpeed);
                 otherWeapon.AddHurt(HurtType.WeaponBigHurt, harm, foc, normal);
                 owner.AddContinuousSpark(harm / 5);
                 SpawnHitEffect();
-                owner.GameSet.predictedEnergy++;
+                owner.PendingEnergy.predictedEnergy++;
             }
         }
 

@@ -20,7 +20,7 @@ public class ActionTests
 		for (int i = 0; i < steps; i++)
 		{
 			arena.Step(1);
-			seen.UnionWith(arena.Left.pb().vm().Values.OfType<T>());
+			seen.UnionWith(arena.Left.GetEntityManager().vm().Values.OfType<T>());
 		}
 		return seen.ToList();
 	}
@@ -43,7 +43,7 @@ public class ActionTests
 		arena.Special(KeyCode.D, KeyCode.J);
 		arena.Step(59);
 		arena.Hold(false, KeyCode.J);
-		HashSet<ActorState> before = new HashSet<ActorState>(arena.Left.pb().vm().Values.OfType<ActorState>());
+		HashSet<ActorState> before = new HashSet<ActorState>(arena.Left.GetEntityManager().vm().Values.OfType<ActorState>());
 		List<ActorState> five = Launched<ActorState>(arena, 2).Except(before).ToList();
 		Assert.Equal(5, five.Count);
 		Assert.All(five, a => Assert.Equal(30f, a.GetComponent<Rigidbody2D>().velocity.magnitude, 1));
@@ -131,7 +131,7 @@ public class ActionTests
 		for (int i = 0; i < count; i++)
 		{
 			SyncedEntity entity = fighter.Launch(type, Vector2.zero, 0f, state);
-			fighter.pb().vx(entity.GetSessionId(), entity.GetSlotIndex(), result);
+			fighter.GetEntityManager().vx(entity.GetSessionId(), entity.GetSlotIndex(), result);
 		}
 	}
 
@@ -274,7 +274,7 @@ public class ActionTests
 		arena.Hold(true, KeyCode.A);
 		arena.Step(2);
 		Assert.True(arena.Right.HasEffect(HitType.Burning));
-		Assert.Equal(1f, ((SpinningDamageAction.SpinData)arena.Left.pe(HitType.SpinningDamage).CreateData()).spin);
+		Assert.Equal(1f, ((SpinningDamageAction.SpinData)arena.Left.GetEffect(HitType.SpinningDamage).CreateData()).spin);
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -285,7 +285,7 @@ public class ActionTests
 		arena.Special();
 		arena.Place(arena.Right, arena.Left.Weapon.GetComponent<ParticleFadeController>().particleRoot.transform.position);
 		arena.Step(2);
-		Assert.Equal(0f, ((SpinningDamageAction.SpinData)arena.Left.pe(HitType.SpinningDamage).CreateData()).spin);
+		Assert.Equal(0f, ((SpinningDamageAction.SpinData)arena.Left.GetEffect(HitType.SpinningDamage).CreateData()).spin);
 		Assert.False(arena.Right.HasEffect(HitType.Burning));
 	}
 
@@ -312,7 +312,7 @@ public class ActionTests
 		arena.Step(10);
 		Status(arena.Left, HitType.Burning, 1f);
 		arena.Step(1);
-		Assert.Equal(59, arena.Left.pe(HitType.Burning).RemainingTicks);
+		Assert.Equal(59, arena.Left.GetEffect(HitType.Burning).RemainingTicks);
 		Assert.Single(arena.Left.GetComponentsInChildren<HitEffect>());
 	}
 }

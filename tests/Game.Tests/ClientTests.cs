@@ -207,7 +207,7 @@ public class ClientTests
 			{
 				fighter.Launch(LaunchType.TongQian, fighter.Weapon.WeaponCollider.transform.position, 0f, default(BouncingProjectile.VelocityState));
 			}
-		}, () => new float[] { (float)MatchManager.GetFight(0).Weapon.GetComponentInChildren<Spinner>().mode, UnityEngine.Object.FindObjectsOfType<ActorState>().Length, (MatchManager.GetFight(0).pe(HitType.QKYZ)?.CreateData() is ChainHitAction.ChainData chain ? chain.remaining : -1) });
+		}, () => new float[] { (float)MatchManager.GetFight(0).Weapon.GetComponentInChildren<Spinner>().mode, UnityEngine.Object.FindObjectsOfType<ActorState>().Length, (MatchManager.GetFight(0).GetEffect(HitType.QKYZ)?.CreateData() is ChainHitAction.ChainData chain ? chain.remaining : -1) });
 		// the count changes on the host's next step, on the client with the snapshot
 		Same(host.ConvertAll(look => look[..2]), client.ConvertAll(look => look[..2]));
 		Assert.Equal(2f, host.Last()[2]);

@@ -439,7 +439,7 @@ public class ComponentTests
 		Assert.Same(arena.Right, BehaviorController.Instance().Target);
 		// The turn dispatched the recorded WeaponContact: its impact effect stands free at the contact.
 		Assert.Single(Object.FindObjectsOfType<HitEffect>(), effect => !effect.transform.parent);
-		Assert.Equal(1, arena.Left.GameSet.predictedEnergy);
+		Assert.Equal(1, arena.Left.PendingEnergy.predictedEnergy);
 	}
 
 	[Fact]

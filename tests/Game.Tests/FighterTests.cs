@@ -124,12 +124,12 @@ public class FighterTests
 		Assert.Equal(3, fighter.GetCoins());
 		Hurter.At(fighter, HurtType.Heal, 99999);
 		arena.Step(1);
-		Assert.Equal(fighter.oy().rl, fighter.GetHealth());
+		Assert.Equal(fighter.GetStats().MaxHealth, fighter.GetHealth());
 		Hurter.At(fighter, HurtType.OtherBigHurt, 20000);
 		arena.Step(3);
-		Assert.True(fighter.pj());
-		Assert.Equal(3, fighter.pb().vm().Values.OfType<Inventory>().Count());
-		Assert.False(fighter.agr.gameObject.activeSelf);
+		Assert.True(fighter.IsDead());
+		Assert.Equal(3, fighter.GetEntityManager().vm().Values.OfType<Inventory>().Count());
+		Assert.False(fighter.HeadPart.gameObject.activeSelf);
 		Assert.Empty(arena.World.Errors);
 	}
 

@@ -153,7 +153,7 @@ public class MatchTests
 		Assert.Equal(Vector2.right, last.bev.Aim);
 		Assert.Equal(Vector2.up, last.bex.Aim);
 		Assert.Equal(MatchManager.GetPhaseController().phaseTimer, last.bez.bbf);
-		Assert.Equal(BattleDayCycle.a.Day, last.bez.d);
+		Assert.Equal(BattleDayCycle.DayPhase.Day, last.bez.d);
 		// fresh buffers hand on the empty marker for both players: the simulated moment skips them
 		MomentDriver.HudController().ResetFrame();
 		MomentDriver.HudController().RunSimulatedMoment(false);
@@ -179,7 +179,7 @@ public class MatchTests
 		PlayerLoop.Frames(3);
 		EntitySnapshotMessage snapshot = new EntitySnapshotMessage();
 		snapshot.bev = new ga(0) { Standing = true, BodyPosition = new Vector2(-3f, 2f), Aim = Vector2.left };
-		snapshot.bez = new hc { bbf = 50, d = BattleDayCycle.a.Day };
+		snapshot.bez = new hc { bbf = 50, d = BattleDayCycle.DayPhase.Day };
 		StateSnapshotMessage states = new StateSnapshotMessage();
 		states.bet.q.Add(new EntityRecord { EntityId = 2, PayloadKind = FightEventType.DieMoment });
 		MatchTests.FromPeer(host, snapshot);
@@ -187,10 +187,10 @@ public class MatchTests
 		PlayerLoop.Frame();
 		Character fighter = MatchManager.GetFight(0);
 		Assert.Equal(new Vector3(-3f, 2f, 0f), fighter.transform.position);
-		Assert.Equal(Vector2.left, fighter.pm());
+		Assert.Equal(Vector2.left, fighter.GetAim());
 		Assert.Equal(50, MatchManager.GetPhaseController().phaseTimer);
 		Assert.True(MatchManager.GetFight(2).IsDead());
-		Assert.False(Character.agg);
+		Assert.False(Character.IsReplaying);
 		Assert.Empty(world.Errors);
 	}
 
@@ -202,8 +202,8 @@ public class MatchTests
 		List<PhaseEvent> phases = new List<PhaseEvent> { new PhaseEvent { Type = PhaseEventType.FadeInNight } };
 		List<EntityRecord> records = new List<EntityRecord>
 		{
-			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.BigHurtMoment, Payload = new HurtInfo { sendActionResult = 3000 } },
-			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.SmallHurt, Payload = new HurtInfo { sendActionResult = 100 } },
+			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.BigHurtMoment, Payload = new HurtInfo { amount = 3000 } },
+			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.SmallHurt, Payload = new HurtInfo { amount = 100 } },
 			new EntityRecord { EntityId = 2, PayloadKind = FightEventType.DieMoment },
 			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.CreateProp, Payload = new CreatePropInfo { instanceId = 7, prefabPath = "Prop", position = new Vector2(2f, 3f) } },
 			new EntityRecord { EntityId = 0, PayloadKind = FightEventType.ChangeProp, Payload = new ChangePropInfo { instanceId = 7, weaponType = 9 } }
@@ -227,19 +227,19 @@ public class MatchTests
 		BattleDayCycle cycle = MatchManager.GetPhaseController();
 		Assert.Equal(0f, cycle.worldBounds.GetTargetCenter().x, 2);
 		Assert.True(cycle.worldBounds.GetTargetSize().x > 12f);
-		Assert.InRange(MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.a.FadeInNight), 1780, 1800);
-		Assert.Equal(1f, cycle.lightingController.Fill);
+		Assert.InRange(MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.DayPhase.FadeInNight), 1780, 1800);
+		Assert.Equal(1f, cycle.lightingBar.Fill);
 		Assert.True(cycle.chargeEffectRoot.gameObject.activeSelf);
-		Assert.Equal(120, MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.a.PubgDown));
-		MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.a.FadeInDay);
+		Assert.Equal(120, MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.DayPhase.PubgDown));
+		MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.DayPhase.FadeInDay);
 		Assert.Equal(10000 - 1500, MatchManager.GetFight(2).GetHealth());
 		Assert.Equal(10000, MatchManager.GetFight(0).GetHealth());
 		Assert.True(EffectCategory.GetEarthquakeRemainingTime() > 0f);
-		Assert.Equal(120, MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.a.Day));
+		Assert.Equal(120, MatchTests.FramesUntil(() => cycle.GetState() == BattleDayCycle.DayPhase.Day));
 		MatchManager.GetFight(2).Die();
 		MatchManager.GetFight(3).Die();
 		PlayerLoop.Frame();
-		Assert.Equal(BattleDayCycle.a.Disable, cycle.GetState());
+		Assert.Equal(BattleDayCycle.DayPhase.Disable, cycle.GetState());
 		Assert.Empty(world.Errors);
 	}
 

@@ -47,7 +47,7 @@ public class MessageTests
 			PlayerLoop.Frame();
 		}
 		FightsMessage fights = (FightsMessage)SteamStandIn.TakeSent(MessageTests.client).Select(p => MessageSender.Deserialize(p.Data, 0)).Last(m => m is FightsMessage);
-		Assert.Equal(fights.RightSecond, MatchManager.GetFight(3).f);
+		Assert.Equal(fights.RightSecond, MatchManager.GetFight(3).GetCreateData());
 		MessageTests.Echo(new PlayerPhaseMessage { IsLeft = false, Phase = a3ftgPlayer.PlayerPhase.SecondPawnFight });
 		Assert.Same(MatchManager.GetFight(3), session.GetPlayer(false).dy());
 
@@ -60,10 +60,10 @@ public class MessageTests
 		EntitySnapshotMessage snapshot = new EntitySnapshotMessage { bj = 4 };
 		snapshot.bey = ga.bju(MatchManager.GetFight(3));
 		snapshot.bez.bbf = 77;
-		snapshot.bez.d = BattleDayCycle.a.PubgDown;
+		snapshot.bez.d = BattleDayCycle.DayPhase.PubgDown;
 		MessageTests.Echo(snapshot);
 		PendingQueues.Instance().TryDequeueInput(out EntitySnapshotMessage inputs);
-		Assert.True(inputs.bj == 4 && inputs.bez.bbf == 77 && inputs.bez.d == BattleDayCycle.a.PubgDown && inputs.bey.bl == 3);
+		Assert.True(inputs.bj == 4 && inputs.bez.bbf == 77 && inputs.bez.d == BattleDayCycle.DayPhase.PubgDown && inputs.bey.bl == 3);
 		Assert.Equal(snapshot.bey.BodyPosition, inputs.bey.BodyPosition);
 		StateSnapshotMessage state = new StateSnapshotMessage();
 		state.bet.r.Add(new PhaseEvent { Type = PhaseEventType.Attack, id = 2 });

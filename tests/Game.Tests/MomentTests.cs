@@ -7,7 +7,7 @@ public class MomentTests
 	private static readonly Action<int>[] Moments =
 	{
 		team => ActionRouter.DieMoment(team),
-		team => ActionRouter.BigHurtMoment(team, new HurtInfo { sendActionResult = 5000 }),
+		team => ActionRouter.BigHurtMoment(team, new HurtInfo { amount = 5000 }),
 		team => ActionRouter.ActionUltMoment(team)
 	};
 
@@ -30,8 +30,8 @@ public class MomentTests
 		while (BehaviorController.Instance().IsPlaying() && frames++ < 120)
 		{
 			PlayerLoop.Frame();
-			zoom = Mathf.Min(zoom, camera.shakeStrength);
-			dark = Mathf.Max(dark, camera.chromaAmount);
+			zoom = Mathf.Min(zoom, camera.zoomFactor);
+			dark = Mathf.Max(dark, camera.maskAlpha);
 			hidden |= !hud.activeSelf;
 		}
 		PlayerLoop.Frames(3);
@@ -40,7 +40,7 @@ public class MomentTests
 		Assert.Equal(hidesHud, hidden);
 		Assert.InRange(frames, 20, 90);
 		Assert.True(hud.activeSelf);
-		Assert.Equal((1f, 0f), (camera.shakeStrength, camera.chromaAmount));
+		Assert.Equal((1f, 0f), (camera.zoomFactor, camera.maskAlpha));
 		// SetMomentPropertyValue logs the host's frame the moment starts at.
 		Assert.Contains(start, world.Logs);
 		Assert.Empty(world.Errors);
@@ -65,12 +65,12 @@ public class MomentTests
 			PlayerLoop.Frame();
 		}
 		// A big hurt cuts the ultimate short in its exit: the exit ends once, before the new enter.
-		ActionRouter.BigHurtMoment(2, new HurtInfo { sendActionResult = 1000 });
+		ActionRouter.BigHurtMoment(2, new HurtInfo { amount = 1000 });
 		Assert.False(controller.EffectRoot.activeSelf);
 		PlayerLoop.Frames(3);
-		Assert.False(fighter.ow().GetOverlay().visible);
+		Assert.False(fighter.GetVisuals().GetOverlay().visible);
 		PlayerLoop.Frames(40);
-		Assert.True(!controller.IsPlaying() && fighter.ow().GetOverlay().visible);
+		Assert.True(!controller.IsPlaying() && fighter.GetVisuals().GetOverlay().visible);
 		Assert.Empty(world.Errors);
 	}
 
@@ -85,7 +85,7 @@ public class MomentTests
 		PlayerLoop.Frames(2);
 		GameObject mark = fighter.GetIndicator().view.gameObject;
 		Assert.True(mark.activeSelf);
-		ActionRouter.BigHurtMoment(2, new HurtInfo { sendActionResult = 1000 });
+		ActionRouter.BigHurtMoment(2, new HurtInfo { amount = 1000 });
 		PlayerLoop.Frames(3);
 		Assert.False(mark.activeSelf);
 		PlayerLoop.Frames(40);

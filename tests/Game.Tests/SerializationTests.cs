@@ -42,7 +42,7 @@ public class SerializationTests
 	{
 		var values = new List<ISerializable>
 		{
-			new ActorState.ActorStateData { Kind = ActorState.ActorPhase.OverFollowBody, Position = new Vector2(-12.3f, 4.5f), Direction = new Vector2(0.6f, -0.8f), TargetId = 2, Amount = -1 },
+			new ActorState.ActorStateData { Kind = ActorState.ActorPhase.OverFollowBody, Position = new Vector2(-12.3f, 4.5f), Direction = new Vector2(0.6f, -0.8f), TargetId = 2, EntityId = -1 },
 			new ActorState.ProjectileInitState { PowerLevel = 0.73f, Velocity = new Vector2(30f, -2.25f) },
 			new CharacterStats.CharacterStatsData { Position = new Vector2(1f, 2f), Angle = 123.4f, Velocity = new Vector2(-5f, 9.9f), MeasuredVelocity = new Vector2(0.5f, 0f), FlightStage = CharacterStats.StatKind.Return },
 			new CharacterStats.CharacterEquipData { Kind = CharacterStats.EquipSlot.IdleStateHit, HitLayer = 9, HitPoint = new Vector2(3f, -4f), HitNormal = new Vector2(0f, 1f) },
@@ -144,7 +144,7 @@ public class SerializationTests
 	[Fact]
 	public void EntityRecordRoundTripsWithAndWithoutPayload()
 	{
-		var withPayload = new EntityRecord { EntityId = 3, PayloadKind = FightEventType.BigHurtMoment, Payload = new HurtInfo { sendActionResult = 25, normal = new Vector2(0f, 1f), foc = new Vector2(-2f, 1.5f) } };
+		var withPayload = new EntityRecord { EntityId = 3, PayloadKind = FightEventType.BigHurtMoment, Payload = new HurtInfo { amount = 25, normal = new Vector2(0f, 1f), point = new Vector2(-2f, 1.5f) } };
 		var without = new EntityRecord { EntityId = -1, PayloadKind = FightEventType.DieMoment };
 		var stream = new StateStream();
 		withPayload.Write(stream);

@@ -14,7 +14,7 @@ public class SessionTests
 		MatchTests.Press(KeyCode.J, KeyCode.Keypad1);
 		MatchTests.Press(KeyCode.J, KeyCode.Keypad1);
 		PlayerLoop.Frames(60);
-		Assert.Equal(BattleDayCycle.a.Day, MatchManager.GetPhaseController().GetState());
+		Assert.Equal(BattleDayCycle.DayPhase.Day, MatchManager.GetPhaseController().GetState());
 		Assert.Equal(a3ftgPlayer.PlayerPhase.FirstPawnFight, session.GetPlayer(false).Phase);
 		Assert.Same(MatchManager.GetFight(2), session.GetPlayer(false).dy());
 		Assert.InRange(MatchManager.GetFight(0).transform.position.y, -1f, 0f);
