@@ -112,7 +112,7 @@ public static class Program
 		Input.SetKey(KeyCode.LeftArrow, true);
 		Input.SetKey(KeyCode.Keypad1, true);
 		DateTime started = DateTime.Now;
-		for (int frame = 1; Time.frameCount < 60000 && !HudController.GetInstance().timerView.gameObject.activeSelf; frame++)
+		for (int frame = 1; Time.frameCount < 60000 && !HudController.GetInstance().endScreen.gameObject.activeSelf; frame++)
 		{
 			if (frame % 300 == 0)
 			{
@@ -129,9 +129,9 @@ public static class Program
 		HudController hud = HudController.GetInstance();
 		Character left, right;
 		MatchManager.GetActiveFights(out left, out right);
-		Say("end screen shown: " + hud.timerView.gameObject.activeSelf + ", fighters left: player " + (GameSession.Instance().GetPlayer(true).ev() ? 1 : 0) + "; in the arena: " + left.name + (left.IsDead() ? " dead, " : " standing, ") + right.name + (right.IsDead() ? " dead" : " standing"));
+		Say("end screen shown: " + hud.endScreen.gameObject.activeSelf + ", fighters left: player " + (GameSession.Instance().GetPlayer(true).ev() ? 1 : 0) + "; in the arena: " + left.name + (left.IsDead() ? " dead, " : " standing, ") + right.name + (right.IsDead() ? " dead" : " standing"));
 		Press(KeyCode.Return);
-		Say("after Return: end screen shown: " + hud.timerView.gameObject.activeSelf + ", boards open: " + MatchManager.GetLeftBoard().IsOpen + " / " + MatchManager.GetRightBoard().IsOpen);
+		Say("after Return: end screen shown: " + hud.endScreen.gameObject.activeSelf + ", boards open: " + MatchManager.GetLeftBoard().IsOpen + " / " + MatchManager.GetRightBoard().IsOpen);
 		return 0;
 	}
 }

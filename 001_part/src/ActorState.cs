@@ -95,7 +95,7 @@ public partial class ActorState : SyncedEntity
 			{
 				damage /= 3;
 			}
-			if (target.sy() == this.owner.sy())
+			if (target.GetTeam() == this.owner.GetTeam())
 			{
 				damage /= 2;
 			}
@@ -104,10 +104,10 @@ public partial class ActorState : SyncedEntity
 			Vector2 targetPosition = target.GetPosition();
 			Vector2 direction = (Vector2)base.transform.position - targetPosition;
 			Debug.Log(StringDecoder.gsl("VHJ5SGl0LCBiYXNlIDogHisgc3BlZWREcm9wUmF0ZSA6IOIB"+"rQ==") + damage + StringDecoder.gsl("2Q==") + this.DamageScale + StringDecoder.gsl("2Q==") + damageFactor);
-			target.sq(HurtType.SmallHurt, damage, targetPosition + direction * 0.2f, direction);
+			target.ApplyHit(HurtType.SmallHurt, damage, targetPosition + direction * 0.2f, direction);
 			if (this.causesShock)
 			{
-				target.sz(HitType.Shock, 0.5f, null);
+				target.ApplyStatus(HitType.Shock, 0.5f, null);
 			}
 			Character character = target as Character;
 			SyncedEntity entity = target as SyncedEntity;

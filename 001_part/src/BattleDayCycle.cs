@@ -49,20 +49,20 @@ public partial class BattleDayCycle : MonoBehaviour
         }
         else
         {
-            BattleViews.BattleViewPack leftView = GameSession.bpz().bpy().GetView(true);
-            BattleViews.BattleViewPack rightView = GameSession.bpz().bpy().GetView(false);
+            BattleViews.BattleViewPack leftView = GameSession.Instance().GetViews().GetView(true);
+            BattleViews.BattleViewPack rightView = GameSession.Instance().GetViews().GetView(false);
             this.worldBounds.Update(leftView.SpawnSocket.position, rightView.SpawnSocket.position, 0f, 0f);
         }
     }
 
     private void StepPhase()
     {
-        bool leftLost = GameSession.bps().ev();
-        bool rightLost = GameSession.bpt().ev();
+        bool leftLost = GameSession.Instance().GetPlayer(true).ev();
+        bool rightLost = GameSession.Instance().GetPlayer(false).ev();
         if ((leftLost || rightLost) && this.phase != BattleDayCycle.DayPhase.Disable)
         {
             this.phaseTimer = 0;
-            InputDispatcher.ju(hb.FadeInDay, 0);
+            InputDispatcher.RecordPhase(PhaseEventType.FadeInDay, 0);
             this.phase = BattleDayCycle.DayPhase.Disable;
         }
         switch (this.phase)
@@ -75,7 +75,7 @@ public partial class BattleDayCycle : MonoBehaviour
                 if (this.phaseTimer == 1800)
                 {
                     this.phaseTimer = 0;
-                    InputDispatcher.ju(hb.FadeInNight, 0);
+                    InputDispatcher.RecordPhase(PhaseEventType.FadeInNight, 0);
                     this.phase = BattleDayCycle.DayPhase.FadeInNight;
                 }
                 break;
@@ -84,7 +84,7 @@ public partial class BattleDayCycle : MonoBehaviour
                 if (this.phaseTimer == 120)
                 {
                     this.phaseTimer = 0;
-                    InputDispatcher.ju(hb.PubgDown, 0);
+                    InputDispatcher.RecordPhase(PhaseEventType.PubgDown, 0);
                     this.phase = BattleDayCycle.DayPhase.PubgDown;
                 }
                 break;
@@ -114,9 +114,9 @@ public partial class BattleDayCycle : MonoBehaviour
                     if (target)
                     {
                         this.phaseTimer = 0;
-                        InputDispatcher.ju(hb.Attack, target.GetId());
-                        InputDispatcher.ju(hb.FadeInDay, 0);
-                        target.sq(HurtType.OtherBigHurt, (int)((float)target.GetStats().MaxHealth * DamageRatio), target.GetVisuals().bodyRenderer.transform.position, Vector2.up);
+                        InputDispatcher.RecordPhase(PhaseEventType.Attack, target.GetId());
+                        InputDispatcher.RecordPhase(PhaseEventType.FadeInDay, 0);
+                        target.ApplyHit(HurtType.OtherBigHurt, (int)((float)target.GetStats().MaxHealth * DamageRatio), target.GetVisuals().bodyRenderer.transform.position, Vector2.up);
                         this.phase = BattleDayCycle.DayPhase.FadeInDay;
                     }
                     break;
@@ -126,7 +126,7 @@ public partial class BattleDayCycle : MonoBehaviour
                 if (this.phaseTimer == 120)
                 {
                     this.phaseTimer = 0;
-                    InputDispatcher.ju(hb.ToDay, 0);
+                    InputDispatcher.RecordPhase(PhaseEventType.ToDay, 0);
                     this.phase = BattleDayCycle.DayPhase.Day;
                 }
                 break;
@@ -173,8 +173,8 @@ public partial class BattleDayCycle : MonoBehaviour
     public void StartBattle()
     {
         base.gameObject.SetActive(true);
-        BattleViews.BattleViewPack leftView = GameSession.bpz().bpy().GetView(true);
-        BattleViews.BattleViewPack rightView = GameSession.bpz().bpy().GetView(false);
+        BattleViews.BattleViewPack leftView = GameSession.Instance().GetViews().GetView(true);
+        BattleViews.BattleViewPack rightView = GameSession.Instance().GetViews().GetView(false);
         this.worldBounds.SnapToTarget(leftView.SpawnSocket.position, rightView.SpawnSocket.position);
         this.UpdateAnchor();
         this.UpdateHudPositions();
@@ -196,8 +196,8 @@ public partial class BattleDayCycle : MonoBehaviour
 
     private void UpdateHudPositions()
     {
-        BattleViews.BattleViewPack leftView = GameSession.bpz().bpy().GetView(true);
-        BattleViews.BattleViewPack rightView = GameSession.bpz().bpy().GetView(false);
+        BattleViews.BattleViewPack leftView = GameSession.Instance().GetViews().GetView(true);
+        BattleViews.BattleViewPack rightView = GameSession.Instance().GetViews().GetView(false);
         Transform leftHudGroup = leftView.UpperHudGroup;
         Transform rightHudGroup = rightView.UpperHudGroup;
         float leftEdge = this.worldBounds.GetCurrentCenter().x - this.worldBounds.GetCurrentSize().x / 2f;
@@ -245,7 +245,7 @@ public partial class BattleDayCycle : MonoBehaviour
 
     public static BattleDayCycle Create()
     {
-        return UnityEngine.Object.Instantiate<GameObject>(GameData.instance.ub).GetComponent<BattleDayCycle>();
+        return UnityEngine.Object.Instantiate<GameObject>(GameData.instance.DayCyclePrefab).GetComponent<BattleDayCycle>();
     }
 
     private void OnDrawGizmos()

@@ -77,9 +77,9 @@ public class BlastEffect : MonoBehaviour
                         //If the collided character is not the thing that expoded
                         if (owner != collidedCharacter)
                         {
-                            collidedCharacter.ApplyHit(HitType.IgnoreInput, 0.5f, null);
+                            collidedCharacter.ApplyStatus(HitType.IgnoreInput, 0.5f, null);
                             VelocityPushAction.KnockbackInfo hitback = new VelocityPushAction.KnockbackInfo { velocity = dir * expForce };
-                            collidedCharacter.ApplyHit(HitType.Hitback, 0.8f, hitback);
+                            collidedCharacter.ApplyStatus(HitType.Hitback, 0.8f, hitback);
                         }
                     }
                     else if (collider.attachedRigidbody)
@@ -130,9 +130,9 @@ public class BlastEffect : MonoBehaviour
                 {
                     if (target != collidedCharacter)
                     {
-                        collidedCharacter.ApplyHit(HitType.IgnoreInput, 0.3f, null);
+                        collidedCharacter.ApplyStatus(HitType.IgnoreInput, 0.3f, null);
                         VelocityPushAction.KnockbackInfo hitback = new VelocityPushAction.KnockbackInfo { velocity = dir * expForce };
-                        collidedCharacter.ApplyHit(HitType.Hitback, 0.5f, hitback);
+                        collidedCharacter.ApplyStatus(HitType.Hitback, 0.5f, hitback);
                     }
                 }
                 else

@@ -27,7 +27,7 @@ public class CameraEnter : BehaviorDesigner.Runtime.Tasks.Action
 		CameraController.Current().SetMaskSize(Vector2.one * 6f);
 		CameraController.Current().SetMaskCenter(center);
 		CameraController.Current().TweenMaskAlpha(EffectCategory.ChannelKind.Moment, BlackMaskAlpha, FadeDuration);
-		GameSession.bpz().bpy().SetHudVisible(false);
+		GameSession.Instance().GetViews().SetHudVisible(false);
 		HudController.GetInstance().SetEntriesEnabled(false);
 		_startTime = EffectCategory.GetMomentTime();
 	}

@@ -14,7 +14,7 @@ public class CameraExit : Action
 		_ = BehaviorController.Instance().Target;
 		CameraController.Current().TweenZoomFactor(EffectCategory.ChannelKind.Moment, 1f, FadeDuration).SetEase(Ease.OutCubic);
 		CameraController.Current().TweenMaskAlpha(EffectCategory.ChannelKind.Moment, 0f, FadeDuration);
-		GameSession.bpz().bpy().SetHudVisible(true);
+		GameSession.Instance().GetViews().SetHudVisible(true);
 		HudController.GetInstance().SetEntriesEnabled(true);
 		_startTime = EffectCategory.GetMomentTime();
 	}

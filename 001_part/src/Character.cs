@@ -709,7 +709,7 @@ public partial class Character : MonoBehaviour, IMover
 			info.kind = kind;
 			info.ticks = ActionRunner.SecondsToTicks(duration);
 			info.SenderId = this.GetId();
-			InputDispatcher.OnEvent(this, FightEventType.AddBuff, info);
+			InputDispatcher.RecordFightEvent(this, FightEventType.AddBuff, info);
 		}
 	}
 
@@ -719,7 +719,7 @@ public partial class Character : MonoBehaviour, IMover
 		{
 			RemoveBuffInfo info = default(RemoveBuffInfo);
 			info.kind = kind;
-			InputDispatcher.OnEvent(this, FightEventType.RemoveBuff, info);
+			InputDispatcher.RecordFightEvent(this, FightEventType.RemoveBuff, info);
 		}
 	}
 
@@ -729,21 +729,21 @@ public partial class Character : MonoBehaviour, IMover
 		info.amount = amount;
 		info.normal = normal;
 		info.point = point;
-		InputDispatcher.OnEvent(this, type, info);
+		InputDispatcher.RecordFightEvent(this, type, info);
 	}
 
 	private void RecordResult(FightEventType type, int amount)
 	{
 		ActionResultInfo info = default(ActionResultInfo);
 		info.amount = amount;
-		InputDispatcher.OnEvent(this, type, info);
+		InputDispatcher.RecordFightEvent(this, type, info);
 	}
 
 	private void Record(FightEventType type)
 	{
 		if (!Character.IsReplaying)
 		{
-			InputDispatcher.OnEvent(this, type, null);
+			InputDispatcher.RecordFightEvent(this, type, null);
 		}
 	}
 

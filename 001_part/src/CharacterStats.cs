@@ -86,7 +86,7 @@ public partial class CharacterStats : SyncedEntity
         {
             if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
             {
-                collision.rigidbody.GetComponent<IMover>().sq(HurtType.SmallHurt, ContactDamage, point, normal);
+                collision.rigidbody.GetComponent<IMover>().ApplyHit(HurtType.SmallHurt, ContactDamage, point, normal);
             }
             else
             {
@@ -112,7 +112,7 @@ public partial class CharacterStats : SyncedEntity
                 if (crossSpeed > 10f)
                 {
                     int damage = Character.GetHarm(crossSpeed);
-                    target.sq(HurtType.SmallHurt, damage, point, normal);
+                    target.ApplyHit(HurtType.SmallHurt, damage, point, normal);
                 }
             }
         }
@@ -140,7 +140,7 @@ public partial class CharacterStats : SyncedEntity
         {
             if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
             {
-                collision2D.rigidbody.GetComponent<IMover>().sq(HurtType.ContinuousHurt, 10,
+                collision2D.rigidbody.GetComponent<IMover>().ApplyHit(HurtType.ContinuousHurt, 10,
                     collision2D.contacts[0].point, collision2D.contacts[0].normal);
             }
         }
@@ -286,10 +286,10 @@ public partial class CharacterStats : SyncedEntity
             if (other.gameObject.layer == (int) (PhysicsLayer.GetChangeAndBuff))
             {
                 IMover target = other.attachedRigidbody.GetComponent<IMover>();
-                float teamFactor = target.sy() == owner.sy() ? 0.5f : 1f;
+                float teamFactor = target.GetTeam() == owner.GetTeam() ? 0.5f : 1f;
                 int finalValue = (int) (this.ReturnDamage * teamFactor);
 
-                target.sq(HurtType.SmallHurt, finalValue, target.GetPosition(),
+                target.ApplyHit(HurtType.SmallHurt, finalValue, target.GetPosition(),
                     (Vector2) (transform.position - target.AttachedTransform().position));
                 CharacterEquipData info = new CharacterEquipData
                 {

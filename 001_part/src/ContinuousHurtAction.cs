@@ -21,7 +21,7 @@ public class ContinuousHurtAction : ActionBase4
     {
         if (hurtData.HurtAmount > 0)
         {
-            owner.ApplyHurt(HurtType.ContinuousHurt, hurtData.HurtAmount, owner.GetPosition(), Vector2.up);
+            owner.ApplyHit(HurtType.ContinuousHurt, hurtData.HurtAmount, owner.GetPosition(), Vector2.up);
         }
 
         return false;

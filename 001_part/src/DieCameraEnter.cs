@@ -34,7 +34,7 @@ public class DieCameraEnter : Action
 		CameraController.Current().SetRadialBlurStrength(RadialBlurFactor);
 		CameraController.Current().SetRadialBlurScale(0f);
 		CameraController.Current().TweenRadialBlurScale(EffectCategory.ChannelKind.Moment, 1f, FadeDuration + 0.5f).SetEase(Ease.Linear);
-		GameSession.bpz().bpy().SetHudVisible(false);
+		GameSession.Instance().GetViews().SetHudVisible(false);
 		HudController.GetInstance().SetEntriesEnabled(false);
 		_startTime = EffectCategory.GetMomentTime();
 	}

@@ -5,7 +5,7 @@ public partial struct EntityRecord
         this.EntityId = pn.een(stream);
         // The payload kind is packed into 0..20, and it selects which payload gets built to read
         // the remaining bits.
-        PayloadKind = (gm)pm.ecv(stream, 0, 20);
+        PayloadKind = (FightEventType)pm.ecv(stream, 0, 20);
         // The factory builds an empty payload for the kind read from the stream. If it returns
         // null, no payload bits are consumed.
         this.Payload = ComponentFactory.CreatePayload(PayloadKind);

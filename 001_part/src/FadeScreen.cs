@@ -22,7 +22,7 @@ public class FadeScreen : MonoBehaviour
 		if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Space))
 		{
 			Hide();
-			GameSession.bpz().ShutDownThenRestart();
+			GameSession.Instance().ShutDownThenRestart();
 		}
 	}
 

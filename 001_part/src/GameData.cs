@@ -31,7 +31,7 @@ public class GameData : MonoBehaviour
 	public GameObject MenuRightPlayerPrefab;
 
 	// The day/night cycle (BattleDayCycle) with its bar, effects and beam.
-	public GameObject ub;
+	public GameObject DayCyclePrefab;
 
 	// The HUD's entry: an Indicator with its view on a child.
 	public GameObject HudEntryPrefab;
@@ -58,7 +58,7 @@ public class GameData : MonoBehaviour
 		GameObject choicePanel = GameData.CreateChoicePanel(root.transform);
 		data.MenuLeftPlayerPrefab = GameData.CreateSelectPanel(root.transform, "MenuLeftPlayer", new Color(1f, 0.3f, 0.3f, 1f), confirmMark, choicePanel);
 		data.MenuRightPlayerPrefab = GameData.CreateSelectPanel(root.transform, "MenuRightPlayer", new Color(0.3f, 0.5f, 1f, 1f), confirmMark, choicePanel);
-		data.ub = GameData.CreateDayCycle(root.transform);
+		data.DayCyclePrefab = GameData.CreateDayCycle(root.transform);
 		data.HudEntryPrefab = GameData.CreateHudEntry(root.transform);
 		return data;
 	}

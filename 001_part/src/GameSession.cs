@@ -64,27 +64,15 @@ public class GameSession : MonoBehaviour
 		return GameSession.instance;
 	}
 
-	public static GameSession bpz() => GameSession.Instance();
-
-	public static GameSession GetInstance() => GameSession.Instance();
-
-	public static a3ftgPlayer bps() => GameSession.Instance().GetPlayer(true);
-
-	public static a3ftgPlayer bpt() => GameSession.Instance().GetPlayer(false);
-
 	public a3ftgPlayer GetPlayer(bool isLeft)
 	{
 		return isLeft ? this.leftPlayer : this.rightPlayer;
 	}
 
-	public a3ftgPlayer bqg(bool isLeft) => this.GetPlayer(isLeft);
-
 	public BattleViews GetViews()
 	{
 		return this.views;
 	}
-
-	public BattleViews bpy() => this.GetViews();
 
 	public bool IsHost()
 	{
@@ -99,8 +87,6 @@ public class GameSession : MonoBehaviour
 		return this.inputBlocked;
 	}
 
-	public bool bqa() => this.IsInputBlocked();
-
 	/// <summary>
 	/// The host accepts fight input (EntityMessage) only while this is true.
 	/// </summary>
@@ -109,8 +95,6 @@ public class GameSession : MonoBehaviour
 		return this.fightSyncRunning;
 	}
 
-	public bool bqd() => this.IsFightSyncRunning();
-
 	/// <summary>
 	/// The host accepts selection input (ho) only while this is true.
 	/// </summary>
@@ -118,8 +102,6 @@ public class GameSession : MonoBehaviour
 	{
 		return this.selectSyncRunning;
 	}
-
-	public bool bqe() => this.IsSelectSyncRunning();
 
 	private void Awake()
 	{
@@ -224,7 +206,7 @@ public class GameSession : MonoBehaviour
 		GameObject endScreen = new GameObject("EndScreen");
 		endScreen.transform.SetParent(hudObject.transform, false);
 		endScreen.AddComponent<CanvasGroup>();
-		hud.timerView = endScreen.AddComponent<FadeScreen>();
+		hud.endScreen = endScreen.AddComponent<FadeScreen>();
 		hudObject.SetActive(true);
 		return hud;
 	}
@@ -421,7 +403,7 @@ public class GameSession : MonoBehaviour
 		this.stage = Stage.End;
 		this.fightSyncRunning = false;
 		this.inputBlocked = true;
-		this.hud.timerView.Show();
+		this.hud.endScreen.Show();
 	}
 
 	/// <summary>

@@ -20,11 +20,5 @@ public partial class GroundEnemy
         public Vector2 Position;
 
         public Vector2 Direction;
-
-        public GroundEnemy.HitKind ul { get => Kind; set => Kind = value; }
-
-        public Vector2 uj { get => Position; set => Position = value; }
-
-        public Vector2 um { get => Direction; set => Direction = value; }
     }
 }

@@ -40,8 +40,8 @@ public partial class GroundEnemy : SyncedEntity, IMover
 
     protected override void OnInitialize()
     {
-        VelocityState b = (VelocityState)GetState();
-        body.velocity = b.Velocity;
+        VelocityState initialState = (VelocityState)GetState();
+        body.velocity = initialState.Velocity;
 
         characterAnimator.SetColorVariant(owner.GetCreateData().DefaultSkin ? 0 : 1);
         characterAnimator.GetBuffController().SetEmotion(BuffController.EmotionType.Angry, -1);
@@ -50,15 +50,15 @@ public partial class GroundEnemy : SyncedEntity, IMover
         
         
         telegraph = EffectPool.SpawnAttached(StringDecoder.gta("포션몬스터_경고_붉은색_표시"), Vector3.zero, Quaternion.identity, transform);
-        telegraph.bfj = false;
-        telegraph.bmp().Stop(true);
+        telegraph.autoRelease = false;
+        telegraph.Particles.Stop(true);
     }
     
     void Update()
     {
         if (telegraph && EffectCategory.GetTime() > telegraphEndTime)
         {
-            telegraph.bmu(false);
+            telegraph.SetVisible(false);
         }
     }
 
@@ -66,9 +66,9 @@ public partial class GroundEnemy : SyncedEntity, IMover
     {
         movement.bgp(transform.position);
 
-        Vector3 v = owner.Opponent.GetVisuals().headRenderer.transform.position - transform.position;
+        Vector3 toOpponent = owner.Opponent.GetVisuals().headRenderer.transform.position - transform.position;
 
-        isFacingLeft = v.x < 0;
+        isFacingLeft = toOpponent.x < 0;
         
         characterAnimator.SetFacing(isFacingLeft, false);
         
@@ -83,7 +83,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
         EffectPool.Spawn(StringDecoder.gtb("감자_피격_체액"), transform.position, Quaternion.identity);
         AudioController.Play(StringDecoder.gtb("감자적_사망"));
             
-        telegraph.bmr();
+        telegraph.Release(0f);
         Destroy(gameObject);
         
         if (Weapon)
@@ -94,23 +94,23 @@ public partial class GroundEnemy : SyncedEntity, IMover
 
     public override ISerializable CaptureState()
     {
-        BodySnapshot s;
-        s.Position = transform.position;
-        s.Angle = transform.eulerAngles.z;
-        s.Velocity = body.velocity;
-        s.FacingLeft = isFacingLeft;
+        BodySnapshot snapshot;
+        snapshot.Position = transform.position;
+        snapshot.Angle = transform.eulerAngles.z;
+        snapshot.Velocity = body.velocity;
+        snapshot.FacingLeft = isFacingLeft;
 
-        return s;
+        return snapshot;
     }
     
-    public override void RestoreState(ISerializable a)
+    public override void RestoreState(ISerializable state)
     {
-        BodySnapshot s = (BodySnapshot)a;
-        transform.position = s.Position;
-        transform.eulerAngles = new Vector3(0, 0, s.Angle); 
-        body.velocity = s.Velocity;
+        BodySnapshot snapshot = (BodySnapshot)state;
+        transform.position = snapshot.Position;
+        transform.eulerAngles = new Vector3(0, 0, snapshot.Angle); 
+        body.velocity = snapshot.Velocity;
         
-        isFacingLeft = s.FacingLeft;
+        isFacingLeft = snapshot.FacingLeft;
         characterAnimator.SetFacing(isFacingLeft, false);
     }
     
@@ -121,62 +121,62 @@ public partial class GroundEnemy : SyncedEntity, IMover
     
     readonly ContactPoint2D[] contactBuffer =new  ContactPoint2D[2];
 
-    private void OnCollisionEnter2D(Collision2D a)
+    private void OnCollisionEnter2D(Collision2D collision)
     {
-        GameObject g = a.collider.gameObject;
-        if(g.layer == (int) PhysicsLayer.Ground || g.layer == (int) PhysicsLayer.WeaponHeadCollider || g.layer == (int) PhysicsLayer.WeaponGripCollider
-                                      || g.layer == (int) PhysicsLayer.GetChangeAndBuff || g.layer == (int) PhysicsLayer.Prop0) {}
+        GameObject other = collision.collider.gameObject;
+        if(other.layer == (int) PhysicsLayer.Ground || other.layer == (int) PhysicsLayer.WeaponHeadCollider || other.layer == (int) PhysicsLayer.WeaponGripCollider
+                                      || other.layer == (int) PhysicsLayer.GetChangeAndBuff || other.layer == (int) PhysicsLayer.Prop0) {}
         else return;
 
-        Vector2 i, j;
+        Vector2 point, normal;
 
-        if (a.GetContacts(contactBuffer) > 0)
+        if (collision.GetContacts(contactBuffer) > 0)
         {
-            i = contactBuffer[0].point;
-            j = contactBuffer[0].normal;
+            point = contactBuffer[0].point;
+            normal = contactBuffer[0].normal;
         }
         else return;
         
-        float k = movement.bgo(); //충돌전 이동 속력
+        float speed = movement.bgo(); //충돌전 이동 속력
         
-        if (k > 2f) //벽 반사는 2m/s 이상에서만
+        if (speed > 2f) //벽 반사는 2m/s 이상에서만
         {
-            float angleYes = Vector2.Angle(Vector2.up, j);
+            float normalAngle = Vector2.Angle(Vector2.up, normal);
             
             //윗면에만 반사
-            if (angleYes <= 90)
+            if (normalAngle <= 90)
             {
-                Vector3 l = Vector2.Reflect(Vector2.Lerp(movement.bgn().normalized, -j, 0.33333f),j) * k; //충돌 직전에 현재 이동 방향 (반대방향 혼합), 법선기준 이동방향 반사, 법선 방향, 길이는 직전 이동속력.
+                Vector3 reflectedVelocity = Vector2.Reflect(Vector2.Lerp(movement.bgn().normalized, -normal, 0.33333f),normal) * speed; //충돌 직전에 현재 이동 방향 (반대방향 혼합), 법선기준 이동방향 반사, 법선 방향, 길이는 직전 이동속력.
                     
-                body.velocity = l;
+                body.velocity = reflectedVelocity;
             }
             
-            if (g.layer == (int) PhysicsLayer.GetChangeAndBuff)
+            if (other.layer == (int) PhysicsLayer.GetChangeAndBuff)
             {
-                if (angleYes <= 89)
+                if (normalAngle <= 89)
                 {
-                    IMover e = a.rigidbody.GetComponent<IMover>();
-                    if (owner.GetTeam() == e.GetTeam())
+                    IMover mover = collision.rigidbody.GetComponent<IMover>();
+                    if (owner.GetTeam() == mover.GetTeam())
                     {
                         return;
                     }
-                    e.ApplyHit(HurtType.StepDown, 0, i, Vector2.up);
+                    mover.ApplyHit(HurtType.StepDown, 0, point, Vector2.up);
                 }
             }
 
             //지면충돌
-            HitEvent c = default;
-            c.ul = HitKind.Ground;
-            c.uj = i;
-            c.um = j;
-            SendEvent(c);
+            HitEvent hitEvent = default;
+            hitEvent.Kind = HitKind.Ground;
+            hitEvent.Position = point;
+            hitEvent.Direction = normal;
+            SendEvent(hitEvent);
         }
     }
 
-    void StartTelegraph(Vector2 a, Vector2 b)
+    void StartTelegraph(Vector2 position, Vector2 direction)
     {
-        telegraph.bmv(a, Quaternion.LookRotation(b), transform);
-        telegraph.bmu(true);
+        telegraph.Place(position, Quaternion.LookRotation(direction), transform);
+        telegraph.SetVisible(true);
         telegraphEndTime = EffectCategory.GetTime() + 0.2f;
     }
 
@@ -202,39 +202,39 @@ public partial class GroundEnemy : SyncedEntity, IMover
         return Weapon.Body();
     }
     
-    public void ApplyHit(HurtType a, int b, Vector2 c, Vector2 d)
+    public void ApplyHit(HurtType kind, int amount, Vector2 point, Vector2 normal)
     {
-        health -= b;
+        health -= amount;
         if (health <= 0)
         {
             isDead = true;
             return;
         }
         
-        if (a == HurtType.SmallHurt || a == HurtType.Normal || a == HurtType.WeaponBigHurt)
+        if (kind == HurtType.SmallHurt || kind == HurtType.Normal || kind == HurtType.WeaponBigHurt)
         {
-            HitEvent g = default;
-            g.ul = HitKind.OneShotHurt;
-            g.uj = c;
-            g.um = d;
-            SendEvent(g);
+            HitEvent hitEvent = default;
+            hitEvent.Kind = HitKind.OneShotHurt;
+            hitEvent.Position = point;
+            hitEvent.Direction = normal;
+            SendEvent(hitEvent);
         }
-        else if (a == HurtType.ContinuousHurt)
+        else if (kind == HurtType.ContinuousHurt)
         {
-            HitEvent g = default;
-            g.ul = HitKind.ContinuousHurt;
-            g.uj = c;
-            g.um = d;
-            SendEvent(g);
+            HitEvent hitEvent = default;
+            hitEvent.Kind = HitKind.ContinuousHurt;
+            hitEvent.Position = point;
+            hitEvent.Direction = normal;
+            SendEvent(hitEvent);
         }
     }
     
-    public void ApplyStatus(HitType a, float b, ISerializable c = null)
+    public void ApplyStatus(HitType kind, float duration, ISerializable data = null)
     {
         
     }
     
-    public void SetSpeedLevel(int a)
+    public void SetSpeedLevel(int level)
     {
         
         
@@ -261,22 +261,22 @@ public partial class GroundEnemy : SyncedEntity, IMover
     }
     #endregion
 
-    public override void ApplyResult(ISerializable a)
+    public override void ApplyResult(ISerializable result)
     {
-        HitEvent b = (HitEvent)a;
+        HitEvent hitEvent = (HitEvent)result;
 
-        switch (b.ul)
+        switch (hitEvent.Kind)
         {
             case HitKind.OneShotHurt:
                 characterAnimator.GetAnimator().SetTrigger(StringDecoder.gtc(""));
-                EffectPool.SpawnAttached(StringDecoder.gtc(""), b.uj, Quaternion.LookRotation(b.um), transform);
+                EffectPool.SpawnAttached(StringDecoder.gtc(""), hitEvent.Position, Quaternion.LookRotation(hitEvent.Direction), transform);
                 AudioController.Play(StringDecoder.gtc(""));
                 break;
             case HitKind.ContinuousHurt:
-                StartTelegraph(b.uj, b.um);
+                StartTelegraph(hitEvent.Position, hitEvent.Direction);
                 break;
             case HitKind.Ground:
-                EffectPool.Spawn(StringDecoder.gtc(""), b.uj, Quaternion.LookRotation(b.um));
+                EffectPool.Spawn(StringDecoder.gtc(""), hitEvent.Position, Quaternion.LookRotation(hitEvent.Direction));
                 characterAnimator.GetAnimator().SetTrigger(StringDecoder.gtc(""));
 
                 float speed = movement.bgo();
@@ -314,14 +314,14 @@ public partial class GroundEnemy : SyncedEntity, IMover
     {
         public Vector2 Velocity;
 
-        public void Read(pl a)
+        public void Read(pl stream)
         {
-            Velocity = pn.edg(a);
+            Velocity = pn.edg(stream);
         }
     
-        public void Write(pl a)
+        public void Write(pl stream)
         {
-            pn.edf(a, Velocity);
+            pn.edf(stream, Velocity);
         }
 
         public int GetSize()
@@ -337,20 +337,20 @@ public partial class GroundEnemy : SyncedEntity, IMover
         public Vector2 Velocity;
         public bool FacingLeft;
     
-        public void Read(pl a)
+        public void Read(pl stream)
         {
-            Position = pn.edp(a);
-            Angle = pn.edy(a);
-            Velocity = pn.edg(a);
-            FacingLeft = a.eam();
+            Position = pn.edp(stream);
+            Angle = pn.edy(stream);
+            Velocity = pn.edg(stream);
+            FacingLeft = stream.eam();
         }
     
-        public void Write(pl a)
+        public void Write(pl stream)
         {
-            pn.edo(a, Position);
-            pn.edx(a, Angle);
-            pn.edf(a, Velocity);
-            a.eal(FacingLeft);
+            pn.edo(stream, Position);
+            pn.edx(stream, Angle);
+            pn.edf(stream, Velocity);
+            stream.eal(FacingLeft);
         }
 
         public int GetSize()

@@ -5,11 +5,11 @@ using UnityEngine;
 public class HandlerBase : MonoBehaviour
 {
 	private static int s_FrameCounter = 0;
-	private static float s_TimeCounter = 0.0f;
+	private static float s_LastAverageSampleTime = 0.0f;
 
 	private int m_FrameCriticalCounter = 0;
-	private float m_TotalCriticalTimer = 0.0f;
-	private static int s_CriticalFPSinFrames = 0;
+	private float m_LastCriticalSampleTime = 0.0f;
+	private static int s_CriticalSampleCount = 0;
 
 	public void Start()
 	{
@@ -50,13 +50,13 @@ public class HandlerBase : MonoBehaviour
     {        
         if (FilterBase.GetSettings() != null && FilterBase.GetSettings().SubmitFpsAverage)
         {
-            var deltaTime = Time.unscaledTime - s_TimeCounter;
+            var deltaTime = Time.unscaledTime - s_LastAverageSampleTime;
 
             if (deltaTime > 1.0f)
             {
                 var averageFPS = s_FrameCounter / deltaTime;
 
-                s_TimeCounter = Time.unscaledTime;
+                s_LastAverageSampleTime = Time.unscaledTime;
                 s_FrameCounter = 0;
 
                 if (averageFPS > 0)
@@ -64,11 +64,11 @@ public class HandlerBase : MonoBehaviour
 			}
 		}
 
-		if (FilterBase.GetSettings() != null && FilterBase.GetSettings().SubmitFpsCritical && s_CriticalFPSinFrames > 0)
+		if (FilterBase.GetSettings() != null && FilterBase.GetSettings().SubmitFpsCritical && s_CriticalSampleCount > 0)
 		{            
-			FilterBase.SubmitFPS(Utils.GetLevel(), s_CriticalFPSinFrames);
+			FilterBase.SubmitFPS(Utils.GetLevel(), s_CriticalSampleCount);
 
-            s_CriticalFPSinFrames = 0;
+            s_CriticalSampleCount = 0;
 		}
 	}
 
@@ -76,18 +76,18 @@ public class HandlerBase : MonoBehaviour
     {
 		if (FilterBase.GetSettings() != null && FilterBase.GetSettings().SubmitFpsCritical)
 		{
-			var deltaTime = Time.unscaledTime - m_TotalCriticalTimer;
+			var deltaTime = Time.unscaledTime - m_LastCriticalSampleTime;
 
 			if (deltaTime >= 1.0f)
 			{
 				var averageFPS = m_FrameCriticalCounter / deltaTime;
 
-				m_TotalCriticalTimer = Time.unscaledTime;
+				m_LastCriticalSampleTime = Time.unscaledTime;
 
 				m_FrameCriticalCounter = 0;
 
 				if (averageFPS <= FilterBase.GetSettings().FpsCriticalThreshold)
-					s_CriticalFPSinFrames++;
+					s_CriticalSampleCount++;
 			}
 		}
 	}

@@ -4,11 +4,11 @@ public class HideMeshState : CharacterState
 {
 	public override void Enter()
 	{
-		SkinnedMeshRenderer[] componentsInChildren = ((CharacterStateMachine)GetMachine()).Owner.GetComponentsInChildren<SkinnedMeshRenderer>();
-		if (componentsInChildren.Length != 0)
+		SkinnedMeshRenderer[] meshRenderers = ((CharacterStateMachine)GetMachine()).Owner.GetComponentsInChildren<SkinnedMeshRenderer>();
+		if (meshRenderers.Length != 0)
 		{
-			SkinnedMeshRenderer[] array = componentsInChildren;
-			foreach (SkinnedMeshRenderer skinnedMeshRenderer in array)
+			SkinnedMeshRenderer[] renderers = meshRenderers;
+			foreach (SkinnedMeshRenderer skinnedMeshRenderer in renderers)
 			{
 				skinnedMeshRenderer.enabled = false;
 			}

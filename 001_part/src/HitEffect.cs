@@ -13,12 +13,6 @@ public class HitEffect : MonoBehaviour
 
 	private bool released;
 
-	public bool bfj
-	{
-		get { return this.autoRelease; }
-		set { this.autoRelease = value; }
-	}
-
 	public ParticleSystem Particles
 	{
 		get { return base.GetComponentInChildren<ParticleSystem>(); }
@@ -82,12 +76,4 @@ public class HitEffect : MonoBehaviour
 		t.position = position;
 		t.rotation = rotation;
 	}
-
-	public ParticleSystem bmp() => this.Particles;
-
-	public void bmr() => this.Release(0f);
-
-	public void bmu(bool visible) => this.SetVisible(visible);
-
-	public void bmv(Vector2 position, Quaternion rotation, Transform parent) => this.Place(position, rotation, parent);
 }

@@ -13,7 +13,7 @@ public class HudController : MonoBehaviour {
     public GameObject entryPrefab;
     public GameObject detailPanel;
     public Lobby statusPanel;
-    public FadeScreen timerView;
+    public FadeScreen endScreen;
 
     public Text versionText;
     public Text primaryMessage;
@@ -71,34 +71,34 @@ public class HudController : MonoBehaviour {
     }
 
     public void SetMessage(bool isPrimaryMessage, string messageText) {
-        Text accessMessageText = (isPrimaryMessage) ? primaryMessage : secondaryMessage;
-        accessMessageText.text = messageText;
+        Text label = (isPrimaryMessage) ? primaryMessage : secondaryMessage;
+        label.text = messageText;
 
         if (string.IsNullOrEmpty(messageText)) {
-            if (accessMessageText.gameObject.activeSelf) {
-                accessMessageText.gameObject.SetActive(false);
+            if (label.gameObject.activeSelf) {
+                label.gameObject.SetActive(false);
             }
         }
         else {
-            if (accessMessageText.gameObject.activeSelf == false) {
-                accessMessageText.gameObject.SetActive(true);
+            if (label.gameObject.activeSelf == false) {
+                label.gameObject.SetActive(true);
             }
         }
     }
 
     public void SetTimer(bool isPrimaryTimer, float time) {
-        Text accessCoutdown = (isPrimaryTimer) ? primaryTimer : secondaryTimer;
+        Text timerText = (isPrimaryTimer) ? primaryTimer : secondaryTimer;
 
-        if (time > 0 && accessCoutdown.gameObject.activeSelf == false) {
-            accessCoutdown.gameObject.SetActive(true);
+        if (time > 0 && timerText.gameObject.activeSelf == false) {
+            timerText.gameObject.SetActive(true);
         }
 
-        if (time < 0 && accessCoutdown.gameObject.activeSelf) {
-            accessCoutdown.gameObject.SetActive(false);
+        if (time < 0 && timerText.gameObject.activeSelf) {
+            timerText.gameObject.SetActive(false);
         }
 
         float timeInMs = (int)(time * 1000f);
-        accessCoutdown.text = string.Format(string.Format(StringDecoder.DecodeFormat("0TB9IG1zIA=="), timeInMs));
+        timerText.text = string.Format(string.Format(StringDecoder.DecodeFormat("0TB9IG1zIA=="), timeInMs));
     }
 
     public void SetBannerVisible(bool state) {

@@ -22,16 +22,6 @@ public static class IdExtensions
 		return true;
 	}
 
-	public static bool AreValidFinishIds(this string[] ids)
-	{
-		return ids.AreAllValidIds();
-	}
-
-	public static bool AreValidFailIds(this string[] ids)
-	{
-		return ids.AreAllValidIds();
-	}
-
 	public static List<Guid> FromStringToListGuid(this List<string> ids)
 	{
 		List<Guid> list = new List<Guid>(ids.Count);

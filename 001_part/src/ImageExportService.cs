@@ -7,14 +7,14 @@ using UnityEngine;
 public class ImageExportService : MonoBehaviour
 {
 	// Width and height of the exported images.
-	public int buz = 512;
+	public int imageWidth = 512;
 
-	public int cyp = 512;
+	public int imageHeight = 512;
 
 	// Folder the files go to; empty means the current folder.
 	public string directory = "";
 
-	public void dyq(string fileName, int width, int height)
+	public void ExportImage(string fileName, int width, int height)
 	{
 		Camera camera = this.GetComponent<Camera>();
 		RenderTexture target = RenderTexture.GetTemporary(width, height, 24);

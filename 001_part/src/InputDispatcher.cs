@@ -38,7 +38,7 @@ public struct PhaseEvent : ISerializable
 	/// <summary>
 	/// Tick at which the event was recorded (debug logs only, not on the wire).
 	/// </summary>
-	public int bcl;
+	public int Tick;
 
 	public void Read(pl stream)
 	{
@@ -75,7 +75,7 @@ public struct CardEvent : ISerializable
 	/// <summary>
 	/// Tick at which the event was recorded (debug logs only, not on the wire).
 	/// </summary>
-	public int bcl;
+	public int Tick;
 
 	public void Read(pl stream)
 	{
@@ -126,8 +126,6 @@ public class InputDispatcher
 		return InputDispatcher.instance;
 	}
 
-	public static InputDispatcher jm() => InputDispatcher.Instance();
-
 	/// <summary>
 	/// Drops every recorded event and locks recording (used when a session restarts).
 	/// </summary>
@@ -141,28 +139,20 @@ public class InputDispatcher
 		this.locked = value;
 	}
 
-	public void jo(bool value) => this.SetLocked(value);
-
 	public List<EntityRecord> FightEvents()
 	{
 		return this.fightEvents;
 	}
-
-	public List<EntityRecord> jp() => this.FightEvents();
 
 	public List<PhaseEvent> PhaseEvents()
 	{
 		return this.phaseEvents;
 	}
 
-	public List<PhaseEvent> jq() => this.PhaseEvents();
-
 	public List<CardEvent> CardEvents()
 	{
 		return this.cardEvents;
 	}
-
-	public List<CardEvent> jr() => this.CardEvents();
 
 	public void Clear()
 	{
@@ -170,8 +160,6 @@ public class InputDispatcher
 		this.phaseEvents.Clear();
 		this.cardEvents.Clear();
 	}
-
-	public void js() => this.Clear();
 
 	private static int CurrentTick()
 	{
@@ -199,16 +187,14 @@ public class InputDispatcher
 		PhaseEvent phaseEvent = default(PhaseEvent);
 		phaseEvent.Type = type;
 		phaseEvent.id = id;
-		phaseEvent.bcl = InputDispatcher.CurrentTick();
+		phaseEvent.Tick = InputDispatcher.CurrentTick();
 		dispatcher.phaseEvents.Add(phaseEvent);
 	}
-
-	public static void ju(PhaseEventType type, int id) => InputDispatcher.RecordPhase(type, id);
 
 	/// <summary>
 	/// Records a selection board event.
 	/// </summary>
-	public static void PlayerAction(PlayerSelectPanel panel, ActionType type, int index, int target)
+	public static void RecordCardEvent(PlayerSelectPanel panel, ActionType type, int index, int target)
 	{
 		InputDispatcher dispatcher = InputDispatcher.Instance();
 		if (dispatcher.locked)
@@ -220,14 +206,14 @@ public class InputDispatcher
 		cardEvent.isHost = panel.IsRightSide;
 		cardEvent.index = index;
 		cardEvent.target = target;
-		cardEvent.bcl = InputDispatcher.CurrentTick();
+		cardEvent.Tick = InputDispatcher.CurrentTick();
 		dispatcher.cardEvents.Add(cardEvent);
 	}
 
 	/// <summary>
 	/// Records a fight event of a fighter with its payload (null for the kinds without one).
 	/// </summary>
-	public static void OnEvent(Character owner, FightEventType type, ISerializable info)
+	public static void RecordFightEvent(Character owner, FightEventType type, ISerializable info)
 	{
 		InputDispatcher dispatcher = InputDispatcher.Instance();
 		if (dispatcher.locked)

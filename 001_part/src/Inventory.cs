@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class Inventory : SyncedEntity
 {
-    public GameObject Indicator;
+    public GameObject FacingIndicator;
     public Transform CameraTarget;
     private Rigidbody2D body;
     private MovementProperty movement;
@@ -22,8 +22,8 @@ public partial class Inventory : SyncedEntity
 
     protected override void OnInitialize()
     {
-        ItemSlotData re = (ItemSlotData) GetState();
-        switch (re.uw)
+        ItemSlotData slotData = (ItemSlotData) GetState();
+        switch (slotData.Slot)
         {
             case BodyPart.Hat:
                 AttachPart(owner.HatPart.gameObject);
@@ -85,11 +85,11 @@ public partial class Inventory : SyncedEntity
         body.velocity = data.Velocity;
     }
 
-    private void AttachPart(GameObject load)
+    private void AttachPart(GameObject part)
     {
-        transform.position = load.transform.position;
-        transform.rotation = load.transform.rotation;
-        GameObject copy = Instantiate(load);
+        transform.position = part.transform.position;
+        transform.rotation = part.transform.rotation;
+        GameObject copy = Instantiate(part);
         Transform copyTransform = copy.transform;
         copyTransform.parent = this.transform;
         copyTransform.localPosition = Vector2.zero;
@@ -112,26 +112,26 @@ public partial class Inventory : SyncedEntity
             light.SetLight(BuffController.LightMode.Bland, -1f);
         }
 
-        Inventory b = this;
-        Renderer[] body_spr = GetComponentsInChildren<SpriteRenderer>(true);
-        b.sprites = body_spr;
+        Inventory self = this;
+        Renderer[] renderers = GetComponentsInChildren<SpriteRenderer>(true);
+        self.sprites = renderers;
     }
 
     public void SetFacing(bool state)
     {
-        Indicator.SetActive(true);
-        Vector3 euler = Indicator.transform.eulerAngles;
+        FacingIndicator.SetActive(true);
+        Vector3 euler = FacingIndicator.transform.eulerAngles;
         euler.x = state ? -90 : 90;
-        Indicator.transform.eulerAngles = euler;
+        FacingIndicator.transform.eulerAngles = euler;
     }
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        GameObject gameObject = collision.collider.gameObject;
-        if (!(gameObject.layer == (int) PhysicsLayer.Ground ||
-              gameObject.layer == (int) PhysicsLayer.WeaponHeadCollider ||
-              gameObject.layer == (int) PhysicsLayer.WeaponGripCollider || gameObject.layer == (int) PhysicsLayer.GetChangeAndBuff
-              || gameObject.layer == (int) PhysicsLayer.Prop0 || gameObject.layer == (int) PhysicsLayer.Prop1))
+        GameObject other = collision.collider.gameObject;
+        if (!(other.layer == (int) PhysicsLayer.Ground ||
+              other.layer == (int) PhysicsLayer.WeaponHeadCollider ||
+              other.layer == (int) PhysicsLayer.WeaponGripCollider || other.layer == (int) PhysicsLayer.GetChangeAndBuff
+              || other.layer == (int) PhysicsLayer.Prop0 || other.layer == (int) PhysicsLayer.Prop1))
         {
             return;
         }
@@ -148,12 +148,12 @@ public partial class Inventory : SyncedEntity
             return;
         }
 
-        float d = movement.bgo();
-        if (d > 2)
+        float speed = movement.bgo();
+        if (speed > 2)
         {
             Vector3 newVelocity = Vector2.Reflect(
                 Vector2.Lerp(movement.bgn().normalized, -normal, 0.33333f),
-                normal) * d * 0.8f;
+                normal) * speed * 0.8f;
             body.velocity = newVelocity;
             EffectPool.Spawn("FX_BeadShootHit", position, Quaternion.LookRotation(normal));
         }

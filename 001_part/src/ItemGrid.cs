@@ -12,16 +12,16 @@ public class ItemGrid : MonoBehaviour
         {
             return;
         }
-        bool flag = false;
+        bool itemsAdded = false;
         if (count > this.items.Count)
         {
-            int num = count - this.items.Count;
-            for (int i = 0; i < num; i++)
+            int addCount = count - this.items.Count;
+            for (int i = 0; i < addCount; i++)
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itemTemplate);
-                this.items.Add(gameObject);
+                GameObject newItem = UnityEngine.Object.Instantiate<GameObject>(this.itemTemplate);
+                this.items.Add(newItem);
             }
-            flag = true;
+            itemsAdded = true;
         }
         else if (count < this.items.Count)
         {
@@ -36,17 +36,17 @@ public class ItemGrid : MonoBehaviour
         }
         for (int k = 0; k < this.items.Count; k++)
         {
-            int num2 = k / this.columns;
-            GameObject gameObject2 = this.items[k];
-            gameObject2.transform.parent = this.itemTemplate.transform.parent;
-            gameObject2.transform.localPosition = this.itemTemplate.transform.localPosition - Vector3.right * (float)(k - num2 * this.columns) * this.spacing.x;
-            gameObject2.transform.position -= Vector3.up * (float)num2 * this.spacing.y;
-            gameObject2.SetActive(true);
-            if (flag)
+            int row = k / this.columns;
+            GameObject item = this.items[k];
+            item.transform.parent = this.itemTemplate.transform.parent;
+            item.transform.localPosition = this.itemTemplate.transform.localPosition - Vector3.right * (float)(k - row * this.columns) * this.spacing.x;
+            item.transform.position -= Vector3.up * (float)row * this.spacing.y;
+            item.SetActive(true);
+            if (itemsAdded)
             {
                 if (k == count - 1)
                 {
-                    TweenHelper.blc(EffectCategory.ChannelKind.General, gameObject2.transform, gameObject2.transform.localScale * 2f, 0.5f).From();
+                    TweenHelper.blc(EffectCategory.ChannelKind.General, item.transform, item.transform.localScale * 2f, 0.5f).From();
                 }
             }
         }

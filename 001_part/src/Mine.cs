@@ -103,7 +103,7 @@ public class Mine : SyncedEntity
             }
 
             int damage = Damage;
-            if (fighter.sy() == owner.sy())
+            if (fighter.GetTeam() == owner.GetTeam())
             {
                 damage /= 2;
             }
@@ -113,7 +113,7 @@ public class Mine : SyncedEntity
             Vector2 position = fighter.GetPosition();
             Vector2 ol = (Vector2) transform.position - position;
             EffectPool.Spawn("FX_BoxHit", position, Quaternion.identity);
-            fighter.sq(HurtType.SmallHurt, damage, position + ol * 0.2f, ol);
+            fighter.ApplyHit(HurtType.SmallHurt, damage, position + ol * 0.2f, ol);
             detonated = true;
             hurtCollider.enabled = false;
         }

@@ -28,7 +28,7 @@ public static class ModuleEventRouter
 
     public static void RouteListToDrp(List<string> levels)
     {
-        if ((levels.ToArray()).AreValidFinishIds())
+        if ((levels.ToArray()).AreAllValidIds())
         {            
             MetricsSink.SendLevelFinish(levels.FromStringToListGuid());
         }
@@ -36,7 +36,7 @@ public static class ModuleEventRouter
 
     public static void RouteListToDrq(List<string> levels)
     {
-        if ((levels.ToArray()).AreValidFailIds())
+        if ((levels.ToArray()).AreAllValidIds())
         {
             MetricsSink.SendLevelFail(levels.FromStringToListGuid());
         }

@@ -56,15 +56,15 @@ public class MomentDriver : UnityEngine.MonoBehaviour
         recorder.ReadStatePair(out req, out respPlayer2);
         this.ApplyButtonInput(req);
         this.ApplyButtonInput(respPlayer2);
-        InputDispatcher.jm().jo(false);
+        InputDispatcher.Instance().SetLocked(false);
         this.UpdateBoards();
-        MomentDispatcher.ProcessCardEvents(InputDispatcher.jm().jr());
-        InputDispatcher.jm().jo(true);
+        MomentDispatcher.ProcessCardEvents(InputDispatcher.Instance().CardEvents());
+        InputDispatcher.Instance().SetLocked(true);
         if (broadcast)
         {
             recorder.BroadcastStateSnapshot();
         }
-        InputDispatcher.jm().js();
+        InputDispatcher.Instance().Clear();
     }
 
     public void PrepareMomentTurn()
@@ -91,7 +91,7 @@ public class MomentDriver : UnityEngine.MonoBehaviour
         {
             recorder.BroadcastEntitySnapshot();
         }
-        InputDispatcher.jm().js();
+        InputDispatcher.Instance().Clear();
     }
 
     public void RunFullSimulatedMoment(bool broadcast)
@@ -103,19 +103,19 @@ public class MomentDriver : UnityEngine.MonoBehaviour
         recorder.ReadEntityPair(out req, out respPlayer2);
         this.ApplyAimInput(req);
         this.ApplyAimInput(respPlayer2);
-        InputDispatcher.jm().jo(false);
+        InputDispatcher.Instance().SetLocked(false);
         this.BeforePawnSimulation();
         this.UpdatePhaseController();
         UnityEngine.Physics2D.Simulate(EffectCategory.GetFixedDeltaTime() * 0.975f);
         this.AfterPawnSimulation();
         this.TickBehaviorController();
-        MomentDispatcher.ProcessMoments(InputDispatcher.jm().jq(), InputDispatcher.jm().jp());
-        InputDispatcher.jm().jo(true);
+        MomentDispatcher.ProcessMoments(InputDispatcher.Instance().PhaseEvents(), InputDispatcher.Instance().FightEvents());
+        InputDispatcher.Instance().SetLocked(true);
         if (broadcast)
         {
             recorder.BroadcastEntitySnapshot();
         }
-        InputDispatcher.jm().js();
+        InputDispatcher.Instance().Clear();
     }
 
     public void PrepareSimulatedMoment()

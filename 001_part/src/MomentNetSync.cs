@@ -59,7 +59,7 @@ public class MomentNetSync : MonoBehaviour
         entitySnapshot.bez = hc.bkr(MatchManager.GetPhaseController());
 
         StateSnapshotMessage stateSnapshot = new StateSnapshotMessage();
-        stateSnapshot.bet = fx.bjq(InputDispatcher.jm());
+        stateSnapshot.bet = fx.bjq(InputDispatcher.Instance());
 
         LobbyClient.GetInstance().ForEachMember((ulong targetId) =>
         {
@@ -75,7 +75,7 @@ public class MomentNetSync : MonoBehaviour
     public void BroadcastStateSnapshot()
     {
         StateSnapshotMessage stateSnapshot = new StateSnapshotMessage();
-        stateSnapshot.bet = fx.bjq(InputDispatcher.jm());
+        stateSnapshot.bet = fx.bjq(InputDispatcher.Instance());
 
         LobbyClient.GetInstance().ForEachMember((ulong targetId) =>
         {
@@ -101,7 +101,7 @@ public class MomentNetSync : MonoBehaviour
 
     public void ReceiveState(ho message)
     {
-        if (!GameSession.bpz().bqe())
+        if (!GameSession.Instance().IsSelectSyncRunning())
         {
             Debug.Log("[ChallengeRecorder] Received ball movement but recording is not started!");
             return;
@@ -113,7 +113,7 @@ public class MomentNetSync : MonoBehaviour
 
     public void ReceiveEntity(EntityMessage message)
     {
-        if (!GameSession.bpz().bqd())
+        if (!GameSession.Instance().IsFightSyncRunning())
         {
             Debug.Log("[ChallengeRecorder] Received paddle movement but recording is not started!");
             return;

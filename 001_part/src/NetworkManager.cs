@@ -126,14 +126,14 @@ public class NetworkDriver : MonoBehaviour
 
     public void Process()
     {
-        foreach (fp v in InputDispatcher.jm().jr())
-            Debug.Log("PlayerHahdle[" + v.bcl + StringDecoder.gol("TQ==") + InputDispatcher.jm().jr().Count);
+        foreach (CardEvent v in InputDispatcher.Instance().CardEvents())
+            Debug.Log("PlayerHahdle[" + v.Tick + StringDecoder.gol("TQ==") + InputDispatcher.Instance().CardEvents().Count);
 
-        foreach (EntityRecord v in InputDispatcher.jm().jp())
-            Debug.Log("EnemyHandle:" + v.TickStamp + StringDecoder.gol("TQ==") + InputDispatcher.jm().jp().Count);
+        foreach (EntityRecord v in InputDispatcher.Instance().FightEvents())
+            Debug.Log("EnemyHandle:" + v.TickStamp + StringDecoder.gol("TQ==") + InputDispatcher.Instance().FightEvents().Count);
 
-        foreach (PhaseEvent v in InputDispatcher.jm().jq())
-            Debug.Log("BulletHandle:" + v.bcl + StringDecoder.gol("TQ==") + InputDispatcher.jm().jq().Count);
+        foreach (PhaseEvent v in InputDispatcher.Instance().PhaseEvents())
+            Debug.Log("BulletHandle:" + v.Tick + StringDecoder.gol("TQ==") + InputDispatcher.Instance().PhaseEvents().Count);
 
         StateSnapshotMessage state;
         EntitySnapshotMessage input;
@@ -152,7 +152,7 @@ public class NetworkDriver : MonoBehaviour
 
     private Character GetLocalCharacter()
     {
-        return GameSession.bpz().bqg(false).dy();
+        return GameSession.Instance().GetPlayer(false).dy();
     }
     #endregion
 }

@@ -301,7 +301,7 @@ public class PlayerSelectPanel : MonoBehaviour
                 else dir = Direction.Right;
                 var upButton = GetUpButton(m_CurrConfirmButton, dir);
                 if (upButton != m_CurrConfirmButton)
-                    InputDispatcher.PlayerAction(this, ActionType.Move, upButton.GetSlotIndex(), -1);
+                    InputDispatcher.RecordCardEvent(this, ActionType.Move, upButton.GetSlotIndex(), -1);
             }
 
             // 若玩家想要 确认选定
@@ -311,15 +311,15 @@ public class PlayerSelectPanel : MonoBehaviour
                 {
                     if (LeftResultPack == null)
                     {
-                        InputDispatcher.PlayerAction(this, ActionType.Confirm, m_CurrConfirmButton.GetSlotIndex(), 0);
+                        InputDispatcher.RecordCardEvent(this, ActionType.Confirm, m_CurrConfirmButton.GetSlotIndex(), 0);
                         var upButton = GetUpButton(m_CurrConfirmButton, Direction.Right);
 
-                        InputDispatcher.PlayerAction(this, ActionType.Move, upButton.GetSlotIndex(), -1);
+                        InputDispatcher.RecordCardEvent(this, ActionType.Move, upButton.GetSlotIndex(), -1);
                     }
                     else if (RightResultPack == null)
                     {
-                        InputDispatcher.PlayerAction(this, ActionType.Confirm, m_CurrConfirmButton.GetSlotIndex(), 1);
-                        InputDispatcher.PlayerAction(this, ActionType.Move, -1, -1);
+                        InputDispatcher.RecordCardEvent(this, ActionType.Confirm, m_CurrConfirmButton.GetSlotIndex(), 1);
+                        InputDispatcher.RecordCardEvent(this, ActionType.Move, -1, -1);
                     }
                 }
             }
@@ -330,8 +330,8 @@ public class PlayerSelectPanel : MonoBehaviour
             {
                 if (cancel)
                 {
-                    InputDispatcher.PlayerAction(this, ActionType.Move, LeftResultPack.SelectButton.GetSlotIndex(), -1);
-                    InputDispatcher.PlayerAction(this, ActionType.Cancel, m_CurrConfirmButton.GetSlotIndex(), 0);
+                    InputDispatcher.RecordCardEvent(this, ActionType.Move, LeftResultPack.SelectButton.GetSlotIndex(), -1);
+                    InputDispatcher.RecordCardEvent(this, ActionType.Cancel, m_CurrConfirmButton.GetSlotIndex(), 0);
                 }
             }
         }

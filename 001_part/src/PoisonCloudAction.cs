@@ -58,8 +58,8 @@ public class PoisonCloudAction : ActionBase4
                 {
                     ContinuousHurtAction.HurtData hurt = default(ContinuousHurtAction.HurtData);
                     hurt.HurtAmount = HurtAmount;
-                    target.ReceiveHit(HitType.Damage, 1f, hurt);
-                    target.ReceiveHit(HitType.PoisonGreen, 1f, null);
+                    target.ApplyStatus(HitType.Damage, 1f, hurt);
+                    target.ApplyStatus(HitType.PoisonGreen, 1f, null);
                 }
             }
         }

@@ -85,7 +85,7 @@ public class RotatingBlastAction : ActionBase4
     private void FireBurst()
     {
         AudioController.PlayGuardedSound(StringDecoder.DecodeBlast(""));
-        float height = GameSession.GetInstance().GetViews().GetView(character.GetPlayerId()).AssistSocket.position.y;
+        float height = GameSession.Instance().GetViews().GetView(character.GetPlayerId()).AssistSocket.position.y;
 
         int column = character.GetRandom().Range(-10, 10);
         while (lastColumn == column)

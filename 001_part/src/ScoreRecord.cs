@@ -61,7 +61,7 @@ public partial class ScoreRecord : SyncedEntity
                 vy = parent.GetId()
             };
             SendEvent(hitAction);
-            parent.sq(HurtType.SilentHurt, AttackDamage, parent.GetVisuals().bodyRenderer.transform.position, Vector2.up);
+            parent.ApplyHit(HurtType.SilentHurt, AttackDamage, parent.GetVisuals().bodyRenderer.transform.position, Vector2.up);
         }
         else
         {
@@ -83,7 +83,7 @@ public partial class ScoreRecord : SyncedEntity
                 vy = target.GetId()
             };
             SendEvent(healAction);
-            target.sq(HurtType.Heal, HealAmount, Vector2.zero,
+            target.ApplyHit(HurtType.Heal, HealAmount, Vector2.zero,
                 Vector2.zero);
         }
         else

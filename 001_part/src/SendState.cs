@@ -131,7 +131,7 @@ public static class InputSender
 
         message.h = panel.IsRightSide;
 
-        if (GameSession.bpz().bqa())
+        if (GameSession.Instance().IsInputBlocked())
         {
             MessageSender.Send(message, ez.OnlyServer, 0ul);
             return;
@@ -158,7 +158,7 @@ public static class InputSender
 
         message.bl = pawn.GetId();
 
-        if (GameSession.bpz().bqa())
+        if (GameSession.Instance().IsInputBlocked())
         {
             MessageSender.Send(message, ez.OnlyServer, 0ul);
             return;

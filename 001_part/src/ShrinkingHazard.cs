@@ -127,7 +127,7 @@ public class ShrinkingHazard : SyncedEntity
         if (fighter != null && fighter.GetTeam() != owner.GetTeam())
         {
             int damage = ContactDamage;
-            target.sq(HurtType.ContinuousHurt, damage, target.GetPosition(), Vector2.up);
+            target.ApplyHit(HurtType.ContinuousHurt, damage, target.GetPosition(), Vector2.up);
         }
     }
 

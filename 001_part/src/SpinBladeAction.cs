@@ -78,8 +78,8 @@ public class SpinBladeAction : ActionBase4
                 if (target != owner)
                 {
                     ContinuousHurtAction.HurtData hurt = new ContinuousHurtAction.HurtData { HurtAmount = HurtAmount };
-                    target.ReceiveHit(HitType.Damage, DamageScale, hurt);
-                    target.ReceiveHit(HitType.PoisonGreen, DamageScale, null);
+                    target.ApplyStatus(HitType.Damage, DamageScale, hurt);
+                    target.ApplyStatus(HitType.PoisonGreen, DamageScale, null);
                 }
             }
         }

@@ -86,8 +86,8 @@ public class SpinningDamageAction : ActionBase4
         if (target != owner)
         {
             ContinuousHurtAction.HurtData hurt = new ContinuousHurtAction.HurtData { HurtAmount = HurtAmount };
-            target.ReceiveHit(HitType.Damage, 1f, hurt);
-            target.ReceiveHit(HitType.Burning, 1f, null);
+            target.ApplyStatus(HitType.Damage, 1f, hurt);
+            target.ApplyStatus(HitType.Burning, 1f, null);
         }
     }
 

@@ -14,13 +14,13 @@ public class SpriteExporter : MonoBehaviour
 			if (componentInChildren)
 			{
 				componentInChildren.SetColorVariant(0);
-				this.imageExporter.dyq(this.targets[i].name + StringDecoder.gue("YzAucG5n"), this.imageExporter.buz, this.imageExporter.cyp);
+				this.imageExporter.ExportImage(this.targets[i].name + StringDecoder.gue("YzAucG5n"), this.imageExporter.imageWidth, this.imageExporter.imageHeight);
 				componentInChildren.SetColorVariant(1);
-				this.imageExporter.dyq(this.targets[i].name + StringDecoder.gue("YzEucG5n"), this.imageExporter.buz, this.imageExporter.cyp);
+				this.imageExporter.ExportImage(this.targets[i].name + StringDecoder.gue("YzEucG5n"), this.imageExporter.imageWidth, this.imageExporter.imageHeight);
 			}
 			else
 			{
-				this.imageExporter.dyq(this.targets[i].name + StringDecoder.gue("EnBuZw=="), this.imageExporter.buz, this.imageExporter.cyp);
+				this.imageExporter.ExportImage(this.targets[i].name + StringDecoder.gue("EnBuZw=="), this.imageExporter.imageWidth, this.imageExporter.imageHeight);
 			}
 		}
 	}

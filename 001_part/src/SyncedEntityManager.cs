@@ -109,8 +109,8 @@ public class SyncedEntityManager
 			((ActorState)entity).causesShock = type == LaunchType.ArrowLightning;
 			break;
 		case LaunchType.RagdollPart:
-			((Inventory)entity).Indicator = SyncedEntityManager.Child(root, "Indicator");
-			((Inventory)entity).Indicator.SetActive(false);
+			((Inventory)entity).FacingIndicator = SyncedEntityManager.Child(root, "Indicator");
+			((Inventory)entity).FacingIndicator.SetActive(false);
 			((Inventory)entity).CameraTarget = hitbox.transform;
 			break;
 		case LaunchType.SwingWeapon:
@@ -241,7 +241,7 @@ public class SyncedEntityManager
 		info.SessionId = sessionId;
 		info.Type = (LaunchType)slotIndex;
 		info.Data = data;
-		InputDispatcher.OnEvent(this.owner, FightEventType.EntityEvent, info);
+		InputDispatcher.RecordFightEvent(this.owner, FightEventType.EntityEvent, info);
 		entity.ApplyResult(data);
 		this.owner.GetActionRunner().OnEvent(entity);
 	}

@@ -41,7 +41,7 @@ public class TargetingAction : ActionBase4
     private void Shoot()
     {
         Character target = character.Opponent;
-        Vector2 position = (Vector2)GameSession.GetInstance().GetViews().GetView(owner.GetPlayerId()).AssistSocket.position;
+        Vector2 position = (Vector2)GameSession.Instance().GetViews().GetView(owner.GetPlayerId()).AssistSocket.position;
         Vector2 toTarget = (Vector2)target.GetVisuals().bodyRenderer.bounds.center - position;
         Vector3 direction = toTarget.normalized;
         Quaternion rotation = MathUtil.RotationFromDirection(direction);

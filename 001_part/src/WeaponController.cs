@@ -107,7 +107,7 @@ public class WeaponController : MonoBehaviour
             if (cSpeed > 10f)
             {
                 var harm = Character.GetHarm(cSpeed);
-                otherWeapon.AddHurt(HurtType.WeaponBigHurt, harm, foc, normal);
+                otherWeapon.ApplyHit(HurtType.WeaponBigHurt, harm, foc, normal);
                 owner.AddContinuousSpark(harm / 5);
                 SpawnHitEffect();
                 owner.PendingEnergy.predictedEnergy++;
@@ -121,7 +121,7 @@ public class WeaponController : MonoBehaviour
             weaponContactInfo.otherLayer = collision.collider.gameObject.layer;
             weaponContactInfo.WeaponContactPoint = foc;
             weaponContactInfo.Normal = normal;
-            InputDispatcher.OnEvent(owner, FightEventType.WeaponContact, weaponContactInfo);
+            InputDispatcher.RecordFightEvent(owner, FightEventType.WeaponContact, weaponContactInfo);
         }
     }
 
@@ -146,7 +146,7 @@ public class WeaponController : MonoBehaviour
                 return;
             }
 
-            otherWeapon.AddHurt(HurtType.ContinuousHurt, WeaponController.MaxContinuousHurt, foc, normal);
+            otherWeapon.ApplyHit(HurtType.ContinuousHurt, WeaponController.MaxContinuousHurt, foc, normal);
         }
     }
 

@@ -222,7 +222,7 @@ public class ActionTests
 		using Arena arena = new Arena(4, 2);
 		arena.Special(KeyCode.W);
 		List<ActorState> arrows = Launched<ActorState>(arena, 1);
-		Vector2 from = GameSession.GetInstance().GetViews().GetView(0).AssistSocket.position;
+		Vector2 from = GameSession.Instance().GetViews().GetView(0).AssistSocket.position;
 		Vector2 aim = ((Vector2)arena.Right.GetVisuals().bodyRenderer.bounds.center - from).normalized;
 		Assert.Equal(21f * aim.x, Assert.Single(arrows).GetComponent<Rigidbody2D>().velocity.x, 1);
 		Assert.Single(Launched(arena, 44, new HashSet<ActorState>(arrows)));

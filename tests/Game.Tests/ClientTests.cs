@@ -95,7 +95,7 @@ public class ClientTests
 		{
 			if (f == 2)
 			{
-				MatchManager.GetFight(2).sz(HitType.Hitback, 0.5f, new VelocityPushAction.KnockbackInfo { velocity = new Vector2(6.37f, 6.37f) });
+				MatchManager.GetFight(2).ApplyStatus(HitType.Hitback, 0.5f, new VelocityPushAction.KnockbackInfo { velocity = new Vector2(6.37f, 6.37f) });
 			}
 		}, () => new[] { MatchManager.GetFight(2).Body().velocity.x, MatchManager.GetFight(2).Body().velocity.y });
 		Assert.Equal(6.37f, host[2][0], 2);

@@ -59,7 +59,7 @@ public class ComponentTests
 	{
 		using var world = new TestWorld();
 		HudController hud = Session();
-		FadeScreen screen = hud.timerView;
+		FadeScreen screen = hud.endScreen;
 		Assert.False(screen.gameObject.activeSelf);
 		screen.Show();
 		PlayerLoop.Frames(10);

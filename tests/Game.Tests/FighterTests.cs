@@ -101,7 +101,7 @@ internal sealed class Hurter : MonoBehaviour
 	{
 		if (other.attachedRigidbody && other.attachedRigidbody.gameObject == this.target.gameObject)
 		{
-			this.target.sq(this.kind, this.amount, other.transform.position, Vector2.up);
+			this.target.ApplyHit(this.kind, this.amount, other.transform.position, Vector2.up);
 			Object.Destroy(base.gameObject);
 		}
 	}
@@ -151,7 +151,7 @@ public class FighterTests
 			Assert.True(left.IsDead() && right.IsDead());
 			arena.Step(120);
 		}
-		Assert.True(HudController.GetInstance().timerView.gameObject.activeSelf);
+		Assert.True(HudController.GetInstance().endScreen.gameObject.activeSelf);
 		Assert.Empty(arena.World.Errors);
 	}
 }

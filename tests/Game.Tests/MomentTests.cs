@@ -20,7 +20,7 @@ public class MomentTests
 		using var world = new TestWorld();
 		MatchTests.StartLocalFight();
 		CameraController camera = CameraController.Current();
-		GameObject hud = GameSession.bpz().bpy().HudRoot;
+		GameObject hud = GameSession.Instance().GetViews().HudRoot;
 		MomentTests.Moments[moment](2);
 		string start = MomentDriver.HudController().FrameCount().ToString();
 		float zoom = 1f;
@@ -58,7 +58,7 @@ public class MomentTests
 		{
 			controller.Tick();
 		}
-		GameObject hud = GameSession.bpz().bpy().HudRoot;
+		GameObject hud = GameSession.Instance().GetViews().HudRoot;
 		Assert.False(hud.activeSelf || !controller.IsPlaying());
 		while (!hud.activeSelf)
 		{

@@ -77,7 +77,7 @@ public class SessionTests
 			PlayerLoop.Frames(60);
 		}
 		HudController hud = HudController.GetInstance();
-		Assert.True(hud.timerView.gameObject.activeSelf);
+		Assert.True(hud.endScreen.gameObject.activeSelf);
 		MatchTests.Press(KeyCode.Return);
 		Assert.True(MatchManager.GetLeftBoard().IsOpen && !MatchManager.AreFightsReady());
 		Assert.Empty(world.Errors);
