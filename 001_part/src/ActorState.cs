@@ -99,7 +99,7 @@ public partial class ActorState : SyncedEntity
 			{
 				damage /= 2;
 			}
-			float damageFactor = pj.dyw(this.DamageScale, 0f, 1f, 0.5f, 1f);
+			float damageFactor = MathUtil.Remap(this.DamageScale, 0f, 1f, 0.5f, 1f);
 			damage = (int)((float)damage * damageFactor);
 			Vector2 targetPosition = target.GetPosition();
 			Vector2 direction = (Vector2)base.transform.position - targetPosition;
@@ -231,13 +231,13 @@ public partial class ActorState : SyncedEntity
 		switch (data.Kind)
 		{
 		case ActorState.ActorPhase.OverStay:
-			EffectPool.Spawn(attachEffectName, data.Position, pj.dze(data.Direction));
+			EffectPool.Spawn(attachEffectName, data.Position, MathUtil.RotationFromDirection(data.Direction));
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.Ground, this.body.velocity.magnitude);
 			break;
 		case ActorState.ActorPhase.OverFollowHead:
 		{
 			Character target = MatchManager.GetFight(data.TargetId);
-			EffectPool.SpawnAttached(attachEffectName, data.Position, pj.dze(data.Direction), target.HeadPart);
+			EffectPool.SpawnAttached(attachEffectName, data.Position, MathUtil.RotationFromDirection(data.Direction), target.HeadPart);
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.GetChangeAndBuff, this.body.velocity.magnitude);
 			break;
 		}
@@ -246,14 +246,14 @@ public partial class ActorState : SyncedEntity
 			Character target = MatchManager.GetFight(data.TargetId);
 			if (data.EntityId == -1)
 			{
-				EffectPool.SpawnAttached(attachEffectName, data.Position, pj.dze(data.Direction), target.TorsoPart);
+				EffectPool.SpawnAttached(attachEffectName, data.Position, MathUtil.RotationFromDirection(data.Direction), target.TorsoPart);
 			}
 			else
 			{
 				SyncedEntity entity;
 				if (target.GetEntityManager().vm().TryGetValue(data.EntityId, out entity))
 				{
-					EffectPool.SpawnAttached(attachEffectName, data.Position, pj.dze(data.Direction), entity.transform);
+					EffectPool.SpawnAttached(attachEffectName, data.Position, MathUtil.RotationFromDirection(data.Direction), entity.transform);
 				}
 			}
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.GetChangeAndBuff, this.body.velocity.magnitude);
@@ -262,12 +262,12 @@ public partial class ActorState : SyncedEntity
 		case ActorState.ActorPhase.OverFollowWeaponGrip:
 		{
 			Character target = MatchManager.GetFight(data.TargetId);
-			EffectPool.SpawnAttached(attachEffectName, data.Position, pj.dze(data.Direction), target.Weapon.transform);
+			EffectPool.SpawnAttached(attachEffectName, data.Position, MathUtil.RotationFromDirection(data.Direction), target.Weapon.transform);
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.WeaponGripCollider, this.body.velocity.magnitude);
 			break;
 		}
 		case ActorState.ActorPhase.OverBroken:
-			EffectPool.Spawn(brokenEffectName, data.Position, pj.dze(data.Direction));
+			EffectPool.Spawn(brokenEffectName, data.Position, MathUtil.RotationFromDirection(data.Direction));
 			WeaponController.PlayImpactSound((int)PhysicsLayer.WeaponHeadCollider, (int)PhysicsLayer.WeaponHeadCollider, this.body.velocity.magnitude);
 			break;
 		default:

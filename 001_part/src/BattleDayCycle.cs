@@ -12,10 +12,10 @@ public partial class BattleDayCycle : MonoBehaviour
         this.UpdateVisuals();
     }
 
-    public void ApplySnapshot(hc snapshot)
+    public void ApplySnapshot(DayCycleSnapshot snapshot)
     {
-        this.phaseTimer = snapshot.bbf;
-        this.phase = snapshot.d;
+        this.phaseTimer = snapshot.PhaseTimer;
+        this.phase = snapshot.State;
     }
 
     private Vector2 MoveTowardsTarget(Vector2 from, Vector2 to)

@@ -38,7 +38,7 @@ public class BattleWorldBounds
         float leftSpeedSign = Mathf.Sign(leftSpeed);
         leftEdge -= this.HorizontalExtra;
         Debug.DrawLine(new Vector3(leftEdge, 5f), new Vector3(leftEdge, -5f), Color.blue);
-        leftEdge += leftSpeedSign * pj.dyw(leftSpeedAbs, 0f, 5f, 0f, this.HorizontalSpeedModify);
+        leftEdge += leftSpeedSign * MathUtil.Remap(leftSpeedAbs, 0f, 5f, 0f, this.HorizontalSpeedModify);
         Debug.DrawLine(new Vector3(leftEdge, 5f), new Vector3(leftEdge, -5f), Color.cyan);
         if (leftEdge < this.LeftBoundary)
         {
@@ -60,13 +60,13 @@ public class BattleWorldBounds
         float rightSpeedSign = Mathf.Sign(rightSpeed);
         rightEdge += this.HorizontalExtra;
         Debug.DrawLine(new Vector3(rightEdge, 5f), new Vector3(rightEdge, -5f), Color.blue);
-        rightEdge += rightSpeedSign * pj.dyw(rightSpeedAbs, 0f, 5f, 0f, this.HorizontalSpeedModify);
+        rightEdge += rightSpeedSign * MathUtil.Remap(rightSpeedAbs, 0f, 5f, 0f, this.HorizontalSpeedModify);
         Debug.DrawLine(new Vector3(rightEdge, 5f), new Vector3(rightEdge, -5f), Color.cyan);
         if (rightEdge > this.RightBoundary)
         {
             rightEdge = this.RightBoundary;
         }
-        float minSizeReduction = pj.dyw(Mathf.Abs(position1.x - position2.x), 0f, 25f, this.MinSizeXModify, 0f);
+        float minSizeReduction = MathUtil.Remap(Mathf.Abs(position1.x - position2.x), 0f, 25f, this.MinSizeXModify, 0f);
         float width = Mathf.Abs(rightEdge - leftEdge);
         this._targetSize.x = Mathf.Clamp(width, this.MinSizeX - minSizeReduction, this.MaxSizeX);
         float halfWidth = this._targetSize.x / 2f;
@@ -80,7 +80,7 @@ public class BattleWorldBounds
             this._targetCenter.x = this.RightBoundary - halfWidth;
         }
         this._targetSize.y = this._targetSize.x * 9f / 16f;
-        this._targetCenter.y = pj.dyw(this._targetSize.x, this.MinSizeX, this.MaxSizeX, this.DefaultY - this.VerticalModify, this.DefaultY);
+        this._targetCenter.y = MathUtil.Remap(this._targetSize.x, this.MinSizeX, this.MaxSizeX, this.DefaultY - this.VerticalModify, this.DefaultY);
     }
 
     public Vector2 GetCurrentSize() {

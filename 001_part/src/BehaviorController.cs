@@ -97,7 +97,7 @@ public class BehaviorController : MonoBehaviour
 		this.Strength = Mathf.Clamp01(strength);
 		this.playing = true;
 		this.pending.Enqueue(new ResetMomentState());
-		if (MomentDriver.HudController())
+		if (MomentDriver.Instance())
 		{
 			this.pending.Enqueue(new SetMomentPropertyValue());
 		}

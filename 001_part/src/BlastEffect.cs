@@ -64,7 +64,7 @@ public class BlastEffect : MonoBehaviour
                 offset.x = Mathf.Sign(offset.x);
 
                 Vector3 dir = offset.normalized;
-                float expForce = MathUtil.dynamicRange(distance, 0, EXPLOSION_RANGE, EXPLOSION_FORCE, EXPLOSION_MIN_FORCE);
+                float expForce = MathUtil.Remap(distance, 0, EXPLOSION_RANGE, EXPLOSION_FORCE, EXPLOSION_MIN_FORCE);
                 Rigidbody2D collidedRigidbody = collider.attachedRigidbody;
 
                 if (collidedRigidbody)
@@ -119,7 +119,7 @@ public class BlastEffect : MonoBehaviour
             offset.x = Mathf.Sign(offset.x);
 
             Vector3 dir = offset.normalized;
-            float expForce = MathUtil.dynamicRange(distance, 0, EXPLOSION_RANGE, EXPLOSION_FORCE, EXPLOSION_MIN_FORCE);
+            float expForce = MathUtil.Remap(distance, 0, EXPLOSION_RANGE, EXPLOSION_FORCE, EXPLOSION_MIN_FORCE);
             Rigidbody2D collidedRigidbody = collider.attachedRigidbody;
 
             if (collidedRigidbody)

@@ -94,8 +94,8 @@ public class BouncingProjectile : SyncedEntity
         
         ContactPoint2D contact = collision.contacts[0];
         
-        Vector3 slideDirection = Vector2.Lerp(movement.bgn().normalized, -contact.normal, SlideFactor); // 관성
-        Vector3 bounceVelocity = movement.bgo() * BounceStrength * Vector2.Reflect(slideDirection, contact.normal); //미끄러지는 방향
+        Vector3 slideDirection = Vector2.Lerp(movement.CurrVel.normalized, -contact.normal, SlideFactor); // 관성
+        Vector3 bounceVelocity = movement.speed * BounceStrength * Vector2.Reflect(slideDirection, contact.normal); //미끄러지는 방향
         
         body.velocity = bounceVelocity;
     }
@@ -108,7 +108,7 @@ public class BouncingProjectile : SyncedEntity
     
     public override void OnActivate()
     {
-        movement.bgp(transform.position);
+        movement.Sample(transform.position);
     }
     
     public override void OnRelease()

@@ -864,7 +864,7 @@ public partial class Character : MonoBehaviour, IMover
 	/// <summary>
 	/// Takes a fighter snapshot from the host (a default snapshot changes nothing).
 	/// </summary>
-	public void ApplySnapshot(ga snapshot)
+	public void ApplySnapshot(FighterSnapshot snapshot)
 	{
 		if (snapshot == null)
 		{

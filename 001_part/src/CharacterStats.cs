@@ -107,7 +107,7 @@ public partial class CharacterStats : SyncedEntity
             if (layer == (int) (PhysicsLayer.GetChangeAndBuff))
             {
                 var target = collision.rigidbody.GetComponent<IMover>();
-                float crossSpeed = Character.GetCrossingSpeed(movement.bgn(),
+                float crossSpeed = Character.GetCrossingSpeed(movement.CurrVel,
                     target.Velocity());
                 if (crossSpeed > 10f)
                 {
@@ -175,7 +175,7 @@ public partial class CharacterStats : SyncedEntity
         Physics2D.IgnoreCollision(hurtCollider, owner.Weapon.GripCollider, true);
         fader.SetTint(new Color(1, 1, 1, 0.75f));
         soundTimer = SoundInterval;
-        movement.bgq((Vector2) transform.position);
+        movement.Reset((Vector2) transform.position);
     }
 
     public override void OnActivate()
@@ -201,7 +201,7 @@ public partial class CharacterStats : SyncedEntity
             }
         }
 
-        movement.bgp((Vector2) transform.position);
+        movement.Sample((Vector2) transform.position);
     }
 
     public override void OnRelease()
@@ -223,7 +223,7 @@ public partial class CharacterStats : SyncedEntity
             Position = transform.position,
             Angle = transform.eulerAngles.z,
             Velocity = body.velocity,
-            MeasuredVelocity = movement.bgn(),
+            MeasuredVelocity = movement.CurrVel,
             FlightStage = flightStage
         };
     }
@@ -234,7 +234,7 @@ public partial class CharacterStats : SyncedEntity
         transform.position = data.Position;
         transform.eulerAngles = new Vector3(0, 0, data.Angle);
         body.velocity = data.Velocity;
-        movement.bgr(data.MeasuredVelocity, (Vector2) transform.position);
+        movement.Restore(data.MeasuredVelocity, (Vector2) transform.position);
         flightStage = data.FlightStage;
     }
 
@@ -247,8 +247,8 @@ public partial class CharacterStats : SyncedEntity
                 EffectPool.Spawn(ImpactEffect, hurtCollider.bounds.center, Quaternion.identity);
                 return;
             case EquipSlot.IdleStateHit:
-                WeaponController.PlayImpactSound((Int32) PhysicsLayer.WeaponHeadCollider, data.HitLayer, movement.bgo());
-                WeaponController.PlayImpactEffect((Int32) PhysicsLayer.WeaponHeadCollider, data.HitLayer, movement.bgo(), data.HitPoint, data.HitNormal);
+                WeaponController.PlayImpactSound((Int32) PhysicsLayer.WeaponHeadCollider, data.HitLayer, movement.speed);
+                WeaponController.PlayImpactEffect((Int32) PhysicsLayer.WeaponHeadCollider, data.HitLayer, movement.speed, data.HitPoint, data.HitNormal);
                 return;
             default:
                 throw new ArgumentOutOfRangeException();

@@ -134,7 +134,7 @@ public class GameSession : MonoBehaviour
 		if (this.isHost)
 		{
 			MomentDriver.Create();
-			MomentDriver.HudController().ResetFrame();
+			MomentDriver.Instance().ResetFrame();
 		}
 		else
 		{
@@ -292,7 +292,7 @@ public class GameSession : MonoBehaviour
 		}
 		if (this.isHost)
 		{
-			MomentDriver.HudController().RunMomentTurn(true);
+			MomentDriver.Instance().RunMomentTurn(true);
 			PlayerSelectPanel left = MatchManager.GetLeftBoard();
 			PlayerSelectPanel right = MatchManager.GetRightBoard();
 			if (!this.fightsBroadcast && left.BothSelected() && right.BothSelected())
@@ -365,7 +365,7 @@ public class GameSession : MonoBehaviour
 		this.SendLocalFightInput();
 		if (this.isHost)
 		{
-			MomentDriver.HudController().RunFullSimulatedMoment(true);
+			MomentDriver.Instance().RunFullSimulatedMoment(true);
 			this.SwapFallenPawn(this.leftPlayer);
 			this.SwapFallenPawn(this.rightPlayer);
 		}

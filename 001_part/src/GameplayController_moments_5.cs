@@ -26,6 +26,6 @@ public class SetMomentPropertyValue : Action
 
 	public override void OnStart()
 	{
-		Debug.Log(MomentDriver.HudController().FrameCount());
+		Debug.Log(MomentDriver.Instance().FrameCount());
 	}
 }

@@ -64,7 +64,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
 
     public override void OnActivate()
     {
-        movement.bgp(transform.position);
+        movement.Sample(transform.position);
 
         Vector3 toOpponent = owner.Opponent.GetVisuals().headRenderer.transform.position - transform.position;
 
@@ -137,7 +137,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
         }
         else return;
         
-        float speed = movement.bgo(); //충돌전 이동 속력
+        float speed = movement.speed; //충돌전 이동 속력
         
         if (speed > 2f) //벽 반사는 2m/s 이상에서만
         {
@@ -146,7 +146,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
             //윗면에만 반사
             if (normalAngle <= 90)
             {
-                Vector3 reflectedVelocity = Vector2.Reflect(Vector2.Lerp(movement.bgn().normalized, -normal, 0.33333f),normal) * speed; //충돌 직전에 현재 이동 방향 (반대방향 혼합), 법선기준 이동방향 반사, 법선 방향, 길이는 직전 이동속력.
+                Vector3 reflectedVelocity = Vector2.Reflect(Vector2.Lerp(movement.CurrVel.normalized, -normal, 0.33333f),normal) * speed; //충돌 직전에 현재 이동 방향 (반대방향 혼합), 법선기준 이동방향 반사, 법선 방향, 길이는 직전 이동속력.
                     
                 body.velocity = reflectedVelocity;
             }
@@ -252,12 +252,12 @@ public partial class GroundEnemy : SyncedEntity, IMover
 
     public Vector2 Velocity()
     {
-        return movement.bgn();
+        return movement.CurrVel;
     }
 
     public float Speed()
     {
-        return movement.bgo();
+        return movement.speed;
     }
     #endregion
 
@@ -279,7 +279,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
                 EffectPool.Spawn(StringDecoder.gtc(""), hitEvent.Position, Quaternion.LookRotation(hitEvent.Direction));
                 characterAnimator.GetAnimator().SetTrigger(StringDecoder.gtc(""));
 
-                float speed = movement.bgo();
+                float speed = movement.speed;
                 if (speed < 4f)
                 {
                     AudioController.Play(StringDecoder.gtc(""));

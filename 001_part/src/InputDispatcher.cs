@@ -163,9 +163,9 @@ public class InputDispatcher
 
 	private static int CurrentTick()
 	{
-		if (MomentDriver.HudController())
+		if (MomentDriver.Instance())
 		{
-			return MomentDriver.HudController().FrameCount();
+			return MomentDriver.Instance().FrameCount();
 		}
 		if (NetworkDriver.Instance())
 		{

@@ -50,7 +50,7 @@ public partial class Inventory : SyncedEntity
 
     public override void OnActivate()
     {
-        movement.bgp((Vector2) transform.position);
+        movement.Sample((Vector2) transform.position);
         ClampSpeed();
     }
 
@@ -148,11 +148,11 @@ public partial class Inventory : SyncedEntity
             return;
         }
 
-        float speed = movement.bgo();
+        float speed = movement.speed;
         if (speed > 2)
         {
             Vector3 newVelocity = Vector2.Reflect(
-                Vector2.Lerp(movement.bgn().normalized, -normal, 0.33333f),
+                Vector2.Lerp(movement.CurrVel.normalized, -normal, 0.33333f),
                 normal) * speed * 0.8f;
             body.velocity = newVelocity;
             EffectPool.Spawn("FX_BeadShootHit", position, Quaternion.LookRotation(normal));

@@ -4,7 +4,7 @@ global using LobbyState = LobbyManager.LobbyState;
 public static partial class LobbyManager
 {
     // The state of the Steam lobby front end.
-    private static LobbyManager.LobbyState zx;
+    private static LobbyManager.LobbyState state;
 
     public enum LobbyState
     {
@@ -22,5 +22,5 @@ public static partial class LobbyManager
 public static partial class LobbyManager2
 {
 	// The state of the friends-only lobby.
-	private static LobbyState zx;
+	private static LobbyState state;
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 public static partial class LobbyManager
 {
     public static LobbyManager.LobbyState GetState() {
-        return zx;
+        return state;
     }
     public static CSteamID GetLobbyId() {
         return lobbyId;
@@ -31,7 +31,7 @@ public static partial class LobbyManager
         lobbyListResult = CallResultHandle<LobbyListResult>.fya(OnLobbyListReceived);
         lobbyJoinRequestCallback = CallbackHandle<LobbyJoinRequestResult>.fxo(OnLobbyJoinRequest);
 
-        zx = LobbyManager.LobbyState.Idle;
+        state = LobbyManager.LobbyState.Idle;
     }
 
     public static void SetErrorHandler(Action<CSteamID> handler)
@@ -63,7 +63,7 @@ public static partial class LobbyManager
         Debug.LogError("------------------------------------");
         SteamAPICall_t call = se.CreateLobby(isPrivate ? LobbyType.k_ELobbyTypePrivate : LobbyType.k_ELobbyTypePublic, 2);
         lobbyCreatedResult.fyb(call, null);
-        zx = LobbyManager.LobbyState.LobbyCreating;
+        state = LobbyManager.LobbyState.LobbyCreating;
     }
 
     public static void LogLobbyId()
@@ -134,7 +134,7 @@ public static partial class LobbyManager
         se.LeaveLobby(lobbyId);
         LobbyClient.Leave();
         lobbyId = CSteamID.Nil;
-        zx = LobbyManager.LobbyState.LobbyLeft;
+        state = LobbyManager.LobbyState.LobbyLeft;
     }
 
     public static void ResetLobby()
@@ -147,13 +147,13 @@ public static partial class LobbyManager
         se.LeaveLobby(lobbyId);
         LobbyClient.Leave();
         lobbyId = CSteamID.Nil;
-        zx = LobbyManager.LobbyState.Idle;
+        state = LobbyManager.LobbyState.Idle;
     }
 
     public static void JoinLobby(CSteamID lobby)
     {
         se.JoinLobby(lobby);
-        zx = LobbyManager.LobbyState.LobbyJoining;
+        state = LobbyManager.LobbyState.LobbyJoining;
     }
 
     public static void SendPacket(CSteamID target, byte[] data, bool reliable)
@@ -172,15 +172,15 @@ public static partial class LobbyManager
 
     public static void ReadPackets(Action<byte[], CSteamID> handler)
     {
-        uint num = 0;
-        uint num2 = 0;
-        CSteamID csteamID = default(CSteamID);
-        while (sk.fmm(ref num, 0))
+        uint packetSize = 0;
+        uint bytesRead = 0;
+        CSteamID sender = default(CSteamID);
+        while (sk.fmm(ref packetSize, 0))
         {
-            byte[] array = new byte[num];
-            if (sk.fmn(array, num, ref num2, ref csteamID, 0))
+            byte[] packet = new byte[packetSize];
+            if (sk.fmn(packet, packetSize, ref bytesRead, ref sender, 0))
             {
-                handler(array, csteamID);
+                handler(packet, sender);
             }
         }
     }
@@ -191,17 +191,17 @@ public static partial class LobbyManager
         {
             lobbyId = CSteamID.gew(result.drk);
             se.fin(lobbyId, StringDecoder.gtz("ZGVyc2lvbg=="), Application.version);
-            zx = LobbyManager.LobbyState.LobbyCreateSuccess;
+            state = LobbyManager.LobbyState.LobbyCreateSuccess;
         }
         else
         {
-            zx = LobbyManager.LobbyState.LobbyCreateFailed;
+            state = LobbyManager.LobbyState.LobbyCreateFailed;
         }
     }
 
     private static void OnLobbyEntered(LobbyEnteredResult result)
     {
-        zx = LobbyManager.LobbyState.LobbyEntered;
+        state = LobbyManager.LobbyState.LobbyEntered;
         lobbyId = CSteamID.gew(result.drk);
         LobbyClient.Join(lobbyId);
     }
@@ -223,7 +223,7 @@ public static partial class LobbyManager
 
     private static void OnLobbyListReceived(LobbyListResult result, bool ioFailure)
     {
-        List<CSteamID> list = new List<CSteamID>();
+        List<CSteamID> lobbies = new List<CSteamID>();
         for (int i = 0; i < result.dry; i++)
         {
             CSteamID lobbyByIndex = se.fii(i);
@@ -233,11 +233,11 @@ public static partial class LobbyManager
                 int numLobbyMembers = se.fik(lobbyByIndex);
                 if (Application.version.Equals(lobbyData) && numLobbyMembers < 2)
                 {
-                    list.Add(lobbyByIndex);
+                    lobbies.Add(lobbyByIndex);
                 }
             }
         }
-        lobbyListHandler(list);
+        lobbyListHandler(lobbies);
         lobbyListHandler = null;
         Debug.Log(string.Concat(new object[]
         {

@@ -13,14 +13,14 @@ public static partial class LobbyManager2
 
 	private static CSteamID lobbyId;
 
-	public static LobbyState State => zx;
+	public static LobbyState State => state;
 
 	public static void Initialize()
 	{
 		lobbyCreatedResult = CallResultHandle<LobbyCreatedResult>.fya(OnLobbyCreated);
 		lobbyChatUpdateCallback = CallbackHandle<LobbyDataUpdateResult>.fxo(OnLobbyChatUpdate);
 		joinRequestedCallback = CallbackHandle<LobbyEnteredResult>.fxo(OnGameLobbyJoinRequested);
-		zx = LobbyState.Idle;
+		state = LobbyState.Idle;
 	}
 
 	public static void CreateLobby(Action onFull)
@@ -36,7 +36,7 @@ public static partial class LobbyManager2
 			StringDecoder.gxb("ZyA6IA=="),
 			call
 		}));
-		zx = LobbyState.LobbyCreating;
+		state = LobbyState.LobbyCreating;
 		onLobbyFull = onFull;
 	}
 
@@ -54,12 +54,12 @@ public static partial class LobbyManager2
 		if (result.dmx == ResultCode.OK)
 		{
 			lobbyId = CSteamID.gew(result.drk);
-			zx = LobbyState.LobbyCreateSuccessWaitForFriend;
+			state = LobbyState.LobbyCreateSuccessWaitForFriend;
 			OpenInviteDialog();
 		}
 		else
 		{
-			zx = LobbyState.LobbyCreateFailed;
+			state = LobbyState.LobbyCreateFailed;
 		}
 	}
 
@@ -127,6 +127,6 @@ public static partial class LobbyManager2
 	{
 		se.LeaveLobby(lobbyId);
 		LobbyClient.Leave();
-		zx = LobbyState.LobbyLeft;
+		state = LobbyState.LobbyLeft;
 	}
 }

@@ -65,12 +65,12 @@ public class MatchManager : MonoBehaviour
 
 	public static void BroadcastFights(List<PlayerSelectPanel.SelectionEntry> leftEntries, List<PlayerSelectPanel.SelectionEntry> rightEntries)
 	{
-		FightsMessage value = new FightsMessage();
-		value.LeftFirst = new Character.CreateData(0, leftEntries[0].ButtonIndex, leftEntries[0].SkinIndex == 0);
-		value.LeftSecond = new Character.CreateData(1, leftEntries[1].ButtonIndex, leftEntries[1].SkinIndex == 0);
-		value.RightFirst = new Character.CreateData(2, rightEntries[0].ButtonIndex, rightEntries[0].SkinIndex == 0);
-		value.RightSecond = new Character.CreateData(3, rightEntries[1].ButtonIndex, rightEntries[1].SkinIndex == 0);
-		MessageSender.Send<FightsMessage>(value, MessageTarget.All, 0uL);
+		FightsMessage message = new FightsMessage();
+		message.LeftFirst = new Character.CreateData(0, leftEntries[0].ButtonIndex, leftEntries[0].SkinIndex == 0);
+		message.LeftSecond = new Character.CreateData(1, leftEntries[1].ButtonIndex, leftEntries[1].SkinIndex == 0);
+		message.RightFirst = new Character.CreateData(2, rightEntries[0].ButtonIndex, rightEntries[0].SkinIndex == 0);
+		message.RightSecond = new Character.CreateData(3, rightEntries[1].ButtonIndex, rightEntries[1].SkinIndex == 0);
+		MessageSender.Send<FightsMessage>(message, MessageTarget.All, 0uL);
 	}
 
 	public void OnFightsCreated(FightsMessage message)
@@ -84,10 +84,10 @@ public class MatchManager : MonoBehaviour
 
 	public static void BroadcastPlayerPhase(a3ftgPlayer player, a3ftgPlayer.PlayerPhase phase)
 	{
-		PlayerPhaseMessage value = new PlayerPhaseMessage();
-		value.IsLeft = (player.Team == PlayerTeam.Left);
-		value.Phase = phase;
-		MessageSender.Send<PlayerPhaseMessage>(value, MessageTarget.All, 0uL);
+		PlayerPhaseMessage message = new PlayerPhaseMessage();
+		message.IsLeft = (player.Team == PlayerTeam.Left);
+		message.Phase = phase;
+		MessageSender.Send<PlayerPhaseMessage>(message, MessageTarget.All, 0uL);
 	}
 
 	public void OnPlayerPhase(PlayerPhaseMessage message)

@@ -21,10 +21,6 @@ public static class MathUtil
 		return outMin + (outMax - outMin) * t;
 	}
 
-	public static float GetLerpedValue(float x, float inMin, float inMax, float outMin, float outMax) => MathUtil.Remap(x, inMin, inMax, outMin, outMax);
-
-	public static float dynamicRange(float x, float inMin, float inMax, float outMin, float outMax) => MathUtil.Remap(x, inMin, inMax, outMin, outMax);
-
 	/// <summary>
 	/// The 2D rotation (about z) that turns the x axis onto the direction.
 	/// </summary>
@@ -41,13 +37,4 @@ public static class MathUtil
 	{
 		return DateTime.UtcNow.Ticks;
 	}
-}
-
-public static class pj
-{
-	public static float dyw(float x, float inMin, float inMax, float outMin, float outMax) => MathUtil.Remap(x, inMin, inMax, outMin, outMax);
-
-	public static Quaternion dze(Vector3 direction) => MathUtil.RotationFromDirection(direction);
-
-	public static long dzh() => MathUtil.GetTimestamp();
 }

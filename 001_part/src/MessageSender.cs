@@ -31,7 +31,7 @@ public static class MessageSender
 		typeof(SetupMessage),
 		typeof(FightsMessage),
 		typeof(PlayerPhaseMessage),
-		typeof(ho),
+		typeof(ButtonMessage),
 		typeof(EntityMessage),
 		typeof(EntitySnapshotMessage),
 		typeof(StateSnapshotMessage)
@@ -112,7 +112,7 @@ public static class MessageSender
 		byte[] body = new byte[data.Length - 1];
 		Buffer.BlockCopy(data, 1, body, 0, body.Length);
 		message.Read(new StateStream(body));
-		message.bi = sender;
+		message.SenderSteamId = sender;
 		return message;
 	}
 
@@ -158,7 +158,7 @@ public static class MessageSender
 				MatchManager.Instance().OnPlayerPhase(phase);
 			}
 		}
-		else if (message is ho buttons)
+		else if (message is ButtonMessage buttons)
 		{
 			if (MomentNetSync.Instance())
 			{

@@ -9,18 +9,18 @@ using UnityEngine;
 /// </summary>
 public abstract class NetMessage : ISerializable
 {
-	public ulong bi;
+	public ulong SenderSteamId;
 
-	public int bj;
+	public int Tick;
 
 	public virtual void Read(pl stream)
 	{
-		this.bj = ValueCodec.ReadInt(stream);
+		this.Tick = ValueCodec.ReadInt(stream);
 	}
 
 	public virtual void Write(pl stream)
 	{
-		ValueCodec.WriteInt(stream, this.bj);
+		ValueCodec.WriteInt(stream, this.Tick);
 	}
 
 	public virtual int GetSize()
@@ -145,48 +145,48 @@ public class PlayerPhaseMessage : NetMessage
 /// Selection board input of one board (→ host, MomentNetSync.ReceiveState). h is the board side
 /// (true = left); be/Down/bf/bg are up/down/left/right, bh is jump.
 /// </summary>
-public class ho : NetMessage
+public class ButtonMessage : NetMessage
 {
-	public bool h;
+	public bool IsLeft;
 
-	public bool be;
+	public bool Up;
 
 	public bool Down;
 
-	public bool bf;
+	public bool Left;
 
-	public bool bg;
+	public bool Right;
 
 	public bool Confirm;
 
 	public bool Cancel;
 
-	public bool bh;
+	public bool Jump;
 
 	public override void Read(pl stream)
 	{
 		base.Read(stream);
-		this.h = stream.ReadBool();
-		this.be = stream.ReadBool();
+		this.IsLeft = stream.ReadBool();
+		this.Up = stream.ReadBool();
 		this.Down = stream.ReadBool();
-		this.bf = stream.ReadBool();
-		this.bg = stream.ReadBool();
+		this.Left = stream.ReadBool();
+		this.Right = stream.ReadBool();
 		this.Confirm = stream.ReadBool();
 		this.Cancel = stream.ReadBool();
-		this.bh = stream.ReadBool();
+		this.Jump = stream.ReadBool();
 	}
 
 	public override void Write(pl stream)
 	{
 		base.Write(stream);
-		stream.WriteBool(this.h);
-		stream.WriteBool(this.be);
+		stream.WriteBool(this.IsLeft);
+		stream.WriteBool(this.Up);
 		stream.WriteBool(this.Down);
-		stream.WriteBool(this.bf);
-		stream.WriteBool(this.bg);
+		stream.WriteBool(this.Left);
+		stream.WriteBool(this.Right);
 		stream.WriteBool(this.Confirm);
 		stream.WriteBool(this.Cancel);
-		stream.WriteBool(this.bh);
+		stream.WriteBool(this.Jump);
 	}
 
 	public override int GetSize()
@@ -201,38 +201,38 @@ public class ho : NetMessage
 /// </summary>
 public class EntityMessage : NetMessage
 {
-	public int bl = -1;
+	public int FighterId = -1;
 
-	public Vector2 n;
+	public Vector2 Aim;
 
-	public bool ba;
+	public bool Fire;
 
-	public bool bb;
+	public bool Reload;
 
-	public bool bc;
+	public bool Interact;
 
-	public bool bd;
+	public bool Special;
 
 	public override void Read(pl stream)
 	{
 		base.Read(stream);
-		this.bl = StreamCodec.ReadInt(stream, -1, 3);
-		this.n = ValueCodec.ReadVector2(stream);
-		this.ba = stream.ReadBool();
-		this.bb = stream.ReadBool();
-		this.bc = stream.ReadBool();
-		this.bd = stream.ReadBool();
+		this.FighterId = StreamCodec.ReadInt(stream, -1, 3);
+		this.Aim = ValueCodec.ReadVector2(stream);
+		this.Fire = stream.ReadBool();
+		this.Reload = stream.ReadBool();
+		this.Interact = stream.ReadBool();
+		this.Special = stream.ReadBool();
 	}
 
 	public override void Write(pl stream)
 	{
 		base.Write(stream);
-		StreamCodec.WriteInt(stream, this.bl, -1, 3);
-		ValueCodec.WriteVector2(stream, this.n);
-		stream.WriteBool(this.ba);
-		stream.WriteBool(this.bb);
-		stream.WriteBool(this.bc);
-		stream.WriteBool(this.bd);
+		StreamCodec.WriteInt(stream, this.FighterId, -1, 3);
+		ValueCodec.WriteVector2(stream, this.Aim);
+		stream.WriteBool(this.Fire);
+		stream.WriteBool(this.Reload);
+		stream.WriteBool(this.Interact);
+		stream.WriteBool(this.Special);
 	}
 
 	public override int GetSize()
@@ -247,39 +247,39 @@ public class EntityMessage : NetMessage
 /// </summary>
 public class EntitySnapshotMessage : NetMessage
 {
-	public ga bev = new ga(0);
+	public FighterSnapshot LeftFirst = new FighterSnapshot(0);
 
-	public ga bew = new ga(1);
+	public FighterSnapshot LeftSecond = new FighterSnapshot(1);
 
-	public ga bex = new ga(2);
+	public FighterSnapshot RightFirst = new FighterSnapshot(2);
 
-	public ga bey = new ga(3);
+	public FighterSnapshot RightSecond = new FighterSnapshot(3);
 
-	public hc bez = new hc();
+	public DayCycleSnapshot DayCycle = new DayCycleSnapshot();
 
 	public override void Read(pl stream)
 	{
 		base.Read(stream);
-		this.bev.Read(stream);
-		this.bew.Read(stream);
-		this.bex.Read(stream);
-		this.bey.Read(stream);
-		this.bez.Read(stream);
+		this.LeftFirst.Read(stream);
+		this.LeftSecond.Read(stream);
+		this.RightFirst.Read(stream);
+		this.RightSecond.Read(stream);
+		this.DayCycle.Read(stream);
 	}
 
 	public override void Write(pl stream)
 	{
 		base.Write(stream);
-		this.bev.Write(stream);
-		this.bew.Write(stream);
-		this.bex.Write(stream);
-		this.bey.Write(stream);
-		this.bez.Write(stream);
+		this.LeftFirst.Write(stream);
+		this.LeftSecond.Write(stream);
+		this.RightFirst.Write(stream);
+		this.RightSecond.Write(stream);
+		this.DayCycle.Write(stream);
 	}
 
 	public override int GetSize()
 	{
-		return base.GetSize() + this.bev.GetSize() + this.bew.GetSize() + this.bex.GetSize() + this.bey.GetSize() + this.bez.GetSize();
+		return base.GetSize() + this.LeftFirst.GetSize() + this.LeftSecond.GetSize() + this.RightFirst.GetSize() + this.RightSecond.GetSize() + this.DayCycle.GetSize();
 	}
 }
 
@@ -288,23 +288,23 @@ public class EntitySnapshotMessage : NetMessage
 /// </summary>
 public class StateSnapshotMessage : NetMessage
 {
-	public fx bet = new fx();
+	public EventBatch Events = new EventBatch();
 
 	public override void Read(pl stream)
 	{
 		base.Read(stream);
-		this.bet.Read(stream);
+		this.Events.Read(stream);
 	}
 
 	public override void Write(pl stream)
 	{
 		base.Write(stream);
-		this.bet.Write(stream);
+		this.Events.Write(stream);
 	}
 
 	public override int GetSize()
 	{
-		return base.GetSize() + this.bet.GetSize();
+		return base.GetSize() + this.Events.GetSize();
 	}
 }
 
@@ -313,9 +313,9 @@ public class StateSnapshotMessage : NetMessage
 /// Character.rb, with the fighter's running actions and synced entities. When neither Standing nor
 /// Ragdoll is set the client applies nothing of it.
 /// </summary>
-public class ga : ISerializable
+public class FighterSnapshot : ISerializable
 {
-	public int bl;
+	public int FighterId;
 
 	public bool Standing;
 
@@ -359,14 +359,14 @@ public class ga : ISerializable
 
 	public List<ISerializable> EntityStates = new List<ISerializable>();
 
-	public ga(int index)
+	public FighterSnapshot(int index)
 	{
-		this.bl = index;
+		this.FighterId = index;
 	}
 
-	public static ga bju(Character fighter)
+	public static FighterSnapshot Capture(Character fighter)
 	{
-		ga snapshot = new ga(fighter.GetId());
+		FighterSnapshot snapshot = new FighterSnapshot(fighter.GetId());
 		if (fighter.IsStanding())
 		{
 			snapshot.Standing = true;
@@ -414,7 +414,7 @@ public class ga : ISerializable
 
 	public void Read(pl stream)
 	{
-		this.bl = StreamCodec.ReadInt(stream, 0, 3);
+		this.FighterId = StreamCodec.ReadInt(stream, 0, 3);
 		this.Standing = stream.ReadBool();
 		this.Ragdoll = stream.ReadBool();
 		if (this.Standing)
@@ -440,7 +440,7 @@ public class ga : ISerializable
 			HitType kind = (HitType)StreamCodec.ReadInt(stream, 0, (int)HitType._End);
 			this.ActionKinds.Add(kind);
 			this.ActionTicks.Add(ValueCodec.ReadInt(stream));
-			this.ActionData.Add(ga.ReadPayload(stream, ActionRunner.CreateData(kind)));
+			this.ActionData.Add(FighterSnapshot.ReadPayload(stream, ActionRunner.CreateData(kind)));
 		}
 		count = ValueCodec.ReadInt(stream);
 		for (int i = 0; i < count; i++)
@@ -448,8 +448,8 @@ public class ga : ISerializable
 			this.EntityIds.Add(ValueCodec.ReadInt(stream));
 			LaunchType type = (LaunchType)StreamCodec.ReadInt(stream, 0, (int)LaunchType.TongQian);
 			this.EntityTypes.Add(type);
-			this.EntityInits.Add(ga.ReadPayload(stream, SyncedEntityManager.CreateState(type, true)));
-			this.EntityStates.Add(ga.ReadPayload(stream, SyncedEntityManager.CreateState(type, false)));
+			this.EntityInits.Add(FighterSnapshot.ReadPayload(stream, SyncedEntityManager.CreateState(type, true)));
+			this.EntityStates.Add(FighterSnapshot.ReadPayload(stream, SyncedEntityManager.CreateState(type, false)));
 		}
 	}
 
@@ -465,7 +465,7 @@ public class ga : ISerializable
 
 	public void Write(pl stream)
 	{
-		StreamCodec.WriteInt(stream, this.bl, 0, 3);
+		StreamCodec.WriteInt(stream, this.FighterId, 0, 3);
 		stream.WriteBool(this.Standing);
 		stream.WriteBool(this.Ragdoll);
 		if (this.Standing)
@@ -538,30 +538,30 @@ public class ga : ISerializable
 /// <summary>
 /// Day/night cycle snapshot: bbf the phase timer, d the state.
 /// </summary>
-public class hc : ISerializable
+public class DayCycleSnapshot : ISerializable
 {
-	public int bbf;
+	public int PhaseTimer;
 
-	public BattleDayCycle.DayPhase d;
+	public BattleDayCycle.DayPhase State;
 
-	public static hc bkr(BattleDayCycle cycle)
+	public static DayCycleSnapshot Capture(BattleDayCycle cycle)
 	{
-		hc snapshot = new hc();
-		snapshot.bbf = cycle.phaseTimer;
-		snapshot.d = cycle.GetState();
+		DayCycleSnapshot snapshot = new DayCycleSnapshot();
+		snapshot.PhaseTimer = cycle.phaseTimer;
+		snapshot.State = cycle.GetState();
 		return snapshot;
 	}
 
 	public void Read(pl stream)
 	{
-		this.bbf = ValueCodec.ReadInt(stream);
-		this.d = (BattleDayCycle.DayPhase)StreamCodec.ReadInt(stream, 0, 4);
+		this.PhaseTimer = ValueCodec.ReadInt(stream);
+		this.State = (BattleDayCycle.DayPhase)StreamCodec.ReadInt(stream, 0, 4);
 	}
 
 	public void Write(pl stream)
 	{
-		ValueCodec.WriteInt(stream, this.bbf);
-		StreamCodec.WriteInt(stream, (int)this.d, 0, 4);
+		ValueCodec.WriteInt(stream, this.PhaseTimer);
+		StreamCodec.WriteInt(stream, (int)this.State, 0, 4);
 	}
 
 	public int GetSize()
@@ -574,39 +574,39 @@ public class hc : ISerializable
 /// The events of one host step: q fight events, r day/night events, s selection events. bjq
 /// copies the dispatcher's lists, which are cleared right after the broadcast.
 /// </summary>
-public class fx : ISerializable
+public class EventBatch : ISerializable
 {
-	public List<EntityRecord> q = new List<EntityRecord>();
+	public List<EntityRecord> FightEvents = new List<EntityRecord>();
 
-	public List<PhaseEvent> r = new List<PhaseEvent>();
+	public List<PhaseEvent> PhaseEvents = new List<PhaseEvent>();
 
-	public List<CardEvent> s = new List<CardEvent>();
+	public List<CardEvent> CardEvents = new List<CardEvent>();
 
-	public static fx bjq(InputDispatcher dispatcher)
+	public static EventBatch Capture(InputDispatcher dispatcher)
 	{
-		fx batch = new fx();
-		batch.q = new List<EntityRecord>(dispatcher.FightEvents());
-		batch.r = new List<PhaseEvent>(dispatcher.PhaseEvents());
-		batch.s = new List<CardEvent>(dispatcher.CardEvents());
+		EventBatch batch = new EventBatch();
+		batch.FightEvents = new List<EntityRecord>(dispatcher.FightEvents());
+		batch.PhaseEvents = new List<PhaseEvent>(dispatcher.PhaseEvents());
+		batch.CardEvents = new List<CardEvent>(dispatcher.CardEvents());
 		return batch;
 	}
 
 	public void Read(pl stream)
 	{
-		this.q = NetMessage.ReadListOf<EntityRecord>(stream);
-		this.r = NetMessage.ReadListOf<PhaseEvent>(stream);
-		this.s = NetMessage.ReadListOf<CardEvent>(stream);
+		this.FightEvents = NetMessage.ReadListOf<EntityRecord>(stream);
+		this.PhaseEvents = NetMessage.ReadListOf<PhaseEvent>(stream);
+		this.CardEvents = NetMessage.ReadListOf<CardEvent>(stream);
 	}
 
 	public void Write(pl stream)
 	{
-		NetMessage.WriteListOf(stream, this.q);
-		NetMessage.WriteListOf(stream, this.r);
-		NetMessage.WriteListOf(stream, this.s);
+		NetMessage.WriteListOf(stream, this.FightEvents);
+		NetMessage.WriteListOf(stream, this.PhaseEvents);
+		NetMessage.WriteListOf(stream, this.CardEvents);
 	}
 
 	public int GetSize()
 	{
-		return NetMessage.ListSizeOf(this.q) + NetMessage.ListSizeOf(this.r) + NetMessage.ListSizeOf(this.s);
+		return NetMessage.ListSizeOf(this.FightEvents) + NetMessage.ListSizeOf(this.PhaseEvents) + NetMessage.ListSizeOf(this.CardEvents);
 	}
 }

@@ -81,8 +81,8 @@ public class Mine : SyncedEntity
             {
                 if (!col.isTrigger)
                 {
-                    int l = col.gameObject.layer;
-                    Hit(l, col);
+                    int layer = col.gameObject.layer;
+                    Hit(layer, col);
                 }
             }
 
@@ -108,12 +108,12 @@ public class Mine : SyncedEntity
                 damage /= 2;
             }
 
-            float rat = pj.dyw(Multiplier, 0, 1, 0.5f, 1);
-            damage = (int) (damage * rat);
+            float damageScale = MathUtil.Remap(Multiplier, 0, 1, 0.5f, 1);
+            damage = (int) (damage * damageScale);
             Vector2 position = fighter.GetPosition();
-            Vector2 ol = (Vector2) transform.position - position;
+            Vector2 toMine = (Vector2) transform.position - position;
             EffectPool.Spawn("FX_BoxHit", position, Quaternion.identity);
-            fighter.ApplyHit(HurtType.SmallHurt, damage, position + ol * 0.2f, ol);
+            fighter.ApplyHit(HurtType.SmallHurt, damage, position + toMine * 0.2f, toMine);
             detonated = true;
             hurtCollider.enabled = false;
         }
@@ -146,8 +146,8 @@ public class Mine : SyncedEntity
 
         public int GetSize()
         {
-            int bv = BitCounter.FloatBits(0, 1, 0.1f) + fv.bgw();
-            UnityEngine.Debug.Log(StringDecoder.gsv("/XJyb3cgZGF0YSA6IA==") + bv);
+            int size = BitCounter.FloatBits(0, 1, 0.1f) + fv.bgw();
+            UnityEngine.Debug.Log(StringDecoder.gsv("/XJyb3cgZGF0YSA6IA==") + size);
             return BitCounter.FloatBits(0, 1, 0.1f) + fv.bgw();
         }
     }

@@ -6,14 +6,14 @@ public class Missile : SyncedEntity
     {
         public Vector2 Direction;
 
-        public void Read(pl a)
+        public void Read(pl stream)
         {
-            Direction = pn.edg(a);
+            Direction = pn.edg(stream);
         }
     
-        public void Write(pl a)
+        public void Write(pl stream)
         {
-            pn.edf(a, Direction);
+            pn.edf(stream, Direction);
         }
 
         public int GetSize()
@@ -28,18 +28,18 @@ public class Missile : SyncedEntity
         public float Angle;
         public float Speed;
     
-        public void Read(pl a)
+        public void Read(pl stream)
         {
-            Position = pn.edp(a);
-            Angle = pn.edy(a);
-            Speed = pn.edj(a);
+            Position = pn.edp(stream);
+            Angle = pn.edy(stream);
+            Speed = pn.edj(stream);
         }
     
-        public void Write(pl a)
+        public void Write(pl stream)
         {
-            pn.edo(a, Position);
-            pn.edx(a, Angle);
-            pn.edi(a, Speed);
+            pn.edo(stream, Position);
+            pn.edx(stream, Angle);
+            pn.edi(stream, Speed);
         }
 
         public int GetSize()
@@ -72,9 +72,9 @@ public class Missile : SyncedEntity
     
     protected override void OnInitialize()
     {
-        DirectionState b = (DirectionState)GetState();
+        DirectionState launch = (DirectionState)GetState();
 
-        direction = b.Direction;
+        direction = launch.Direction;
         currentSpeed = InitialSpeed;
         
         EffectPool.Spawn(StringDecoder.gtg("투원적_출발_FX") , owner.Weapon.BodySprite().bounds.center, Quaternion.identity);
@@ -94,10 +94,10 @@ public class Missile : SyncedEntity
     {
         body.simulated = false;
 
-        var r = GetComponentsInChildren<ParticleSystem>();
-        foreach (var p in r)
+        var particleSystems = GetComponentsInChildren<ParticleSystem>();
+        foreach (var particles in particleSystems)
         {
-            p.Stop();
+            particles.Stop();
         }
         
         Destroy(gameObject);
@@ -107,20 +107,20 @@ public class Missile : SyncedEntity
     {
         ClampToArena();
         
-        SpeedSnapshot s;
-        s.Position = transform.position;
-        s.Angle = transform.eulerAngles.z;
-        s.Speed = currentSpeed;
+        SpeedSnapshot snapshot;
+        snapshot.Position = transform.position;
+        snapshot.Angle = transform.eulerAngles.z;
+        snapshot.Speed = currentSpeed;
 
-        return s;
+        return snapshot;
     }
     
-    public override void RestoreState(ISerializable a)
+    public override void RestoreState(ISerializable data)
     {
-        SpeedSnapshot s = (SpeedSnapshot)a;
-        transform.position = s.Position;
-        transform.eulerAngles = new Vector3(0, 0, s.Angle);
-        currentSpeed = s.Speed; //누적된 스피드값
+        SpeedSnapshot snapshot = (SpeedSnapshot)data;
+        transform.position = snapshot.Position;
+        transform.eulerAngles = new Vector3(0, 0, snapshot.Angle);
+        currentSpeed = snapshot.Speed; //누적된 스피드값
     }
     
     public override bool IsFinished()
@@ -146,39 +146,39 @@ public class Missile : SyncedEntity
     private void OnTriggerEnter2D(Collider2D collider)
     {
         Collider2D col = collider;
-        int index = col.gameObject.layer;
-        Hit(index, col);
+        int layer = col.gameObject.layer;
+        Hit(layer, col);
     }
 
-    private void Hit(int a, Collider2D b)
+    private void Hit(int layer, Collider2D collider)
     {
-        if (a == (int) PhysicsLayer.GetChangeAndBuff)
+        if (layer == (int) PhysicsLayer.GetChangeAndBuff)
         {
-            IMover e = b.attachedRigidbody.GetComponent<IMover>();
+            IMover target = collider.attachedRigidbody.GetComponent<IMover>();
             if (HitDamage > 0)
             {
-                e.ApplyHit(HurtType.SmallHurt, HitDamage, e.GetPosition(), transform.position-e.AttachedTransform().position);
+                target.ApplyHit(HurtType.SmallHurt, HitDamage, target.GetPosition(), transform.position-target.AttachedTransform().position);
             }
         }
-        else if (a == (int)PhysicsLayer.WeaponHeadCollider)
+        else if (layer == (int)PhysicsLayer.WeaponHeadCollider)
         {
         }           
-        else if (a == (int)PhysicsLayer.WeaponGripCollider) {
+        else if (layer == (int)PhysicsLayer.WeaponGripCollider) {
             
         }
-        else if (a == (int)PhysicsLayer.Hud) {
+        else if (layer == (int)PhysicsLayer.Hud) {
             
         }
-        else if (a == (int)PhysicsLayer.Ground) {
+        else if (layer == (int)PhysicsLayer.Ground) {
             
         }
-        else if (a == (int)PhysicsLayer.Default) {
+        else if (layer == (int)PhysicsLayer.Default) {
             
         }
-        else if (a == (int)PhysicsLayer.Prop0) {
+        else if (layer == (int)PhysicsLayer.Prop0) {
             
         }
-        else if (a == (int)PhysicsLayer.Prop1) {
+        else if (layer == (int)PhysicsLayer.Prop1) {
             
         }
     }

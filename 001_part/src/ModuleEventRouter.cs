@@ -4,55 +4,55 @@ using System.Linq;
 
 public static class ModuleEventRouter
 {
-    public static void RouteListToDrm(List<string> levels)
+    public static void RoutePlayer(List<string> ids)
     {
-        if ((levels.ToArray()).AreAllValidIds())
+        if ((ids.ToArray()).AreAllValidIds())
         {
-            MetricsSink.SendPlayer(levels.FromStringToListGuid());
+            MetricsSink.SendPlayer(ids.FromStringToListGuid());
         }
     }
 
-    public static void RouteListToDrn(List<string> levels)
+    public static void RouteGameStart(List<string> ids)
     {
-        if (levels.ToArray().AreAllValidIds())
-            MetricsSink.SendGameStart(levels.FromStringToListGuid());
+        if (ids.ToArray().AreAllValidIds())
+            MetricsSink.SendGameStart(ids.FromStringToListGuid());
     }
 
-    public static void RouteListToDro(List<string> levels)
+    public static void RouteGameFinish(List<string> ids)
     {
-        if ((levels.ToArray()).AreAllValidIds())
+        if ((ids.ToArray()).AreAllValidIds())
         {
-            MetricsSink.SendGameFinish(levels.FromStringToListGuid());
+            MetricsSink.SendGameFinish(ids.FromStringToListGuid());
         }
     }
 
-    public static void RouteListToDrp(List<string> levels)
+    public static void RouteLevelFinish(List<string> ids)
     {
-        if ((levels.ToArray()).AreAllValidIds())
+        if ((ids.ToArray()).AreAllValidIds())
         {            
-            MetricsSink.SendLevelFinish(levels.FromStringToListGuid());
+            MetricsSink.SendLevelFinish(ids.FromStringToListGuid());
         }
     }
 
-    public static void RouteListToDrq(List<string> levels)
+    public static void RouteLevelFail(List<string> ids)
     {
-        if ((levels.ToArray()).AreAllValidIds())
+        if ((ids.ToArray()).AreAllValidIds())
         {
-            MetricsSink.SendLevelFail(levels.FromStringToListGuid());
+            MetricsSink.SendLevelFail(ids.FromStringToListGuid());
         }
     }
 
-    public static void RouteFlagToDsk(bool on)
+    public static void RouteSoundOn(bool on)
     {
         MetricsSink.SetSoundOn(on);
     }
 
-    public static void RouteFlagToDsl(bool on)
+    public static void RouteMusicOn(bool on)
     {
         MetricsSink.SetMusicOn(on);
     }
 
-    public static void RouteTextToDsm(string ageGroup)
+    public static void RouteAgeGroup(string ageGroup)
     {
         MetricsSink.SetAgeGroup(ageGroup);
     }
@@ -71,22 +71,22 @@ public static class ModuleEventRouter
         }
     }
 
-    public static void RouteCount(int id)
+    public static void RouteOwnerId(int id)
     {        
         MetricsSink.SetOwnerId(id);
     }
 
-    public static void RouteTextToDsa(string language_code)
+    public static void RouteLanguage(string language_code)
     {
         MetricsSink.SetLanguage(language_code);
     }
 
-    public static void RouteTextToDsb(string game_name)
+    public static void RouteGameName(string game_name)
     {
         MetricsSink.SetGameName(game_name);
     }
 
-    public static void RouteTextToDsc(string release_version)
+    public static void RouteReleaseVersion(string release_version)
     {
         MetricsSink.SetReleaseVersion(release_version);
     }

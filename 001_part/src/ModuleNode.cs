@@ -5,45 +5,45 @@ using Object = System.Object;
 
 public class ModuleNode
 {
-    private List<ModuleNode> m_Childrens;
+    private List<ModuleNode> m_Children;
     private ComponentModule m_Component;
-    private ModuleRoot m_Inst;
+    private ModuleRoot m_Root;
     private ModuleNode m_Parent;
-    private Type m_Type;
+    private Type m_ModuleType;
     private BlockType m_BlockType;
-    private List<Type> m_Types;
+    private List<Type> m_ChildTypes;
 
-    public ModuleNode(BlockType type, List<Type> types, ModuleRoot inst, ModuleNode parent)
+    public ModuleNode(BlockType blockType, List<Type> types, ModuleRoot root, ModuleNode parent)
     {
-        m_Childrens = new List<ModuleNode>(); m_Type = null;
-        m_BlockType = type;
-        m_Types = types;
+        m_Children = new List<ModuleNode>(); m_ModuleType = null;
+        m_BlockType = blockType;
+        m_ChildTypes = types;
         m_Parent = parent;
-        m_Inst = inst;
+        m_Root = root;
     }
 
-    public ModuleNode(Type type, ModuleRoot inst, ModuleNode parent)
+    public ModuleNode(Type type, ModuleRoot root, ModuleNode parent)
     {
-        m_Childrens = new List<ModuleNode>();
-        m_Types = new List<Type>();
-        m_Type = type;
+        m_Children = new List<ModuleNode>();
+        m_ChildTypes = new List<Type>();
+        m_ModuleType = type;
         m_Parent = parent;
-        m_Inst = inst;
+        m_Root = root;
     }
 
-    public string Describe(int startCount)
+    public string Describe(int depth)
     {
         string msg = "";
         if (m_Component != null)
         {
-            for (int i = 0; i < startCount * 4; i++)
+            for (int i = 0; i < depth * 4; i++)
                 msg += " ";
             msg += m_Component.ToString();
             msg += "\n";
         }
-        for (int i = 0; i < m_Childrens.Count; i++)
+        for (int i = 0; i < m_Children.Count; i++)
         {
-            msg += m_Childrens[i].Describe(startCount + 1);
+            msg += m_Children[i].Describe(depth + 1);
         }
         return msg;
     }
@@ -58,71 +58,71 @@ public class ModuleNode
     }
     public ModuleRoot GetRoot()
     {
-        return m_Inst;
+        return m_Root;
     }
 
-    public void Build(object[] obj)
+    public void Build(object[] args)
     {
-        if (m_Type != null)
+        if (m_ModuleType != null)
         {
-            m_Component = (ComponentModule)Activator.CreateInstance(m_Type, obj);
+            m_Component = (ComponentModule)Activator.CreateInstance(m_ModuleType, args);
             m_Component.SetNode(this);
-            m_Component.Configure(ref m_BlockType, ref m_Types);
+            m_Component.Configure(ref m_BlockType, ref m_ChildTypes);
             m_Component.Initialize();
         }
-        for (int i = 0; i < m_Types.Count; i++)
+        for (int i = 0; i < m_ChildTypes.Count; i++)
         {
-            ModuleNode b = new ModuleNode(m_Types[i], m_Inst, this);
-            m_Childrens.Add(b);
-            b.Build(null);
+            ModuleNode child = new ModuleNode(m_ChildTypes[i], m_Root, this);
+            m_Children.Add(child);
+            child.Build(null);
             if (m_BlockType == BlockType.Type_OR)
                 break;
         }
     }
     public void Teardown()
     {
-        for (int i = 0; i < m_Childrens.Count; i++)
+        for (int i = 0; i < m_Children.Count; i++)
         {
-            m_Childrens[i].Teardown();
+            m_Children[i].Teardown();
         }
         if (m_Component != null)
             m_Component.Shutdown();
 
-        m_Inst = null;
+        m_Root = null;
         m_Parent = null;
         m_Component = null;
-        m_Childrens.Clear();
+        m_Children.Clear();
 
     }
 
     public void Update()
     {
-        for (int i = 0; i < m_Childrens.Count; i++)
+        for (int i = 0; i < m_Children.Count; i++)
         {
-            m_Childrens[i].Update();
+            m_Children[i].Update();
         }
         if (m_Component != null)
             m_Component.Update();
     }
 
-    public bool TryReplaceChild(ModuleNode b, Type type, object[] obj)
+    public bool TryReplaceChild(ModuleNode child, Type type, object[] args)
     {
         if (m_BlockType == BlockType.Type_AND)
         {
             return false;
         }
 
-        for (int i = 0; i < m_Childrens.Count; i++)
+        for (int i = 0; i < m_Children.Count; i++)
         {
-            if (m_Childrens[i] == b)
+            if (m_Children[i] == child)
             {
-                for (int j = 0; j < m_Types.Count; j++)
+                for (int j = 0; j < m_ChildTypes.Count; j++)
                 {
-                    if (m_Types[j] == type)
+                    if (m_ChildTypes[j] == type)
                     {
-                        m_Childrens[i].Teardown();
-                        m_Childrens[i] = new ModuleNode(type, m_Inst, this);
-                        m_Childrens[i].Build(obj);
+                        m_Children[i].Teardown();
+                        m_Children[i] = new ModuleNode(type, m_Root, this);
+                        m_Children[i].Build(args);
                         return true;
                     }
                 }
@@ -131,34 +131,34 @@ public class ModuleNode
         }
         return false;
     }
-    public bool TryRequestChange(Type type, object[] obj)
+    public bool TryRequestChange(Type type, object[] args)
     {
         if (m_Parent != null)
-            return m_Parent.TryReplaceChild(this, type, obj);
+            return m_Parent.TryReplaceChild(this, type, args);
         return false;
     }
 
 
-    public void ForwardToRoot(object[] obj)
+    public void ForwardToRoot(object[] args)
     {
-        m_Inst.Dispatch(obj);
+        m_Root.Dispatch(args);
     }
-    public void Dispatch(object[] obj)
+    public void Dispatch(object[] args)
     {
-        for (int i = 0; i < m_Childrens.Count; i++)
+        for (int i = 0; i < m_Children.Count; i++)
         {
-            m_Childrens[i].Dispatch(obj);
+            m_Children[i].Dispatch(args);
         }
         if(m_Component != null)
-            m_Component.ReceiveArgs(obj);
+            m_Component.ReceiveArgs(args);
     }
     public bool ContainsModuleType(Type type)
     {
-        if (m_Type == type)
+        if (m_ModuleType == type)
             return true;
-        for (int i = 0; i < m_Childrens.Count; i++)
+        for (int i = 0; i < m_Children.Count; i++)
         {
-            if (m_Childrens[i].ContainsModuleType(type))
+            if (m_Children[i].ContainsModuleType(type))
                 return true;
         }
         return false;

@@ -4,47 +4,47 @@ using UnityEngine;
 
 public class ModuleRoot
 {
-    private ModuleNode m_Block;
+    private ModuleNode m_RootNode;
 
     public ModuleRoot()
     {
     }
-    public virtual void Configure(ref BlockType type, ref List<Type> coms)
+    public virtual void Configure(ref BlockType type, ref List<Type> components)
     {
     }
 
     public virtual void Start()
     {
-        BlockType t = BlockType.Type_OR;
-        List<Type> coms = new List<Type>();
-        Configure(ref t, ref coms);
-        m_Block = new ModuleNode(t, coms, this, null);
-        m_Block.Build(null);
+        BlockType blockType = BlockType.Type_OR;
+        List<Type> components = new List<Type>();
+        Configure(ref blockType, ref components);
+        m_RootNode = new ModuleNode(blockType, components, this, null);
+        m_RootNode.Build(null);
     }
     public virtual void Tick()
     {
-        if (m_Block != null)
-            m_Block.Update();
+        if (m_RootNode != null)
+            m_RootNode.Update();
     }
     public virtual void Stop()
     {
-        if (m_Block != null)
-            m_Block.Teardown();
+        if (m_RootNode != null)
+            m_RootNode.Teardown();
 
-        m_Block = null;
+        m_RootNode = null;
     }
 
-    public void Dispatch(object[] obj)
+    public void Dispatch(object[] args)
     {
-        m_Block.Dispatch(obj);
+        m_RootNode.Dispatch(args);
     }
-    public bool HasModuleType(Type t)
+    public bool HasModuleType(Type type)
     {
-        return m_Block.ContainsModuleType(t);
+        return m_RootNode.ContainsModuleType(type);
     }
 
     public void DebugPrintTree()
     {
-        Debug.Log(ToString() + "\n" + m_Block.Describe(0));
+        Debug.Log(ToString() + "\n" + m_RootNode.Describe(0));
     }
 }

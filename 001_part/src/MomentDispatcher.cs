@@ -7,26 +7,26 @@ public static class MomentDispatcher
         private static readonly bool[] hasMoment;
 
 
-        public static void ProcessMoments(System.Collections.Generic.List<PhaseEvent> hostCommand, System.Collections.Generic.List<EntityRecord> challengerCommand)
+        public static void ProcessMoments(System.Collections.Generic.List<PhaseEvent> phaseEvents, System.Collections.Generic.List<EntityRecord> fightEvents)
         {
-            ProcessCommonCommand(hostCommand);
-            ProcessActionBig(challengerCommand, 0);
-            var count = challengerCommand.Count;
-            ProcessActionSmall(challengerCommand);
-            ProcessActionBig(challengerCommand, count);
+            ProcessPhaseEvents(phaseEvents);
+            ProcessFightEvents(fightEvents, 0);
+            var count = fightEvents.Count;
+            DispatchTopMoment(fightEvents);
+            ProcessFightEvents(fightEvents, count);
         }
 
 
-        private static void ProcessCommonCommand(System.Collections.Generic.List<PhaseEvent> events)
+        private static void ProcessPhaseEvents(System.Collections.Generic.List<PhaseEvent> events)
         {
-            foreach (var obj in events)
+            foreach (var phaseEvent in events)
             {
-                ProcessCommonCommand(obj);
+                ProcessPhaseEvent(phaseEvent);
             }
         }
 
 
-        private static void ProcessCommonCommand(PhaseEvent phaseEvent)
+        private static void ProcessPhaseEvent(PhaseEvent phaseEvent)
         {
             switch (phaseEvent.Type)
             {
@@ -51,16 +51,16 @@ public static class MomentDispatcher
         }
 
 
-        private static void ProcessActionBig(System.Collections.Generic.List<EntityRecord> records, int start)
+        private static void ProcessFightEvents(System.Collections.Generic.List<EntityRecord> records, int start)
         {
             for (var i = start; i < records.Count; i++)
             {
-                ProcessActionBig(records[i]);
+                ProcessFightEvent(records[i]);
             }
         }
 
 
-        private static void ProcessActionBig(EntityRecord record)
+        private static void ProcessFightEvent(EntityRecord record)
         {
             switch (record.PayloadKind)
             {
@@ -115,7 +115,7 @@ public static class MomentDispatcher
         }
 
 
-        private static void ProcessActionSmall(System.Collections.Generic.List<EntityRecord> records)
+        private static void DispatchTopMoment(System.Collections.Generic.List<EntityRecord> records)
         {
             for (int i = 0; i < records.Count; i++)
             {
@@ -195,7 +195,7 @@ public static class MomentDispatcher
                 if (hasMoment[j])
                 {
                     EntityRecord selected = pendingMoments[j];
-                    ProcessActionSmall(selected);
+                    DispatchMoment(selected);
                     UnityEngine.Debug.Log(StringDecoder.MomentLogText("") + selected.PayloadKind + StringDecoder.MomentLogText("qA==") + j);
                     break;
                 }
@@ -209,7 +209,7 @@ public static class MomentDispatcher
         }
 
 
-        private static void ProcessActionSmall(EntityRecord record)
+        private static void DispatchMoment(EntityRecord record)
         {
             switch (record.PayloadKind)
             {
@@ -242,9 +242,9 @@ public static class MomentDispatcher
 
         private static void ProcessCardEventList(System.Collections.Generic.List<CardEvent> events)
         {
-            foreach (var obj in events)
+            foreach (var cardEvent in events)
             {
-                ProcessCardEvent(obj);
+                ProcessCardEvent(cardEvent);
             }
         }
 

@@ -2,7 +2,7 @@ public class MomentDriver : UnityEngine.MonoBehaviour
 {
     private static MomentDriver instance;
 
-    public static MomentDriver HudController()
+    public static MomentDriver Instance()
     {
         return instance;
     }
@@ -51,11 +51,11 @@ public class MomentDriver : UnityEngine.MonoBehaviour
     {
         MomentNetSync recorder = MomentNetSync.Instance();
         recorder.ClearStateBuffer();
-        ButtonInput req;
-        ButtonInput respPlayer2;
-        recorder.ReadStatePair(out req, out respPlayer2);
-        this.ApplyButtonInput(req);
-        this.ApplyButtonInput(respPlayer2);
+        ButtonInput leftInput;
+        ButtonInput rightInput;
+        recorder.ReadStatePair(out leftInput, out rightInput);
+        this.ApplyButtonInput(leftInput);
+        this.ApplyButtonInput(rightInput);
         InputDispatcher.Instance().SetLocked(false);
         this.UpdateBoards();
         MomentDispatcher.ProcessCardEvents(InputDispatcher.Instance().CardEvents());
@@ -71,19 +71,19 @@ public class MomentDriver : UnityEngine.MonoBehaviour
     {
         MomentNetSync recorder = MomentNetSync.Instance();
         recorder.ClearStateBuffer();
-        ButtonInput temp0, temp1;
-        recorder.ReadStatePair(out temp0, out temp1);
+        ButtonInput leftInput, rightInput;
+        recorder.ReadStatePair(out leftInput, out rightInput);
     }
 
     public void RunSimulatedMoment(bool broadcast)
     {
         MomentNetSync recorder = MomentNetSync.Instance();
         recorder.ClearEntityBuffer();
-        AimInput req;
-        AimInput respPlayer2;
-        recorder.ReadEntityPair(out req, out respPlayer2);
-        this.ApplyAim(req);
-        this.ApplyAim(respPlayer2);
+        AimInput leftInput;
+        AimInput rightInput;
+        recorder.ReadEntityPair(out leftInput, out rightInput);
+        this.ApplyAim(leftInput);
+        this.ApplyAim(rightInput);
         this.SyncPawns();
         UnityEngine.Physics2D.Simulate(EffectCategory.GetFixedDeltaTime() * 0.975f);
         this.TickBehaviorController();
@@ -98,11 +98,11 @@ public class MomentDriver : UnityEngine.MonoBehaviour
     {
         MomentNetSync recorder = MomentNetSync.Instance();
         recorder.ClearEntityBuffer();
-        AimInput req;
-        AimInput respPlayer2;
-        recorder.ReadEntityPair(out req, out respPlayer2);
-        this.ApplyAimInput(req);
-        this.ApplyAimInput(respPlayer2);
+        AimInput leftInput;
+        AimInput rightInput;
+        recorder.ReadEntityPair(out leftInput, out rightInput);
+        this.ApplyAimInput(leftInput);
+        this.ApplyAimInput(rightInput);
         InputDispatcher.Instance().SetLocked(false);
         this.BeforePawnSimulation();
         this.UpdatePhaseController();
@@ -122,9 +122,9 @@ public class MomentDriver : UnityEngine.MonoBehaviour
     {
         MomentNetSync recorder = MomentNetSync.Instance();
         recorder.ClearEntityBuffer();
-        AimInput req;
-        AimInput respPlayer2;
-        recorder.ReadEntityPair(out req, out respPlayer2);
+        AimInput leftInput;
+        AimInput rightInput;
+        recorder.ReadEntityPair(out leftInput, out rightInput);
     }
 
     private void ApplyButtonInput(ButtonInput input)

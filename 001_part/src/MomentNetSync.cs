@@ -52,22 +52,22 @@ public class MomentNetSync : MonoBehaviour
     public void BroadcastEntitySnapshot()
     {
         EntitySnapshotMessage entitySnapshot = new EntitySnapshotMessage();
-        entitySnapshot.bev = ga.bju(MatchManager.GetLeftFirstPawn());
-        entitySnapshot.bew = ga.bju(MatchManager.GetLeftSecondPawn());
-        entitySnapshot.bex = ga.bju(MatchManager.GetRightFirstPawn());
-        entitySnapshot.bey = ga.bju(MatchManager.GetRightSecondPawn());
-        entitySnapshot.bez = hc.bkr(MatchManager.GetPhaseController());
+        entitySnapshot.LeftFirst = FighterSnapshot.Capture(MatchManager.GetLeftFirstPawn());
+        entitySnapshot.LeftSecond = FighterSnapshot.Capture(MatchManager.GetLeftSecondPawn());
+        entitySnapshot.RightFirst = FighterSnapshot.Capture(MatchManager.GetRightFirstPawn());
+        entitySnapshot.RightSecond = FighterSnapshot.Capture(MatchManager.GetRightSecondPawn());
+        entitySnapshot.DayCycle = DayCycleSnapshot.Capture(MatchManager.GetPhaseController());
 
         StateSnapshotMessage stateSnapshot = new StateSnapshotMessage();
-        stateSnapshot.bet = fx.bjq(InputDispatcher.Instance());
+        stateSnapshot.Events = EventBatch.Capture(InputDispatcher.Instance());
 
         LobbyClient.GetInstance().ForEachMember((ulong targetId) =>
         {
-            int playerIndex = FindPlayerIndex<AimInput>(entityQueue, targetId);
-            entitySnapshot.bj = playerIndex;
-            stateSnapshot.bj = playerIndex;
-            MessageSender.Send(entitySnapshot, ez.TargetUnreliable, targetId);
-            MessageSender.Send(stateSnapshot, ez.TargetReliable, targetId);
+            int ackedTick = FindAckedTick<AimInput>(entityQueue, targetId);
+            entitySnapshot.Tick = ackedTick;
+            stateSnapshot.Tick = ackedTick;
+            MessageSender.Send(entitySnapshot, MessageTarget.TargetUnreliable, targetId);
+            MessageSender.Send(stateSnapshot, MessageTarget.TargetReliable, targetId);
         });
         entityQueue.Clear();
     }
@@ -75,18 +75,18 @@ public class MomentNetSync : MonoBehaviour
     public void BroadcastStateSnapshot()
     {
         StateSnapshotMessage stateSnapshot = new StateSnapshotMessage();
-        stateSnapshot.bet = fx.bjq(InputDispatcher.Instance());
+        stateSnapshot.Events = EventBatch.Capture(InputDispatcher.Instance());
 
         LobbyClient.GetInstance().ForEachMember((ulong targetId) =>
         {
-            int playerIndex = FindPlayerIndex<ButtonInput>(stateQueue, targetId);
-            stateSnapshot.bj = playerIndex;
-            MessageSender.Send(stateSnapshot, ez.TargetReliable, targetId);
+            int ackedTick = FindAckedTick<ButtonInput>(stateQueue, targetId);
+            stateSnapshot.Tick = ackedTick;
+            MessageSender.Send(stateSnapshot, MessageTarget.TargetReliable, targetId);
         });
         stateQueue.Clear();
     }
 
-    private static int FindPlayerIndex<T>(Queue<T> queue, ulong targetSteamID) where T : InputCommand<T>
+    private static int FindAckedTick<T>(Queue<T> queue, ulong targetSteamID) where T : InputCommand<T>
     {
         if (queue.Count > 0)
         {
@@ -99,7 +99,7 @@ public class MomentNetSync : MonoBehaviour
         return 0;
     }
 
-    public void ReceiveState(ho message)
+    public void ReceiveState(ButtonMessage message)
     {
         if (!GameSession.Instance().IsSelectSyncRunning())
         {
@@ -107,8 +107,8 @@ public class MomentNetSync : MonoBehaviour
             return;
         }
         ButtonInput stateInput = ButtonInput.FromCommand(message);
-        bool player1 = stateInput.ObjectId == 0;
-        stateBuffer.Store(player1, stateInput);
+        bool isLeft = stateInput.ObjectId == 0;
+        stateBuffer.Store(isLeft, stateInput);
     }
 
     public void ReceiveEntity(EntityMessage message)
@@ -119,7 +119,7 @@ public class MomentNetSync : MonoBehaviour
             return;
         }
         AimInput entityInput = AimInput.FromCommand(message);
-        bool player1 = entityInput.ObjectId == 0 || entityInput.ObjectId == 1;
-        entityBuffer.Store(player1, entityInput);
+        bool isLeft = entityInput.ObjectId == 0 || entityInput.ObjectId == 1;
+        entityBuffer.Store(isLeft, entityInput);
     }
 }

@@ -55,14 +55,4 @@ public class MovementProperty
 		this.lastPosition = position;
 		this.hasPosition = true;
 	}
-
-	public Vector2 bgn() => this.CurrVel;
-
-	public float bgo() => this.speed;
-
-	public void bgp(Vector2 position) => this.Sample(position);
-
-	public void bgq(Vector2 position) => this.Reset(position);
-
-	public void bgr(Vector2 velocity, Vector2 position) => this.Restore(velocity, position);
 }

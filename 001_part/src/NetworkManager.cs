@@ -40,10 +40,10 @@ public class NetworkDriver : MonoBehaviour
     public static void Create()
     {
         var go = new GameObject("NetworkManager");
-        var nm = go.AddComponent<NetworkDriver>();
+        var driver = go.AddComponent<NetworkDriver>();
         go.AddComponent<PendingQueues>();
 
-        mInstance = nm;
+        mInstance = driver;
 
         DontDestroyOnLoad(go);
     }
@@ -70,38 +70,38 @@ public class NetworkDriver : MonoBehaviour
         _frame = 0;
     }
 
-    private void ApplyInputs(EntitySnapshotMessage snapshot)
+    private void ApplySnapshots(EntitySnapshotMessage snapshot)
     {
-        ApplyFightInput(snapshot.bev);
-        ApplyFightInput(snapshot.bew);
-        ApplyFightInput(snapshot.bex);
-        ApplyFightInput(snapshot.bey);
-        ApplyPhaseInput(snapshot.bez);
+        ApplyFighterSnapshot(snapshot.LeftFirst);
+        ApplyFighterSnapshot(snapshot.LeftSecond);
+        ApplyFighterSnapshot(snapshot.RightFirst);
+        ApplyFighterSnapshot(snapshot.RightSecond);
+        ApplyDayCycleSnapshot(snapshot.DayCycle);
     }
 
     private void ApplyMoments(StateSnapshotMessage state)
     {
         Character.IsReplaying = true;
-        List<PhaseEvent> events = state.bet.r;
-        List<EntityRecord> records = state.bet.q;
+        List<PhaseEvent> events = state.Events.PhaseEvents;
+        List<EntityRecord> records = state.Events.FightEvents;
         SyncedEntityManager.ApplyEvents(records);
         MomentDispatcher.ProcessMoments(events, records);
         Character.IsReplaying = false;
     }
 
-    private void ApplyFightInput(ga input)
+    private void ApplyFighterSnapshot(FighterSnapshot snapshot)
     {
-        MatchManager.GetFight(input.bl).ApplySnapshot(input);
+        MatchManager.GetFight(snapshot.FighterId).ApplySnapshot(snapshot);
     }
 
-    private void ApplyPhaseInput(hc input)
+    private void ApplyDayCycleSnapshot(DayCycleSnapshot snapshot)
     {
-        MatchManager.GetPhaseController().ApplySnapshot(input);
+        MatchManager.GetPhaseController().ApplySnapshot(snapshot);
     }
 
     private void ApplyCardEvents(StateSnapshotMessage state)
     {
-        MomentDispatcher.ProcessCardEvents(state.bet.s);
+        MomentDispatcher.ProcessCardEvents(state.Events.CardEvents);
     }
 
     public static void DrawCross(Vector2 center, Vector2 size, Color color, float duration)
@@ -136,11 +136,11 @@ public class NetworkDriver : MonoBehaviour
             Debug.Log("BulletHandle:" + v.Tick + StringDecoder.gol("TQ==") + InputDispatcher.Instance().PhaseEvents().Count);
 
         StateSnapshotMessage state;
-        EntitySnapshotMessage input;
+        EntitySnapshotMessage snapshot;
         if (PendingQueues.Instance().TryDequeueState(out state))
             ApplyMoments(state);
-        if (PendingQueues.Instance().TryDequeueInput(out input))
-            ApplyInputs(input);
+        if (PendingQueues.Instance().TryDequeueInput(out snapshot))
+            ApplySnapshots(snapshot);
 
         TickBehaviors();
     }
@@ -166,9 +166,9 @@ public class PendingQueues : MonoBehaviour
     private Queue<EntitySnapshotMessage> mInputQue;
     private Queue<StateSnapshotMessage> mStateQue;
     private int cupOutQueueInitNum;
-    private int mnSame;
-    private int mnAbundant;
-    private int mnDefiency;
+    private int mSteadyCount;
+    private int mFloodedCount;
+    private int mStarvedCount;
     private EntitySnapshotMessage mLastInput;
 
     public static PendingQueues Instance()
@@ -218,67 +218,67 @@ public class PendingQueues : MonoBehaviour
     public bool TryDequeueInput(out EntitySnapshotMessage state)
     {
         state = null;
-        var b = false;
-        var b1 = false;
+        var skipOne = false;
+        var repeatLast = false;
 
         if (mInputQue.Count == targetDepth)
         {
-            mnSame++;
-            mnAbundant = 0;
-            mnDefiency = 0;
+            mSteadyCount++;
+            mFloodedCount = 0;
+            mStarvedCount = 0;
         }
         else if (mInputQue.Count > targetDepth)
         {
-            mnSame = 0;
-            mnAbundant++;
-            mnDefiency = 0;
+            mSteadyCount = 0;
+            mFloodedCount++;
+            mStarvedCount = 0;
 
-            if (mnAbundant > 15)
-                b = true;
+            if (mFloodedCount > 15)
+                skipOne = true;
         }
         else if (mInputQue.Count < targetDepth)
         {
-            mnSame = 0;
-            mnAbundant = 0;
-            mnDefiency++;
+            mSteadyCount = 0;
+            mFloodedCount = 0;
+            mStarvedCount++;
 
-            if (mnDefiency > 15)
-                b1 = true;
+            if (mStarvedCount > 15)
+                repeatLast = true;
 
             if (mInputQue.Count == 0)
-                b1 = true;
+                repeatLast = true;
         }
 
-        if (b)
+        if (skipOne)
         {
             mInputQue.Dequeue();
             state = mInputQue.Dequeue();
         }
 
-        if (b1)
+        if (repeatLast)
         {
             if (mLastInput == null)
                 mLastInput = new EntitySnapshotMessage();
             mInputQue.Enqueue(mLastInput);
         }
 
-        if (!b)
+        if (!skipOne)
             state = mInputQue.Dequeue();
         return true;
     }
 
     private static void MergeInto(StateSnapshotMessage older, StateSnapshotMessage newer)
     {
-        var records = older.bet.q;
-        records.AddRange(newer.bet.q);
-        newer.bet.q = records;
+        var records = older.Events.FightEvents;
+        records.AddRange(newer.Events.FightEvents);
+        newer.Events.FightEvents = records;
 
-        var events = older.bet.r;
-        events.AddRange(newer.bet.r);
-        newer.bet.r = events;
+        var events = older.Events.PhaseEvents;
+        events.AddRange(newer.Events.PhaseEvents);
+        newer.Events.PhaseEvents = events;
 
-        var cards = older.bet.s;
-        cards.AddRange(newer.bet.s);
-        newer.bet.s = cards;
+        var cards = older.Events.CardEvents;
+        cards.AddRange(newer.Events.CardEvents);
+        newer.Events.CardEvents = cards;
     }
 }

@@ -130,11 +130,11 @@ public class ParticleFadeController : MonoBehaviour
             ParticleSystem.EmissionModule emission = particles.emission;
 
             ParticleSystem.MinMaxCurve lifetime = main.startLifetime;
-            lifetime.constant = MathUtil.dynamicRange(progress, 0f, 1f, 0f, startLifetimes[i]);
+            lifetime.constant = MathUtil.Remap(progress, 0f, 1f, 0f, startLifetimes[i]);
             main.startLifetime = lifetime;
 
             ParticleSystem.MinMaxCurve rate = emission.rateOverDistance;
-            rate.constant = MathUtil.dynamicRange(progress, 0f, 1f, 0f, rateOverDistances[i]);
+            rate.constant = MathUtil.Remap(progress, 0f, 1f, 0f, rateOverDistances[i]);
             emission.rateOverDistance = rate;
         }
     }

@@ -31,16 +31,16 @@ public class AimInput : InputCommand<AimInput>
     {
         var res = new AimInput();
 
-        res.Stamp = message.bi;
-        res.Tick = message.bj;
+        res.Stamp = message.SenderSteamId;
+        res.Tick = message.Tick;
         res.IsPredicted = false;
-        res.ObjectId = message.bl;
+        res.ObjectId = message.FighterId;
 
-        res.Aim = message.n;
-        res.Fire = message.ba;
-        res.Reload = message.bb;
-        res.Interact = message.bc;
-        res.Special = message.bd;
+        res.Aim = message.Aim;
+        res.Fire = message.Fire;
+        res.Reload = message.Reload;
+        res.Interact = message.Interact;
+        res.Special = message.Special;
 
         return res;
     }
@@ -80,22 +80,22 @@ public class ButtonInput : InputCommand<ButtonInput>
 
     public bool Jump;
 
-    public static ButtonInput FromCommand ( ho message )
+    public static ButtonInput FromCommand ( ButtonMessage message )
     {
         var res = new ButtonInput();
 
-        res.Stamp = message.bi;
-        res.Tick = message.bj;
+        res.Stamp = message.SenderSteamId;
+        res.Tick = message.Tick;
         res.IsPredicted = false;
-        res.ObjectId = message.h ? 0 : 1;
+        res.ObjectId = message.IsLeft ? 0 : 1;
 
-        res.Up = message.be;
+        res.Up = message.Up;
         res.Down = message.Down;
-        res.Left = message.bf;
-        res.Right = message.bg;
+        res.Left = message.Left;
+        res.Right = message.Right;
         res.Confirm = message.Confirm;
         res.Cancel = message.Cancel;
-        res.Jump = message.bh;
+        res.Jump = message.Jump;
 
         return res;
     }
@@ -123,53 +123,53 @@ public static class InputSender
 {
     public static void SendButtonInput ( PlayerSelectPanel panel, bool up, bool down, bool left, bool right, bool confirm, bool cancel, bool jump )
     {
-        var message = new ho();
-        if (MomentDriver.HudController())
-            message.bj = MomentDriver.HudController().FrameCount();
+        var message = new ButtonMessage();
+        if (MomentDriver.Instance())
+            message.Tick = MomentDriver.Instance().FrameCount();
         else if (NetworkDriver.Instance())
-            message.bj = NetworkDriver.Instance().CurrentTick();
+            message.Tick = NetworkDriver.Instance().CurrentTick();
 
-        message.h = panel.IsRightSide;
+        message.IsLeft = panel.IsRightSide;
 
         if (GameSession.Instance().IsInputBlocked())
         {
-            MessageSender.Send(message, ez.OnlyServer, 0ul);
+            MessageSender.Send(message, MessageTarget.OnlyServer, 0ul);
             return;
         }
 
-        message.be = up;
+        message.Up = up;
         message.Down = down;
-        message.bf = left;
-        message.bg = right;
+        message.Left = left;
+        message.Right = right;
         message.Confirm = confirm;
         message.Cancel = cancel;
-        message.bh = jump;
+        message.Jump = jump;
 
-        MessageSender.Send(message, ez.OnlyServer, 0ul);
+        MessageSender.Send(message, MessageTarget.OnlyServer, 0ul);
     }
 
     public static void SendAimInput ( Character pawn, Vector2 aim, bool fire, bool reload, bool interact, bool special )
     {
         var message = new EntityMessage();
-        if (MomentDriver.HudController())
-            message.bj = MomentDriver.HudController().FrameCount();
+        if (MomentDriver.Instance())
+            message.Tick = MomentDriver.Instance().FrameCount();
         else if (NetworkDriver.Instance())
-            message.bj = NetworkDriver.Instance().CurrentTick();
+            message.Tick = NetworkDriver.Instance().CurrentTick();
 
-        message.bl = pawn.GetId();
+        message.FighterId = pawn.GetId();
 
         if (GameSession.Instance().IsInputBlocked())
         {
-            MessageSender.Send(message, ez.OnlyServer, 0ul);
+            MessageSender.Send(message, MessageTarget.OnlyServer, 0ul);
             return;
         }
 
-        message.n = aim;
-        message.ba = fire;
-        message.bb = reload;
-        message.bc = interact;
-        message.bd = special;
+        message.Aim = aim;
+        message.Fire = fire;
+        message.Reload = reload;
+        message.Interact = interact;
+        message.Special = special;
 
-        MessageSender.Send(message, ez.OnlyServer, 0ul);
+        MessageSender.Send(message, MessageTarget.OnlyServer, 0ul);
     }
 }

@@ -116,7 +116,7 @@ public class WorldState
         }
         Duration = EffectCategory.GetRealTime();
 
-        Tick = pj.dzh();
+        Tick = MathUtil.GetTimestamp();
     }
 
     public static bool IsMatch ( WorldState state1, WorldState state2 )

@@ -294,7 +294,7 @@ public class WeaponController : MonoBehaviour
             {
                 if (cross >= 4f)
                 {
-                    var volume = MathUtil.GetLerpedValue(cross, 4f, 40f, 0.5f, 1f);
+                    var volume = MathUtil.Remap(cross, 4f, 40f, 0.5f, 1f);
                     AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
                 }
             }
@@ -302,19 +302,19 @@ public class WeaponController : MonoBehaviour
             {
                 if (cross >= 2f)
                 {
-                    var volume = MathUtil.GetLerpedValue(cross, 2f, 40f, 0.5f, 1f);
+                    var volume = MathUtil.Remap(cross, 2f, 40f, 0.5f, 1f);
                     AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
                 }
             }
             else if (otherLayer == (int)PhysicsLayer.WeaponGripCollider && cross >= 2f)
             {
-                var volume = MathUtil.GetLerpedValue(cross, 2f, 40f, 0.5f, 1f);
+                var volume = MathUtil.Remap(cross, 2f, 40f, 0.5f, 1f);
                 AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
             }
         }
         else if (myLayer == (int)PhysicsLayer.WeaponGripCollider && cross >= 3.5f)
         {
-            var volume = MathUtil.GetLerpedValue(cross, 3.5f, 40f, 0.5f, 1f);
+            var volume = MathUtil.Remap(cross, 3.5f, 40f, 0.5f, 1f);
             AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
         }
     }

@@ -75,7 +75,7 @@ public class ActionTests
 		arena.Special(KeyCode.D);
 		arena.Step(1);
 		Assert.Equal(Color.white, light.GetComponent<SpriteRenderer>().color);
-		ga early = ga.bju(arena.Left);
+		FighterSnapshot early = FighterSnapshot.Capture(arena.Left);
 		arena.Step(149);
 		Assert.Equal(Color.white, light.GetComponent<SpriteRenderer>().color);
 		arena.Step(1);

@@ -40,7 +40,7 @@ public class ClientTests
 			for (int i = 0; i < 10 || !MatchManager.AreFightsReady(); i++)
 			{
 				Input.SetKey(KeyCode.J, i % 5 == 0);
-				MatchTests.FromPeer(client, new ho { Confirm = i % 5 == 0 });
+				MatchTests.FromPeer(client, new ButtonMessage { Confirm = i % 5 == 0 });
 				PlayerLoop.Frame();
 				sent.Add(SteamStandIn.TakeSent(client).Select(p => p.Data).ToList());
 			}
@@ -178,7 +178,7 @@ public class ClientTests
 	{
 		var (host, client) = Play(35, (f, c) =>
 		{
-			MatchTests.FromPeer(c, new EntityMessage { bl = 2, n = new Vector2(-1f, -0.2f) });
+			MatchTests.FromPeer(c, new EntityMessage { FighterId = 2, Aim = new Vector2(-1f, -0.2f) });
 			if (f == 10)
 			{
 				MatchManager.GetFight(2).ApplyStatus(HitType.ChargeShot, 10f);

@@ -75,7 +75,7 @@ public class MatchTests
 	private static StateSnapshotMessage States(params CardEvent[] cards)
 	{
 		StateSnapshotMessage message = new StateSnapshotMessage();
-		message.bet.s.AddRange(cards);
+		message.Events.CardEvents.AddRange(cards);
 		return message;
 	}
 
@@ -128,12 +128,12 @@ public class MatchTests
 		for (int i = 0; i < 4; i++)
 		{
 			Input.SetKey(hostKeys[i], true);
-			MatchTests.FromPeer(client, new ho { be = i == 0, bg = i == 1, Confirm = i >= 2 });
+			MatchTests.FromPeer(client, new ButtonMessage { Up = i == 0, Right = i == 1, Confirm = i >= 2 });
 			PlayerLoop.Frame();
 			Input.SetKey(hostKeys[i], false);
 			for (int f = 0; f < 4; f++)
 			{
-				MatchTests.FromPeer(client, new ho());
+				MatchTests.FromPeer(client, new ButtonMessage());
 				PlayerLoop.Frame();
 			}
 		}
@@ -141,22 +141,22 @@ public class MatchTests
 		Input.SetKey(KeyCode.D, true);
 		for (int f = 0; f < 10; f++)
 		{
-			MatchTests.FromPeer(client, new EntityMessage { bl = 2, n = Vector2.up });
+			MatchTests.FromPeer(client, new EntityMessage { FighterId = 2, Aim = Vector2.up });
 			PlayerLoop.Frame();
 		}
-		MomentDriver.HudController().PrepareMomentTurn();
-		MomentDriver.HudController().PrepareSimulatedMoment();
-		MomentDriver.HudController().RunSimulatedMoment(false);
+		MomentDriver.Instance().PrepareMomentTurn();
+		MomentDriver.Instance().PrepareSimulatedMoment();
+		MomentDriver.Instance().RunSimulatedMoment(false);
 		List<NetMessage> sent = SteamStandIn.TakeSent(client).Select(p => MessageSender.Deserialize(p.Data, 0)).ToList();
-		Assert.Contains(sent.OfType<StateSnapshotMessage>(), m => m.bet.s.Any(c => c.Type == ActionType.Confirm && !c.isHost));
+		Assert.Contains(sent.OfType<StateSnapshotMessage>(), m => m.Events.CardEvents.Any(c => c.Type == ActionType.Confirm && !c.isHost));
 		EntitySnapshotMessage last = sent.OfType<EntitySnapshotMessage>().Last();
-		Assert.Equal(Vector2.right, last.bev.Aim);
-		Assert.Equal(Vector2.up, last.bex.Aim);
-		Assert.Equal(MatchManager.GetPhaseController().phaseTimer, last.bez.bbf);
-		Assert.Equal(BattleDayCycle.DayPhase.Day, last.bez.d);
+		Assert.Equal(Vector2.right, last.LeftFirst.Aim);
+		Assert.Equal(Vector2.up, last.RightFirst.Aim);
+		Assert.Equal(MatchManager.GetPhaseController().phaseTimer, last.DayCycle.PhaseTimer);
+		Assert.Equal(BattleDayCycle.DayPhase.Day, last.DayCycle.State);
 		// fresh buffers hand on the empty marker for both players: the simulated moment skips them
-		MomentDriver.HudController().ResetFrame();
-		MomentDriver.HudController().RunSimulatedMoment(false);
+		MomentDriver.Instance().ResetFrame();
+		MomentDriver.Instance().RunSimulatedMoment(false);
 		Assert.Empty(world.Errors);
 	}
 
@@ -178,10 +178,10 @@ public class MatchTests
 		MatchTests.FromPeer(host, new PlayerPhaseMessage { IsLeft = false, Phase = a3ftgPlayer.PlayerPhase.FirstPawnFight });
 		PlayerLoop.Frames(3);
 		EntitySnapshotMessage snapshot = new EntitySnapshotMessage();
-		snapshot.bev = new ga(0) { Standing = true, BodyPosition = new Vector2(-3f, 2f), Aim = Vector2.left };
-		snapshot.bez = new hc { bbf = 50, d = BattleDayCycle.DayPhase.Day };
+		snapshot.LeftFirst = new FighterSnapshot(0) { Standing = true, BodyPosition = new Vector2(-3f, 2f), Aim = Vector2.left };
+		snapshot.DayCycle = new DayCycleSnapshot { PhaseTimer = 50, State = BattleDayCycle.DayPhase.Day };
 		StateSnapshotMessage states = new StateSnapshotMessage();
-		states.bet.q.Add(new EntityRecord { EntityId = 2, PayloadKind = FightEventType.DieMoment });
+		states.Events.FightEvents.Add(new EntityRecord { EntityId = 2, PayloadKind = FightEventType.DieMoment });
 		MatchTests.FromPeer(host, snapshot);
 		MatchTests.FromPeer(host, states);
 		PlayerLoop.Frame();
@@ -292,7 +292,7 @@ public class MatchTests
 			queues.EnqueueState(MatchTests.States(MatchTests.Card(ActionType.Move, true, i, -1)));
 		}
 		Assert.True(queues.TryDequeueState(out StateSnapshotMessage merged));
-		Assert.Equal(new[] { 0, 1, 2 }, merged.bet.s.Select(c => c.index));
+		Assert.Equal(new[] { 0, 1, 2 }, merged.Events.CardEvents.Select(c => c.index));
 		Assert.False(queues.TryDequeueState(out merged));
 	}
 
@@ -301,20 +301,20 @@ public class MatchTests
 	{
 		PlayerLoop.Reset();
 		PendingQueues queues = new GameObject().AddComponent<PendingQueues>();
-		queues.EnqueueInput(new EntitySnapshotMessage { bj = 1 });
+		queues.EnqueueInput(new EntitySnapshotMessage { Tick = 1 });
 		queues.TryDequeueInput(out EntitySnapshotMessage input);
 		queues.TryDequeueInput(out input);
-		Assert.Equal(1, input.bj);
+		Assert.Equal(1, input.Tick);
 		for (int tick = 2; tick <= 5; tick++)
 		{
-			queues.EnqueueInput(new EntitySnapshotMessage { bj = tick });
+			queues.EnqueueInput(new EntitySnapshotMessage { Tick = tick });
 		}
 		List<int> handed = new List<int>();
 		for (int step = 0; step < 17; step++)
 		{
-			queues.EnqueueInput(new EntitySnapshotMessage { bj = 6 + step });
+			queues.EnqueueInput(new EntitySnapshotMessage { Tick = 6 + step });
 			queues.TryDequeueInput(out input);
-			handed.Add(input.bj);
+			handed.Add(input.Tick);
 		}
 		// Over its depth for more than fifteen steps: the oldest is dropped at each step.
 		Assert.Equal(new[] { 16, 18, 20 }, handed.Skip(14));

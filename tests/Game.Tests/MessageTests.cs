@@ -34,7 +34,7 @@ public class MessageTests
 		GameSession session = GameSession.Instance();
 		// The host's start sent its SetupMessage (wire id 0) to every member.
 		Assert.Equal(0, SteamStandIn.TakeSent(MessageTests.client)[0].Data[0]);
-		MessageTests.Echo(new ho { bj = 7, h = false, be = true, Cancel = true }, 2);
+		MessageTests.Echo(new ButtonMessage { Tick = 7, IsLeft = false, Up = true, Cancel = true }, 2);
 		MomentNetSync.Instance().ClearStateBuffer();
 		MomentNetSync.Instance().ReadStatePair(out ButtonInput hostSide, out ButtonInput buttons);
 		Assert.True(buttons.Stamp == MessageTests.client.m_SteamID && buttons.Tick == 7 && buttons.ObjectId == 1 && buttons.Up && buttons.Cancel && !buttons.Down);
@@ -43,7 +43,7 @@ public class MessageTests
 		for (int i = 0; i < 12 && !MatchManager.AreFightsReady(); i++)
 		{
 			Input.SetKey(KeyCode.J, i % 4 == 0);
-			MessageTests.Echo(new ho { h = false, Confirm = true });
+			MessageTests.Echo(new ButtonMessage { IsLeft = false, Confirm = true });
 			PlayerLoop.Frame();
 		}
 		FightsMessage fights = (FightsMessage)SteamStandIn.TakeSent(MessageTests.client).Select(p => MessageSender.Deserialize(p.Data, 0)).Last(m => m is FightsMessage);
@@ -51,29 +51,29 @@ public class MessageTests
 		MessageTests.Echo(new PlayerPhaseMessage { IsLeft = false, Phase = a3ftgPlayer.PlayerPhase.SecondPawnFight });
 		Assert.Same(MatchManager.GetFight(3), session.GetPlayer(false).dy());
 
-		MessageTests.Echo(new EntityMessage { bj = 9, bl = 3, n = Vector2.left, bb = true, bd = true }, 2);
+		MessageTests.Echo(new EntityMessage { Tick = 9, FighterId = 3, Aim = Vector2.left, Reload = true, Special = true }, 2);
 		MomentNetSync.Instance().ClearEntityBuffer();
 		MomentNetSync.Instance().ReadEntityPair(out AimInput hostAim, out AimInput aim);
 		Assert.True(aim.Tick == 9 && aim.ObjectId == 3 && aim.Aim == Vector2.left && aim.Reload && aim.Special && !aim.Fire);
 
 		NetworkDriver.Create();
-		EntitySnapshotMessage snapshot = new EntitySnapshotMessage { bj = 4 };
-		snapshot.bey = ga.bju(MatchManager.GetFight(3));
-		snapshot.bez.bbf = 77;
-		snapshot.bez.d = BattleDayCycle.DayPhase.PubgDown;
+		EntitySnapshotMessage snapshot = new EntitySnapshotMessage { Tick = 4 };
+		snapshot.RightSecond = FighterSnapshot.Capture(MatchManager.GetFight(3));
+		snapshot.DayCycle.PhaseTimer = 77;
+		snapshot.DayCycle.State = BattleDayCycle.DayPhase.PubgDown;
 		MessageTests.Echo(snapshot);
 		PendingQueues.Instance().TryDequeueInput(out EntitySnapshotMessage inputs);
-		Assert.True(inputs.bj == 4 && inputs.bez.bbf == 77 && inputs.bez.d == BattleDayCycle.DayPhase.PubgDown && inputs.bey.bl == 3);
-		Assert.Equal(snapshot.bey.BodyPosition, inputs.bey.BodyPosition);
+		Assert.True(inputs.Tick == 4 && inputs.DayCycle.PhaseTimer == 77 && inputs.DayCycle.State == BattleDayCycle.DayPhase.PubgDown && inputs.RightSecond.FighterId == 3);
+		Assert.Equal(snapshot.RightSecond.BodyPosition, inputs.RightSecond.BodyPosition);
 		StateSnapshotMessage state = new StateSnapshotMessage();
-		state.bet.r.Add(new PhaseEvent { Type = PhaseEventType.Attack, id = 2 });
-		state.bet.s.Add(new CardEvent { Type = ActionType.Confirm, isHost = true, index = 4, target = 1 });
-		state.bet.q.Add(new EntityRecord { EntityId = 3, PayloadKind = FightEventType.DieMoment });
+		state.Events.PhaseEvents.Add(new PhaseEvent { Type = PhaseEventType.Attack, id = 2 });
+		state.Events.CardEvents.Add(new CardEvent { Type = ActionType.Confirm, isHost = true, index = 4, target = 1 });
+		state.Events.FightEvents.Add(new EntityRecord { EntityId = 3, PayloadKind = FightEventType.DieMoment });
 		MessageTests.Echo(state);
 		PendingQueues.Instance().TryDequeueState(out StateSnapshotMessage events);
-		Assert.Equal(state.bet.r, events.bet.r);
-		Assert.Equal(state.bet.s, events.bet.s);
-		Assert.Equal(FightEventType.DieMoment, events.bet.q[0].PayloadKind);
+		Assert.Equal(state.Events.PhaseEvents, events.Events.PhaseEvents);
+		Assert.Equal(state.Events.CardEvents, events.Events.CardEvents);
+		Assert.Equal(FightEventType.DieMoment, events.Events.FightEvents[0].PayloadKind);
 
 		PlayerSelectPanel board = MatchManager.GetLeftBoard();
 		MessageTests.Echo(new SetupMessage());

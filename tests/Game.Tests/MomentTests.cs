@@ -22,7 +22,7 @@ public class MomentTests
 		CameraController camera = CameraController.Current();
 		GameObject hud = GameSession.Instance().GetViews().HudRoot;
 		MomentTests.Moments[moment](2);
-		string start = MomentDriver.HudController().FrameCount().ToString();
+		string start = MomentDriver.Instance().FrameCount().ToString();
 		float zoom = 1f;
 		float dark = 0f;
 		bool hidden = false;

@@ -16,7 +16,7 @@ public class ServiceTests
 		PlayerLoop.Reset();
 		Guid a = Guid.NewGuid(), b = Guid.NewGuid();
 		List<string> ids = new List<string> { a.ToString(), b.ToString() };
-		Action<List<string>>[] routes = { ModuleEventRouter.RouteListToDrm, ModuleEventRouter.RouteListToDrn, ModuleEventRouter.RouteListToDro, ModuleEventRouter.RouteListToDrp, ModuleEventRouter.RouteListToDrq };
+		Action<List<string>>[] routes = { ModuleEventRouter.RoutePlayer, ModuleEventRouter.RouteGameStart, ModuleEventRouter.RouteGameFinish, ModuleEventRouter.RouteLevelFinish, ModuleEventRouter.RouteLevelFail };
 		foreach (Action<List<string>> route in routes)
 		{
 			route(ids);
@@ -24,14 +24,14 @@ public class ServiceTests
 		}
 		Assert.Equal(new[] { "Player", "GameStart", "GameFinish", "LevelFinish", "LevelFail" }, MetricsSink.Events.Select(e => e.Name));
 		Assert.All(MetricsSink.Events, e => Assert.Equal(new[] { a, b }, e.Ids));
-		ModuleEventRouter.RouteFlagToDsk(true);
-		ModuleEventRouter.RouteFlagToDsl(false);
-		ModuleEventRouter.RouteTextToDsm("18-24");
+		ModuleEventRouter.RouteSoundOn(true);
+		ModuleEventRouter.RouteMusicOn(false);
+		ModuleEventRouter.RouteAgeGroup("18-24");
 		ModuleEventRouter.RouteGenderName(Gender.female);
-		ModuleEventRouter.RouteCount(7);
-		ModuleEventRouter.RouteTextToDsa("en");
-		ModuleEventRouter.RouteTextToDsb("Duel");
-		ModuleEventRouter.RouteTextToDsc("1.2");
+		ModuleEventRouter.RouteOwnerId(7);
+		ModuleEventRouter.RouteLanguage("en");
+		ModuleEventRouter.RouteGameName("Duel");
+		ModuleEventRouter.RouteReleaseVersion("1.2");
 		Assert.Equal(new Dictionary<string, object> { { "SoundOn", true }, { "MusicOn", false }, { "AgeGroup", "18-24" }, { "Sex", "female" }, { "OwnerId", 7 }, { "Language", "en" }, { "GameName", "Duel" }, { "ReleaseVersion", "1.2" } }, MetricsSink.Settings);
 	}
 
