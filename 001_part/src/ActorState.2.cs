@@ -25,7 +25,7 @@ public partial class ActorState : SyncedEntity
         public int GetSize()
         {
             // Adds one term for each field, in the same order as Write.
-            return BitCounter.IntBits(0, 5) + fv.bhf() + fv.bhl() + fv.bid() + fv.bhu();
+            return BitCounter.IntBits(0, 5) + SizeTable.PositionSize() + SizeTable.DirectionSize() + SizeTable.IdSize() + SizeTable.IntSize();
         }
     }
 }

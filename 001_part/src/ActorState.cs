@@ -319,9 +319,9 @@ public partial class ActorState : SyncedEntity
 
 		public int GetSize()
 		{
-			int size = BitCounter.FloatBits(0f, 1f, 0.1f) + fv.bgw();
+			int size = BitCounter.FloatBits(0f, 1f, 0.1f) + SizeTable.Vector2Size();
 			Debug.Log(StringDecoder.gsk("+HJyb3cgZGF0YSA6IA==") + size);
-			return BitCounter.FloatBits(0f, 1f, 0.1f) + fv.bgw();
+			return BitCounter.FloatBits(0f, 1f, 0.1f) + SizeTable.Vector2Size();
 		}
 
 		public float PowerLevel;
@@ -347,7 +347,7 @@ public partial class ActorState : SyncedEntity
 
 		public int GetSize()
 		{
-			return fv.bhf() + fv.bho() + fv.bgw();
+			return SizeTable.PositionSize() + SizeTable.AngleSize() + SizeTable.Vector2Size();
 		}
 
 		public Vector2 Position;

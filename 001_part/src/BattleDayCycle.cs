@@ -211,7 +211,7 @@ public partial class BattleDayCycle : MonoBehaviour
     {
         this.chargeEffectRoot.gameObject.SetActive(true);
         this.chargeParticles.Play(true);
-        SchemeViewCycler.Current().GetActiveScheme().gp("Start Charging", (float)120 * Time.fixedDeltaTime);
+        SchemeViewCycler.Current().GetActiveScheme().Play("Start Charging", (float)120 * Time.fixedDeltaTime);
     }
 
     public void PlayChargeAttack()
@@ -224,8 +224,8 @@ public partial class BattleDayCycle : MonoBehaviour
     {
         this.ChargeOver.Play(true);
         this.Charging.Stop(true);
-        this.beam.bsf = target.GetVisuals().bodyRenderer.transform;
-        this.beam.ckt(1f);
+        this.beam.target = target.GetVisuals().bodyRenderer.transform;
+        this.beam.Show(1f);
         this.ChargeOver.Play(true);
     }
 
@@ -239,7 +239,7 @@ public partial class BattleDayCycle : MonoBehaviour
     {
         this.chargeEffectRoot.gameObject.SetActive(false);
         this.Charging.Stop(true);
-        SchemeViewCycler.Current().GetActiveScheme().gp("Stop Charging", (float)120 * Time.fixedDeltaTime);
+        SchemeViewCycler.Current().GetActiveScheme().Play("Stop Charging", (float)120 * Time.fixedDeltaTime);
         this.effectsInstance.StopAll();
     }
 

@@ -18,7 +18,7 @@ public class BouncingProjectile : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bgw();
+            return SizeTable.Vector2Size();
         }
     }
     
@@ -41,7 +41,7 @@ public class BouncingProjectile : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bhf() + fv.bgw();
+            return SizeTable.PositionSize() + SizeTable.Vector2Size();
         }
     }
     

@@ -28,7 +28,7 @@ public partial class CharacterStats : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bhf() + fv.bho() + fv.bgw() + fv.bgw() + BitCounter.IntBits(0, 2);
+            return SizeTable.PositionSize() + SizeTable.AngleSize() + SizeTable.Vector2Size() + SizeTable.Vector2Size() + BitCounter.IntBits(0, 2);
         }
     }
 
@@ -55,7 +55,7 @@ public partial class CharacterStats : SyncedEntity
 
         public int GetSize()
         {
-            return BitCounter.IntBits(0, 2) + fv.bix() + fv.bhf() + fv.bhl();
+            return BitCounter.IntBits(0, 2) + SizeTable.LayerSize() + SizeTable.PositionSize() + SizeTable.DirectionSize();
         }
     }
 }

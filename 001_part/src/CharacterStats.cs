@@ -316,7 +316,7 @@ public partial class CharacterStats : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bgw();
+            return SizeTable.Vector2Size();
         }
     }
 }

@@ -124,7 +124,7 @@ public class DamageAura : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bhf();
+            return SizeTable.PositionSize();
         }
     }
 }

@@ -30,6 +30,6 @@ public partial struct EntityRecord
     public int GetSize()
     {
         // A null payload adds zero, which matches Write skipping its body.
-        return fv.bid() + BitCounter.IntBits(0, 20) + (this.Payload != null ? this.Payload.GetSize() : 0);
+        return SizeTable.IdSize() + BitCounter.IntBits(0, 20) + (this.Payload != null ? this.Payload.GetSize() : 0);
     }
 }

@@ -21,7 +21,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
 
         public int GetSize()
         {
-            return BitCounter.IntBits(0, 3) + fv.bhf() + fv.bhl();
+            return BitCounter.IntBits(0, 3) + SizeTable.PositionSize() + SizeTable.DirectionSize();
         }
     }
 }

@@ -326,7 +326,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
 
         public int GetSize()
         {
-            return fv.bgw();
+            return SizeTable.Vector2Size();
         }
     }
     
@@ -355,7 +355,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
 
         public int GetSize()
         {
-            return fv.bhf() + fv.bho() + fv.bgw() + 1;
+            return SizeTable.PositionSize() + SizeTable.AngleSize() + SizeTable.Vector2Size() + 1;
         }
     }
     #endregion

@@ -203,7 +203,7 @@ public class InputDispatcher
 		}
 		CardEvent cardEvent = default(CardEvent);
 		cardEvent.Type = type;
-		cardEvent.isHost = panel.IsRightSide;
+		cardEvent.isHost = panel.IsLeftSide;
 		cardEvent.index = index;
 		cardEvent.target = target;
 		cardEvent.Tick = InputDispatcher.CurrentTick();

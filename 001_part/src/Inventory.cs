@@ -180,7 +180,7 @@ public partial class Inventory : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bhf() + fv.bgw();
+            return SizeTable.PositionSize() + SizeTable.Vector2Size();
         }
     }
 }

@@ -146,9 +146,9 @@ public class Mine : SyncedEntity
 
         public int GetSize()
         {
-            int size = BitCounter.FloatBits(0, 1, 0.1f) + fv.bgw();
+            int size = BitCounter.FloatBits(0, 1, 0.1f) + SizeTable.Vector2Size();
             UnityEngine.Debug.Log(StringDecoder.gsv("/XJyb3cgZGF0YSA6IA==") + size);
-            return BitCounter.FloatBits(0, 1, 0.1f) + fv.bgw();
+            return BitCounter.FloatBits(0, 1, 0.1f) + SizeTable.Vector2Size();
         }
     }
 
@@ -174,7 +174,7 @@ public class Mine : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bhf() + fv.bho() + fv.bgw();
+            return SizeTable.PositionSize() + SizeTable.AngleSize() + SizeTable.Vector2Size();
         }
     }
 }

@@ -18,7 +18,7 @@ public class Missile : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bgw();
+            return SizeTable.Vector2Size();
         }
     }
     
@@ -44,7 +44,7 @@ public class Missile : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bhf() + fv.bho() + fv.bgz();
+            return SizeTable.PositionSize() + SizeTable.AngleSize() + SizeTable.FloatSize();
         }
     }
     

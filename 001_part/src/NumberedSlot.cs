@@ -10,7 +10,7 @@ public class NumberedSlot : MonoBehaviour
 
 	public NumberedSlot NeighborUp;
 
-	public NumberedSlot Down;
+	public NumberedSlot NeighborDown;
 
 	public NumberedSlot NeighborLeft;
 

@@ -1,7 +1,7 @@
 public partial class OutlineEffect
 {
     // How the outline is drawn (see OnPreRender / OnRenderImage).
-    public OutlineEffect.OutlineMode bux;
+    public OutlineEffect.OutlineMode Mode;
 
     public enum OutlineMode
     {

@@ -31,7 +31,7 @@ public partial class OutlineEffect : MonoBehaviour
     private CameraBuffers cameraBuffers;
     public OutlineEffect()
     {
-        bux = OutlineMode.VertexExpand;
+        Mode = OutlineMode.VertexExpand;
     }
     private void Awake()
     {
@@ -85,7 +85,7 @@ public partial class OutlineEffect : MonoBehaviour
         outlineCamera.fieldOfView = mainCamera.fieldOfView;
         outlineCamera.nearClipPlane = mainCamera.nearClipPlane;
         outlineCamera.farClipPlane = mainCamera.farClipPlane;
-        switch (bux)
+        switch (Mode)
         {
             case OutlineMode.StretchAll:
             case OutlineMode.StretchPart0:
@@ -119,7 +119,7 @@ public partial class OutlineEffect : MonoBehaviour
         ClearTexture(partMask);
         SetLayer(Targets, OutlineLayer);
         outlineCamera.cullingMask = 1 << OutlineLayer;
-        switch (bux)
+        switch (Mode)
         {
             case OutlineMode.StretchAll:
                 outlineCamera.SetTargetBuffers(fullMask.colorBuffer, fullMask.depthBuffer);
@@ -152,7 +152,7 @@ public partial class OutlineEffect : MonoBehaviour
                 throw new ArgumentOutOfRangeException();
         }
         SetLayer(Targets, originalLayer);
-        if (bux == OutlineMode.StretchAll || bux == OutlineMode.StretchPart0 || bux == OutlineMode.StretchPart1)
+        if (Mode == OutlineMode.StretchAll || Mode == OutlineMode.StretchPart0 || Mode == OutlineMode.StretchPart1)
         {
             RenderTexture blurA = RenderTexture.GetTemporary(width, height, 0, RenderTextureFormat.Default);
             blurA.filterMode = FilterMode.Bilinear;
@@ -160,11 +160,11 @@ public partial class OutlineEffect : MonoBehaviour
             blurB.filterMode = FilterMode.Bilinear;
             Vector4 blurOffset = new Vector4(1.0f * OutlineWidth / width, 1.0f * OutlineWidth / height, 0, 0);
             stretchMaterial.SetVector(StringDecoder.gzv("gljb0"), blurOffset);
-            if (bux == OutlineMode.StretchAll)
+            if (Mode == OutlineMode.StretchAll)
             {
                 Graphics.Blit(fullMask, blurA);
             }
-            else if (bux == OutlineMode.StretchPart0 || bux == OutlineMode.StretchPart1)
+            else if (Mode == OutlineMode.StretchPart0 || Mode == OutlineMode.StretchPart1)
             {
                 Graphics.Blit(partMask, blurA);
             }
@@ -173,11 +173,11 @@ public partial class OutlineEffect : MonoBehaviour
             Graphics.Blit(blurB, blurA, stretchMaterial, 1);
             compositeMaterial.SetColor(StringDecoder.gzv("gljqv"), OutlineColor);
             compositeMaterial.SetFloat(StringDecoder.gzv("glj1v"), OutlineIntensity);
-            if (bux == OutlineMode.StretchAll || bux == OutlineMode.StretchPart1)
+            if (Mode == OutlineMode.StretchAll || Mode == OutlineMode.StretchPart1)
             {
                 compositeMaterial.SetTexture(StringDecoder.gzv("kUNsaXBUZXgw"), fullMask);
             }
-            else if (bux == OutlineMode.StretchPart0)
+            else if (Mode == OutlineMode.StretchPart0)
             {
                 compositeMaterial.SetTexture(StringDecoder.gzv("kUNsaXBUZXgw"), partMask);
             }
@@ -186,17 +186,17 @@ public partial class OutlineEffect : MonoBehaviour
             RenderTexture.ReleaseTemporary(blurA);
             RenderTexture.ReleaseTemporary(blurB);
         }
-        else if (bux == OutlineMode.ZoomInAll || bux == OutlineMode.ZoomInPart)
+        else if (Mode == OutlineMode.ZoomInAll || Mode == OutlineMode.ZoomInPart)
         {
             RenderTexture zoomSource = RenderTexture.GetTemporary(width, height, 0, RenderTextureFormat.Default);
             zoomSource.filterMode = FilterMode.Bilinear;
             RenderTexture zoomResult = RenderTexture.GetTemporary(width, height, 0, RenderTextureFormat.Default);
             zoomResult.filterMode = FilterMode.Bilinear;
-            if (bux == OutlineMode.ZoomInAll)
+            if (Mode == OutlineMode.ZoomInAll)
             {
                 Graphics.Blit(fullMask, zoomSource);
             }
-            else if (bux == OutlineMode.ZoomInPart)
+            else if (Mode == OutlineMode.ZoomInPart)
             {
                 Graphics.Blit(partMask, zoomSource);
             }
@@ -211,11 +211,11 @@ public partial class OutlineEffect : MonoBehaviour
             Graphics.Blit(zoomSource, zoomResult, zoomMaterial);
             compositeMaterial.SetColor(StringDecoder.gzv("gljqv"), OutlineColor);
             compositeMaterial.SetFloat(StringDecoder.gzv("glj1v"), OutlineIntensity);
-            if (bux == OutlineMode.ZoomInAll)
+            if (Mode == OutlineMode.ZoomInAll)
             {
                 compositeMaterial.SetTexture(StringDecoder.gzv("kUNsaXBUZXgw"), fullMask);
             }
-            else if (bux == OutlineMode.ZoomInPart)
+            else if (Mode == OutlineMode.ZoomInPart)
             {
                 compositeMaterial.SetTexture(StringDecoder.gzv("kUNsaXBUZXgw"), partMask);
             }

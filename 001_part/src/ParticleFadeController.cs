@@ -4,7 +4,7 @@ public class ParticleFadeController : MonoBehaviour
 {
     public FadeableEffect glowTarget;
     public ParticleSystem particleRoot;
-    private ParticleOverlapScanner rootController;
+    private ParticleOverlapScanner rootScanner;
     private ParticleSystem[] particleSystems;
     private float[] startLifetimes;
     private float[] startSpeeds;
@@ -18,9 +18,9 @@ public class ParticleFadeController : MonoBehaviour
     private ParticleSystem endParticles;
     private FadeableEffect[] endEffects;
 
-    public ParticleOverlapScanner GetRootController()
+    public ParticleOverlapScanner GetRootScanner()
     {
-        return rootController;
+        return rootScanner;
     }
 
     private void Awake()
@@ -30,7 +30,7 @@ public class ParticleFadeController : MonoBehaviour
         endParticles = endObject.GetComponent<ParticleSystem>();
         endEffects = endObject.GetComponentsInChildren<FadeableEffect>();
 
-        rootController = particleRoot.GetComponent<ParticleOverlapScanner>();
+        rootScanner = particleRoot.GetComponent<ParticleOverlapScanner>();
         particleSystems = particleRoot.GetComponentsInChildren<ParticleSystem>();
         startLifetimes = new float[particleSystems.Length];
         startSpeeds = new float[particleSystems.Length];

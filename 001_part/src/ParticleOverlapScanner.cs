@@ -13,7 +13,7 @@ public class ParticleOverlapScanner : MonoBehaviour
     /// <summary>
     /// At most 10 colliders are reported per particle; further hits are dropped.
     /// </summary>
-    readonly Collider2D[] other = new Collider2D[10];
+    readonly Collider2D[] overlapResults = new Collider2D[10];
     ParticleSystem ps;
     ParticleSystem.Particle[] particleBuffer;
 
@@ -93,12 +93,12 @@ public class ParticleOverlapScanner : MonoBehaviour
     void OverlapCircle(Vector2 pos, float radius)
     {
         // Layer mask 256 is bit 8, the only layer tested.
-        int particleOverlaps = Physics2D.OverlapCircleNonAlloc(pos, radius, other, 256);
-        for (int i = 0; i < other.Length; i++)
+        int particleOverlaps = Physics2D.OverlapCircleNonAlloc(pos, radius, overlapResults, 256);
+        for (int i = 0; i < overlapResults.Length; i++)
         {
             if (i < particleOverlaps)
             {
-                buffer.Add(other[i]);
+                buffer.Add(overlapResults[i]);
             }
             else
             {

@@ -17,10 +17,10 @@ public static class PhaseCommands
             MatchManager.GetPhaseController().PlayChargeAttack();
         }
 
-        public static void Attack(int team)
+        public static void Attack(int fighterId)
         {
             BattleDayCycle controller = MatchManager.GetPhaseController();
-            Character fightPlayer = MatchManager.GetFight(team);
+            Character fightPlayer = MatchManager.GetFight(fighterId);
             controller.OnChargeOver(fightPlayer);
         }
 

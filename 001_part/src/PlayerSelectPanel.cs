@@ -3,10 +3,10 @@ using UnityEngine;
 
 public class PlayerSelectPanel : MonoBehaviour
 {
-    bool m_Bup;
-    bool m_Bdown;
-    bool m_Bleft;
-    bool m_Bright;
+    bool m_UpPressed;
+    bool m_DownPressed;
+    bool m_LeftPressed;
+    bool m_RightPressed;
     bool m_CanConfirm;
     bool m_CanCancel;
     bool m_OnlyUpdateGrid;
@@ -17,9 +17,9 @@ public class PlayerSelectPanel : MonoBehaviour
     [System.NonSerialized] public PlayerSelectPanel peerPanel;
     bool m_Activated;
     public bool IsOpen => m_Activated;
-    NumberedSlot[] m_Butts;
-    NumberedSlot m_CurrConfirmButton;
-    public NumberedSlot GetSelectedButton => m_CurrConfirmButton;
+    NumberedSlot[] m_Slots;
+    NumberedSlot m_CurrentSlot;
+    public NumberedSlot GetSelectedButton => m_CurrentSlot;
     PointRig m_PawnPoints;
     /// <summary>
     /// 选择时，涉及到的数据，和如何显示
@@ -28,8 +28,8 @@ public class PlayerSelectPanel : MonoBehaviour
 
     private ResultPack RightResultPack;
 
-    private bool isRightSide;
-    public bool IsRightSide => isRightSide;
+    private bool isLeftSide;
+    public bool IsLeftSide => isLeftSide;
     void Awake()
     {
         cursor.gameObject.SetActive(false);
@@ -45,49 +45,49 @@ public class PlayerSelectPanel : MonoBehaviour
     public void Open()
     {
         m_Selector = Instantiate(pawnPanelPrefab).GetComponent<ChoicePanel>();
-        m_Selector.Init(isRightSide);
-        m_Butts = S4Godness.instance.Buttons();
-        m_CurrConfirmButton = m_Butts[IsRightSide ? 0 : 3];
-        m_PawnPoints = S4Godness.instance.Confirm().S4_LoadConfirm(IsRightSide);
+        m_Selector.Init(isLeftSide);
+        m_Slots = S4Godness.instance.Buttons();
+        m_CurrentSlot = m_Slots[IsLeftSide ? 0 : 3];
+        m_PawnPoints = S4Godness.instance.Confirm().GetSpawnPoints(IsLeftSide);
         cursor.gameObject.SetActive(true);
         UpdateSelector();
 
-        cursor.transform.position = m_CurrConfirmButton.transform.position;
+        cursor.transform.position = m_CurrentSlot.transform.position;
         m_Activated = true;
     }
     void UpdateSelector()
     {
-        if (m_CurrConfirmButton == null)
+        if (m_CurrentSlot == null)
         {
             cursor.gameObject.SetActive(false);
             m_Selector.ShowEmpty();
             return;
         }
-        cursor.transform.position = m_CurrConfirmButton.transform.position;
-        if (GameData.instance.buttonState[m_CurrConfirmButton.GetSlotIndex()].Lock)
+        cursor.transform.position = m_CurrentSlot.transform.position;
+        if (GameData.instance.buttonState[m_CurrentSlot.GetSlotIndex()].Lock)
         {
             m_Selector.ShowLocked();
             return;
         }
-        var show02 = CheckSkin2(m_CurrConfirmButton.GetSlotIndex()) ? 1 : 0;
-        m_Selector.ShowFighter(m_CurrConfirmButton.GetSlotIndex(), show02);
+        var skin = IsDefaultSkinTaken(m_CurrentSlot.GetSlotIndex()) ? 1 : 0;
+        m_Selector.ShowFighter(m_CurrentSlot.GetSlotIndex(), skin);
     }
-    NumberedSlot GetUpButton(NumberedSlot a, Direction dir)
+    NumberedSlot GetNeighborSlot(NumberedSlot slot, Direction dir)
     {
         NumberedSlot result;
         switch (dir)
         {
             case Direction.Up:
-                result = a.NeighborUp;
+                result = slot.NeighborUp;
                 break;
             case Direction.Down:
-                result = a.Down;
+                result = slot.NeighborDown;
                 break;
             case Direction.Left:
-                result = a.NeighborLeft;
+                result = slot.NeighborLeft;
                 break;
             case Direction.Right:
-                result = a.NeighborRight;
+                result = slot.NeighborRight;
                 break;
             default:
                 throw new System.ArgumentOutOfRangeException(nameof(dir), dir, null);
@@ -96,16 +96,16 @@ public class PlayerSelectPanel : MonoBehaviour
         {
             if (result == LeftResultPack.SelectButton)
             {
-                result = GetUpButton(result, dir);
+                result = GetNeighborSlot(result, dir);
                 if (result == LeftResultPack.SelectButton)
                 {
-                    result = a;
+                    result = slot;
                 }
             }
         }
         if (!result)
         {
-            result = a;
+            result = slot;
         }
         return result;
     }
@@ -158,12 +158,12 @@ public class PlayerSelectPanel : MonoBehaviour
         RightResultPack.Pawn.gameObject.SetActive(false);
         RightResultPack.Pawn.Weapon.gameObject.SetActive(false);
     }
-    bool CheckSkin2(int buttonOrder)
+    bool IsDefaultSkinTaken(int slotIndex)
     {
         peerPanel.GetResults(out var unavailables);
         foreach (var unavailable in unavailables)
         {
-            if (unavailable.ButtonIndex == buttonOrder && unavailable.SkinIndex == 0)
+            if (unavailable.ButtonIndex == slotIndex && unavailable.SkinIndex == 0)
             {
                 return true;
             }
@@ -183,66 +183,66 @@ public class PlayerSelectPanel : MonoBehaviour
         Left,
         Right
     }
-    int GetRemainConfirm()
+    int GetConfirmedCount()
     {
-        peerPanel.GetResults(out var unavailablesLeft);
-        GetResults(out var unavailablesRight);
-        return unavailablesLeft.Count + unavailablesRight.Count;
+        peerPanel.GetResults(out var peerSelections);
+        GetResults(out var ownSelections);
+        return peerSelections.Count + ownSelections.Count;
     }
     public void SetInputState(bool up, bool down, bool left, bool right, bool confirm, bool cancel, bool onlyUpdateGrid)
     {
-        m_Bup = up;
-        m_Bdown = down;
-        m_Bleft = left;
-        m_Bright = right;
+        m_UpPressed = up;
+        m_DownPressed = down;
+        m_LeftPressed = left;
+        m_RightPressed = right;
         m_CanConfirm = confirm;
         m_CanCancel = cancel;
         m_OnlyUpdateGrid = onlyUpdateGrid;
     }
-    public void SelectIndex(int butt_order)
+    public void SelectIndex(int slotIndex)
     {
-        if(butt_order == -1)
+        if(slotIndex == -1)
         {
-            m_CurrConfirmButton = null;
+            m_CurrentSlot = null;
         }
         else
         {
-            m_CurrConfirmButton = m_Butts[butt_order];
+            m_CurrentSlot = m_Slots[slotIndex];
         }
         UpdateSelector();
         AudioController.UI_Select();
     }
-    public void ConfirmSelection(int butt_order, int pos_order)
+    public void ConfirmSelection(int slotIndex, int positionIndex)
     {
-        var Show01 = CheckSkin2(butt_order) ? 1 : 0;
-        m_CurrConfirmButton = m_Butts[butt_order];
-        ResultPack lp = new ResultPack();
-        lp.SelectButton = m_CurrConfirmButton;
-        lp.Skin = Show01;
+        var skin = IsDefaultSkinTaken(slotIndex) ? 1 : 0;
+        m_CurrentSlot = m_Slots[slotIndex];
+        ResultPack resultPack = new ResultPack();
+        resultPack.SelectButton = m_CurrentSlot;
+        resultPack.Skin = skin;
         var confirmMark = Instantiate(confirmMarkPrefab);
-        confirmMark.transform.position = m_CurrConfirmButton.transform.position;
+        confirmMark.transform.position = m_CurrentSlot.transform.position;
         confirmMark.transform.parent = transform;
-        lp.ConfirmMark = confirmMark;
-        var character = Character.Instantiate(butt_order);
-        character.Init(IsRightSide, m_PawnPoints.Points[pos_order].position, Show01 == 0,true,isPlayer: true);
-        character.Weapon.SetWeapon(!IsRightSide);
-        character.Weapon.SetWeaponOutLine(IsRightSide);
+        resultPack.ConfirmMark = confirmMark;
+        var character = Character.Instantiate(slotIndex);
+        character.Init(IsLeftSide, m_PawnPoints.Points[positionIndex].position, skin == 0,true,isPlayer: true);
+        character.Weapon.SetWeapon(!IsLeftSide);
+        character.Weapon.SetWeaponOutLine(IsLeftSide);
         character.SwitchSkin();
-        lp.Pawn = character;
-        if (pos_order == 0)
+        resultPack.Pawn = character;
+        if (positionIndex == 0)
         {
-            LeftResultPack = lp;
+            LeftResultPack = resultPack;
         }
-        else if (pos_order == 1)
+        else if (positionIndex == 1)
         {
-            RightResultPack = lp;
+            RightResultPack = resultPack;
         }
-        else Debug.LogError("" + pos_order);
+        else Debug.LogError("" + positionIndex);
         AudioController.UI_Confirm();
     }
-    public void CancelSelection(int pos_order)
+    public void CancelSelection(int positionIndex)
     {
-        if(pos_order == 0)
+        if(positionIndex == 0)
         {
             if(LeftResultPack != null)
             {
@@ -250,7 +250,7 @@ public class PlayerSelectPanel : MonoBehaviour
                 LeftResultPack = null;
             }
         }
-        else if(pos_order == 1)
+        else if(positionIndex == 1)
         {
             if(RightResultPack != null)
             {
@@ -260,7 +260,7 @@ public class PlayerSelectPanel : MonoBehaviour
         }
         else
         {
-            Debug.LogError("" + pos_order);
+            Debug.LogError("" + positionIndex);
 
         }
         if (!cursor.gameObject.activeSelf)
@@ -271,10 +271,10 @@ public class PlayerSelectPanel : MonoBehaviour
     }
     public void HandleInput()
     {
-        var rightOperations = m_Bup;
-        var downOperations = m_Bdown;
-        var leftOperations = m_Bleft;
-        var rightOperation = m_Bright;
+        var up = m_UpPressed;
+        var down = m_DownPressed;
+        var left = m_LeftPressed;
+        var right = m_RightPressed;
         var confirm = m_CanConfirm;
         var cancel = m_CanCancel;
 
@@ -283,42 +283,42 @@ public class PlayerSelectPanel : MonoBehaviour
         if (!BothSelected())
         {
             // 若发出了想移动光标的指令
-            if (rightOperations || downOperations || leftOperations || rightOperation)
+            if (up || down || left || right)
             {
                 var dir = Direction.Right;
-                if (rightOperations)
+                if (up)
                 {
                     dir = Direction.Up;
                 }
-                else if (downOperations)
+                else if (down)
                 {
                     dir = Direction.Down;
                 }
-                else if (leftOperations)
+                else if (left)
                 {
                     dir = Direction.Left;
                 }
                 else dir = Direction.Right;
-                var upButton = GetUpButton(m_CurrConfirmButton, dir);
-                if (upButton != m_CurrConfirmButton)
-                    InputDispatcher.RecordCardEvent(this, ActionType.Move, upButton.GetSlotIndex(), -1);
+                var nextSlot = GetNeighborSlot(m_CurrentSlot, dir);
+                if (nextSlot != m_CurrentSlot)
+                    InputDispatcher.RecordCardEvent(this, ActionType.Move, nextSlot.GetSlotIndex(), -1);
             }
 
             // 若玩家想要 确认选定
             if (confirm)
             {
-                if (m_OnlyUpdateGrid || !GameData.instance.buttonState[m_CurrConfirmButton.GetSlotIndex()].Lock)
+                if (m_OnlyUpdateGrid || !GameData.instance.buttonState[m_CurrentSlot.GetSlotIndex()].Lock)
                 {
                     if (LeftResultPack == null)
                     {
-                        InputDispatcher.RecordCardEvent(this, ActionType.Confirm, m_CurrConfirmButton.GetSlotIndex(), 0);
-                        var upButton = GetUpButton(m_CurrConfirmButton, Direction.Right);
+                        InputDispatcher.RecordCardEvent(this, ActionType.Confirm, m_CurrentSlot.GetSlotIndex(), 0);
+                        var nextSlot = GetNeighborSlot(m_CurrentSlot, Direction.Right);
 
-                        InputDispatcher.RecordCardEvent(this, ActionType.Move, upButton.GetSlotIndex(), -1);
+                        InputDispatcher.RecordCardEvent(this, ActionType.Move, nextSlot.GetSlotIndex(), -1);
                     }
                     else if (RightResultPack == null)
                     {
-                        InputDispatcher.RecordCardEvent(this, ActionType.Confirm, m_CurrConfirmButton.GetSlotIndex(), 1);
+                        InputDispatcher.RecordCardEvent(this, ActionType.Confirm, m_CurrentSlot.GetSlotIndex(), 1);
                         InputDispatcher.RecordCardEvent(this, ActionType.Move, -1, -1);
                     }
                 }
@@ -331,18 +331,18 @@ public class PlayerSelectPanel : MonoBehaviour
                 if (cancel)
                 {
                     InputDispatcher.RecordCardEvent(this, ActionType.Move, LeftResultPack.SelectButton.GetSlotIndex(), -1);
-                    InputDispatcher.RecordCardEvent(this, ActionType.Cancel, m_CurrConfirmButton.GetSlotIndex(), 0);
+                    InputDispatcher.RecordCardEvent(this, ActionType.Cancel, m_CurrentSlot.GetSlotIndex(), 0);
                 }
             }
         }
 
 
     }
-    public static PlayerSelectPanel Create(bool isRightSide)
+    public static PlayerSelectPanel Create(bool isLeftSide)
     {
-        var uip = Instantiate(isRightSide ? GameData.instance.MenuLeftPlayerPrefab : GameData.instance.MenuRightPlayerPrefab).GetComponent<PlayerSelectPanel>();
-        uip.isRightSide = isRightSide;
-        return uip;
+        var panel = Instantiate(isLeftSide ? GameData.instance.MenuLeftPlayerPrefab : GameData.instance.MenuRightPlayerPrefab).GetComponent<PlayerSelectPanel>();
+        panel.isLeftSide = isLeftSide;
+        return panel;
     }
     [System.Serializable]
     class ResultPack

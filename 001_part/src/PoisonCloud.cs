@@ -34,33 +34,33 @@ public class PoisonCloud : SyncedEntity
         if (frameCounter == 3)
         {
             frameCounter = 0;
-            foreach (var item in scanners)
+            foreach (var scanner in scanners)
             {
-                foreach (var item2 in item.CollectOverlaps())
+                foreach (var collider in scanner.CollectOverlaps())
                 {
-                    Hit(item2);
+                    Hit(collider);
                 }
             }
         }
     }
 
-    private void Hit(Collider2D a)
+    private void Hit(Collider2D collider)
     {
-        if (!a) return;
+        if (!collider) return;
                     
         if (!isActive) return;
                     
-        IMover e = a.attachedRigidbody.GetComponent<IMover>();
+        IMover mover = collider.attachedRigidbody.GetComponent<IMover>();
 
-        Character i = e as Character;
-        if (i == null || i == owner) return;
+        Character character = mover as Character;
+        if (character == null || character == owner) return;
         
-        Vector2 n=Vector2.up;
+        Vector2 normal=Vector2.up;
         
-        i.ApplyHit(HurtType.SmallHurt, Damage, i.GetPosition(), n);
+        character.ApplyHit(HurtType.SmallHurt, Damage, character.GetPosition(), normal);
         
-        e.ApplyStatus(HitType.PoisonRed, PoisonDuration, null);
-        e.ApplyHit(HurtType.StReduction, 25600, Vector2.zero, Vector2.zero);
+        mover.ApplyStatus(HitType.PoisonRed, PoisonDuration, null);
+        mover.ApplyHit(HurtType.StReduction, 25600, Vector2.zero, Vector2.zero);
 
         isActive = false; //이거 해제 전까진 충돌 무시                    
     }
@@ -75,23 +75,23 @@ public class PoisonCloud : SyncedEntity
         return null;
     }
     
-    public override void RestoreState(ISerializable a)
+    public override void RestoreState(ISerializable data)
     {
     }
     
     public override bool IsFinished()
     {
-        bool r = true;
-        foreach (var item in particleSystems)
+        bool allStopped = true;
+        foreach (var particles in particleSystems)
         {
-            if (item.IsAlive(true))
+            if (particles.IsAlive(true))
             {
-                r = false;
+                allStopped = false;
                 break;
             }
         }
 
-        if (r)
+        if (allStopped)
         {
             return true;
         }

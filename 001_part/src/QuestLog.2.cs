@@ -22,7 +22,7 @@ public partial class QuestLog : SyncedEntity
 
         public int GetSize()
         {
-            return BitCounter.IntBits(0, 2) + fv.bhf() + fv.bhl();
+            return BitCounter.IntBits(0, 2) + SizeTable.PositionSize() + SizeTable.DirectionSize();
         }
     }
 }

@@ -19,11 +19,5 @@ public partial class QuestLog
         public Vector2 Position;
 
         public Vector2 Direction;
-
-        public QuestLog.QuestStatus ul { get => Kind; set => Kind = value; }
-
-        public Vector2 uj { get => Position; set => Position = value; }
-
-        public Vector2 um { get => Direction; set => Direction = value; }
     }
 }

@@ -9,5 +9,5 @@ public partial class QuestLog
         Surround
     }
 
-    private MoveStage x;
+    private MoveStage moveStage;
 }

@@ -10,14 +10,14 @@ public partial class QuestLog : SyncedEntity
     {
         public int Index;
 
-        public void Read(pl a)
+        public void Read(pl stream)
         {
-            Index = pm.ecv(a, 0, 6);
+            Index = pm.ecv(stream, 0, 6);
         }
         
-        public void Write(pl a)
+        public void Write(pl stream)
         {
-            pm.ecw(a, Index, 0, 6);
+            pm.ecw(stream, Index, 0, 6);
         }
 
         public int GetSize()
@@ -32,23 +32,23 @@ public partial class QuestLog : SyncedEntity
         public float Angle;
         public Vector2 Velocity;
     
-        public void Read(pl a)
+        public void Read(pl stream)
         {
-            Position = pn.edp(a);
-            Angle = pn.edy(a);
-            Velocity = pn.edg(a);
+            Position = pn.edp(stream);
+            Angle = pn.edy(stream);
+            Velocity = pn.edg(stream);
         }
     
-        public void Write(pl a)
+        public void Write(pl stream)
         {
-            pn.edo(a, Position);
-            pn.edx(a, Angle);
-            pn.edf(a, Velocity);
+            pn.edo(stream, Position);
+            pn.edx(stream, Angle);
+            pn.edf(stream, Velocity);
         }
 
         public int GetSize()
         {
-            return fv.bhf() + fv.bho() + fv.bgw();
+            return SizeTable.PositionSize() + SizeTable.AngleSize() + SizeTable.Vector2Size();
         }
     }
     
@@ -79,12 +79,12 @@ public partial class QuestLog : SyncedEntity
     
     protected override void OnInitialize()
     {
-        QuestLog.SlotSnapshot b = (QuestLog.SlotSnapshot)GetState();
-        slotIndex = b.Index;
+        QuestLog.SlotSnapshot snapshot = (QuestLog.SlotSnapshot)GetState();
+        slotIndex = snapshot.Index;
         
         remainingCameOut = CameOutDuration;
         
-        this.x = MoveStage.CameOut;
+        this.moveStage = MoveStage.CameOut;
     }
     
     public override void OnActivate()
@@ -106,29 +106,29 @@ public partial class QuestLog : SyncedEntity
 
     void FollowTarget()
     {
-        bt s = (bt)owner.GetEffect(HitType.Jian);
-        if (s != null)
+        bt swordRing = (bt)owner.GetEffect(HitType.Jian);
+        if (swordRing != null)
         {
-            Transform t = s.iz()[slotIndex];
+            Transform slot = swordRing.iz()[slotIndex];
 
-            Transform p = transform;
+            Transform self = transform;
             
-            switch (this.x)
+            switch (this.moveStage)
             {
                 case MoveStage.CameOut:
-                    p.position = (Vector2)Vector2.Lerp(s.iy().position, t.position, 1 - ( 1 * remainingCameOut / CameOutDuration));
-                    p.rotation = t.rotation;
+                    self.position = (Vector2)Vector2.Lerp(swordRing.iy().position, slot.position, 1 - ( 1 * remainingCameOut / CameOutDuration));
+                    self.rotation = slot.rotation;
                     
                     remainingCameOut -= EffectCategory.GetFixedDeltaTime(); //도중에 끼어들수도 있는데 프레임을 따로 계산.
                     if (remainingCameOut <= 0)
                     {
-                        this.x = MoveStage.Surround;
+                        this.moveStage = MoveStage.Surround;
                     }
                     
                     break;
                 case MoveStage.Surround:
-                    p.position = t.position;
-                    p.rotation = t.rotation;
+                    self.position = slot.position;
+                    self.rotation = slot.rotation;
                     break;
                 default:
                     throw new System.ArgumentOutOfRangeException();
@@ -136,13 +136,13 @@ public partial class QuestLog : SyncedEntity
         }
     }
     
-    public override void ApplyResult(ISerializable a)
+    public override void ApplyResult(ISerializable result)
     {
-        QuestProgressData b = (QuestProgressData) a;
+        QuestProgressData progress = (QuestProgressData) result;
         
-        Debug.Log(StringDecoder.gsz("이펙트 필요") + b.ul);
+        Debug.Log(StringDecoder.gsz("이펙트 필요") + progress.Kind);
         
-        switch (b.ul)
+        switch (progress.Kind)
         {
             case QuestStatus.OverExplode:
                 EffectPool.Spawn(StringDecoder.gsz("이펙트 필요"), transform.position, Quaternion.identity);
@@ -160,20 +160,20 @@ public partial class QuestLog : SyncedEntity
     
     public override ISerializable CaptureState()
     {
-        TransformSnapshot a;
-        a.Position = transform.position;
-        a.Angle = transform.eulerAngles.z;
-        a.Velocity = body.velocity;
-        return a;
+        TransformSnapshot snapshot;
+        snapshot.Position = transform.position;
+        snapshot.Angle = transform.eulerAngles.z;
+        snapshot.Velocity = body.velocity;
+        return snapshot;
     }
     
-    public override void RestoreState(ISerializable a)
+    public override void RestoreState(ISerializable data)
     {
-        TransformSnapshot b = (TransformSnapshot)a;
+        TransformSnapshot snapshot = (TransformSnapshot)data;
         Transform t = transform;
-        t.position = b.Position;
-        t.eulerAngles = new Vector3(0, 0, b.Angle);
-        body.velocity = b.Velocity;
+        t.position = snapshot.Position;
+        t.eulerAngles = new Vector3(0, 0, snapshot.Angle);
+        body.velocity = snapshot.Velocity;
     }
     
     public override bool IsFinished()
@@ -189,22 +189,22 @@ public partial class QuestLog : SyncedEntity
     private void OnTriggerEnter2D(Collider2D collider)
     {
         Collider2D col = collider;
-        int index = col.gameObject.layer;
-        Hit(index, col);
+        int layer = col.gameObject.layer;
+        Hit(layer, col);
     }
 
-    private void Hit(int a, Collider2D b)
+    private void Hit(int layer, Collider2D collider)
     {
         if (hitCooldown > 0) return;
         
-        if (a == (int)PhysicsLayer.GetChangeAndBuff)
+        if (layer == (int)PhysicsLayer.GetChangeAndBuff)
         {
-            IMover e = b.attachedRigidbody.GetComponent<IMover>();
+            IMover mover = collider.attachedRigidbody.GetComponent<IMover>();
             
-            if ((Object)((e as Character))  != (Object)owner)
+            if ((Object)((mover as Character))  != (Object)owner)
             {
                 int damage = IsCharged ? ChargedDamage : NormalDamage;
-                e.ApplyHit(HurtType.SmallHurt, damage, e.GetPosition(), transform.position-e.AttachedTransform().position);
+                mover.ApplyHit(HurtType.SmallHurt, damage, mover.GetPosition(), transform.position-mover.AttachedTransform().position);
                 if (IsCharged)
                 {
                     SendExplodeEvent();
@@ -213,7 +213,7 @@ public partial class QuestLog : SyncedEntity
                 else { SendExplodeEvent(); isFinished = true; }
             }
         }
-        else if (a == (int)PhysicsLayer.WeaponHeadCollider)
+        else if (layer == (int)PhysicsLayer.WeaponHeadCollider)
         {
             if (IsCharged)
             {
@@ -223,23 +223,23 @@ public partial class QuestLog : SyncedEntity
             else { SendBrokenEvent(); isFinished = true; }
         }
         
-        else if (a == (int)PhysicsLayer.WeaponGripCollider) {
+        else if (layer == (int)PhysicsLayer.WeaponGripCollider) {
             
         }
         
-        else if (a == (int)PhysicsLayer.Hud) {
+        else if (layer == (int)PhysicsLayer.Hud) {
             
         }
-        else if (a == (int)PhysicsLayer.Ground) {
+        else if (layer == (int)PhysicsLayer.Ground) {
             
         }
-        else if (a == (int)PhysicsLayer.Default) {
+        else if (layer == (int)PhysicsLayer.Default) {
             
         }
-        else if (a == (int)PhysicsLayer.Prop0) {
+        else if (layer == (int)PhysicsLayer.Prop0) {
             
         }
-        else if (a == (int)PhysicsLayer.Prop1) {
+        else if (layer == (int)PhysicsLayer.Prop1) {
             
         }
     }
@@ -248,20 +248,20 @@ public partial class QuestLog : SyncedEntity
     {
         if(isFinished) return;
         
-        QuestProgressData b = default;
-        b.ul = QuestStatus.OverBroken;
-        b.uj = transform.position;
-        b.um = transform.right;
-        SendEvent(b);
+        QuestProgressData progress = default;
+        progress.Kind = QuestStatus.OverBroken;
+        progress.Position = transform.position;
+        progress.Direction = transform.right;
+        SendEvent(progress);
     }
     void SendExplodeEvent() //적에 닿아 폭팔
     {
         if(isFinished) return;
         
-        QuestProgressData b = default;
-        b.ul = QuestStatus.OverExplode;
-        b.uj = transform.position;
-        b.um = transform.right;
-        SendEvent(b);
+        QuestProgressData progress = default;
+        progress.Kind = QuestStatus.OverExplode;
+        progress.Position = transform.position;
+        progress.Direction = transform.right;
+        SendEvent(progress);
     }
 }

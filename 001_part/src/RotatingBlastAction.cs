@@ -11,7 +11,7 @@ public class RotatingBlastAction : ActionBase4
     private BlastData blastData;
 
     [NonSerialized]
-    public float spinRadius;
+    public float launchSpeed;
 
     [NonSerialized]
     public Vector2 burstScale = new Vector2(0.9f, 1.2f);
@@ -96,7 +96,7 @@ public class RotatingBlastAction : ActionBase4
         lastColumn = column;
 
         Vector2 position = new Vector2(column, height);
-        Vector3 velocity = Vector2.up * spinRadius;
+        Vector3 velocity = Vector2.up * launchSpeed;
 
         EffectPool.Spawn(StringDecoder.DecodeBlast(""), position, Quaternion.identity);
         EffectPool.SpawnAttached(StringDecoder.DecodeBlast(""), character.Weapon.BodySprite().bounds.center, Quaternion.identity, character.Weapon.BodySprite().transform);

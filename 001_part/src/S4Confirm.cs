@@ -10,8 +10,8 @@ public class S4Confirm : MonoBehaviour
 	public PointRig rightPoints;
 
 	// isRightSide is PlayerSelectPanel.IsRightSide: true for the left (host) board.
-	public PointRig S4_LoadConfirm(bool isRightSide)
+	public PointRig GetSpawnPoints(bool isLeftSide)
 	{
-		return isRightSide ? this.leftPoints : this.rightPoints;
+		return isLeftSide ? this.leftPoints : this.rightPoints;
 	}
 }

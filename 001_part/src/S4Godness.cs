@@ -57,7 +57,7 @@ public class S4Godness : MonoBehaviour
 		{
 			int column = i % S4Godness.Columns;
 			slots[i].NeighborUp = (i - S4Godness.Columns >= 0) ? slots[i - S4Godness.Columns] : null;
-			slots[i].Down = (i + S4Godness.Columns < count) ? slots[i + S4Godness.Columns] : null;
+			slots[i].NeighborDown = (i + S4Godness.Columns < count) ? slots[i + S4Godness.Columns] : null;
 			slots[i].NeighborLeft = (column > 0) ? slots[i - 1] : null;
 			slots[i].NeighborRight = (column < S4Godness.Columns - 1 && i + 1 < count) ? slots[i + 1] : null;
 		}

@@ -18,7 +18,7 @@ public class SchemeViewCycler : MonoBehaviour
 		/// <summary>
 		/// Plays a named transition for the given time (seconds).
 		/// </summary>
-		public void gp(string transition, float duration)
+		public void Play(string transition, float duration)
 		{
 			this.Transition = transition;
 			this.Duration = duration;
@@ -93,13 +93,13 @@ public class ScalableBar : MonoBehaviour
 /// </summary>
 public class BeamEffect : MonoBehaviour
 {
-	public Transform bse;
+	public Transform source;
 
-	public Transform bsf;
+	public Transform target;
 
 	private float remaining;
 
-	public void ckt(float duration)
+	public void Show(float duration)
 	{
 		this.remaining = duration;
 		EffectCategory.StartEarthquake(duration);
@@ -123,12 +123,12 @@ public class BeamEffect : MonoBehaviour
 
 	private void Follow()
 	{
-		if (!this.bse || !this.bsf)
+		if (!this.source || !this.target)
 		{
 			return;
 		}
-		Vector3 from = this.bse.position;
-		Vector3 to = this.bsf.position;
+		Vector3 from = this.source.position;
+		Vector3 to = this.target.position;
 		Vector3 span = to - from;
 		base.transform.position = (from + to) * 0.5f;
 		base.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(span.y, span.x) * Mathf.Rad2Deg);

@@ -19,7 +19,7 @@ public partial class ScoreRecord : SyncedEntity
 
         public int GetSize()
         {
-            return BitCounter.IntBits(0, 2) + fv.bid();
+            return BitCounter.IntBits(0, 2) + SizeTable.IdSize();
         }
     }
 }

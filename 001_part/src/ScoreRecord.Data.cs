@@ -18,9 +18,5 @@ public partial class ScoreRecord
         /// Fighter index of the tower's owner or target.
         /// </summary>
         public int SourceId;
-
-        public ScoreRecord.ScoreTier ul { get => Kind; set => Kind = value; }
-
-        public int vy { get => SourceId; set => SourceId = value; }
     }
 }

@@ -49,19 +49,19 @@ public partial class ScoreRecord : SyncedEntity
 
     private void TryAttack()
     {
-        Character parent = owner.Opponent;
-        if (parent.IsDead()) return;
-        bool nearEnough = Vector2.Distance(parent.GetVisuals().bodyRenderer.bounds.center, transform.position) <= Radius;
+        Character opponent = owner.Opponent;
+        if (opponent.IsDead()) return;
+        bool nearEnough = Vector2.Distance(opponent.GetVisuals().bodyRenderer.bounds.center, transform.position) <= Radius;
         if (attackTimer <= 0 & nearEnough)
         {
             attackTimer = AttackCooldown;
-            ScoreData hitAction = new ScoreData
+            ScoreData attackEvent = new ScoreData
             {
-                ul = ScoreTier.Attack,
-                vy = parent.GetId()
+                Kind = ScoreTier.Attack,
+                SourceId = opponent.GetId()
             };
-            SendEvent(hitAction);
-            parent.ApplyHit(HurtType.SilentHurt, AttackDamage, parent.GetVisuals().bodyRenderer.transform.position, Vector2.up);
+            SendEvent(attackEvent);
+            opponent.ApplyHit(HurtType.SilentHurt, AttackDamage, opponent.GetVisuals().bodyRenderer.transform.position, Vector2.up);
         }
         else
         {
@@ -77,12 +77,12 @@ public partial class ScoreRecord : SyncedEntity
         if (healTimer <= 0 & isCloser)
         {
             healTimer = AttackCooldown;
-            ScoreData healAction = new ScoreData
+            ScoreData healEvent = new ScoreData
             {
-                ul = ScoreTier.Heal,
-                vy = target.GetId()
+                Kind = ScoreTier.Heal,
+                SourceId = target.GetId()
             };
-            SendEvent(healAction);
+            SendEvent(healEvent);
             target.ApplyHit(HurtType.Heal, HealAmount, Vector2.zero,
                 Vector2.zero);
         }
@@ -120,17 +120,17 @@ public partial class ScoreRecord : SyncedEntity
         if (HasAttack)
         {
             attackBurst.Play(true);
-            Tweener t = TweenHelper.blc(EffectCategory.ChannelKind.General, attackLine.transform, Vector3.zero,
+            Tweener attackLineTween = TweenHelper.blc(EffectCategory.ChannelKind.General, attackLine.transform, Vector3.zero,
                 0.3f);
-            t.From();
+            attackLineTween.From();
         }
 
         if (HasHeal)
         {
             healBurst.Play(true);
-            Tweener tReal2 = TweenHelper.blc(EffectCategory.ChannelKind.General, healLine.transform, Vector3.zero,
+            Tweener healLineTween = TweenHelper.blc(EffectCategory.ChannelKind.General, healLine.transform, Vector3.zero,
                 0.3f);
-            tReal2.From();
+            healLineTween.From();
         }
     }
 
@@ -162,25 +162,25 @@ public partial class ScoreRecord : SyncedEntity
         body.velocity = data.Velocity;
     }
 
-    public override void ApplyResult(ISerializable p)
+    public override void ApplyResult(ISerializable result)
     {
-        ScoreData data = (ScoreData) p;
-        ScoreTier e = data.ul;
-        switch (e)
+        ScoreData data = (ScoreData) result;
+        ScoreTier tier = data.Kind;
+        switch (tier)
         {
             case ScoreTier.Attack:
-                Character p1 = MatchManager.GetFight(data.vy);
-                attackEffect.bse = transform;
-                attackEffect.bsf = p1.GetVisuals().bodyRenderer.transform;
-                attackEffect.ckt(0.6f);
+                Character attackTarget = MatchManager.GetFight(data.SourceId);
+                attackEffect.source = transform;
+                attackEffect.target = attackTarget.GetVisuals().bodyRenderer.transform;
+                attackEffect.Show(0.6f);
                 AudioController.Play("a_space_live");
                 break;
 
             case ScoreTier.Heal:
-                Character p2 = MatchManager.GetFight(data.vy);
-                healEffect.bse = transform;
-                healEffect.bsf = p2.GetVisuals().bodyRenderer.transform;
-                healEffect.ckt(0.6f);
+                Character healTarget = MatchManager.GetFight(data.SourceId);
+                healEffect.source = transform;
+                healEffect.target = healTarget.GetVisuals().bodyRenderer.transform;
+                healEffect.Show(0.6f);
                 AudioController.Play("a_space_live");
                 break;
             default:
@@ -222,7 +222,7 @@ public partial class ScoreRecord : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bgw();
+            return SizeTable.Vector2Size();
         }
     }
 
@@ -245,7 +245,7 @@ public partial class ScoreRecord : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bhf() + fv.bgw();
+            return SizeTable.PositionSize() + SizeTable.Vector2Size();
         }
     }
 }

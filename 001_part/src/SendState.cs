@@ -129,7 +129,7 @@ public static class InputSender
         else if (NetworkDriver.Instance())
             message.Tick = NetworkDriver.Instance().CurrentTick();
 
-        message.IsLeft = panel.IsRightSide;
+        message.IsLeft = panel.IsLeftSide;
 
         if (GameSession.Instance().IsInputBlocked())
         {

@@ -56,9 +56,9 @@ public class ShrinkingHazard : SyncedEntity
 
     public override void OnActivate()
     {
-        Vector2 right = (Vector2) owner.Opponent.AttachedTransform().position + Vector2.up * 0.5f;
-        Vector2 go = Vector2.MoveTowards(transform.position, right, StepDistance);
-        transform.position = go;
+        Vector2 targetPosition = (Vector2) owner.Opponent.AttachedTransform().position + Vector2.up * 0.5f;
+        Vector2 nextPosition = Vector2.MoveTowards(transform.position, targetPosition, StepDistance);
+        transform.position = nextPosition;
     }
 
     public override void OnRelease()
@@ -76,10 +76,10 @@ public class ShrinkingHazard : SyncedEntity
         });
     }
 
-    private void UpdateMaterialColor(Material material, float rat)
+    private void UpdateMaterialColor(Material material, float alpha)
     {
         Color color = material.GetColor(AlphaId);
-        color.a = rat;
+        color.a = alpha;
         material.SetColor(AlphaId, color);
     }
 
@@ -147,7 +147,7 @@ public class ShrinkingHazard : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bhf();
+            return SizeTable.PositionSize();
         }
     }
 }

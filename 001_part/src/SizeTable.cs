@@ -23,22 +23,3 @@ public static class SizeTable
 
 	public static int StringSize(string value) => BitCounter.IntBits(0, ValueCodec.StringMaxBytes) + 8 * Encoding.UTF8.GetByteCount(value ?? string.Empty);
 }
-
-public static class fv
-{
-	public static int bgw() => SizeTable.Vector2Size();
-
-	public static int bgz() => SizeTable.FloatSize();
-
-	public static int bhf() => SizeTable.PositionSize();
-
-	public static int bhl() => SizeTable.DirectionSize();
-
-	public static int bho() => SizeTable.AngleSize();
-
-	public static int bhu() => SizeTable.IntSize();
-
-	public static int bid() => SizeTable.IdSize();
-
-	public static int bix() => SizeTable.LayerSize();
-}

@@ -59,7 +59,7 @@ public class SpinningDamageAction : ActionBase4
         {
             tickCounter = 0;
 
-            foreach (Collider2D collider in fade.GetRootController().CollectOverlaps())
+            foreach (Collider2D collider in fade.GetRootScanner().CollectOverlaps())
             {
                 HitCollider(collider);
             }

@@ -25,7 +25,7 @@ public class SwingWeapon : SyncedEntity
 
         public int GetSize()
         {
-            return fv.bhf() + fv.bho() + fv.bgw();
+            return SizeTable.PositionSize() + SizeTable.AngleSize() + SizeTable.Vector2Size();
         }
     }
     

@@ -526,7 +526,7 @@ public class ComponentTests
 		outline.SetTargets(new Renderer[] { target });
 		foreach (OutlineEffect.OutlineMode mode in System.Enum.GetValues<OutlineEffect.OutlineMode>())
 		{
-			outline.bux = mode;
+			outline.Mode = mode;
 			Menu(outline, "OnPreRender");
 			Assert.Equal(mode == OutlineEffect.OutlineMode.VertexExpand ? 2 : 0, target.sharedMaterial.GetInt("fFN0ZW5jaWxSZWY="));
 			outline.OnRenderImage(source, destination);
