@@ -129,7 +129,7 @@ public static class Program
 		HudController hud = HudController.GetInstance();
 		Character left, right;
 		MatchManager.GetActiveFights(out left, out right);
-		Say("end screen shown: " + hud.endScreen.gameObject.activeSelf + ", fighters left: player " + (GameSession.Instance().GetPlayer(true).ev() ? 1 : 0) + "; in the arena: " + left.name + (left.IsDead() ? " dead, " : " standing, ") + right.name + (right.IsDead() ? " dead" : " standing"));
+		Say("end screen shown: " + hud.endScreen.gameObject.activeSelf + ", fighters left: player " + (GameSession.Instance().GetPlayer(true).HasLost() ? 1 : 0) + "; in the arena: " + left.name + (left.IsDead() ? " dead, " : " standing, ") + right.name + (right.IsDead() ? " dead" : " standing"));
 		Press(KeyCode.Return);
 		Say("after Return: end screen shown: " + hud.endScreen.gameObject.activeSelf + ", boards open: " + MatchManager.GetLeftBoard().IsOpen + " / " + MatchManager.GetRightBoard().IsOpen);
 		return 0;

@@ -1,5 +1,4 @@
 global using HitType = ActionBase4.ActionKind;
-global using gi = ActionBase4.ActionKind;
 
 public abstract partial class ActionBase4
 {

@@ -9,13 +9,13 @@ public struct BounceInfo : ISerializable
 
 	public Vector2 normal;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.myVel = stream.ReadVector2();
 		this.normal = stream.ReadDirection();
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		stream.WriteVector2(this.myVel);
 		stream.WriteDirection(this.normal);
@@ -37,7 +37,7 @@ public struct WeaponContactInfo : ISerializable
 
 	public Vector2 Normal;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.myLayer = stream.ReadLayer();
 		this.otherLayer = stream.ReadLayer();
@@ -45,7 +45,7 @@ public struct WeaponContactInfo : ISerializable
 		this.Normal = stream.ReadDirection();
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		stream.WriteLayer(this.myLayer);
 		stream.WriteLayer(this.otherLayer);
@@ -71,14 +71,14 @@ public struct HurtInfo : ISerializable
 
 	public Vector2 point;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.amount = stream.ReadInt();
 		this.normal = stream.ReadVector2();
 		this.point = stream.ReadPosition();
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		stream.WriteInt(this.amount);
 		stream.WriteVector2(this.normal);
@@ -95,12 +95,12 @@ public struct ActionResultInfo : ISerializable
 {
 	public int amount;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.amount = stream.ReadInt();
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		stream.WriteInt(this.amount);
 	}
@@ -119,14 +119,14 @@ public struct AddBuffInfo : ISerializable
 
 	public int SenderId;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.kind = (HitType)stream.ReadInt();
 		this.ticks = stream.ReadInt();
 		this.SenderId = stream.ReadInt();
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		stream.WriteInt((int)this.kind);
 		stream.WriteInt(this.ticks);
@@ -143,12 +143,12 @@ public struct RemoveBuffInfo : ISerializable
 {
 	public HitType kind;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.kind = (HitType)stream.ReadInt();
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		stream.WriteInt((int)this.kind);
 	}
@@ -171,7 +171,7 @@ public struct CreatePropInfo : ISerializable
 
 	public Vector2 position;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.id = stream.ReadInt();
 		this.instanceId = stream.ReadInt();
@@ -180,7 +180,7 @@ public struct CreatePropInfo : ISerializable
 		this.position = stream.ReadPosition();
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		stream.WriteInt(this.id);
 		stream.WriteInt(this.instanceId);
@@ -199,12 +199,12 @@ public struct DestroyPropInfo : ISerializable
 {
 	public int instanceId;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.instanceId = stream.ReadInt();
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		stream.WriteInt(this.instanceId);
 	}
@@ -221,13 +221,13 @@ public struct ChangePropInfo : ISerializable
 
 	public int weaponType;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.instanceId = stream.ReadInt();
 		this.weaponType = stream.ReadInt();
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		stream.WriteInt(this.instanceId);
 		stream.WriteInt(this.weaponType);
@@ -251,7 +251,7 @@ public struct EntityEventInfo : ISerializable
 
 	public ISerializable Data;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.SessionId = stream.ReadInt();
 		this.Type = (LaunchType)StreamCodec.ReadInt(stream, 0, (int)LaunchType.TongQian);
@@ -262,7 +262,7 @@ public struct EntityEventInfo : ISerializable
 		}
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		stream.WriteInt(this.SessionId);
 		StreamCodec.WriteInt(stream, (int)this.Type, 0, (int)LaunchType.TongQian);

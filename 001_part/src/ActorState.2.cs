@@ -2,24 +2,24 @@ public partial class ActorState : SyncedEntity
 {
     public partial struct ActorStateData : ISerializable
     {
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
             // The phase is packed into the 0..5 range. An enum value outside that range cannot
             // round-trip.
-            Kind = (ActorState.ActorPhase)pm.ecv(stream, 0, 5);
-            Position = pn.edp(stream);
-            Direction = pn.edv(stream);
-            TargetId = pn.een(stream);
-            EntityId = pn.eee(stream);
+            Kind = (ActorState.ActorPhase)StreamCodec.ReadInt(stream, 0, 5);
+            Position = ValueCodec.ReadPosition(stream);
+            Direction = ValueCodec.ReadDirection(stream);
+            TargetId = ValueCodec.ReadId(stream);
+            EntityId = ValueCodec.ReadInt(stream);
         }
 
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pm.ecw(stream, (int)Kind, 0, 5);
-            pn.edo(stream, Position);
-            pn.edu(stream, Direction);
-            pn.eem(stream, TargetId);
-            pn.eed(stream, EntityId);
+            StreamCodec.WriteInt(stream, (int)Kind, 0, 5);
+            ValueCodec.WritePosition(stream, Position);
+            ValueCodec.WriteDirection(stream, Direction);
+            ValueCodec.WriteId(stream, TargetId);
+            ValueCodec.WriteInt(stream, EntityId);
         }
 
         public int GetSize()

@@ -37,7 +37,7 @@ public partial class ActorState : SyncedEntity
 			Physics2D.IgnoreCollision(this.hitbox, this.owner.Weapon.WeaponCollider, true);
 			Physics2D.IgnoreCollision(this.hitbox, this.owner.Weapon.GripCollider, true);
 		}
-		ActorState.ProjectileInitState initState = (ActorState.ProjectileInitState)this.GetState();
+		ActorState.ProjectileInitState initState = (ActorState.ProjectileInitState)this.GetInitState();
 		this.body.velocity = initState.Velocity;
 		this.DamageScale = initState.PowerLevel;
 		this.startPosition = base.transform.position;
@@ -251,7 +251,7 @@ public partial class ActorState : SyncedEntity
 			else
 			{
 				SyncedEntity entity;
-				if (target.GetEntityManager().vm().TryGetValue(data.EntityId, out entity))
+				if (target.GetEntityManager().GetEntities().TryGetValue(data.EntityId, out entity))
 				{
 					EffectPool.SpawnAttached(attachEffectName, data.Position, MathUtil.RotationFromDirection(data.Direction), entity.transform);
 				}
@@ -305,16 +305,16 @@ public partial class ActorState : SyncedEntity
 
 	public struct ProjectileInitState : ISerializable
 	{
-		public void Read(pl packet)
+		public void Read(StateStream packet)
 		{
-			this.PowerLevel = packet.ecy(0f, 1f, 0.1f);
-			this.Velocity = packet.edg();
+			this.PowerLevel = packet.ReadFloat(0f, 1f, 0.1f);
+			this.Velocity = packet.ReadVector2();
 		}
 
-		public void Write(pl packet)
+		public void Write(StateStream packet)
 		{
-			packet.ecz(this.PowerLevel, 0f, 1f, 0.1f);
-			packet.edf(this.Velocity);
+			packet.WriteFloat(this.PowerLevel, 0f, 1f, 0.1f);
+			packet.WriteVector2(this.Velocity);
 		}
 
 		public int GetSize()
@@ -331,18 +331,18 @@ public partial class ActorState : SyncedEntity
 
 	public struct TransformState : ISerializable
 	{
-		public void Read(pl packet)
+		public void Read(StateStream packet)
 		{
-			this.Position = packet.edp();
-			this.Angle = packet.edy();
-			this.Momentum = packet.edg();
+			this.Position = packet.ReadPosition();
+			this.Angle = packet.ReadAngle();
+			this.Momentum = packet.ReadVector2();
 		}
 
-		public void Write(pl packet)
+		public void Write(StateStream packet)
 		{
-			packet.edo(this.Position);
-			packet.edx(this.Angle);
-			packet.edf(this.Momentum);
+			packet.WritePosition(this.Position);
+			packet.WriteAngle(this.Angle);
+			packet.WriteVector2(this.Momentum);
 		}
 
 		public int GetSize()

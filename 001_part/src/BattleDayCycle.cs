@@ -57,8 +57,8 @@ public partial class BattleDayCycle : MonoBehaviour
 
     private void StepPhase()
     {
-        bool leftLost = GameSession.Instance().GetPlayer(true).ev();
-        bool rightLost = GameSession.Instance().GetPlayer(false).ev();
+        bool leftLost = GameSession.Instance().GetPlayer(true).HasLost();
+        bool rightLost = GameSession.Instance().GetPlayer(false).HasLost();
         if ((leftLost || rightLost) && this.phase != BattleDayCycle.DayPhase.Disable)
         {
             this.phaseTimer = 0;

@@ -1,5 +1,3 @@
-global using de = BodyPart;
-
 /// <summary>
 /// Part of a fighter's body (ragdoll parts, arrow hits); written in 0..3.
 /// </summary>

@@ -6,14 +6,14 @@ public class BouncingProjectile : SyncedEntity
     {
         public Vector2 Velocity;
 
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Velocity = pn.edg(stream);
+            Velocity = ValueCodec.ReadVector2(stream);
         }
     
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pn.edf(stream, Velocity);
+            ValueCodec.WriteVector2(stream, Velocity);
         }
 
         public int GetSize()
@@ -27,16 +27,16 @@ public class BouncingProjectile : SyncedEntity
         public Vector2 Position;
         public Vector2 Velocity;
     
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Position = pn.edp(stream);
-            Velocity = pn.edg(stream);
+            Position = ValueCodec.ReadPosition(stream);
+            Velocity = ValueCodec.ReadVector2(stream);
         }
     
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pn.edo(stream, Position);
-            pn.edf(stream, Velocity);
+            ValueCodec.WritePosition(stream, Position);
+            ValueCodec.WriteVector2(stream, Velocity);
         }
 
         public int GetSize()
@@ -102,7 +102,7 @@ public class BouncingProjectile : SyncedEntity
     
     protected override void OnInitialize()
     {
-        BouncingProjectile.VelocityState initState = (BouncingProjectile.VelocityState)GetState(); 
+        BouncingProjectile.VelocityState initState = (BouncingProjectile.VelocityState)GetInitState(); 
         body.velocity = initState.Velocity;
     }
     

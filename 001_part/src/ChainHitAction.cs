@@ -46,7 +46,7 @@ public class ChainHitAction : ActionBase4
 
     public override void OnEvent(SyncedEntity entity)
     {
-        if (entity.GetSlotIndex() == 17)
+        if (entity.GetLaunchType() == 17)
         {
             --remainingHits;
         }

@@ -5,25 +5,25 @@ public partial class CharacterStats : SyncedEntity
         /// <summary>
         /// The field order here has to match Write: position, angle, velocity, acceleration, stat.
         /// </summary>
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Position = pn.edp(stream);
-            Angle = pn.edy(stream);
+            Position = ValueCodec.ReadPosition(stream);
+            Angle = ValueCodec.ReadAngle(stream);
             // Velocity and acceleration are written with the same encoder, so their sizes in
             // GetSize are equal terms.
-            this.Velocity = pn.edg(stream);
-            MeasuredVelocity = pn.edg(stream);
+            this.Velocity = ValueCodec.ReadVector2(stream);
+            MeasuredVelocity = ValueCodec.ReadVector2(stream);
             // The stat kind must stay within 0..2.
-            this.FlightStage = (CharacterStats.StatKind)pm.ecv(stream, 0, 2);
+            this.FlightStage = (CharacterStats.StatKind)StreamCodec.ReadInt(stream, 0, 2);
         }
 
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pn.edo(stream, Position);
-            pn.edx(stream, Angle);
-            pn.edf(stream, this.Velocity);
-            pn.edf(stream, MeasuredVelocity);
-            pm.ecw(stream, (int)this.FlightStage, 0, 2);
+            ValueCodec.WritePosition(stream, Position);
+            ValueCodec.WriteAngle(stream, Angle);
+            ValueCodec.WriteVector2(stream, this.Velocity);
+            ValueCodec.WriteVector2(stream, MeasuredVelocity);
+            StreamCodec.WriteInt(stream, (int)this.FlightStage, 0, 2);
         }
 
         public int GetSize()
@@ -37,20 +37,20 @@ public partial class CharacterStats : SyncedEntity
         /// <summary>
         /// Kind, item, offset, facing. This order is shared by Read, Write and GetSize.
         /// </summary>
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Kind = (CharacterStats.EquipSlot)pm.ecv(stream, 0, 2);
-            HitLayer = pn.efh(stream);
-            HitPoint = pn.edp(stream);
-            HitNormal = pn.edv(stream);
+            Kind = (CharacterStats.EquipSlot)StreamCodec.ReadInt(stream, 0, 2);
+            HitLayer = ValueCodec.ReadLayer(stream);
+            HitPoint = ValueCodec.ReadPosition(stream);
+            HitNormal = ValueCodec.ReadDirection(stream);
         }
 
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pm.ecw(stream, (int)Kind, 0, 2);
-            pn.efg(stream, HitLayer);
-            pn.edo(stream, HitPoint);
-            pn.edu(stream, HitNormal);
+            StreamCodec.WriteInt(stream, (int)Kind, 0, 2);
+            ValueCodec.WriteLayer(stream, HitLayer);
+            ValueCodec.WritePosition(stream, HitPoint);
+            ValueCodec.WriteDirection(stream, HitNormal);
         }
 
         public int GetSize()

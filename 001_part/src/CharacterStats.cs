@@ -50,7 +50,7 @@ public partial class CharacterStats : SyncedEntity
 
         {
             motionTrail.enabled = true;
-            spriteTrail.cod();
+            spriteTrail.StartEmit();
             if (soundTimer > SoundInterval)
             {
                 soundTimer = 0;
@@ -64,7 +64,7 @@ public partial class CharacterStats : SyncedEntity
 
         {
             motionTrail.enabled = false;
-            spriteTrail.coe();
+            spriteTrail.StopEmit();
             motionTrail.transform.localEulerAngles = Vector3.zero;
         }
     }
@@ -166,7 +166,7 @@ public partial class CharacterStats : SyncedEntity
 
     protected override void OnInitialize()
     {
-        ThrownVelocity initState = (ThrownVelocity) GetState();
+        ThrownVelocity initState = (ThrownVelocity) GetInitState();
         body.velocity = initState.Velocity;
         body.gravityScale = 0f;
         body.freezeRotation = true;
@@ -206,7 +206,7 @@ public partial class CharacterStats : SyncedEntity
 
     public override void OnRelease()
     {
-        spriteTrail.coe();
+        spriteTrail.StopEmit();
         EffectPool.Spawn(ImpactEffect, hurtCollider.bounds.center, Quaternion.identity);
         hurtCollider.enabled = false;
         Destroy(gameObject);
@@ -304,14 +304,14 @@ public partial class CharacterStats : SyncedEntity
     {
         public Vector2 Velocity;
 
-        public void Read(pl buffer)
+        public void Read(StateStream buffer)
         {
-            Velocity = pn.edg(buffer);
+            Velocity = ValueCodec.ReadVector2(buffer);
         }
 
-        public void Write(pl buffer)
+        public void Write(StateStream buffer)
         {
-            pn.edf(buffer, Velocity);
+            ValueCodec.WriteVector2(buffer, Velocity);
         }
 
         public int GetSize()

@@ -42,7 +42,7 @@ public class ChoicePanel : MonoBehaviour
 	{
 		foreach (SpriteRenderer sr in base.GetComponentsInChildren<SpriteRenderer>())
 		{
-			TweenHelper.OverlapFade(EffectCategory.ChannelKind.General, sr, 0f, 0.4f);
+			TweenHelper.Fade(EffectCategory.ChannelKind.General, sr, 0f, 0.4f);
 		}
 	}
 

@@ -49,7 +49,7 @@ public class CountdownHitAction : ActionBase4
 
     public override void OnEvent(SyncedEntity entity)
     {
-        if (entity.GetSlotIndex() == 0)
+        if (entity.GetLaunchType() == 0)
         {
             --remainingHits;
         }

@@ -51,7 +51,7 @@ public class DamageAura : SyncedEntity
         Sparks.Stop();
         body.simulated = false;
         
-        TweenHelper.bkz(EffectCategory.ChannelKind.General,0.6f,DestroySelf);
+        TweenHelper.DelayedCall(EffectCategory.ChannelKind.General,0.6f,DestroySelf);
     }
 
     void DestroySelf()
@@ -112,14 +112,14 @@ public class DamageAura : SyncedEntity
     {
         public Vector2 Position;
 
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Position = pn.edp(stream);
+            Position = ValueCodec.ReadPosition(stream);
         }
 
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pn.edo(stream, Position);
+            ValueCodec.WritePosition(stream, Position);
         }
 
         public int GetSize()

@@ -1,11 +1,11 @@
 public partial struct EntityRecord
 {
-    public void Read(pl stream)
+    public void Read(StateStream stream)
     {
-        this.EntityId = pn.een(stream);
+        this.EntityId = ValueCodec.ReadId(stream);
         // The payload kind is packed into 0..20, and it selects which payload gets built to read
         // the remaining bits.
-        PayloadKind = (FightEventType)pm.ecv(stream, 0, 20);
+        PayloadKind = (FightEventType)StreamCodec.ReadInt(stream, 0, 20);
         // The factory builds an empty payload for the kind read from the stream. If it returns
         // null, no payload bits are consumed.
         this.Payload = ComponentFactory.CreatePayload(PayloadKind);
@@ -15,10 +15,10 @@ public partial struct EntityRecord
         }
     }
 
-    public void Write(pl stream)
+    public void Write(StateStream stream)
     {
-        pn.eem(stream, this.EntityId);
-        pm.ecw(stream, (int)PayloadKind, 0, 20);
+        ValueCodec.WriteId(stream, this.EntityId);
+        StreamCodec.WriteInt(stream, (int)PayloadKind, 0, 20);
         // The kind is written even when the payload is null, so both ends must agree that such a
         // kind carries no body.
         if (this.Payload != null)

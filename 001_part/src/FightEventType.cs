@@ -1,5 +1,3 @@
-global using gm = FightEventType;
-
 /// <summary>
 /// Kind of a recorded fight event (EntityRecord.PayloadKind); written in 0..20, so EntityEvent is
 /// the last value on the wire.

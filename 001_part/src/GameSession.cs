@@ -349,7 +349,7 @@ public class GameSession : MonoBehaviour
 	{
 		for (int i = 0; i < this.inputs.Count; i++)
 		{
-			Character pawn = this.GetPlayer(this.inputSides[i]).dy();
+			Character pawn = this.GetPlayer(this.inputSides[i]).FightingPawn();
 			if (!pawn)
 			{
 				continue;
@@ -376,7 +376,7 @@ public class GameSession : MonoBehaviour
 		Character left;
 		Character right;
 		MatchManager.GetActiveFights(out left, out right);
-		if ((this.leftPlayer.ev() || this.rightPlayer.ev()) && !left.IsDying() && !right.IsDying())
+		if ((this.leftPlayer.HasLost() || this.rightPlayer.HasLost()) && !left.IsDying() && !right.IsDying())
 		{
 			this.EndMatch();
 		}

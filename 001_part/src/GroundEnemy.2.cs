@@ -5,18 +5,18 @@ public partial class GroundEnemy : SyncedEntity, IMover
         /// <summary>
         /// The hit kind range is 0..3. Widening it changes the bit width in GetSize as well.
         /// </summary>
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Kind = (GroundEnemy.HitKind)pm.ecv(stream, 0, 3);
-            Position = global::pn.edp(stream);
-            Direction = global::pn.edv(stream);
+            Kind = (GroundEnemy.HitKind)StreamCodec.ReadInt(stream, 0, 3);
+            Position = global::ValueCodec.ReadPosition(stream);
+            Direction = global::ValueCodec.ReadDirection(stream);
         }
 
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pm.ecw(stream, (int)Kind, 0, 3);
-            global::pn.edo(stream, Position);
-            global::pn.edu(stream, Direction);
+            StreamCodec.WriteInt(stream, (int)Kind, 0, 3);
+            global::ValueCodec.WritePosition(stream, Position);
+            global::ValueCodec.WriteDirection(stream, Direction);
         }
 
         public int GetSize()

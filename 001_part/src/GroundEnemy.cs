@@ -40,7 +40,7 @@ public partial class GroundEnemy : SyncedEntity, IMover
 
     protected override void OnInitialize()
     {
-        VelocityState initialState = (VelocityState)GetState();
+        VelocityState initialState = (VelocityState)GetInitState();
         body.velocity = initialState.Velocity;
 
         characterAnimator.SetColorVariant(owner.GetCreateData().DefaultSkin ? 0 : 1);
@@ -314,14 +314,14 @@ public partial class GroundEnemy : SyncedEntity, IMover
     {
         public Vector2 Velocity;
 
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Velocity = pn.edg(stream);
+            Velocity = ValueCodec.ReadVector2(stream);
         }
     
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pn.edf(stream, Velocity);
+            ValueCodec.WriteVector2(stream, Velocity);
         }
 
         public int GetSize()
@@ -337,20 +337,20 @@ public partial class GroundEnemy : SyncedEntity, IMover
         public Vector2 Velocity;
         public bool FacingLeft;
     
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Position = pn.edp(stream);
-            Angle = pn.edy(stream);
-            Velocity = pn.edg(stream);
-            FacingLeft = stream.eam();
+            Position = ValueCodec.ReadPosition(stream);
+            Angle = ValueCodec.ReadAngle(stream);
+            Velocity = ValueCodec.ReadVector2(stream);
+            FacingLeft = stream.ReadBool();
         }
     
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pn.edo(stream, Position);
-            pn.edx(stream, Angle);
-            pn.edf(stream, Velocity);
-            stream.eal(FacingLeft);
+            ValueCodec.WritePosition(stream, Position);
+            ValueCodec.WriteAngle(stream, Angle);
+            ValueCodec.WriteVector2(stream, Velocity);
+            stream.WriteBool(FacingLeft);
         }
 
         public int GetSize()

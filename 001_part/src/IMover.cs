@@ -72,9 +72,9 @@ public interface ILifecycle
 /// </summary>
 public interface ISerializable
 {
-    void Read(pl stream);
+    void Read(StateStream stream);
 
-    void Write(pl stream);
+    void Write(StateStream stream);
 
     /// <summary>
     /// Size as the stream counts it. It must be computed from the same ranges that Write uses.

@@ -1,5 +1,3 @@
-global using hb = PhaseEventType;
-global using fp = CardEvent;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,13 +38,13 @@ public struct PhaseEvent : ISerializable
 	/// </summary>
 	public int Tick;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.Type = (PhaseEventType)StreamCodec.ReadInt(stream, 0, 4);
 		this.id = StreamCodec.ReadInt(stream, 0, 3);
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		StreamCodec.WriteInt(stream, (int)this.Type, 0, 4);
 		StreamCodec.WriteInt(stream, this.id, 0, 3);
@@ -77,7 +75,7 @@ public struct CardEvent : ISerializable
 	/// </summary>
 	public int Tick;
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.Type = (ActionType)StreamCodec.ReadInt(stream, 0, 2);
 		this.isHost = stream.ReadBool();
@@ -85,7 +83,7 @@ public struct CardEvent : ISerializable
 		this.target = StreamCodec.ReadInt(stream, -1, 1);
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		StreamCodec.WriteInt(stream, (int)this.Type, 0, 2);
 		stream.WriteBool(this.isHost);

@@ -2,15 +2,15 @@ public partial class Inventory : SyncedEntity
 {
     public partial struct ItemSlotData : ISerializable
     {
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
             // The slot is limited to 0..3, and the width comes from that range in GetSize.
-            Slot = (BodyPart)pm.ecv(stream, 0, 3);
+            Slot = (BodyPart)StreamCodec.ReadInt(stream, 0, 3);
         }
 
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pm.ecw(stream, (int)Slot, 0, 3);
+            StreamCodec.WriteInt(stream, (int)Slot, 0, 3);
         }
 
         public int GetSize()

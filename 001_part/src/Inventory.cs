@@ -22,7 +22,7 @@ public partial class Inventory : SyncedEntity
 
     protected override void OnInitialize()
     {
-        ItemSlotData slotData = (ItemSlotData) GetState();
+        ItemSlotData slotData = (ItemSlotData) GetInitState();
         switch (slotData.Slot)
         {
             case BodyPart.Hat:
@@ -166,16 +166,16 @@ public partial class Inventory : SyncedEntity
         public Vector2 Position;
         public Vector2 Velocity;
 
-        public void Read(pl buffer)
+        public void Read(StateStream buffer)
         {
-            Position = pn.edp(buffer);
-            Velocity = pn.edg(buffer);
+            Position = ValueCodec.ReadPosition(buffer);
+            Velocity = ValueCodec.ReadVector2(buffer);
         }
 
-        public void Write(pl buffer)
+        public void Write(StateStream buffer)
         {
-            pn.edo(buffer, Position);
-            pn.edf(buffer, Velocity);
+            ValueCodec.WritePosition(buffer, Position);
+            ValueCodec.WriteVector2(buffer, Velocity);
         }
 
         public int GetSize()

@@ -46,7 +46,7 @@ public class ItemGrid : MonoBehaviour
             {
                 if (k == count - 1)
                 {
-                    TweenHelper.blc(EffectCategory.ChannelKind.General, item.transform, item.transform.localScale * 2f, 0.5f).From();
+                    TweenHelper.Scale(EffectCategory.ChannelKind.General, item.transform, item.transform.localScale * 2f, 0.5f).From();
                 }
             }
         }

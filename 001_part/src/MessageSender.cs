@@ -1,4 +1,3 @@
-global using ez = MessageTarget;
 using System;
 using System.Collections.Generic;
 using Steamworks;

@@ -13,12 +13,12 @@ public abstract class NetMessage : ISerializable
 
 	public int Tick;
 
-	public virtual void Read(pl stream)
+	public virtual void Read(StateStream stream)
 	{
 		this.Tick = ValueCodec.ReadInt(stream);
 	}
 
-	public virtual void Write(pl stream)
+	public virtual void Write(StateStream stream)
 	{
 		ValueCodec.WriteInt(stream, this.Tick);
 	}
@@ -28,7 +28,7 @@ public abstract class NetMessage : ISerializable
 		return SizeTable.IntSize();
 	}
 
-	public static void WriteListOf<T>(pl stream, List<T> list) where T : ISerializable
+	public static void WriteListOf<T>(StateStream stream, List<T> list) where T : ISerializable
 	{
 		StreamCodec.WriteInt(stream, list.Count, 0, 1023);
 		for (int i = 0; i < list.Count; i++)
@@ -37,7 +37,7 @@ public abstract class NetMessage : ISerializable
 		}
 	}
 
-	public static List<T> ReadListOf<T>(pl stream) where T : ISerializable, new()
+	public static List<T> ReadListOf<T>(StateStream stream) where T : ISerializable, new()
 	{
 		int count = StreamCodec.ReadInt(stream, 0, 1023);
 		List<T> list = new List<T>(count);
@@ -81,7 +81,7 @@ public class FightsMessage : NetMessage
 
 	public Character.CreateData RightSecond;
 
-	public override void Read(pl stream)
+	public override void Read(StateStream stream)
 	{
 		base.Read(stream);
 		this.LeftFirst = FightsMessage.ReadData(stream);
@@ -90,14 +90,14 @@ public class FightsMessage : NetMessage
 		this.RightSecond = FightsMessage.ReadData(stream);
 	}
 
-	private static Character.CreateData ReadData(pl stream)
+	private static Character.CreateData ReadData(StateStream stream)
 	{
 		Character.CreateData data = default(Character.CreateData);
 		data.Read(stream);
 		return data;
 	}
 
-	public override void Write(pl stream)
+	public override void Write(StateStream stream)
 	{
 		base.Write(stream);
 		this.LeftFirst.Write(stream);
@@ -121,14 +121,14 @@ public class PlayerPhaseMessage : NetMessage
 
 	public a3ftgPlayer.PlayerPhase Phase;
 
-	public override void Read(pl stream)
+	public override void Read(StateStream stream)
 	{
 		base.Read(stream);
 		this.IsLeft = stream.ReadBool();
 		this.Phase = (a3ftgPlayer.PlayerPhase)StreamCodec.ReadInt(stream, 0, 5);
 	}
 
-	public override void Write(pl stream)
+	public override void Write(StateStream stream)
 	{
 		base.Write(stream);
 		stream.WriteBool(this.IsLeft);
@@ -163,7 +163,7 @@ public class ButtonMessage : NetMessage
 
 	public bool Jump;
 
-	public override void Read(pl stream)
+	public override void Read(StateStream stream)
 	{
 		base.Read(stream);
 		this.IsLeft = stream.ReadBool();
@@ -176,7 +176,7 @@ public class ButtonMessage : NetMessage
 		this.Jump = stream.ReadBool();
 	}
 
-	public override void Write(pl stream)
+	public override void Write(StateStream stream)
 	{
 		base.Write(stream);
 		stream.WriteBool(this.IsLeft);
@@ -213,7 +213,7 @@ public class EntityMessage : NetMessage
 
 	public bool Special;
 
-	public override void Read(pl stream)
+	public override void Read(StateStream stream)
 	{
 		base.Read(stream);
 		this.FighterId = StreamCodec.ReadInt(stream, -1, 3);
@@ -224,7 +224,7 @@ public class EntityMessage : NetMessage
 		this.Special = stream.ReadBool();
 	}
 
-	public override void Write(pl stream)
+	public override void Write(StateStream stream)
 	{
 		base.Write(stream);
 		StreamCodec.WriteInt(stream, this.FighterId, -1, 3);
@@ -257,7 +257,7 @@ public class EntitySnapshotMessage : NetMessage
 
 	public DayCycleSnapshot DayCycle = new DayCycleSnapshot();
 
-	public override void Read(pl stream)
+	public override void Read(StateStream stream)
 	{
 		base.Read(stream);
 		this.LeftFirst.Read(stream);
@@ -267,7 +267,7 @@ public class EntitySnapshotMessage : NetMessage
 		this.DayCycle.Read(stream);
 	}
 
-	public override void Write(pl stream)
+	public override void Write(StateStream stream)
 	{
 		base.Write(stream);
 		this.LeftFirst.Write(stream);
@@ -290,13 +290,13 @@ public class StateSnapshotMessage : NetMessage
 {
 	public EventBatch Events = new EventBatch();
 
-	public override void Read(pl stream)
+	public override void Read(StateStream stream)
 	{
 		base.Read(stream);
 		this.Events.Read(stream);
 	}
 
-	public override void Write(pl stream)
+	public override void Write(StateStream stream)
 	{
 		base.Write(stream);
 		this.Events.Write(stream);
@@ -376,8 +376,8 @@ public class FighterSnapshot : ISerializable
 			snapshot.BodyVelocity = fighter.Body().velocity;
 			snapshot.WeaponPosition = fighter.Weapon.transform.position;
 			snapshot.WeaponAngle = fighter.Weapon.transform.eulerAngles.z;
-			snapshot.WeaponVelocity = fighter.Weapon.bdl().velocity;
-			snapshot.WeaponAngularVelocity = fighter.Weapon.bdl().angularVelocity;
+			snapshot.WeaponVelocity = fighter.Weapon.Body().velocity;
+			snapshot.WeaponAngularVelocity = fighter.Weapon.Body().angularVelocity;
 		}
 		else if (fighter.IsDead())
 		{
@@ -396,7 +396,7 @@ public class FighterSnapshot : ISerializable
 				snapshot.ActionData.Add(action.CreateData());
 			}
 		}
-		List<int> ids = new List<int>(fighter.GetEntityManager().vm().Keys);
+		List<int> ids = new List<int>(fighter.GetEntityManager().GetEntities().Keys);
 		ids.Sort();
 		foreach (int id in ids)
 		{
@@ -404,15 +404,15 @@ public class FighterSnapshot : ISerializable
 			if (entity)
 			{
 				snapshot.EntityIds.Add(id);
-				snapshot.EntityTypes.Add((LaunchType)entity.GetSlotIndex());
-				snapshot.EntityInits.Add(entity.GetState());
+				snapshot.EntityTypes.Add((LaunchType)entity.GetLaunchType());
+				snapshot.EntityInits.Add(entity.GetInitState());
 				snapshot.EntityStates.Add(entity.CaptureState());
 			}
 		}
 		return snapshot;
 	}
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.FighterId = StreamCodec.ReadInt(stream, 0, 3);
 		this.Standing = stream.ReadBool();
@@ -454,7 +454,7 @@ public class FighterSnapshot : ISerializable
 	}
 
 	// a null payload (the kind carries none) reads nothing
-	private static ISerializable ReadPayload(pl stream, ISerializable payload)
+	private static ISerializable ReadPayload(StateStream stream, ISerializable payload)
 	{
 		if (payload != null)
 		{
@@ -463,7 +463,7 @@ public class FighterSnapshot : ISerializable
 		return payload;
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		StreamCodec.WriteInt(stream, this.FighterId, 0, 3);
 		stream.WriteBool(this.Standing);
@@ -552,13 +552,13 @@ public class DayCycleSnapshot : ISerializable
 		return snapshot;
 	}
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.PhaseTimer = ValueCodec.ReadInt(stream);
 		this.State = (BattleDayCycle.DayPhase)StreamCodec.ReadInt(stream, 0, 4);
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		ValueCodec.WriteInt(stream, this.PhaseTimer);
 		StreamCodec.WriteInt(stream, (int)this.State, 0, 4);
@@ -591,14 +591,14 @@ public class EventBatch : ISerializable
 		return batch;
 	}
 
-	public void Read(pl stream)
+	public void Read(StateStream stream)
 	{
 		this.FightEvents = NetMessage.ReadListOf<EntityRecord>(stream);
 		this.PhaseEvents = NetMessage.ReadListOf<PhaseEvent>(stream);
 		this.CardEvents = NetMessage.ReadListOf<CardEvent>(stream);
 	}
 
-	public void Write(pl stream)
+	public void Write(StateStream stream)
 	{
 		NetMessage.WriteListOf(stream, this.FightEvents);
 		NetMessage.WriteListOf(stream, this.PhaseEvents);

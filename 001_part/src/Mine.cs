@@ -27,7 +27,7 @@ public class Mine : SyncedEntity
 
     protected override void OnInitialize()
     {
-        MineImpact data = (MineImpact) GetState();
+        MineImpact data = (MineImpact) GetInitState();
         body.velocity = data.Velocity;
         Multiplier = data.Scale;
         startPosition = transform.position;
@@ -132,16 +132,16 @@ public class Mine : SyncedEntity
         public float Scale;
         public Vector2 Velocity;
 
-        public void Read(pl buffer)
+        public void Read(StateStream buffer)
         {
-            this.Scale = pm.ecy(buffer, 0, 1, 0.1f);
-            Velocity = pn.edg(buffer);
+            this.Scale = StreamCodec.ReadFloat(buffer, 0, 1, 0.1f);
+            Velocity = ValueCodec.ReadVector2(buffer);
         }
 
-        public void Write(pl buffer)
+        public void Write(StateStream buffer)
         {
-            pm.ecz(buffer, this.Scale, 0, 1, 0.1f);
-            pn.edf(buffer, Velocity);
+            StreamCodec.WriteFloat(buffer, this.Scale, 0, 1, 0.1f);
+            ValueCodec.WriteVector2(buffer, Velocity);
         }
 
         public int GetSize()
@@ -158,18 +158,18 @@ public class Mine : SyncedEntity
         public float Rotation;
         public Vector2 Velocity;
 
-        public void Read(pl buffer)
+        public void Read(StateStream buffer)
         {
-            Position = pn.edp(buffer);
-            Rotation = pn.edy(buffer);
-            Velocity = pn.edg(buffer);
+            Position = ValueCodec.ReadPosition(buffer);
+            Rotation = ValueCodec.ReadAngle(buffer);
+            Velocity = ValueCodec.ReadVector2(buffer);
         }
 
-        public void Write(pl buffer)
+        public void Write(StateStream buffer)
         {
-            pn.edo(buffer, Position);
-            pn.edx(buffer, Rotation);
-            pn.edf(buffer, Velocity);
+            ValueCodec.WritePosition(buffer, Position);
+            ValueCodec.WriteAngle(buffer, Rotation);
+            ValueCodec.WriteVector2(buffer, Velocity);
         }
 
         public int GetSize()

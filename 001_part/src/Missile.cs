@@ -6,14 +6,14 @@ public class Missile : SyncedEntity
     {
         public Vector2 Direction;
 
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Direction = pn.edg(stream);
+            Direction = ValueCodec.ReadVector2(stream);
         }
     
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pn.edf(stream, Direction);
+            ValueCodec.WriteVector2(stream, Direction);
         }
 
         public int GetSize()
@@ -28,18 +28,18 @@ public class Missile : SyncedEntity
         public float Angle;
         public float Speed;
     
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Position = pn.edp(stream);
-            Angle = pn.edy(stream);
-            Speed = pn.edj(stream);
+            Position = ValueCodec.ReadPosition(stream);
+            Angle = ValueCodec.ReadAngle(stream);
+            Speed = ValueCodec.ReadFloat(stream);
         }
     
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pn.edo(stream, Position);
-            pn.edx(stream, Angle);
-            pn.edi(stream, Speed);
+            ValueCodec.WritePosition(stream, Position);
+            ValueCodec.WriteAngle(stream, Angle);
+            ValueCodec.WriteFloat(stream, Speed);
         }
 
         public int GetSize()
@@ -72,7 +72,7 @@ public class Missile : SyncedEntity
     
     protected override void OnInitialize()
     {
-        DirectionState launch = (DirectionState)GetState();
+        DirectionState launch = (DirectionState)GetInitState();
 
         direction = launch.Direction;
         currentSpeed = InitialSpeed;

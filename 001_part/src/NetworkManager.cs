@@ -152,7 +152,7 @@ public class NetworkDriver : MonoBehaviour
 
     private Character GetLocalCharacter()
     {
-        return GameSession.Instance().GetPlayer(false).dy();
+        return GameSession.Instance().GetPlayer(false).FightingPawn();
     }
     #endregion
 }

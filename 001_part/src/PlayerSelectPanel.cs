@@ -114,8 +114,8 @@ public class PlayerSelectPanel : MonoBehaviour
         m_Selector.FadeOut();
         foreach (var sr in GetComponentsInChildren<SpriteRenderer>())
         {
-            TweenHelper.OverlapFade(EffectCategory.ChannelKind.General, sr, 0f, 0.4f);
-            TweenHelper.OverlapMove(EffectCategory.ChannelKind.General, sr.transform, sr.transform.position.y + 0.66f, 0.4f, false);
+            TweenHelper.Fade(EffectCategory.ChannelKind.General, sr, 0f, 0.4f);
+            TweenHelper.MoveY(EffectCategory.ChannelKind.General, sr.transform, sr.transform.position.y + 0.66f, 0.4f, false);
         }
     }
     public void Close()
@@ -225,8 +225,8 @@ public class PlayerSelectPanel : MonoBehaviour
         resultPack.ConfirmMark = confirmMark;
         var character = Character.Instantiate(slotIndex);
         character.Init(IsLeftSide, m_PawnPoints.Points[positionIndex].position, skin == 0,true,isPlayer: true);
-        character.Weapon.SetWeapon(!IsLeftSide);
-        character.Weapon.SetWeaponOutLine(IsLeftSide);
+        character.Weapon.SetFacing(!IsLeftSide);
+        character.Weapon.SetTint(IsLeftSide);
         character.SwitchSkin();
         resultPack.Pawn = character;
         if (positionIndex == 0)

@@ -105,7 +105,7 @@ public class PoisonCloudAction : ActionBase4
 
         public int GetSize()
         {
-            return StreamCodec.GetBitCount(0, MaxTicks);
+            return BitCounter.IntBits(0, MaxTicks);
         }
     }
 }

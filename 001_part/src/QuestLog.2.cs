@@ -6,18 +6,18 @@ public partial class QuestLog : SyncedEntity
         /// Status in 0..2, then position and direction, written with the same encoders as the actor
         /// state.
         /// </summary>
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Kind = (QuestLog.QuestStatus)pm.ecv(stream, 0, 2);
-            Position = pn.edp(stream);
-            Direction = pn.edv(stream);
+            Kind = (QuestLog.QuestStatus)StreamCodec.ReadInt(stream, 0, 2);
+            Position = ValueCodec.ReadPosition(stream);
+            Direction = ValueCodec.ReadDirection(stream);
         }
 
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pm.ecw(stream, (int)Kind, 0, 2);
-            pn.edo(stream, Position);
-            pn.edu(stream, Direction);
+            StreamCodec.WriteInt(stream, (int)Kind, 0, 2);
+            ValueCodec.WritePosition(stream, Position);
+            ValueCodec.WriteDirection(stream, Direction);
         }
 
         public int GetSize()

@@ -10,19 +10,19 @@ public partial class QuestLog : SyncedEntity
     {
         public int Index;
 
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Index = pm.ecv(stream, 0, 6);
+            Index = StreamCodec.ReadInt(stream, 0, 6);
         }
         
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pm.ecw(stream, Index, 0, 6);
+            StreamCodec.WriteInt(stream, Index, 0, 6);
         }
 
         public int GetSize()
         {
-            return pm.ecu(0, 6);
+            return BitCounter.IntBits(0, 6);
         }
     }
 
@@ -32,18 +32,18 @@ public partial class QuestLog : SyncedEntity
         public float Angle;
         public Vector2 Velocity;
     
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Position = pn.edp(stream);
-            Angle = pn.edy(stream);
-            Velocity = pn.edg(stream);
+            Position = ValueCodec.ReadPosition(stream);
+            Angle = ValueCodec.ReadAngle(stream);
+            Velocity = ValueCodec.ReadVector2(stream);
         }
     
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pn.edo(stream, Position);
-            pn.edx(stream, Angle);
-            pn.edf(stream, Velocity);
+            ValueCodec.WritePosition(stream, Position);
+            ValueCodec.WriteAngle(stream, Angle);
+            ValueCodec.WriteVector2(stream, Velocity);
         }
 
         public int GetSize()
@@ -79,7 +79,7 @@ public partial class QuestLog : SyncedEntity
     
     protected override void OnInitialize()
     {
-        QuestLog.SlotSnapshot snapshot = (QuestLog.SlotSnapshot)GetState();
+        QuestLog.SlotSnapshot snapshot = (QuestLog.SlotSnapshot)GetInitState();
         slotIndex = snapshot.Index;
         
         remainingCameOut = CameOutDuration;
@@ -106,17 +106,17 @@ public partial class QuestLog : SyncedEntity
 
     void FollowTarget()
     {
-        bt swordRing = (bt)owner.GetEffect(HitType.Jian);
+        SwordRingAction swordRing = (SwordRingAction)owner.GetEffect(HitType.Jian);
         if (swordRing != null)
         {
-            Transform slot = swordRing.iz()[slotIndex];
+            Transform slot = swordRing.Slots()[slotIndex];
 
             Transform self = transform;
             
             switch (this.moveStage)
             {
                 case MoveStage.CameOut:
-                    self.position = (Vector2)Vector2.Lerp(swordRing.iy().position, slot.position, 1 - ( 1 * remainingCameOut / CameOutDuration));
+                    self.position = (Vector2)Vector2.Lerp(swordRing.Origin().position, slot.position, 1 - ( 1 * remainingCameOut / CameOutDuration));
                     self.rotation = slot.rotation;
                     
                     remainingCameOut -= EffectCategory.GetFixedDeltaTime(); //도중에 끼어들수도 있는데 프레임을 따로 계산.

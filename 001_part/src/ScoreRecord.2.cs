@@ -5,16 +5,16 @@ public partial class ScoreRecord : SyncedEntity
         /// <summary>
         /// The tier is packed into 0..2, followed by the source id.
         /// </summary>
-        public void Read(pl stream)
+        public void Read(StateStream stream)
         {
-            Kind = (ScoreRecord.ScoreTier)pm.ecv(stream, 0, 2);
-            SourceId = pn.een(stream);
+            Kind = (ScoreRecord.ScoreTier)StreamCodec.ReadInt(stream, 0, 2);
+            SourceId = ValueCodec.ReadId(stream);
         }
 
-        public void Write(pl stream)
+        public void Write(StateStream stream)
         {
-            pm.ecw(stream, (int)Kind, 0, 2);
-            pn.eem(stream, SourceId);
+            StreamCodec.WriteInt(stream, (int)Kind, 0, 2);
+            ValueCodec.WriteId(stream, SourceId);
         }
 
         public int GetSize()

@@ -98,29 +98,29 @@ public partial class ScoreRecord : SyncedEntity
         {
             attackCharge.Stop(true);
             attackBurst.Play(true);
-            TweenHelper.blj(EffectCategory.ChannelKind.General, attackLine.material, "_Alpha", 0, 0.5f);
+            TweenHelper.MaterialFloat(EffectCategory.ChannelKind.General, attackLine.material, "_Alpha", 0, 0.5f);
         }
 
         if (HasHeal)
         {
             healCharge.Stop(true);
             healBurst.Play(true);
-            TweenHelper.blj(EffectCategory.ChannelKind.General, healLine.material, "_Alpha", 0, 0.5f);
+            TweenHelper.MaterialFloat(EffectCategory.ChannelKind.General, healLine.material, "_Alpha", 0, 0.5f);
         }
 
         animatedPart.gameObject.SetActive(false);
-        TweenHelper.bkz(EffectCategory.ChannelKind.General, 1, DestroySelf);
+        TweenHelper.DelayedCall(EffectCategory.ChannelKind.General, 1, DestroySelf);
     }
 
     protected override void OnInitialize()
     {
-        TowerVelocity data = (TowerVelocity) GetState();
+        TowerVelocity data = (TowerVelocity) GetInitState();
         body.velocity = data.Velocity;
         remainingTicks = Lifetime;
         if (HasAttack)
         {
             attackBurst.Play(true);
-            Tweener attackLineTween = TweenHelper.blc(EffectCategory.ChannelKind.General, attackLine.transform, Vector3.zero,
+            Tweener attackLineTween = TweenHelper.Scale(EffectCategory.ChannelKind.General, attackLine.transform, Vector3.zero,
                 0.3f);
             attackLineTween.From();
         }
@@ -128,7 +128,7 @@ public partial class ScoreRecord : SyncedEntity
         if (HasHeal)
         {
             healBurst.Play(true);
-            Tweener healLineTween = TweenHelper.blc(EffectCategory.ChannelKind.General, healLine.transform, Vector3.zero,
+            Tweener healLineTween = TweenHelper.Scale(EffectCategory.ChannelKind.General, healLine.transform, Vector3.zero,
                 0.3f);
             healLineTween.From();
         }
@@ -210,14 +210,14 @@ public partial class ScoreRecord : SyncedEntity
     {
         public Vector2 Velocity;
 
-        public void Read(pl buffer)
+        public void Read(StateStream buffer)
         {
-            Velocity = pn.edg(buffer);
+            Velocity = ValueCodec.ReadVector2(buffer);
         }
 
-        public void Write(pl buffer)
+        public void Write(StateStream buffer)
         {
-            pn.edf(buffer, Velocity);
+            ValueCodec.WriteVector2(buffer, Velocity);
         }
 
         public int GetSize()
@@ -231,16 +231,16 @@ public partial class ScoreRecord : SyncedEntity
         public Vector2 Position;
         public Vector2 Velocity;
 
-        public void Read(pl buffer)
+        public void Read(StateStream buffer)
         {
-            Position = pn.edp(buffer);
-            Velocity = pn.edg(buffer);
+            Position = ValueCodec.ReadPosition(buffer);
+            Velocity = ValueCodec.ReadVector2(buffer);
         }
 
-        public void Write(pl buffer)
+        public void Write(StateStream buffer)
         {
-            pn.edo(buffer, Position);
-            pn.edf(buffer, Velocity);
+            ValueCodec.WritePosition(buffer, Position);
+            ValueCodec.WriteVector2(buffer, Velocity);
         }
 
         public int GetSize()

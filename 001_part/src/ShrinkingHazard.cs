@@ -66,11 +66,11 @@ public class ShrinkingHazard : SyncedEntity
         hitbox.gameObject.SetActive(false);
         Particles.Stop(true);
         fader.FadeAlpha(EffectCategory.ChannelKind.General, 0f, 0.5f, 0f, null);
-        TweenHelper.bky(EffectCategory.ChannelKind.General, 1f, 0f, 0.5f, delegate(Single output)
+        TweenHelper.To(EffectCategory.ChannelKind.General, 1f, 0f, 0.5f, delegate(Single output)
         {
             UpdateMaterialColor(material, output);
         });
-        TweenHelper.bkz(EffectCategory.ChannelKind.General, 0.5f, delegate
+        TweenHelper.DelayedCall(EffectCategory.ChannelKind.General, 0.5f, delegate
         {
             Destroy(gameObject);
         });
@@ -135,14 +135,14 @@ public class ShrinkingHazard : SyncedEntity
     {
         public Vector2 Position;
 
-        public void Read(pl buffer)
+        public void Read(StateStream buffer)
         {
-            Position = pn.edp(buffer);
+            Position = ValueCodec.ReadPosition(buffer);
         }
 
-        public void Write(pl buffer)
+        public void Write(StateStream buffer)
         {
-            pn.edo(buffer, Position);
+            ValueCodec.WritePosition(buffer, Position);
         }
 
         public int GetSize()

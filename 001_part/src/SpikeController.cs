@@ -28,9 +28,9 @@ public class SpikeController : MonoBehaviour
             }
         }
 
-        float spikeKnockRadius = spikeRange * spikeRange;
-        int frameCount = UnityEngine.Time.frameCount % packs.Length;
-        packs[frameCount].SpikeGroup.HideSpikesNear(targets, spikeKnockRadius);
+        float sqrSpikeRange = spikeRange * spikeRange;
+        int packIndex = UnityEngine.Time.frameCount % packs.Length;
+        packs[packIndex].SpikeGroup.HideSpikesNear(targets, sqrSpikeRange);
     }
 
     [ContextMenu("Refresh Spikes")]
@@ -55,9 +55,9 @@ public class SpikeController : MonoBehaviour
         spikePack.SpikeGroup.SpawnAlongEdges(spikePrefab, new bool[] { spikePack.Up, spikePack.Right, spikePack.Down, spikePack.Left });
     }
 
-    public Pack FindPack(MonoBehaviour collider)
+    public Pack FindPack(MonoBehaviour component)
     {
-        EdgeHazardSpawner spikeGroup = collider.GetComponent<EdgeHazardSpawner>();
+        EdgeHazardSpawner spikeGroup = component.GetComponent<EdgeHazardSpawner>();
 
         foreach (Pack spikePack in packs)
         {

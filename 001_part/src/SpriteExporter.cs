@@ -10,12 +10,12 @@ public class SpriteExporter : MonoBehaviour
 			this.ShowOnly(i);
 			this.targets[i].transform.localPosition = Vector3.forward * 5f;
 			this.targets[i].transform.localRotation = Quaternion.identity;
-			CharacterAnimator componentInChildren = this.targets[i].GetComponentInChildren<CharacterAnimator>();
-			if (componentInChildren)
+			CharacterAnimator animator = this.targets[i].GetComponentInChildren<CharacterAnimator>();
+			if (animator)
 			{
-				componentInChildren.SetColorVariant(0);
+				animator.SetColorVariant(0);
 				this.imageExporter.ExportImage(this.targets[i].name + StringDecoder.gue("YzAucG5n"), this.imageExporter.imageWidth, this.imageExporter.imageHeight);
-				componentInChildren.SetColorVariant(1);
+				animator.SetColorVariant(1);
 				this.imageExporter.ExportImage(this.targets[i].name + StringDecoder.gue("YzEucG5n"), this.imageExporter.imageWidth, this.imageExporter.imageHeight);
 			}
 			else

@@ -16,9 +16,5 @@ namespace SpriteTrail
 		{
 			this.OnEmit = false;
 		}
-
-		public void cod() => this.StartEmit();
-
-		public void coe() => this.StopEmit();
 	}
 }

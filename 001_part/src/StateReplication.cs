@@ -5,18 +5,18 @@ using UnityEngine;
 
 public class StateHistory
 {
-    private readonly WorldState[] _historys;
+    private readonly WorldState[] _frames;
 
     #region Constructors
 
     public StateHistory ( int capacity )
     {
-        _historys = new WorldState[capacity];
+        _frames = new WorldState[capacity];
 
-        for (var i = 0; i < _historys.Length; i++)
+        for (var i = 0; i < _frames.Length; i++)
         {
-            _historys[i] = new WorldState();
-            _historys[i].Pawns = new List<PawnState>();
+            _frames[i] = new WorldState();
+            _frames[i].Pawns = new List<PawnState>();
         }
     }
 
@@ -25,7 +25,7 @@ public class StateHistory
 
     public WorldState GetFrame (int frame)
     {
-        return _historys[frame % _historys.Length];
+        return _frames[frame % _frames.Length];
     }
 
     #endregion
@@ -41,7 +41,7 @@ public class WorldState
 
     public List<PawnState> Pawns;
 
-    private readonly List<Character> mLstDummyPlayer;
+    private readonly List<Character> fighters;
 
     public float capturedAt;
 
@@ -53,7 +53,7 @@ public class WorldState
     {
         Pawns = new List<PawnState>();
 
-        mLstDummyPlayer = new List<Character>();
+        fighters = new List<Character>();
     }
 
     #endregion
@@ -63,13 +63,13 @@ public class WorldState
     public void Capture ()
     {
         // Clear
-        mLstDummyPlayer.Clear();
-        MatchManager.CollectFights(mLstDummyPlayer);
+        fighters.Clear();
+        MatchManager.CollectFights(fighters);
         Pawns.Clear();
 
-        foreach (var v in mLstDummyPlayer)
+        foreach (var fighter in fighters)
         {
-            var data = PawnState.Create(v);
+            var data = PawnState.Create(fighter);
             Pawns.Add(data);
         }
 
@@ -80,10 +80,10 @@ public class WorldState
     {
         PawnState result = null;
 
-        foreach (var v in Pawns)
-            if (v.Pawn == player)
+        foreach (var pawnState in Pawns)
+            if (pawnState.Pawn == player)
             {
-                result = v;
+                result = pawnState;
                 break;
             }
 
@@ -92,26 +92,26 @@ public class WorldState
 
     public void RecordStates ()
     {
-        foreach (var si in Pawns)
+        foreach (var pawnState in Pawns)
         {
-            var pawn = si.Pawn;
+            var pawn = pawnState.Pawn;
             if (pawn.IsStanding())
             {
-                si.Input.Facing = pawn.GetFacing();
-                si.Input.Aim = pawn.GetAim();
-                si.Physics.BodyPosition = pawn.transform.position;
-                si.Physics.WeaponPosition = pawn.Weapon.transform.position;
-                si.Physics.WeaponAngle = pawn.Weapon.transform.eulerAngles.z;
+                pawnState.Input.Facing = pawn.GetFacing();
+                pawnState.Input.Aim = pawn.GetAim();
+                pawnState.Physics.BodyPosition = pawn.transform.position;
+                pawnState.Physics.WeaponPosition = pawn.Weapon.transform.position;
+                pawnState.Physics.WeaponAngle = pawn.Weapon.transform.eulerAngles.z;
 
-                si.Physics.BodyVelocity = pawn.Body().velocity;
-                si.Physics.WeaponVelocity = pawn.Weapon.bdl().velocity;
-                si.Physics.WeaponAngularVelocity = pawn.Weapon.bdl().angularVelocity;
+                pawnState.Physics.BodyVelocity = pawn.Body().velocity;
+                pawnState.Physics.WeaponVelocity = pawn.Weapon.Body().velocity;
+                pawnState.Physics.WeaponAngularVelocity = pawn.Weapon.Body().angularVelocity;
             }
             else if (pawn.IsDead())
             {
-                si.Physics.LeftFootPosition = pawn.HatPart.transform.position;
-                si.Physics.RightFootPosition = pawn.HeadPart.transform.position;
-                si.Physics.HeadPosition = pawn.TorsoPart.transform.position;
+                pawnState.Physics.LeftFootPosition = pawn.HatPart.transform.position;
+                pawnState.Physics.RightFootPosition = pawn.HeadPart.transform.position;
+                pawnState.Physics.HeadPosition = pawn.TorsoPart.transform.position;
             }
         }
         Duration = EffectCategory.GetRealTime();
@@ -131,28 +131,28 @@ public class WorldState
         foreach (var d2 in state2.Pawns)
             if (d1.Pawn == d2.Pawn)
             {
-                var judge = true;
+                var matches = true;
 
                 if (d1.Pawn.IsStanding())
                 {
-                    var s1 = d1.Pawn.name + "PlayerData ";
-                    var s2 = d1.Pawn.name + "WeaponData ";
-                    var s3 = d1.Pawn.name + "angle ";
-                    judge &= judgePosition(s1, d1.Physics.BodyPosition, d2.Physics.BodyPosition);
-                    judge &= judgePosition(s2, d1.Physics.WeaponPosition, d2.Physics.WeaponPosition);
-                    judge &= judgeAngle(s3, d1.Physics.WeaponAngle, d2.Physics.WeaponAngle);
+                    var bodyLabel = d1.Pawn.name + "PlayerData ";
+                    var weaponLabel = d1.Pawn.name + "WeaponData ";
+                    var angleLabel = d1.Pawn.name + "angle ";
+                    matches &= judgePosition(bodyLabel, d1.Physics.BodyPosition, d2.Physics.BodyPosition);
+                    matches &= judgePosition(weaponLabel, d1.Physics.WeaponPosition, d2.Physics.WeaponPosition);
+                    matches &= judgeAngle(angleLabel, d1.Physics.WeaponAngle, d2.Physics.WeaponAngle);
                 }
                 else if (d1.Pawn.IsDead())
                 {
-                    var s1 = d1.Pawn.name + "Eprojectile0 ";
-                    var s2 = d1.Pawn.name + "Eprojectile2 ";
-                    var s3 = d1.Pawn.name + "Eprojectile2 ";
-                    judge &= judgePosition(s1, d1.Physics.LeftFootPosition, d2.Physics.LeftFootPosition);
-                    judge &= judgePosition(s2, d1.Physics.RightFootPosition, d2.Physics.RightFootPosition);
-                    judge &= judgePosition(s3, d1.Physics.HeadPosition, d2.Physics.HeadPosition);
+                    var leftFootLabel = d1.Pawn.name + "Eprojectile0 ";
+                    var rightFootLabel = d1.Pawn.name + "Eprojectile2 ";
+                    var headLabel = d1.Pawn.name + "Eprojectile2 ";
+                    matches &= judgePosition(leftFootLabel, d1.Physics.LeftFootPosition, d2.Physics.LeftFootPosition);
+                    matches &= judgePosition(rightFootLabel, d1.Physics.RightFootPosition, d2.Physics.RightFootPosition);
+                    matches &= judgePosition(headLabel, d1.Physics.HeadPosition, d2.Physics.HeadPosition);
                 }
 
-                if (judge)
+                if (matches)
                     break;
                 return false;
             }
@@ -178,31 +178,31 @@ public class PawnState
         Physics = new PhysicsState();
     }
 
-    public static PawnState Create ( Character p )
+    public static PawnState Create ( Character fighter )
     {
         var data = new PawnState();
-        data.IsOwner = p.IsFacingRight();
-        data.Id = p.GetId();
+        data.IsOwner = fighter.IsFacingRight();
+        data.Id = fighter.GetId();
         data.SlotIndex = -1;
-        data.Pawn = p;
+        data.Pawn = fighter;
 
-        if (p.IsStanding())
+        if (fighter.IsStanding())
         {
-            data.Input.Facing = p.GetFacing();
-            data.Input.Aim = p.GetAim();
-            data.Physics.BodyPosition = p.transform.position;
-            data.Physics.WeaponPosition = p.Weapon.transform.position;
-            data.Physics.WeaponAngle = p.Weapon.transform.eulerAngles.z;
+            data.Input.Facing = fighter.GetFacing();
+            data.Input.Aim = fighter.GetAim();
+            data.Physics.BodyPosition = fighter.transform.position;
+            data.Physics.WeaponPosition = fighter.Weapon.transform.position;
+            data.Physics.WeaponAngle = fighter.Weapon.transform.eulerAngles.z;
 
-            data.Physics.BodyVelocity = p.Body().velocity;
-            data.Physics.WeaponVelocity = p.Weapon.bdl().velocity;
-            data.Physics.WeaponAngularVelocity = p.Weapon.bdl().angularVelocity;
+            data.Physics.BodyVelocity = fighter.Body().velocity;
+            data.Physics.WeaponVelocity = fighter.Weapon.Body().velocity;
+            data.Physics.WeaponAngularVelocity = fighter.Weapon.Body().angularVelocity;
         }
-        else if (p.IsDead())
+        else if (fighter.IsDead())
         {
-            data.Physics.LeftFootPosition = p.HatPart.transform.position;
-            data.Physics.RightFootPosition = p.HeadPart.transform.position;
-            data.Physics.HeadPosition = p.TorsoPart.transform.position;
+            data.Physics.LeftFootPosition = fighter.HatPart.transform.position;
+            data.Physics.RightFootPosition = fighter.HeadPart.transform.position;
+            data.Physics.HeadPosition = fighter.TorsoPart.transform.position;
         }
 
         return data;
@@ -243,33 +243,33 @@ public class InputQueue<T> where T : InputCommand<T>, new()
 
     private bool mInit;
 
-    private readonly int mnInSnapShotHistoryMaxNum;
+    private readonly int mTargetDepth;
 
-    private int mnSame;
+    private int mSteadyRuns;
 
-    private int mnAbundant;
+    private int mFloodedRuns;
 
-    private int mnDefiency;
+    private int mStarvedRuns;
 
-    private T mPreInterSnap;
+    private T mLastAddedState;
 
     // used num
-    private int mUsedCount;
+    private int mAdvancesSinceAdd;
 
     private int mLastDequeuedTick;
 
     private int mLastAddedTick;
 
-    private readonly Queue<T> mUnacknowledgedState = new Queue<T>();
-    private readonly Queue<T> mUnprocessedState = new Queue<T>();
+    private readonly Queue<T> mReadyQueue = new Queue<T>();
+    private readonly Queue<T> mIncomingQueue = new Queue<T>();
 
     #endregion
 
     #region Constructors
 
-    public InputQueue ( int len )
+    public InputQueue ( int targetDepth )
     {
-        mnInSnapShotHistoryMaxNum = len;
+        mTargetDepth = targetDepth;
         mInit = false;
     }
 
@@ -279,25 +279,25 @@ public class InputQueue<T> where T : InputCommand<T>, new()
 
     private void Init ()
     {
-        if (mUnacknowledgedState.Count != 0 || mUnprocessedState.Count < mnInSnapShotHistoryMaxNum)
+        if (mReadyQueue.Count != 0 || mIncomingQueue.Count < mTargetDepth)
             return;
 
-        while (mUnprocessedState.Count > 0)
+        while (mIncomingQueue.Count > 0)
         {
-            var state = mUnprocessedState.Dequeue();
-            if (mUnprocessedState.Count > mnInSnapShotHistoryMaxNum)
+            var state = mIncomingQueue.Dequeue();
+            if (mIncomingQueue.Count > mTargetDepth)
                 continue;
-            mUnacknowledgedState.Enqueue(state);
+            mReadyQueue.Enqueue(state);
         }
 
         if (InputQueue<T>.Verbose)
         {
-            var ss1 = "";
+            var summary = "";
 
-            foreach (var v in mUnacknowledgedState)
-                ss1 += v.Tick + StringDecoder.gof("YQ==") + (v.IsPredicted ? "F" : "N") + StringDecoder.gof("bA==");
+            foreach (var v in mReadyQueue)
+                summary += v.Tick + StringDecoder.gof("YQ==") + (v.IsPredicted ? "F" : "N") + StringDecoder.gof("bA==");
 
-            InputQueue<T>.DebugLog += StringDecoder.gof("BW5pdE91dFF1ZXVlICAg") + ss1 + StringDecoder.gof("Rg==");
+            InputQueue<T>.DebugLog += StringDecoder.gof("BW5pdE91dFF1ZXVlICAg") + summary + StringDecoder.gof("Rg==");
         }
 
         mInit = true;
@@ -330,10 +330,10 @@ public class InputQueue<T> where T : InputCommand<T>, new()
             mLastAddedTick = state.Tick;
         }
 
-        mPreInterSnap = state;
-        mUsedCount = 0;
+        mLastAddedState = state;
+        mAdvancesSinceAdd = 0;
 
-        mUnprocessedState.Enqueue(state);
+        mIncomingQueue.Enqueue(state);
     }
 
     public void Advance ()
@@ -347,92 +347,92 @@ public class InputQueue<T> where T : InputCommand<T>, new()
 
         if (InputQueue<T>.Verbose)
         {
-            InputQueue<T>.DebugLog += string.Format(StringDecoder.goh(""), mUnprocessedState.Count, DescribeQueue(mUnprocessedState));
-            InputQueue<T>.DebugLog += string.Format(StringDecoder.goh(""), mUnacknowledgedState.Count, DescribeQueue(mUnacknowledgedState));
+            InputQueue<T>.DebugLog += string.Format(StringDecoder.goh(""), mIncomingQueue.Count, DescribeQueue(mIncomingQueue));
+            InputQueue<T>.DebugLog += string.Format(StringDecoder.goh(""), mReadyQueue.Count, DescribeQueue(mReadyQueue));
         }
 
-        while (mUnprocessedState.Count > 0)
+        while (mIncomingQueue.Count > 0)
         {
-            var state = mUnprocessedState.Dequeue();
-            mUnacknowledgedState.Enqueue(state);
+            var state = mIncomingQueue.Dequeue();
+            mReadyQueue.Enqueue(state);
         }
 
         if (InputQueue<T>.Verbose)
-            InputQueue<T>.DebugLog += string.Format(StringDecoder.goh(""), mUnacknowledgedState.Count, DescribeQueue(mUnacknowledgedState));
+            InputQueue<T>.DebugLog += string.Format(StringDecoder.goh(""), mReadyQueue.Count, DescribeQueue(mReadyQueue));
 
-        var b = false;
-        var b1 = false;
+        var mergeOldest = false;
+        var addPredicted = false;
 
-        if (mUnacknowledgedState.Count == mnInSnapShotHistoryMaxNum)
+        if (mReadyQueue.Count == mTargetDepth)
         {
             if (InputQueue<T>.Verbose)
                 InputQueue<T>.DebugLog += StringDecoder.goh("UmsK");
-            mnSame++;
-            mnAbundant = 0;
-            mnDefiency = 0;
+            mSteadyRuns++;
+            mFloodedRuns = 0;
+            mStarvedRuns = 0;
         }
-        else if (mUnacknowledgedState.Count > mnInSnapShotHistoryMaxNum)
+        else if (mReadyQueue.Count > mTargetDepth)
         {
             if (InputQueue<T>.Verbose)
                 InputQueue<T>.DebugLog += "多い";
-            mnSame = 0;
-            mnAbundant++;
-            mnDefiency = 0;
+            mSteadyRuns = 0;
+            mFloodedRuns++;
+            mStarvedRuns = 0;
 
-            if (mnAbundant > 15)
+            if (mFloodedRuns > 15)
             {
                 InputQueue<T>.DebugLog += " mnAbundant > 15 \n";
-                b = true;
+                mergeOldest = true;
             }
         }
-        else if (mUnacknowledgedState.Count < mnInSnapShotHistoryMaxNum)
+        else if (mReadyQueue.Count < mTargetDepth)
         {
             if (InputQueue<T>.Verbose)
                 InputQueue<T>.DebugLog += StringDecoder.goh("U290IGVub3VnaAo=");
-            mnSame = 0;
-            mnAbundant = 0;
-            mnDefiency++;
+            mSteadyRuns = 0;
+            mFloodedRuns = 0;
+            mStarvedRuns++;
 
-            if (mnDefiency > 15)
+            if (mStarvedRuns > 15)
             {
                 InputQueue<T>.DebugLog += " mnDefiency ";
-                b1 = true;
+                addPredicted = true;
             }
 
-            if (mUnacknowledgedState.Count == 0)
+            if (mReadyQueue.Count == 0)
             {
                 InputQueue<T>.DebugLog += " UnacknowledgedState.size()  ";
 
-                b1 = true;
+                addPredicted = true;
             }
         }
 
-        if (b)
+        if (mergeOldest)
         {
-            var state2 = mUnacknowledgedState.Dequeue();
-            mUnacknowledgedState.Peek().MergeFrom(state2);
+            var oldest = mReadyQueue.Dequeue();
+            mReadyQueue.Peek().MergeFrom(oldest);
         }
 
-        if (b1)
+        if (addPredicted)
         {
-            var state2 = new T();
-            state2.Tick = -1;
-            state2.IsPredicted = true;
-            if (mUsedCount <= 4)
-                state2.CopyFrom(mPreInterSnap);
-            state2.ObjectId = mPreInterSnap.ObjectId;
-            state2.Stamp = mPreInterSnap.Stamp;
-            if (mUnacknowledgedState.Count > 0)
-                state2.Tick = getNewestState(mUnacknowledgedState).Tick + 1;
+            var predicted = new T();
+            predicted.Tick = -1;
+            predicted.IsPredicted = true;
+            if (mAdvancesSinceAdd <= 4)
+                predicted.CopyFrom(mLastAddedState);
+            predicted.ObjectId = mLastAddedState.ObjectId;
+            predicted.Stamp = mLastAddedState.Stamp;
+            if (mReadyQueue.Count > 0)
+                predicted.Tick = getNewestState(mReadyQueue).Tick + 1;
             else
-                state2.Tick = mLastDequeuedTick + 1;
-            mUnacknowledgedState.Enqueue(state2);
+                predicted.Tick = mLastDequeuedTick + 1;
+            mReadyQueue.Enqueue(predicted);
 
             if (InputQueue<T>.Verbose)
-                InputQueue<T>.DebugLog += StringDecoder.goh("WG5xdWV1ZUZha2UgIA==") + state2.Tick + StringDecoder.goh("Nw==");
+                InputQueue<T>.DebugLog += StringDecoder.goh("WG5xdWV1ZUZha2UgIA==") + predicted.Tick + StringDecoder.goh("Nw==");
         }
 
-        mUsedCount++;
+        mAdvancesSinceAdd++;
     }
 
     public T Pop ()
@@ -440,12 +440,12 @@ public class InputQueue<T> where T : InputCommand<T>, new()
         if (!mInit)
             return new T();
 
-        var result = mUnacknowledgedState.Dequeue();
+        var result = mReadyQueue.Dequeue();
 
         if (InputQueue<T>.Verbose)
         {
-            var s = result.Tick + StringDecoder.goi("+A==") + (result.IsPredicted ? StringDecoder.goi("s2FrZQ==") : "N") + StringDecoder.goi("9Q==");
-            InputQueue<T>.DebugLog += "  Dequeue " + s + StringDecoder.goi("3w==");
+            var entry = result.Tick + StringDecoder.goi("+A==") + (result.IsPredicted ? StringDecoder.goi("s2FrZQ==") : "N") + StringDecoder.goi("9Q==");
+            InputQueue<T>.DebugLog += "  Dequeue " + entry + StringDecoder.goi("3w==");
         }
 
         mLastDequeuedTick = result.Tick;
@@ -454,16 +454,16 @@ public class InputQueue<T> where T : InputCommand<T>, new()
 
     private T getNewestState ( Queue<T> queue )
     {
-        T ret;
-        ret = default(T);
+        T newest;
+        newest = default(T);
         for (int count = queue.Count, i = 0; i < count; i++)
         {
-            var accessKeyS = queue.Dequeue();
-            ret = accessKeyS;
-            queue.Enqueue(accessKeyS);
+            var state = queue.Dequeue();
+            newest = state;
+            queue.Enqueue(state);
         }
 
-        return ret;
+        return newest;
     }
 
     #endregion

@@ -1,5 +1,3 @@
-global using pl = StateStream;
-
 using System;
 
 /// <summary>
@@ -103,10 +101,6 @@ public class StateStream
 	{
 		this.WriteBits(value ? 1u : 0u, 1);
 	}
-
-	public bool eam() => this.ReadBool();
-
-	public void eal(bool value) => this.WriteBool(value);
 
 	/// <summary>
 	/// The bytes written so far (the last byte padded with zero bits).

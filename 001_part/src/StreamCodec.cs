@@ -52,19 +52,4 @@ public static class StreamCodec
 		}
 		stream.WriteBits((uint)index, BitCounter.FloatBits(min, max, precision));
 	}
-
-	public static int GetBitCount(int min, int max) => BitCounter.IntBits(min, max);
-}
-
-public static class pm
-{
-	public static int ecv(this StateStream stream, int min, int max) => stream.ReadInt(min, max);
-
-	public static void ecw(this StateStream stream, int value, int min, int max) => stream.WriteInt(value, min, max);
-
-	public static float ecy(this StateStream stream, float min, float max, float precision) => stream.ReadFloat(min, max, precision);
-
-	public static void ecz(this StateStream stream, float value, float min, float max, float precision) => stream.WriteFloat(value, min, max, precision);
-
-	public static int ecu(int min, int max) => StreamCodec.GetBitCount(min, max);
 }

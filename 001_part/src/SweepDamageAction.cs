@@ -92,7 +92,7 @@ public class SweepDamageAction : ActionBase4
 
         public int GetSize()
         {
-            return StreamCodec.GetBitCount(0, MaxTicks);
+            return BitCounter.IntBits(0, MaxTicks);
         }
     }
 }

@@ -9,18 +9,18 @@ public class SwingWeapon : SyncedEntity
         public float Angle;
         public Vector2 Velocity;
     
-        public void Read(pl a)
+        public void Read(StateStream stream)
         {
-            Position = pn.edp(a);
-            Angle = pn.edy(a);
-            Velocity = pn.edg(a);
+            Position = ValueCodec.ReadPosition(stream);
+            Angle = ValueCodec.ReadAngle(stream);
+            Velocity = ValueCodec.ReadVector2(stream);
         }
     
-        public void Write(pl a)
+        public void Write(StateStream stream)
         {
-            pn.edo(a, Position);
-            pn.edx(a, Angle);
-            pn.edf(a, Velocity);
+            ValueCodec.WritePosition(stream, Position);
+            ValueCodec.WriteAngle(stream, Angle);
+            ValueCodec.WriteVector2(stream, Velocity);
         }
 
         public int GetSize()
@@ -73,20 +73,20 @@ public class SwingWeapon : SyncedEntity
 
     public override ISerializable CaptureState()
     {
-        SwingSnapshot s;
-        s.Position = transform.position;
-        s.Angle = transform.eulerAngles.z;
-        s.Velocity = body.velocity;
+        SwingSnapshot snapshot;
+        snapshot.Position = transform.position;
+        snapshot.Angle = transform.eulerAngles.z;
+        snapshot.Velocity = body.velocity;
 
-        return s;
+        return snapshot;
     }
     
-    public override void RestoreState(ISerializable a)
+    public override void RestoreState(ISerializable data)
     {
-        SwingSnapshot s = (SwingSnapshot)a;
-        transform.position = s.Position;
-        transform.eulerAngles = new Vector3(0, 0, s.Angle); 
-        body.velocity = s.Velocity;
+        SwingSnapshot snapshot = (SwingSnapshot)data;
+        transform.position = snapshot.Position;
+        transform.eulerAngles = new Vector3(0, 0, snapshot.Angle); 
+        body.velocity = snapshot.Velocity;
     }
     
     public override bool IsFinished()
@@ -95,24 +95,24 @@ public class SwingWeapon : SyncedEntity
     }
     #endregion
 
-    private void OnCollisionStay2D(Collision2D a)
+    private void OnCollisionStay2D(Collision2D collision)
     {
-        if (a.GetContacts(contactBuffer) == 0) return;
+        if (collision.GetContacts(contactBuffer) == 0) return;
 
-        Vector2 m = contactBuffer[0].point;
-        Vector2 n = contactBuffer[0].normal;
+        Vector2 point = contactBuffer[0].point;
+        Vector2 normal = contactBuffer[0].normal;
 
-        int otherLayer = a.otherCollider.gameObject.layer;
-        int layer = a.collider.gameObject.layer;
+        int ownLayer = collision.otherCollider.gameObject.layer;
+        int hitLayer = collision.collider.gameObject.layer;
         
-        if (otherLayer == (int)PhysicsLayer.WeaponHeadCollider)
+        if (ownLayer == (int)PhysicsLayer.WeaponHeadCollider)
         {
-            if (layer == (int) PhysicsLayer.GetChangeAndBuff)
+            if (hitLayer == (int) PhysicsLayer.GetChangeAndBuff)
             {
-                IMover e = a.rigidbody.GetComponent<IMover>();
-                if (owner.GetTeam() != e.GetTeam()) //We플레이어끼리 충돌 무시
+                IMover target = collision.rigidbody.GetComponent<IMover>();
+                if (owner.GetTeam() != target.GetTeam()) //We플레이어끼리 충돌 무시
                 {
-                    e.ApplyHit(HurtType.ContinuousHurt, 10, m, n);
+                    target.ApplyHit(HurtType.ContinuousHurt, 10, point, normal);
                 }
             }
         }
@@ -122,10 +122,10 @@ public class SwingWeapon : SyncedEntity
     
     Vector2 GetTipPoint()
     {
-        var a = transform;
-        Vector2 g = a.position + (a.right) * 2.5f;
-        Debug.DrawLine(a.position, g, Color.red);
-        return g;
+        var tf = transform;
+        Vector2 tip = tf.position + (tf.right) * 2.5f;
+        Debug.DrawLine(tf.position, tip, Color.red);
+        return tip;
     }
 
     #endregion

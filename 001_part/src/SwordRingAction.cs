@@ -1,4 +1,3 @@
-global using bt = SwordRingAction;
 
 using UnityEngine;
 
@@ -107,8 +106,4 @@ public class SwordRingAction : ActionBase4
 	{
 		return this.slots;
 	}
-
-	public Transform iy() => this.Origin();
-
-	public Transform[] iz() => this.Slots();
 }

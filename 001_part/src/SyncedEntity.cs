@@ -24,25 +24,25 @@ public abstract class SyncedEntity : MonoBehaviour
 		return this.sessionId;
 	}
 
-	public int GetSlotIndex()
+	public int GetLaunchType()
 	{
-		return this.slotIndex;
+		return this.launchType;
 	}
 
-	public void SetSlotIndex(int value)
+	public void SetLaunchType(int value)
 	{
-		this.slotIndex = value;
+		this.launchType = value;
 	}
 
-	public ISerializable GetState()
+	public ISerializable GetInitState()
 	{
 		return this.initState;
 	}
 
-	public void Initialize(int sessionId, int slotIndex, ISerializable state, Character owner)
+	public void Initialize(int sessionId, int launchType, ISerializable state, Character owner)
 	{
 		this.sessionId = sessionId;
-		this.SetSlotIndex(slotIndex);
+		this.SetLaunchType(launchType);
 		this.initState = state;
 		this.owner = owner;
 		this.OnInitialize();
@@ -58,12 +58,12 @@ public abstract class SyncedEntity : MonoBehaviour
 
 	protected void SendEvent(ISerializable data)
 	{
-		this.owner.GetEntityManager().vx(this.sessionId, this.GetSlotIndex(), data);
+		this.owner.GetEntityManager().SendEvent(this.sessionId, this.GetLaunchType(), data);
 	}
 
 	private int sessionId;
 
-	private int slotIndex;
+	private int launchType;
 
 	private ISerializable initState;
 

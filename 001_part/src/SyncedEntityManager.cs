@@ -230,7 +230,7 @@ public class SyncedEntityManager
 	/// An event of an entity: it is recorded with the fight events for the clients, the entity
 	/// applies it (effects, sounds) and the fighter's running actions hear of it.
 	/// </summary>
-	public void SendEvent(int sessionId, int slotIndex, ISerializable data)
+	public void SendEvent(int sessionId, int launchType, ISerializable data)
 	{
 		SyncedEntity entity = this.Find(sessionId);
 		if (!entity)
@@ -239,7 +239,7 @@ public class SyncedEntityManager
 		}
 		EntityEventInfo info = default(EntityEventInfo);
 		info.SessionId = sessionId;
-		info.Type = (LaunchType)slotIndex;
+		info.Type = (LaunchType)launchType;
 		info.Data = data;
 		InputDispatcher.RecordFightEvent(this.owner, FightEventType.EntityEvent, info);
 		entity.ApplyResult(data);
@@ -422,8 +422,4 @@ public class SyncedEntityManager
 		}
 		this.entities.Clear();
 	}
-
-	public void vx(int sessionId, int slotIndex, ISerializable data) => this.SendEvent(sessionId, slotIndex, data);
-
-	public Dictionary<int, SyncedEntity> vm() => this.GetEntities();
 }

@@ -45,21 +45,13 @@ public static class TweenHelper
 		return OnChannel(material.DOFloat(endValue, property, duration), channel);
 	}
 
-	public static Tweener OverlapFade(EffectCategory.ChannelKind channel, SpriteRenderer target, float endAlpha, float duration)
+	public static Tweener Fade(EffectCategory.ChannelKind channel, SpriteRenderer target, float endAlpha, float duration)
 	{
 		return OnChannel(target.DOFade(endAlpha, duration), channel);
 	}
 
-	public static Tweener OverlapMove(EffectCategory.ChannelKind channel, Transform target, float endY, float duration, bool snapping)
+	public static Tweener MoveY(EffectCategory.ChannelKind channel, Transform target, float endY, float duration, bool snapping)
 	{
 		return OnChannel(target.DOMoveY(endY, duration, snapping), channel);
 	}
-
-	public static Tweener bky(EffectCategory.ChannelKind channel, float from, float to, float duration, Action<float> onUpdate) => TweenHelper.To(channel, from, to, duration, onUpdate);
-
-	public static Tween bkz(EffectCategory.ChannelKind channel, float delay, Action callback) => TweenHelper.DelayedCall(channel, delay, callback);
-
-	public static Tweener blc(EffectCategory.ChannelKind channel, Transform target, Vector3 endScale, float duration) => TweenHelper.Scale(channel, target, endScale, duration);
-
-	public static Tweener blj(EffectCategory.ChannelKind channel, Material material, string property, float endValue, float duration) => TweenHelper.MaterialFloat(channel, material, property, endValue, duration);
 }

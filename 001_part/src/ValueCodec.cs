@@ -185,38 +185,3 @@ public static class ValueCodec
 		}
 	}
 }
-
-public static class pn
-{
-	public static Vector2 edg(this StateStream stream) => stream.ReadVector2();
-
-	public static void edf(this StateStream stream, Vector2 value) => stream.WriteVector2(value);
-
-	public static float edj(this StateStream stream) => stream.ReadFloat();
-
-	public static void edi(this StateStream stream, float value) => stream.WriteFloat(value);
-
-	public static Vector2 edp(this StateStream stream) => stream.ReadPosition();
-
-	public static void edo(this StateStream stream, Vector2 value) => stream.WritePosition(value);
-
-	public static Vector2 edv(this StateStream stream) => stream.ReadDirection();
-
-	public static void edu(this StateStream stream, Vector2 value) => stream.WriteDirection(value);
-
-	public static float edy(this StateStream stream) => stream.ReadAngle();
-
-	public static void edx(this StateStream stream, float degrees) => stream.WriteAngle(degrees);
-
-	public static int eee(this StateStream stream) => stream.ReadInt();
-
-	public static void eed(this StateStream stream, int value) => stream.WriteInt(value);
-
-	public static int een(this StateStream stream) => stream.ReadId();
-
-	public static void eem(this StateStream stream, int id) => stream.WriteId(id);
-
-	public static int efh(this StateStream stream) => stream.ReadLayer();
-
-	public static void efg(this StateStream stream, int layer) => stream.WriteLayer(layer);
-}

@@ -5,11 +5,11 @@ using UnityEngine;
 // change; the values stay in these fields.
 public class ViewBase2 : MonoBehaviour
 {
-	public float cxy = 1.3f;
+	public float dissolveProgress = 1.3f;
 
-	public Vector2 cyd;
+	public Vector2 dissolveDirection;
 
-	public void dyo()
+	public void ApplyDissolve()
 	{
 	}
 }

@@ -13,22 +13,22 @@ public class WeaponController : MonoBehaviour
     private Transform root;
     private Vector3 rootScale;
     private Transform colliderRoot;
-    private Vector3 cRootScale;
+    private Vector3 colliderRootScale;
     public const int MaxContinuousHurt = 10;
     public const float BigHurtThreshold = 10f;
     private HitEffect vfxContinuousCollision;
     private SpriteTrail.SpriteTrail weaponTrail;
     public Collider2D WeaponCollider => weaponCollider;
     private Collider2D weaponCollider;
-    public SpriteRenderer BodySprite() => mySpriteRenderer;
-    private SpriteRenderer mySpriteRenderer;
-    public FadeableEffect ColorTint() => weaponRenderer;
-    private FadeableEffect weaponRenderer;
-    private SpriteRenderer weaponFrontRenderer;
+    public SpriteRenderer BodySprite() => bodySprite;
+    private SpriteRenderer bodySprite;
+    public FadeableEffect ColorTint() => colorTint;
+    private FadeableEffect colorTint;
+    private SpriteRenderer hiltRenderer;
     public Collider2D GripCollider => gripCollider;
     private Collider2D gripCollider;
-    public Collider2D[] Colliders() => headColliders;
-    private Collider2D[] headColliders;
+    public Collider2D[] Colliders() => colliders;
+    private Collider2D[] colliders;
     public Animator Animator => anim;
     private Animator anim;
     
@@ -50,14 +50,14 @@ public class WeaponController : MonoBehaviour
         root = transform.Find("Root");
         colliderRoot = transform.Find("ColliderRoot");
         rootScale = root.localScale;
-        cRootScale = colliderRoot.localScale;
+        colliderRootScale = colliderRoot.localScale;
         weaponCollider = colliderRoot.Find("Weapon").GetComponent<Collider2D>();
         gripCollider = colliderRoot.Find("HandCollider").GetComponent<Collider2D>();
-        mySpriteRenderer = root.Find("Weapon/Mesh").GetComponent<SpriteRenderer>();
-        weaponRenderer = mySpriteRenderer.GetComponent<FadeableEffect>();
-        weaponFrontRenderer = root.Find("Weapon/Hilt").GetComponent<SpriteRenderer>(); 
+        bodySprite = root.Find("Weapon/Mesh").GetComponent<SpriteRenderer>();
+        colorTint = bodySprite.GetComponent<FadeableEffect>();
+        hiltRenderer = root.Find("Weapon/Hilt").GetComponent<SpriteRenderer>(); 
         weaponTrail = root.GetComponentInChildren<SpriteTrail.SpriteTrail>();
-        headColliders = colliderRoot.GetComponentsInChildren<Collider2D>();
+        colliders = colliderRoot.GetComponentsInChildren<Collider2D>();
         headSocket = transform.Find("HeadSocket");
     }
 
@@ -95,19 +95,19 @@ public class WeaponController : MonoBehaviour
             return;
         }
 
-        var foc = this.contacts[0].point;
+        var contactPoint = this.contacts[0].point;
         var normal = this.contacts[0].normal.normalized;
-        var otherLayer = collision.otherCollider.gameObject.layer;
-        var myLayer = collision.collider.gameObject.layer;
+        var ownLayer = collision.otherCollider.gameObject.layer;
+        var hitLayer = collision.collider.gameObject.layer;
 
-        if (otherLayer == (int)PhysicsLayer.WeaponHeadCollider && myLayer == (int)PhysicsLayer.GetChangeAndBuff)
+        if (ownLayer == (int)PhysicsLayer.WeaponHeadCollider && hitLayer == (int)PhysicsLayer.GetChangeAndBuff)
         {
-            var otherWeapon = collision.rigidbody.GetComponent<IMover>();
-            var cSpeed = Character.GetCrossingSpeed(owner.Movement.CurrVel, otherWeapon.Velocity());
-            if (cSpeed > 10f)
+            var target = collision.rigidbody.GetComponent<IMover>();
+            var crossSpeed = Character.GetCrossingSpeed(owner.Movement.CurrVel, target.Velocity());
+            if (crossSpeed > 10f)
             {
-                var harm = Character.GetHarm(cSpeed);
-                otherWeapon.ApplyHit(HurtType.WeaponBigHurt, harm, foc, normal);
+                var harm = Character.GetHarm(crossSpeed);
+                target.ApplyHit(HurtType.WeaponBigHurt, harm, contactPoint, normal);
                 owner.AddContinuousSpark(harm / 5);
                 SpawnHitEffect();
                 owner.PendingEnergy.predictedEnergy++;
@@ -119,7 +119,7 @@ public class WeaponController : MonoBehaviour
             var weaponContactInfo = default(WeaponContactInfo);
             weaponContactInfo.myLayer = collision.otherCollider.gameObject.layer;
             weaponContactInfo.otherLayer = collision.collider.gameObject.layer;
-            weaponContactInfo.WeaponContactPoint = foc;
+            weaponContactInfo.WeaponContactPoint = contactPoint;
             weaponContactInfo.Normal = normal;
             InputDispatcher.RecordFightEvent(owner, FightEventType.WeaponContact, weaponContactInfo);
         }
@@ -134,19 +134,19 @@ public class WeaponController : MonoBehaviour
             return;
         }
 
-        var foc = this.contacts[0].point;
+        var contactPoint = this.contacts[0].point;
         var normal = this.contacts[0].normal;
-        var otherLayer = collision.otherCollider.gameObject.layer;
-        var myLayer = collision.collider.gameObject.layer;
-        if (otherLayer == (int)PhysicsLayer.WeaponHeadCollider && myLayer == (int)PhysicsLayer.GetChangeAndBuff)
+        var ownLayer = collision.otherCollider.gameObject.layer;
+        var hitLayer = collision.collider.gameObject.layer;
+        if (ownLayer == (int)PhysicsLayer.WeaponHeadCollider && hitLayer == (int)PhysicsLayer.GetChangeAndBuff)
         {
-            var otherWeapon = collision.rigidbody.GetComponent<IMover>();
-            if (owner.IsGoingToThrow && owner.GetTeam() == otherWeapon.GetTeam())
+            var target = collision.rigidbody.GetComponent<IMover>();
+            if (owner.IsGoingToThrow && owner.GetTeam() == target.GetTeam())
             {
                 return;
             }
 
-            otherWeapon.ApplyHit(HurtType.ContinuousHurt, WeaponController.MaxContinuousHurt, foc, normal);
+            target.ApplyHit(HurtType.ContinuousHurt, WeaponController.MaxContinuousHurt, contactPoint, normal);
         }
     }
 
@@ -176,12 +176,12 @@ public class WeaponController : MonoBehaviour
 
     public bool IsHeadBlocked()
     {
-        var all = Physics2D.LinecastAll(transform.position, (Vector2)headSocket.position, 1);
+        var hits = Physics2D.LinecastAll(transform.position, (Vector2)headSocket.position, 1);
         Debug.DrawLine(transform.position, headSocket.position, Color.yellow, 3f);
 
-        foreach (var t in all)
+        foreach (var hit in hits)
         {
-            if (((Component)t.collider).name == StringDecoder.HeadBlockerName(""))
+            if (((Component)hit.collider).name == StringDecoder.HeadBlockerName(""))
             {
                 return true;
             }
@@ -193,14 +193,14 @@ public class WeaponController : MonoBehaviour
     public void SetFacing(bool faceRight)
     {
         root.localScale = new Vector3(rootScale.x, rootScale.y * (faceRight ? 1 : -1), rootScale.z);
-        colliderRoot.localScale = new Vector3(cRootScale.x, cRootScale.y * (faceRight ? 1 : -1), cRootScale.z);
+        colliderRoot.localScale = new Vector3(colliderRootScale.x, colliderRootScale.y * (faceRight ? 1 : -1), colliderRootScale.z);
     }
 
 
     public void SetTint(bool white)
     {
         Color color = white ? FightSettings.Instance.FightWhiteWeaponColor : FightSettings.Instance.FightBlackWeaponColor;
-        ((Component)weaponFrontRenderer).GetComponent<FadeableEffect>().SetTint(color);
+        ((Component)hiltRenderer).GetComponent<FadeableEffect>().SetTint(color);
     }
 
 
@@ -264,18 +264,18 @@ public class WeaponController : MonoBehaviour
     void ApplyGripRoot()
     {
         root = transform.Find("Root/");
-        var tsf2 = root.Find("Weapon/Grip");
-        var wps = Instantiate(((Component)tsf2).gameObject);
-        wps.name = StringDecoder.GripRootName("");
-        wps.transform.parent = tsf2;
+        var grip = root.Find("Weapon/Grip");
+        var gripRoot = Instantiate(((Component)grip).gameObject);
+        gripRoot.name = StringDecoder.GripRootName("");
+        gripRoot.transform.parent = grip;
     }
     
     
-    public void ApplyMovementToChildren()
+    public void ApplySortingLayerToChildren()
     {
-        foreach (var sr in GetComponentsInChildren<ColorTinter>())
+        foreach (var tinter in GetComponentsInChildren<ColorTinter>())
         {
-            sr.SetSortingLayer(owner.GetVisuals().MySortingLayer);
+            tinter.SetSortingLayer(owner.GetVisuals().MySortingLayer);
         }
     }
 
@@ -286,73 +286,67 @@ public class WeaponController : MonoBehaviour
     }
     
     
-    public static void PlayImpactSound(int myLayer, int otherLayer, float cross)
+    public static void PlayImpactSound(int myLayer, int otherLayer, float impactSpeed)
     {
         if (myLayer == (int)PhysicsLayer.WeaponHeadCollider)
         {
             if (otherLayer == (int)PhysicsLayer.Ground)
             {
-                if (cross >= 4f)
+                if (impactSpeed >= 4f)
                 {
-                    var volume = MathUtil.Remap(cross, 4f, 40f, 0.5f, 1f);
+                    var volume = MathUtil.Remap(impactSpeed, 4f, 40f, 0.5f, 1f);
                     AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
                 }
             }
             else if (otherLayer == (int)PhysicsLayer.WeaponHeadCollider)
             {
-                if (cross >= 2f)
+                if (impactSpeed >= 2f)
                 {
-                    var volume = MathUtil.Remap(cross, 2f, 40f, 0.5f, 1f);
+                    var volume = MathUtil.Remap(impactSpeed, 2f, 40f, 0.5f, 1f);
                     AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
                 }
             }
-            else if (otherLayer == (int)PhysicsLayer.WeaponGripCollider && cross >= 2f)
+            else if (otherLayer == (int)PhysicsLayer.WeaponGripCollider && impactSpeed >= 2f)
             {
-                var volume = MathUtil.Remap(cross, 2f, 40f, 0.5f, 1f);
+                var volume = MathUtil.Remap(impactSpeed, 2f, 40f, 0.5f, 1f);
                 AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
             }
         }
-        else if (myLayer == (int)PhysicsLayer.WeaponGripCollider && cross >= 3.5f)
+        else if (myLayer == (int)PhysicsLayer.WeaponGripCollider && impactSpeed >= 3.5f)
         {
-            var volume = MathUtil.Remap(cross, 3.5f, 40f, 0.5f, 1f);
+            var volume = MathUtil.Remap(impactSpeed, 3.5f, 40f, 0.5f, 1f);
             AudioController.PlayOnVoice(StringDecoder.ImpactSoundName(""), volume, 0f, 0f);
         }
     }
     
     
-    public static void PlayImpactEffect(int myLayer, int otherLayer, float cross, Vector2 foc, Vector2 normal)
+    public static void PlayImpactEffect(int myLayer, int otherLayer, float impactSpeed, Vector2 contactPoint, Vector2 normal)
     {
         if (myLayer == (int)PhysicsLayer.WeaponHeadCollider)
         {
-            if (cross >= BigHurtThreshold)
+            if (impactSpeed >= BigHurtThreshold)
             {
-                EffectPool.Spawn(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
+                EffectPool.Spawn(StringDecoder.ImpactEffectName(""), contactPoint, Quaternion.LookRotation(normal));
             }
-            else if (cross >= 1f)
+            else if (impactSpeed >= 1f)
             {
-                EffectPool.Spawn(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
+                EffectPool.Spawn(StringDecoder.ImpactEffectName(""), contactPoint, Quaternion.LookRotation(normal));
             }
         }
-        else if (myLayer == (int)PhysicsLayer.WeaponGripCollider && cross >= 1f)
+        else if (myLayer == (int)PhysicsLayer.WeaponGripCollider && impactSpeed >= 1f)
         {
-            EffectPool.Spawn(StringDecoder.ImpactEffectName(""), foc, Quaternion.LookRotation(normal));
+            EffectPool.Spawn(StringDecoder.ImpactEffectName(""), contactPoint, Quaternion.LookRotation(normal));
         }
     }
 
 
-    public void ApplyWeaponHit(int myLayer, int otherLayer, Vector3 foc, Vector2 normal)
+    public void ApplyWeaponHit(int myLayer, int otherLayer, Vector3 contactPoint, Vector2 normal)
     {
         var movement = owner.Movement;
-        PlayImpactEffect(myLayer, otherLayer, movement.speed, foc, normal);
+        PlayImpactEffect(myLayer, otherLayer, movement.speed, contactPoint, normal);
         PlayImpactSound(myLayer, otherLayer, movement.speed);
     }
     
     
     private readonly ContactPoint2D[] contacts = new ContactPoint2D[2];
-
-    public Rigidbody2D bdl() => Body();
-
-    public void SetWeapon(bool faceRight) => SetFacing(faceRight);
-
-    public void SetWeaponOutLine(bool white) => SetTint(white);
 }

@@ -64,7 +64,7 @@ public class a3ftgPlayer
 	/// <summary>
 	/// The fighter currently in the arena, or null.
 	/// </summary>
-	public Character dy()
+	public Character FightingPawn()
 	{
 		if (!MatchManager.AreFightsReady())
 		{
@@ -84,7 +84,7 @@ public class a3ftgPlayer
 	/// <summary>
 	/// True once both fighters of this side are down: the player has lost.
 	/// </summary>
-	public bool ev()
+	public bool HasLost()
 	{
 		if (!MatchManager.AreFightsReady())
 		{

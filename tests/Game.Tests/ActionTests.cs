@@ -20,7 +20,7 @@ public class ActionTests
 		for (int i = 0; i < steps; i++)
 		{
 			arena.Step(1);
-			seen.UnionWith(arena.Left.GetEntityManager().vm().Values.OfType<T>());
+			seen.UnionWith(arena.Left.GetEntityManager().GetEntities().Values.OfType<T>());
 		}
 		return seen.ToList();
 	}
@@ -43,7 +43,7 @@ public class ActionTests
 		arena.Special(KeyCode.D, KeyCode.J);
 		arena.Step(59);
 		arena.Hold(false, KeyCode.J);
-		HashSet<ActorState> before = new HashSet<ActorState>(arena.Left.GetEntityManager().vm().Values.OfType<ActorState>());
+		HashSet<ActorState> before = new HashSet<ActorState>(arena.Left.GetEntityManager().GetEntities().Values.OfType<ActorState>());
 		List<ActorState> five = Launched<ActorState>(arena, 2).Except(before).ToList();
 		Assert.Equal(5, five.Count);
 		Assert.All(five, a => Assert.Equal(30f, a.GetComponent<Rigidbody2D>().velocity.magnitude, 1));
@@ -131,7 +131,7 @@ public class ActionTests
 		for (int i = 0; i < count; i++)
 		{
 			SyncedEntity entity = fighter.Launch(type, Vector2.zero, 0f, state);
-			fighter.GetEntityManager().vx(entity.GetSessionId(), entity.GetSlotIndex(), result);
+			fighter.GetEntityManager().SendEvent(entity.GetSessionId(), entity.GetLaunchType(), result);
 		}
 	}
 

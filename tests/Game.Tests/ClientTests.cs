@@ -220,7 +220,7 @@ public class ClientTests
 	{
 		var (host, client) = Play(50, (f, c) =>
 		{
-			Character right = GameSession.Instance().GetPlayer(false).dy();
+			Character right = GameSession.Instance().GetPlayer(false).FightingPawn();
 			if (right && !right.HasEffect(HitType.Damage))
 			{
 				ClientTests.Kill(right);

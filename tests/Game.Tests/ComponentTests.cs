@@ -211,12 +211,12 @@ public class ComponentTests
 		animator.Animate(true, 0f, 1f, () => done += 10);
 		PlayerLoop.Frames(50);
 		Assert.Equal(10, done);
-		Assert.Equal(-0.08f, view.cxy, 3);
-		Vector2 direction = view.cyd;
+		Assert.Equal(-0.08f, view.dissolveProgress, 3);
+		Vector2 direction = view.dissolveDirection;
 		animator.Animate(false);
 		PlayerLoop.Frames(40);
-		Assert.Equal(1.3f, view.cxy, 3);
-		Assert.NotEqual(direction, view.cyd);
+		Assert.Equal(1.3f, view.dissolveProgress, 3);
+		Assert.NotEqual(direction, view.dissolveDirection);
 	}
 
 	[Fact]
@@ -473,9 +473,9 @@ public class ComponentTests
 	{
 		using var arena = new Arena();
 		WeaponController weapon = arena.Left.Weapon;
-		weapon.SetWeapon(false);
+		weapon.SetFacing(false);
 		Assert.True(weapon.transform.Find("Root").localScale.y < 0f && weapon.transform.Find("ColliderRoot").localScale.y < 0f);
-		weapon.SetWeaponOutLine(false);
+		weapon.SetTint(false);
 		Assert.Equal(FightSettings.Instance.FightBlackWeaponColor, weapon.transform.Find("Root/Weapon/Hilt").GetComponent<FadeableEffect>().GetComponent<SpriteRenderer>().color);
 		Assert.False(weapon.IsHeadBlocked());
 		GameObject blocker = Go("");

@@ -36,11 +36,11 @@ public class EntityTests
 		arena.Step(10);
 		Assert.Equal(10000 - 1500, arena.Right.GetHealth());
 		Assert.False(arrow);
-		Assert.Empty(arena.Left.GetEntityManager().vm());
+		Assert.Empty(arena.Left.GetEntityManager().GetEntities());
 		Assert.Contains(arena.Right.TorsoPart.GetComponentsInChildren<HitEffect>(), e => e.name == "MHR0YWNoQXJyb3c=");
 		Launch<ActorState>(arena.Left, LaunchType.Arrow, arena.Right.Weapon.WeaponCollider.transform.position, Arrow(Vector2.zero));
 		arena.Step(1);
-		Assert.Empty(arena.Left.GetEntityManager().vm());
+		Assert.Empty(arena.Left.GetEntityManager().GetEntities());
 		Assert.Equal(10000 - 1500, arena.Right.GetHealth());
 		// an arrow inside both fighters at once hurts only one of them
 		arena.Place(arena.Left, arena.Right.transform.position);
@@ -86,7 +86,7 @@ public class EntityTests
 		Assert.True(far);
 		arena.Step(10);
 		Assert.False(far);
-		Assert.Empty(arena.Left.GetEntityManager().vm());
+		Assert.Empty(arena.Left.GetEntityManager().GetEntities());
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -111,13 +111,13 @@ public class EntityTests
 		arena.Special(KeyCode.W);
 		arena.Step(40);
 		SwordRingAction ring = (SwordRingAction)arena.Left.GetEffect(ActionBase4.ActionKind.Jian);
-		QuestLog[] swords = arena.Left.GetEntityManager().vm().Values.OfType<QuestLog>().ToArray();
+		QuestLog[] swords = arena.Left.GetEntityManager().GetEntities().Values.OfType<QuestLog>().ToArray();
 		Assert.Equal(7, swords.Length);
 		Assert.All(swords, s => Assert.True(Vector2.Distance(ring.Slots()[s.SlotIndex].position, s.transform.position) < 1e-3f));
 		arena.Right.Weapon.gameObject.SetActive(false);
 		arena.Right.transform.position = arena.Left.transform.position + new Vector3(0f, -1.6f);
 		arena.Step(60);
-		int hits = 7 - arena.Left.GetEntityManager().vm().Values.OfType<QuestLog>().Count();
+		int hits = 7 - arena.Left.GetEntityManager().GetEntities().Values.OfType<QuestLog>().Count();
 		Assert.True(hits > 0);
 		Assert.Equal(10000 - 750 * hits, arena.Right.GetHealth());
 		Assert.Empty(arena.World.Errors);
@@ -152,7 +152,7 @@ public class EntityTests
 		arena.Step(2);
 		Assert.False(enemy);
 		Assert.False(enemy.Weapon);
-		Assert.Empty(arena.Left.GetEntityManager().vm());
+		Assert.Empty(arena.Left.GetEntityManager().GetEntities());
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -177,7 +177,7 @@ public class EntityTests
 		using Arena arena = new Arena();
 		Hurter.At(arena.Right, HurtType.OtherBigHurt, 20000);
 		arena.Step(2);
-		Inventory[] parts = arena.Right.GetEntityManager().vm().Values.OfType<Inventory>().ToArray();
+		Inventory[] parts = arena.Right.GetEntityManager().GetEntities().Values.OfType<Inventory>().ToArray();
 		Assert.True(parts[0].GetComponent<Rigidbody2D>().velocity.y > 0f);
 		Assert.True(parts[2].GetComponent<Rigidbody2D>().velocity.x < 0f);
 		Vector2 position = arena.Right.GetPosition();
@@ -201,7 +201,7 @@ public class EntityTests
 		Assert.Equal(10000 - 400, arena.Right.GetHealth());
 		Assert.Equal(9000 + 300, arena.Left.GetHealth());
 		arena.Step(420);
-		Assert.Empty(arena.Left.GetEntityManager().vm());
+		Assert.Empty(arena.Left.GetEntityManager().GetEntities());
 		Assert.False(tower);
 		Assert.Empty(arena.World.Errors);
 	}
@@ -216,7 +216,7 @@ public class EntityTests
 		Assert.Equal(10000 - 2 * 15, arena.Right.GetHealth());
 		Assert.True(arena.Right.HasEffect(ActionBase4.ActionKind.Shock));
 		arena.Step(50);
-		Assert.Empty(arena.Left.GetEntityManager().vm());
+		Assert.Empty(arena.Left.GetEntityManager().GetEntities());
 		Assert.Empty(arena.World.Errors);
 	}
 
@@ -242,7 +242,7 @@ public class EntityTests
 		Assert.InRange(hazard.transform.position.x, arena.Right.transform.position.x - 0.3f, arena.Right.transform.position.x);
 		Assert.True(arena.Right.GetHealth() < 10000);
 		arena.Step(571);
-		Assert.Empty(arena.Left.GetEntityManager().vm());
+		Assert.Empty(arena.Left.GetEntityManager().GetEntities());
 		Assert.Empty(arena.World.Errors);
 	}
 }

@@ -128,7 +128,7 @@ public class FighterTests
 		Hurter.At(fighter, HurtType.OtherBigHurt, 20000);
 		arena.Step(3);
 		Assert.True(fighter.IsDead());
-		Assert.Equal(3, fighter.GetEntityManager().vm().Values.OfType<Inventory>().Count());
+		Assert.Equal(3, fighter.GetEntityManager().GetEntities().Values.OfType<Inventory>().Count());
 		Assert.False(fighter.HeadPart.gameObject.activeSelf);
 		Assert.Empty(arena.World.Errors);
 	}
@@ -143,8 +143,8 @@ public class FighterTests
 		GameSession session = GameSession.Instance();
 		for (int round = 0; round < 2; round++)
 		{
-			Character left = session.GetPlayer(true).dy();
-			Character right = session.GetPlayer(false).dy();
+			Character left = session.GetPlayer(true).FightingPawn();
+			Character right = session.GetPlayer(false).FightingPawn();
 			Hurter.At(left, HurtType.SmallHurt, 20000);
 			Hurter.At(right, HurtType.SmallHurt, 20000);
 			arena.Step(3);

@@ -49,7 +49,7 @@ public class MessageTests
 		FightsMessage fights = (FightsMessage)SteamStandIn.TakeSent(MessageTests.client).Select(p => MessageSender.Deserialize(p.Data, 0)).Last(m => m is FightsMessage);
 		Assert.Equal(fights.RightSecond, MatchManager.GetFight(3).GetCreateData());
 		MessageTests.Echo(new PlayerPhaseMessage { IsLeft = false, Phase = a3ftgPlayer.PlayerPhase.SecondPawnFight });
-		Assert.Same(MatchManager.GetFight(3), session.GetPlayer(false).dy());
+		Assert.Same(MatchManager.GetFight(3), session.GetPlayer(false).FightingPawn());
 
 		MessageTests.Echo(new EntityMessage { Tick = 9, FighterId = 3, Aim = Vector2.left, Reload = true, Special = true }, 2);
 		MomentNetSync.Instance().ClearEntityBuffer();

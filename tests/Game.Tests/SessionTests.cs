@@ -16,7 +16,7 @@ public class SessionTests
 		PlayerLoop.Frames(60);
 		Assert.Equal(BattleDayCycle.DayPhase.Day, MatchManager.GetPhaseController().GetState());
 		Assert.Equal(a3ftgPlayer.PlayerPhase.FirstPawnFight, session.GetPlayer(false).Phase);
-		Assert.Same(MatchManager.GetFight(2), session.GetPlayer(false).dy());
+		Assert.Same(MatchManager.GetFight(2), session.GetPlayer(false).FightingPawn());
 		Assert.InRange(MatchManager.GetFight(0).transform.position.y, -1f, 0f);
 		Assert.Equal(10000, MatchManager.GetFight(0).GetHealth());
 		Assert.Empty(world.Errors);
@@ -72,7 +72,7 @@ public class SessionTests
 		MatchTests.StartLocalFight();
 		for (int i = 2; i < 4; i++)
 		{
-			Assert.Same(MatchManager.GetFight(i), GameSession.Instance().GetPlayer(false).dy());
+			Assert.Same(MatchManager.GetFight(i), GameSession.Instance().GetPlayer(false).FightingPawn());
 			MatchManager.GetFight(i).Die();
 			PlayerLoop.Frames(60);
 		}
