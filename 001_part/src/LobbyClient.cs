@@ -28,8 +28,8 @@ public class LobbyClient
 	public static LobbyClient Join(CSteamID lobby)
 	{
 		LobbyClient client = new LobbyClient();
-		client.localId = sq.fth();
-		client.leaderId = se.fjc(lobby);
+		client.localId = SteamUser.GetSteamID();
+		client.leaderId = SteamMatchmaking.GetLobbyOwner(lobby);
 		client.lobby = lobby;
 		LobbyClient.instance = client;
 		return client;
@@ -41,7 +41,7 @@ public class LobbyClient
 	public static LobbyClient CreateLocal(ulong localUser)
 	{
 		LobbyClient client = new LobbyClient();
-		client.localId = CSteamID.gew(localUser);
+		client.localId = new CSteamID(localUser);
 		client.leaderId = client.localId;
 		LobbyClient.instance = client;
 		return client;
@@ -62,7 +62,7 @@ public class LobbyClient
 	/// </summary>
 	public int MemberCount()
 	{
-		return se.fik(this.lobby);
+		return SteamMatchmaking.GetNumLobbyMembers(this.lobby);
 	}
 
 	/// <summary>
@@ -72,7 +72,7 @@ public class LobbyClient
 	{
 		for (int i = 0; i < this.MemberCount(); i++)
 		{
-			ulong member = se.fil(this.lobby, i).m_SteamID;
+			ulong member = SteamMatchmaking.GetLobbyMemberByIndex(this.lobby, i).m_SteamID;
 			if (member != this.localId.m_SteamID)
 			{
 				action(member);

@@ -12,24 +12,24 @@ public static partial class LobbyManager
         return lobbyId;
     }
     public static CSteamID GetLocalUserId() {
-        return sq.fth();
+        return SteamUser.GetSteamID();
     }
 
     public static void Initialize()
     {
-        if (!SteamManager.cnh())
+        if (!SteamManager.Initialized())
         {
             Debug.Log("SteamWorks");
             return;
         }
 
-        lobbyCreatedResult = CallResultHandle<LobbyCreatedResult>.fya(OnLobbyCreated);
-        lobbyDataUpdateCallback = CallbackHandle<LobbyDataUpdateResult>.fxo(OnLobbyDataUpdated);
-        lobbyEnteredCallback = CallbackHandle<LobbyEnteredResult>.fxo(OnLobbyEntered);
-        gameErrorCallback = CallbackHandle<GameErrorResult>.fxo(OnGameError);
-        lobbyChatErrorCallback = CallbackHandle<LobbyChatErrorResult>.fxo(OnLobbyChatError);
-        lobbyListResult = CallResultHandle<LobbyListResult>.fya(OnLobbyListReceived);
-        lobbyJoinRequestCallback = CallbackHandle<LobbyJoinRequestResult>.fxo(OnLobbyJoinRequest);
+        lobbyCreatedResult = CallResultHandle<LobbyCreatedResult>.Create(OnLobbyCreated);
+        lobbyDataUpdateCallback = CallbackHandle<LobbyDataUpdateResult>.Create(OnLobbyDataUpdated);
+        lobbyEnteredCallback = CallbackHandle<LobbyEnteredResult>.Create(OnLobbyEntered);
+        gameErrorCallback = CallbackHandle<GameErrorResult>.Create(OnGameError);
+        lobbyChatErrorCallback = CallbackHandle<LobbyChatErrorResult>.Create(OnLobbyChatError);
+        lobbyListResult = CallResultHandle<LobbyListResult>.Create(OnLobbyListReceived);
+        lobbyJoinRequestCallback = CallbackHandle<LobbyJoinRequestResult>.Create(OnLobbyJoinRequest);
 
         state = LobbyManager.LobbyState.Idle;
     }
@@ -46,92 +46,92 @@ public static partial class LobbyManager
 
     public static bool IsAppInstalled(int index)
     {
-        if (!SteamManager.cnh())
+        if (!SteamManager.Initialized())
         {
             return false;
         }
-        return rs.ess(appIds[index]);
+        return SteamApps.BIsAppInstalled(appIds[index]);
     }
 
     public static void CreateLobby(bool isPrivate)
     {
-        if (!SteamManager.cnh())
+        if (!SteamManager.Initialized())
         {
             Debug.Log("SteamWorks");
             return;
         }
         Debug.LogError("------------------------------------");
-        SteamAPICall_t call = se.CreateLobby(isPrivate ? LobbyType.k_ELobbyTypePrivate : LobbyType.k_ELobbyTypePublic, 2);
-        lobbyCreatedResult.fyb(call, null);
+        SteamAPICall_t call = SteamMatchmaking.CreateLobby(isPrivate ? LobbyType.k_ELobbyTypePrivate : LobbyType.k_ELobbyTypePublic, 2);
+        lobbyCreatedResult.Set(call, null);
         state = LobbyManager.LobbyState.LobbyCreating;
     }
 
     public static void LogLobbyId()
     {
-        if (!SteamManager.cnh())
+        if (!SteamManager.Initialized())
         {
             Debug.Log("SteamWorks");
             return;
         }
         Debug.Log("zz: " + lobbyId);
-        rq.epf(lobbyId);
+        SteamFriends.ActivateGameOverlayInviteDialog(lobbyId);
     }
 
     public static void OpenInviteDialog()
     {
-        if (!SteamManager.cnh())
+        if (!SteamManager.Initialized())
         {
             Debug.Log("SteamWorks");
             return;
         }
-        rq.epb(StringDecoder.gtu("EmhhdA=="), LobbyClient.GetInstance().leaderId);
+        SteamFriends.ActivateGameOverlayToUser(StringDecoder.gtu("EmhhdA=="), LobbyClient.GetInstance().leaderId);
     }
 
     public static bool IsLobbyFull()
     {
-        if (!lobbyId.@get())
+        if (!lobbyId.IsValid())
         {
             return false;
         }
-        return se.fik(lobbyId) == 2;
+        return SteamMatchmaking.GetNumLobbyMembers(lobbyId) == 2;
     }
 
     public static bool IsVersionMatching()
     {
-        if (!lobbyId.@get())
+        if (!lobbyId.IsValid())
         {
             return false;
         }
-        string lobbyData = se.fim(lobbyId, StringDecoder.gtv("U2Vyc2lvbg=="));
+        string lobbyData = SteamMatchmaking.GetLobbyData(lobbyId, StringDecoder.gtv("U2Vyc2lvbg=="));
         return Application.version.Equals(lobbyData);
     }
 
     public static int GetLobbyMemberCount()
     {
-        return se.fik(lobbyId);
+        return SteamMatchmaking.GetNumLobbyMembers(lobbyId);
     }
 
     public static void RequestLobbyList(Action<List<CSteamID>> callback)
     {
-        if (!SteamManager.cnh())
+        if (!SteamManager.Initialized())
         {
             Debug.Log("SteamWorks");
             return;
         }
         lobbyListHandler = callback;
-        SteamAPICall_t call = se.fia();
-        lobbyListResult.fyb(call, null);
+        SteamAPICall_t call = SteamMatchmaking.RequestLobbyList();
+        lobbyListResult.Set(call, null);
     }
 
     public static void LeaveLobby()
     {
-        if (!SteamManager.cnh())
+        if (!SteamManager.Initialized())
         {
             Debug.Log("SteamWorks");
             return;
         }
         Debug.LogError("------------------------------------");
-        se.LeaveLobby(lobbyId);
+        SteamMatchmaking.LeaveLobby(lobbyId);
         LobbyClient.Leave();
         lobbyId = CSteamID.Nil;
         state = LobbyManager.LobbyState.LobbyLeft;
@@ -139,12 +139,12 @@ public static partial class LobbyManager
 
     public static void ResetLobby()
     {
-        if (!SteamManager.cnh())
+        if (!SteamManager.Initialized())
         {
             Debug.Log("SteamWorks");
             return;
         }
-        se.LeaveLobby(lobbyId);
+        SteamMatchmaking.LeaveLobby(lobbyId);
         LobbyClient.Leave();
         lobbyId = CSteamID.Nil;
         state = LobbyManager.LobbyState.Idle;
@@ -152,14 +152,14 @@ public static partial class LobbyManager
 
     public static void JoinLobby(CSteamID lobby)
     {
-        se.JoinLobby(lobby);
+        SteamMatchmaking.JoinLobby(lobby);
         state = LobbyManager.LobbyState.LobbyJoining;
     }
 
     public static void SendPacket(CSteamID target, byte[] data, bool reliable)
     {
         SendType sendType = reliable ? SendType.k_EP2PSendReliable : SendType.k_EP2PSendUnreliableNoDelay;
-        sk.fml(target, data, (uint)data.Length, sendType, 0);
+        SteamNetworking.SendP2PPacket(target, data, (uint)data.Length, sendType, 0);
     }
 
     public static void BroadcastPacket(List<CSteamID> targets, byte[] data, bool reliable)
@@ -175,10 +175,10 @@ public static partial class LobbyManager
         uint packetSize = 0;
         uint bytesRead = 0;
         CSteamID sender = default(CSteamID);
-        while (sk.fmm(ref packetSize, 0))
+        while (SteamNetworking.IsP2PPacketAvailable(ref packetSize, 0))
         {
             byte[] packet = new byte[packetSize];
-            if (sk.fmn(packet, packetSize, ref bytesRead, ref sender, 0))
+            if (SteamNetworking.ReadP2PPacket(packet, packetSize, ref bytesRead, ref sender, 0))
             {
                 handler(packet, sender);
             }
@@ -187,10 +187,10 @@ public static partial class LobbyManager
 
     private static void OnLobbyCreated(LobbyCreatedResult result, bool ioFailure)
     {
-        if (result.dmx == ResultCode.k_EResultOK)
+        if (result.m_eResult == ResultCode.k_EResultOK)
         {
-            lobbyId = CSteamID.gew(result.drk);
-            se.fin(lobbyId, StringDecoder.gtz("ZGVyc2lvbg=="), Application.version);
+            lobbyId = new CSteamID(result.m_ulSteamIDLobby);
+            SteamMatchmaking.SetLobbyData(lobbyId, StringDecoder.gtz("ZGVyc2lvbg=="), Application.version);
             state = LobbyManager.LobbyState.LobbyCreateSuccess;
         }
         else
@@ -202,7 +202,7 @@ public static partial class LobbyManager
     private static void OnLobbyEntered(LobbyEnteredResult result)
     {
         state = LobbyManager.LobbyState.LobbyEntered;
-        lobbyId = CSteamID.gew(result.drk);
+        lobbyId = new CSteamID(result.m_ulSteamIDLobby);
         LobbyClient.Join(lobbyId);
     }
 
@@ -212,25 +212,25 @@ public static partial class LobbyManager
 
     private static void OnGameError(GameErrorResult result)
     {
-        Debug.LogError("  " + result.dnj);
-        errorHandler(result.dnj);
+        Debug.LogError("  " + result.m_steamIDLobby);
+        errorHandler(result.m_steamIDLobby);
     }
 
     private static void OnLobbyChatError(LobbyChatErrorResult result)
     {
-        Debug.LogError("  " + result.dtd);
+        Debug.LogError("  " + result.m_steamIDRemote);
     }
 
     private static void OnLobbyListReceived(LobbyListResult result, bool ioFailure)
     {
         List<CSteamID> lobbies = new List<CSteamID>();
-        for (int i = 0; i < result.dry; i++)
+        for (int i = 0; i < result.m_nLobbiesMatching; i++)
         {
-            CSteamID lobbyByIndex = se.fii(i);
-            if (lobbyByIndex.@get())
+            CSteamID lobbyByIndex = SteamMatchmaking.GetLobbyByIndex(i);
+            if (lobbyByIndex.IsValid())
             {
-                string lobbyData = se.fim(lobbyByIndex, StringDecoder.guc("1WVyc2lvbg=="));
-                int numLobbyMembers = se.fik(lobbyByIndex);
+                string lobbyData = SteamMatchmaking.GetLobbyData(lobbyByIndex, StringDecoder.guc("1WVyc2lvbg=="));
+                int numLobbyMembers = SteamMatchmaking.GetNumLobbyMembers(lobbyByIndex);
                 if (Application.version.Equals(lobbyData) && numLobbyMembers < 2)
                 {
                     lobbies.Add(lobbyByIndex);
@@ -244,7 +244,7 @@ public static partial class LobbyManager
             StringDecoder.guc("+A=="),
             510,
             StringDecoder.guc("gy0gTG9iYnlNYXRjaExpc3RdIC0g"),
-            result.dry,
+            result.m_nLobbiesMatching,
             StringDecoder.guc("gw=="),
             ioFailure.ToString()
         }));
@@ -257,9 +257,9 @@ public static partial class LobbyManager
             StringDecoder.gud("VQ=="),
             1203,
             "]  P2P : ",
-            result.dtd,
+            result.m_steamIDRemote,
             StringDecoder.gud("Li0tIA=="),
-            (bbu)result.dte
+            (EP2PSessionError)result.m_eP2PSessionError
         }));
         joinGameHandler();
     }

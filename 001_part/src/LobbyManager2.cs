@@ -17,16 +17,16 @@ public static partial class LobbyManager2
 
 	public static void Initialize()
 	{
-		lobbyCreatedResult = CallResultHandle<LobbyCreatedResult>.fya(OnLobbyCreated);
-		lobbyChatUpdateCallback = CallbackHandle<LobbyDataUpdateResult>.fxo(OnLobbyChatUpdate);
-		joinRequestedCallback = CallbackHandle<LobbyEnteredResult>.fxo(OnGameLobbyJoinRequested);
+		lobbyCreatedResult = CallResultHandle<LobbyCreatedResult>.Create(OnLobbyCreated);
+		lobbyChatUpdateCallback = CallbackHandle<LobbyDataUpdateResult>.Create(OnLobbyChatUpdate);
+		joinRequestedCallback = CallbackHandle<LobbyEnteredResult>.Create(OnGameLobbyJoinRequested);
 		state = LobbyState.Idle;
 	}
 
 	public static void CreateLobby(Action onFull)
 	{
-		SteamAPICall_t call = se.CreateLobby(LobbyType.FriendsOnly, 2);
-		lobbyCreatedResult.fyb(call, null);
+		SteamAPICall_t call = SteamMatchmaking.CreateLobby(LobbyType.FriendsOnly, 2);
+		lobbyCreatedResult.Set(call, null);
 		UnityEngine.Debug.LogError(string.Concat(new object[]
 		{
 			StringDecoder.gxb("CreateLobby- "),
@@ -47,13 +47,13 @@ public static partial class LobbyManager2
 			StringDecoder.gxc("Mw=="),
 			513,
 			StringDecoder.gxc(""),
-			result.dmx,
+			result.m_eResult,
 			StringDecoder.gxc("SC0tIA=="),
-			result.drk
+			result.m_ulSteamIDLobby
 		}));
-		if (result.dmx == ResultCode.OK)
+		if (result.m_eResult == ResultCode.OK)
 		{
-			lobbyId = CSteamID.gew(result.drk);
+			lobbyId = new CSteamID(result.m_ulSteamIDLobby);
 			state = LobbyState.LobbyCreateSuccessWaitForFriend;
 			OpenInviteDialog();
 		}
@@ -66,7 +66,7 @@ public static partial class LobbyManager2
 	public static void OpenInviteDialog()
 	{
 		UnityEngine.Debug.LogError(StringDecoder.gxd("SteamFriends.InviteUserToGame ") + lobbyId);
-		rq.epf(lobbyId);
+		SteamFriends.ActivateGameOverlayInviteDialog(lobbyId);
 	}
 
 	private static void OnLobbyChatUpdate(LobbyDataUpdateResult result)
@@ -76,26 +76,26 @@ public static partial class LobbyManager2
 			StringDecoder.gxe("Jw=="),
 			506,
 			StringDecoder.gxe("XC0gTG9iYnlDaGF0VXBkYXRlXSAtIA=="),
-			result.drk,
+			result.m_ulSteamIDLobby,
 			StringDecoder.gxe("XC0tIA=="),
-			result.drq,
+			result.m_ulSteamIDUserChanged,
 			StringDecoder.gxe("XC0tIA=="),
-			result.drr,
+			result.m_ulSteamIDMakingChange,
 			StringDecoder.gxe("XC0tIA=="),
-			(bbp)(int)result.drs
+			(EChatMemberStateChange)(int)result.m_rgfChatMemberStateChange
 		}));
-		CSteamID owner = se.fjc(lobbyId);
-		if (CSteamID.geu(sq.fth(), owner))
+		CSteamID owner = SteamMatchmaking.GetLobbyOwner(lobbyId);
+		if (SteamUser.GetSteamID() == owner)
 		{
-			if (lobbyId.m_SteamID != result.drk)
+			if (lobbyId.m_SteamID != result.m_ulSteamIDLobby)
 			{
 				return;
 			}
-			int numLobbyMembers = se.fik(lobbyId);
+			int numLobbyMembers = SteamMatchmaking.GetNumLobbyMembers(lobbyId);
 			for (int i = 0; i < numLobbyMembers; i++)
 			{
-				CSteamID lobbyMemberByIndex = se.fil(lobbyId, i);
-				string personaName = rq.eof(lobbyMemberByIndex);
+				CSteamID lobbyMemberByIndex = SteamMatchmaking.GetLobbyMemberByIndex(lobbyId, i);
+				string personaName = SteamFriends.GetFriendPersonaName(lobbyMemberByIndex);
 				UnityEngine.Debug.LogErrorFormat(StringDecoder.gxe("Member:{0}... -  {1}"), new object[] { i, personaName });
 			}
 			if (numLobbyMembers == 2)
@@ -112,20 +112,20 @@ public static partial class LobbyManager2
 			StringDecoder.gxf("Zw=="),
 			504,
 			StringDecoder.gxf(""),
-			result.drk,
+			result.m_ulSteamIDLobby,
 			StringDecoder.gxf("HC0tIA=="),
-			result.drm,
+			result.m_rgfChatPermissions,
 			StringDecoder.gxf("HC0tIA=="),
-			result.drn.ToString(),
+			result.m_bLocked.ToString(),
 			StringDecoder.gxf("HC0tIA=="),
-			result.dro
+			result.m_EChatRoomEnterResponse
 		}));
-		LobbyClient.Join(CSteamID.gew(result.drk));
+		LobbyClient.Join(new CSteamID(result.m_ulSteamIDLobby));
 	}
 
 	public static void LeaveLobby()
 	{
-		se.LeaveLobby(lobbyId);
+		SteamMatchmaking.LeaveLobby(lobbyId);
 		LobbyClient.Leave();
 		state = LobbyState.LobbyLeft;
 	}

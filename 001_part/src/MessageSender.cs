@@ -46,7 +46,7 @@ public static class MessageSender
 		case MessageTarget.All:
 			lobby.ForEachMember(delegate(ulong member)
 			{
-				LobbyManager.SendPacket(CSteamID.gew(member), data, true);
+				LobbyManager.SendPacket(new CSteamID(member), data, true);
 			});
 			MessageSender.Receive(data, localId);
 			break;
@@ -71,7 +71,7 @@ public static class MessageSender
 			MessageSender.Receive(data, localId);
 			return;
 		}
-		LobbyManager.SendPacket(CSteamID.gew(receiver), data, reliable);
+		LobbyManager.SendPacket(new CSteamID(receiver), data, reliable);
 	}
 
 	/// <summary>

@@ -7,23 +7,23 @@ public static class SteamLobbyService
 
 	private static CallbackHandle<LobbyEnteredResult> joinRequestedCallback;
 
-	private static CallbackHandle<vr> lobbyEnterCallback;
+	private static CallbackHandle<LobbyDataUpdate_t> lobbyEnterCallback;
 
 	private static CallbackHandle<GameErrorResult> lobbyDataUpdateCallback;
 
-	private static CallbackHandle<tj> lobbyChatUpdateCallback;
+	private static CallbackHandle<LobbyInvite_t> lobbyChatUpdateCallback;
 
-	private static CallbackHandle<vt> lobbyMatchListCallback;
+	private static CallbackHandle<LobbyMatchList_t> lobbyMatchListCallback;
 
 	private static CSteamID lobbyId;
 
 	public static void RegisterCallbacks()
 	{
-		joinRequestedCallback = CallbackHandle<LobbyEnteredResult>.fxo(OnGameLobbyJoinRequested);
-		lobbyEnterCallback = CallbackHandle<vr>.fxo(OnLobbyEnter);
-		lobbyDataUpdateCallback = CallbackHandle<GameErrorResult>.fxo(OnLobbyDataUpdate);
-		lobbyChatUpdateCallback = CallbackHandle<tj>.fxo(OnLobbyChatUpdate);
-		lobbyMatchListCallback = CallbackHandle<vt>.fxo(OnLobbyMatchList);
+		joinRequestedCallback = CallbackHandle<LobbyEnteredResult>.Create(OnGameLobbyJoinRequested);
+		lobbyEnterCallback = CallbackHandle<LobbyDataUpdate_t>.Create(OnLobbyEnter);
+		lobbyDataUpdateCallback = CallbackHandle<GameErrorResult>.Create(OnLobbyDataUpdate);
+		lobbyChatUpdateCallback = CallbackHandle<LobbyInvite_t>.Create(OnLobbyChatUpdate);
+		lobbyMatchListCallback = CallbackHandle<LobbyMatchList_t>.Create(OnLobbyMatchList);
 	}
 
 	public static void SetOnReady(Action callback)
@@ -33,22 +33,22 @@ public static class SteamLobbyService
 
 	private static void OnGameLobbyJoinRequested(LobbyEnteredResult result)
 	{
-		lobbyId = CSteamID.gew(result.drk);
+		lobbyId = new CSteamID(result.m_ulSteamIDLobby);
 		LobbyClient.Join(lobbyId);
-		CSteamID owner = se.fjc(lobbyId);
-		bool isOwner = CSteamID.geu(sq.fth(), owner);
+		CSteamID owner = SteamMatchmaking.GetLobbyOwner(lobbyId);
+		bool isOwner = SteamUser.GetSteamID() == owner;
 		UnityEngine.Debug.LogError(string.Concat(new object[]
 		{
 			StringDecoder.gwx("WA=="),
 			504,
 			StringDecoder.gwx(""),
-			result.drk,
+			result.m_ulSteamIDLobby,
 			StringDecoder.gwx("Iy0tIA=="),
-			result.drm,
+			result.m_rgfChatPermissions,
 			StringDecoder.gwx("Iy0tIA=="),
-			result.drn.ToString(),
+			result.m_bLocked.ToString(),
 			StringDecoder.gwx("Iy0tIA=="),
-			result.dro,
+			result.m_EChatRoomEnterResponse,
 			StringDecoder.gwx("Iy0tIA=="),
 			isOwner.ToString()
 		}));
@@ -59,35 +59,35 @@ public static class SteamLobbyService
 		onReady();
 	}
 
-	private static void OnLobbyEnter(vr result)
+	private static void OnLobbyEnter(LobbyDataUpdate_t result)
 	{
-		UnityEngine.Debug.LogError(StringDecoder.gwy("NQ==") + result.drk + StringDecoder.gwy(""));
+		UnityEngine.Debug.LogError(StringDecoder.gwy("NQ==") + result.m_ulSteamIDLobby + StringDecoder.gwy(""));
 	}
 
 	private static void OnLobbyDataUpdate(GameErrorResult result)
 	{
-		UnityEngine.Debug.LogError(StringDecoder.gwz("pQ==") + result.dnj + StringDecoder.gwz(""));
-		se.JoinLobby(result.dnj);
+		UnityEngine.Debug.LogError(StringDecoder.gwz("pQ==") + result.m_steamIDLobby + StringDecoder.gwz(""));
+		SteamMatchmaking.JoinLobby(result.m_steamIDLobby);
 	}
 
-	private static void OnLobbyChatUpdate(tj result)
+	private static void OnLobbyChatUpdate(LobbyInvite_t result)
 	{
 		UnityEngine.Debug.LogError(string.Concat(new object[]
 		{
 			StringDecoder.gxa("cg=="),
-			result.dns,
+			result.m_ulSteamIDUser,
 			StringDecoder.gxa("... "),
-			result.dnk
+			result.m_ulSteamIDLobby
 		}));
 	}
 
-	private static void OnLobbyMatchList(vt result)
+	private static void OnLobbyMatchList(LobbyMatchList_t result)
 	{
 	}
 
 	public static void LeaveLobby()
 	{
-		se.LeaveLobby(lobbyId);
+		SteamMatchmaking.LeaveLobby(lobbyId);
 		LobbyClient.Leave();
 	}
 }

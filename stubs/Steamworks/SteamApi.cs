@@ -1,11 +1,10 @@
-// Stand-in for the Steamworks.NET interfaces (se = SteamMatchmaking, sq = SteamUser, rq = SteamFriends, rs = SteamApps, sk = SteamNetworking), written from the game's calls.
+// Stand-in for the Steamworks.NET interfaces, written from the game's calls.
 using System;
 using System.Collections.Generic;
 
 namespace Steamworks
 {
-	// SteamMatchmaking.
-	public static class se
+	public static class SteamMatchmaking
 	{
 		// Creates a lobby owned by the local user: a LobbyEnteredResult callback, then a LobbyCreatedResult call result.
 		public static SteamAPICall_t CreateLobby(LobbyType eLobbyType, int cMaxMembers)
@@ -14,20 +13,20 @@ namespace Steamworks
 			{
 				return CallbackRegistry.PostCallResult(new LobbyCreatedResult
 				{
-					dmx = ResultCode.NoConnection
+					m_eResult = ResultCode.NoConnection
 				});
 			}
 			SteamStandIn.Lobby lobby = SteamStandIn.NewLobby(SteamStandIn.LocalUser, eLobbyType, cMaxMembers);
 			// As in Steam, the LobbyEnter callback arrives before the LobbyCreated call result.
 			CallbackRegistry.PostCallback(new LobbyEnteredResult
 			{
-				drk = lobby.Id.m_SteamID,
-				dro = 1U
+				m_ulSteamIDLobby = lobby.Id.m_SteamID,
+				m_EChatRoomEnterResponse = 1U
 			});
 			return CallbackRegistry.PostCallResult(new LobbyCreatedResult
 			{
-				dmx = ResultCode.OK,
-				drk = lobby.Id.m_SteamID
+				m_eResult = ResultCode.OK,
+				m_ulSteamIDLobby = lobby.Id.m_SteamID
 			});
 		}
 
@@ -37,8 +36,8 @@ namespace Steamworks
 			uint response = SteamStandIn.Enter(SteamStandIn.LocalUser, steamIDLobby);
 			return CallbackRegistry.PostCallResult(new LobbyEnteredResult
 			{
-				drk = steamIDLobby.m_SteamID,
-				dro = response
+				m_ulSteamIDLobby = steamIDLobby.m_SteamID,
+				m_EChatRoomEnterResponse = response
 			});
 		}
 
@@ -47,8 +46,8 @@ namespace Steamworks
 			SteamStandIn.Leave(SteamStandIn.LocalUser, steamIDLobby);
 		}
 
-		// RequestLobbyList: the public lobbies, as a LobbyListResult call result (and a vt callback); read them with fii.
-		public static SteamAPICall_t fia()
+		// RequestLobbyList: the public lobbies, as a LobbyListResult call result (and a LobbyMatchList_t callback); read them with GetLobbyByIndex.
+		public static SteamAPICall_t RequestLobbyList()
 		{
 			SteamStandIn.lobbyList.Clear();
 			foreach (SteamStandIn.Lobby lobby in SteamStandIn.lobbies.Values)
@@ -58,15 +57,15 @@ namespace Steamworks
 					SteamStandIn.lobbyList.Add(lobby.Id);
 				}
 			}
-			CallbackRegistry.PostCallback(default(vt));
+			CallbackRegistry.PostCallback(default(LobbyMatchList_t));
 			return CallbackRegistry.PostCallResult(new LobbyListResult
 			{
-				dry = (uint)SteamStandIn.lobbyList.Count
+				m_nLobbiesMatching = (uint)SteamStandIn.lobbyList.Count
 			});
 		}
 
 		// GetLobbyByIndex (from the last lobby list); Nil when out of range.
-		public static CSteamID fii(int iLobby)
+		public static CSteamID GetLobbyByIndex(int iLobby)
 		{
 			if (iLobby < 0 || iLobby >= SteamStandIn.lobbyList.Count)
 			{
@@ -75,15 +74,13 @@ namespace Steamworks
 			return SteamStandIn.lobbyList[iLobby];
 		}
 
-		// GetNumLobbyMembers.
-		public static int fik(CSteamID steamIDLobby)
+		public static int GetNumLobbyMembers(CSteamID steamIDLobby)
 		{
 			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
 			return lobby == null ? 0 : lobby.Members.Count;
 		}
 
-		// GetLobbyMemberByIndex.
-		public static CSteamID fil(CSteamID steamIDLobby, int iMember)
+		public static CSteamID GetLobbyMemberByIndex(CSteamID steamIDLobby, int iMember)
 		{
 			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
 			if (lobby == null || iMember < 0 || iMember >= lobby.Members.Count)
@@ -94,7 +91,7 @@ namespace Steamworks
 		}
 
 		// GetLobbyData: "" when the lobby or key is unknown.
-		public static string fim(CSteamID steamIDLobby, string pchKey)
+		public static string GetLobbyData(CSteamID steamIDLobby, string pchKey)
 		{
 			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
 			string value;
@@ -105,57 +102,51 @@ namespace Steamworks
 			return value;
 		}
 
-		// SetLobbyData: only the owner may set; members get a vr (LobbyDataUpdate) callback.
-		public static bool fin(CSteamID steamIDLobby, string pchKey, string pchValue) => SteamStandIn.SetData(SteamStandIn.LocalUser, steamIDLobby, pchKey, pchValue);
+		// SetLobbyData: only the owner may set; members get a LobbyDataUpdate_t callback.
+		public static bool SetLobbyData(CSteamID steamIDLobby, string pchKey, string pchValue) => SteamStandIn.SetData(SteamStandIn.LocalUser, steamIDLobby, pchKey, pchValue);
 
-		// GetLobbyOwner.
-		public static CSteamID fjc(CSteamID steamIDLobby)
+		public static CSteamID GetLobbyOwner(CSteamID steamIDLobby)
 		{
 			SteamStandIn.Lobby lobby = SteamStandIn.Find(steamIDLobby);
 			return lobby == null ? CSteamID.Nil : lobby.Owner;
 		}
 	}
 
-	// SteamUser.
-	public static class sq
+	public static class SteamUser
 	{
 		// GetSteamID: the local user.
-		public static CSteamID fth() => SteamStandIn.LocalUser;
+		public static CSteamID GetSteamID() => SteamStandIn.LocalUser;
 	}
 
 	// SteamFriends; the overlay calls are recorded in SteamStandIn.OverlayCalls.
-	public static class rq
+	public static class SteamFriends
 	{
-		// GetFriendPersonaName.
-		public static string eof(CSteamID steamIDFriend) => SteamStandIn.NameOf(steamIDFriend);
+		public static string GetFriendPersonaName(CSteamID steamIDFriend) => SteamStandIn.NameOf(steamIDFriend);
 
-		// ActivateGameOverlayToUser.
-		public static void epb(string pchDialog, CSteamID steamID)
+		public static void ActivateGameOverlayToUser(string pchDialog, CSteamID steamID)
 		{
 			SteamStandIn.OverlayCalls.Add("ActivateGameOverlayToUser " + pchDialog + " " + steamID);
 		}
 
-		// ActivateGameOverlayInviteDialog.
-		public static void epf(CSteamID steamIDLobby)
+		public static void ActivateGameOverlayInviteDialog(CSteamID steamIDLobby)
 		{
 			SteamStandIn.OverlayCalls.Add("ActivateGameOverlayInviteDialog " + steamIDLobby);
 		}
 	}
 
-	// SteamApps.
-	public static class rs
+	public static class SteamApps
 	{
 		// BIsAppInstalled: no other app is installed or owned here.
-		public static bool ess(AppId_t appID) => false;
+		public static bool BIsAppInstalled(AppId_t appID) => false;
 	}
 
 	// SteamNetworking: P2P packets queued per recipient.
-	public static class sk
+	public static class SteamNetworking
 	{
 		// SendP2PPacket: queues the first cubData bytes for the remote user (read them with SteamStandIn.TakeSent); an unknown user gets a connect-fail callback.
-		public static bool fml(CSteamID steamIDRemote, byte[] pubData, uint cubData, SendType eP2PSendType, int nChannel)
+		public static bool SendP2PPacket(CSteamID steamIDRemote, byte[] pubData, uint cubData, SendType eP2PSendType, int nChannel)
 		{
-			if (!steamIDRemote.get() || cubData > pubData.Length)
+			if (!steamIDRemote.IsValid() || cubData > pubData.Length)
 			{
 				return false;
 			}
@@ -163,8 +154,8 @@ namespace Steamworks
 			{
 				CallbackRegistry.PostCallback(new LobbyJoinRequestResult
 				{
-					dtd = steamIDRemote,
-					dte = (byte)bbu.k_EP2PSessionErrorDestinationNotLoggedIn
+					m_steamIDRemote = steamIDRemote,
+					m_eP2PSessionError = (byte)EP2PSessionError.k_EP2PSessionErrorDestinationNotLoggedIn
 				});
 				return true;
 			}
@@ -182,7 +173,7 @@ namespace Steamworks
 		}
 
 		// IsP2PPacketAvailable for the local user on the channel.
-		public static bool fmm(ref uint pcubMsgSize, int nChannel)
+		public static bool IsP2PPacketAvailable(ref uint pcubMsgSize, int nChannel)
 		{
 			SteamStandIn.Packet packet = SteamStandIn.Peek(SteamStandIn.LocalUser, nChannel, false);
 			if (packet == null)
@@ -195,7 +186,7 @@ namespace Steamworks
 		}
 
 		// ReadP2PPacket: takes the next packet on the channel, copying at most cubDest bytes.
-		public static bool fmn(byte[] pubDest, uint cubDest, ref uint pcubMsgSize, ref CSteamID psteamIDRemote, int nChannel)
+		public static bool ReadP2PPacket(byte[] pubDest, uint cubDest, ref uint pcubMsgSize, ref CSteamID psteamIDRemote, int nChannel)
 		{
 			SteamStandIn.Packet packet = SteamStandIn.Peek(SteamStandIn.LocalUser, nChannel, true);
 			if (packet == null)

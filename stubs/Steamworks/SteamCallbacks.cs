@@ -13,7 +13,7 @@ namespace Steamworks
 		private DispatchDelegate func;
 
 		// Create: registers a listener. A listener made again for the same method replaces the earlier one (which the real library would drop when collected).
-		public static CallbackHandle<T> fxo(DispatchDelegate func)
+		public static CallbackHandle<T> Create(DispatchDelegate func)
 		{
 			CallbackHandle<T>.live.RemoveAll(h => h.func == func);
 			CallbackHandle<T> handle = new CallbackHandle<T>();
@@ -42,8 +42,7 @@ namespace Steamworks
 
 		private SteamAPICall_t call;
 
-		// Create.
-		public static CallResultHandle<T> fya(APIDispatchDelegate func)
+		public static CallResultHandle<T> Create(APIDispatchDelegate func)
 		{
 			CallResultHandle<T> handle = new CallResultHandle<T>();
 			handle.func = func;
@@ -51,7 +50,7 @@ namespace Steamworks
 		}
 
 		// Set: waits for the given call (a new call replaces the one pending).
-		public void fyb(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
+		public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
 		{
 			if (func != null)
 			{

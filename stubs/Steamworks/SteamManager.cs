@@ -21,8 +21,7 @@ public class SteamManager : MonoBehaviour
 		}
 	}
 
-	// Initialized.
-	public static bool cnh()
+	public static bool Initialized()
 	{
 		return SteamManager.Instance.m_bInitialized;
 	}
@@ -30,7 +29,7 @@ public class SteamManager : MonoBehaviour
 	// True once Steam is running and the local user is signed in to the Steam servers.
 	public static bool CheckSteamServersRequestStatus()
 	{
-		return SteamManager.cnh() && SteamStandIn.LoggedOn;
+		return SteamManager.Initialized() && SteamStandIn.LoggedOn;
 	}
 
 	private void Awake()

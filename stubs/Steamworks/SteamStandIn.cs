@@ -103,7 +103,7 @@ namespace Steamworks
 
 		public static bool RemoteSetLobbyData(CSteamID user, CSteamID lobby, string key, string value) => SteamStandIn.SetData(user, lobby, key, value);
 
-		// The remote user invites the local user: the join-request (GameErrorResult) and invite (tj) callbacks are queued.
+		// The remote user invites the local user: the join-request (GameErrorResult) and invite (LobbyInvite_t) callbacks are queued.
 		public static void RemoteInvite(CSteamID user, CSteamID lobby)
 		{
 			Lobby found;
@@ -111,14 +111,14 @@ namespace Steamworks
 			{
 				found.Invited.Add(SteamStandIn.LocalUser);
 			}
-			CallbackRegistry.PostCallback(new tj
+			CallbackRegistry.PostCallback(new LobbyInvite_t
 			{
-				dns = user.m_SteamID,
-				dnk = lobby.m_SteamID
+				m_ulSteamIDUser = user.m_SteamID,
+				m_ulSteamIDLobby = lobby.m_SteamID
 			});
 			CallbackRegistry.PostCallback(new GameErrorResult
 			{
-				dnj = lobby
+				m_steamIDLobby = lobby
 			});
 		}
 
@@ -198,7 +198,7 @@ namespace Steamworks
 				return 4U;
 			}
 			lobby.Members.Add(user);
-			SteamStandIn.NotifyMemberChange(lobby, user, bbp.k_EChatMemberStateChangeEntered);
+			SteamStandIn.NotifyMemberChange(lobby, user, EChatMemberStateChange.k_EChatMemberStateChangeEntered);
 			return 1U;
 		}
 
@@ -218,7 +218,7 @@ namespace Steamworks
 			{
 				lobby.Owner = lobby.Members[0];
 			}
-			SteamStandIn.NotifyMemberChange(lobby, user, bbp.k_EChatMemberStateChangeLeft);
+			SteamStandIn.NotifyMemberChange(lobby, user, EChatMemberStateChange.k_EChatMemberStateChangeLeft);
 		}
 
 		internal static bool SetData(CSteamID user, CSteamID lobbyId, string key, string value)
@@ -231,9 +231,9 @@ namespace Steamworks
 			lobby.Data[key] = value;
 			if (lobby.Members.Contains(SteamStandIn.LocalUser))
 			{
-				CallbackRegistry.PostCallback(new vr
+				CallbackRegistry.PostCallback(new LobbyDataUpdate_t
 				{
-					drk = lobbyId.m_SteamID
+					m_ulSteamIDLobby = lobbyId.m_SteamID
 				});
 			}
 			return true;
@@ -270,7 +270,7 @@ namespace Steamworks
 			return packet;
 		}
 
-		private static void NotifyMemberChange(Lobby lobby, CSteamID user, bbp change)
+		private static void NotifyMemberChange(Lobby lobby, CSteamID user, EChatMemberStateChange change)
 		{
 			if (user.Equals(SteamStandIn.LocalUser) || !lobby.Members.Contains(SteamStandIn.LocalUser))
 			{
@@ -278,10 +278,10 @@ namespace Steamworks
 			}
 			CallbackRegistry.PostCallback(new LobbyDataUpdateResult
 			{
-				drk = lobby.Id.m_SteamID,
-				drq = user.m_SteamID,
-				drr = user.m_SteamID,
-				drs = (uint)change
+				m_ulSteamIDLobby = lobby.Id.m_SteamID,
+				m_ulSteamIDUserChanged = user.m_SteamID,
+				m_ulSteamIDMakingChange = user.m_SteamID,
+				m_rgfChatMemberStateChange = (uint)change
 			});
 		}
 	}

@@ -15,14 +15,12 @@ namespace Steamworks
 			this.m_SteamID = id;
 		}
 
-		// The id for a 64-bit number (Steamworks.NET's explicit conversion).
-		public static CSteamID gew(ulong id) => new CSteamID(id);
+		public static bool operator ==(CSteamID a, CSteamID b) => a.m_SteamID == b.m_SteamID;
 
-		// Equality (Steamworks.NET's ==).
-		public static bool geu(CSteamID a, CSteamID b) => a.m_SteamID == b.m_SteamID;
+		public static bool operator !=(CSteamID a, CSteamID b) => !(a == b);
 
 		// IsValid: not Nil.
-		public bool get() => this.m_SteamID != 0UL;
+		public bool IsValid() => this.m_SteamID != 0UL;
 
 		public override string ToString() => this.m_SteamID.ToString();
 	}
@@ -72,14 +70,12 @@ namespace Steamworks
 		k_EP2PSendReliable = 2
 	}
 
-	// EP2PSessionError.
-	public enum bbu
+	public enum EP2PSessionError
 	{
 		k_EP2PSessionErrorDestinationNotLoggedIn = 3
 	}
 
-	// EChatMemberStateChange.
-	public enum bbp
+	public enum EChatMemberStateChange
 	{
 		k_EChatMemberStateChangeEntered = 1,
 		k_EChatMemberStateChangeLeft = 2
@@ -88,77 +84,77 @@ namespace Steamworks
 	// LobbyCreated_t: result, lobby id.
 	public struct LobbyCreatedResult
 	{
-		public ResultCode dmx;
+		public ResultCode m_eResult;
 
-		public ulong drk;
+		public ulong m_ulSteamIDLobby;
 	}
 
 	// LobbyMatchList_t: number of lobbies found.
 	public struct LobbyListResult
 	{
-		public uint dry;
+		public uint m_nLobbiesMatching;
 	}
 
 	// LobbyEnter_t: lobby id, chat permissions, locked, enter response (1 = success, 2 = does not exist, 3 = not allowed, 4 = full).
 	public struct LobbyEnteredResult
 	{
-		public ulong drk;
+		public ulong m_ulSteamIDLobby;
 
-		public uint drm;
+		public uint m_rgfChatPermissions;
 
-		public bool drn;
+		public bool m_bLocked;
 
-		public uint dro;
+		public uint m_EChatRoomEnterResponse;
 	}
 
-	// LobbyChatUpdate_t: lobby id, user changed, user making the change, state change (bbp).
+	// LobbyChatUpdate_t: lobby id, user changed, user making the change, state change (EChatMemberStateChange).
 	public struct LobbyDataUpdateResult
 	{
-		public ulong drk;
+		public ulong m_ulSteamIDLobby;
 
-		public ulong drq;
+		public ulong m_ulSteamIDUserChanged;
 
-		public ulong drr;
+		public ulong m_ulSteamIDMakingChange;
 
-		public uint drs;
+		public uint m_rgfChatMemberStateChange;
 	}
 
 	// GameLobbyJoinRequested_t: the lobby the local user was asked to join.
 	public struct GameErrorResult
 	{
-		public CSteamID dnj;
+		public CSteamID m_steamIDLobby;
 	}
 
 	// A lobby chat error about a remote user; nothing in this Steam causes one, so it is never raised.
 	public struct LobbyChatErrorResult
 	{
-		public CSteamID dtd;
+		public CSteamID m_steamIDRemote;
 	}
 
 	// P2PSessionConnectFail_t: remote user, error (bbu).
 	public struct LobbyJoinRequestResult
 	{
-		public CSteamID dtd;
+		public CSteamID m_steamIDRemote;
 
-		public byte dte;
+		public byte m_eP2PSessionError;
 	}
 
 	// LobbyDataUpdate_t: the lobby whose data changed.
-	public struct vr
+	public struct LobbyDataUpdate_t
 	{
-		public ulong drk;
+		public ulong m_ulSteamIDLobby;
 	}
 
 	// LobbyInvite_t: inviting user, lobby.
-	public struct tj
+	public struct LobbyInvite_t
 	{
-		public ulong dns;
+		public ulong m_ulSteamIDUser;
 
-		public ulong dnk;
+		public ulong m_ulSteamIDLobby;
 	}
 
 	// LobbyMatchList_t as a callback (the count is on LobbyListResult).
-	public struct vt
+	public struct LobbyMatchList_t
 	{
 	}
 }

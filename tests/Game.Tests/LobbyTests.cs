@@ -29,7 +29,7 @@ public class LobbyTests
 		PlayerLoop.Frame();
 		CSteamID lobby = LobbyManager.GetLobbyId();
 		Assert.Equal(LobbyState.LobbyCreateSuccess, LobbyManager.GetState());
-		Assert.Equal(Application.version, se.fim(lobby, CreatedKey));
+		Assert.Equal(Application.version, SteamMatchmaking.GetLobbyData(lobby, CreatedKey));
 		Assert.False(SteamStandIn.RemoteJoin(SteamStandIn.AddUser("Stranger"), lobby));
 		SteamStandIn.LoggedOn = false;
 		LobbyManager.CreateLobby(false);
@@ -83,13 +83,13 @@ public class LobbyTests
 		Assert.Equal(new[] { host + ":4,5", other + ":6" }, read);
 		LobbyManager.LeaveLobby();
 		Assert.Equal(LobbyState.LobbyLeft, LobbyManager.GetState());
-		Assert.Equal(1, se.fik(lobby));
+		Assert.Equal(1, SteamMatchmaking.GetNumLobbyMembers(lobby));
 		Assert.False(LobbyManager.IsLobbyFull());
 		LobbyManager.JoinLobby(lobby);
 		PlayerLoop.Frame();
 		LobbyManager.ResetLobby();
 		Assert.Equal(LobbyState.Idle, LobbyManager.GetState());
-		Assert.Equal(1, se.fik(lobby));
+		Assert.Equal(1, SteamMatchmaking.GetNumLobbyMembers(lobby));
 	}
 
 	[Fact]
@@ -113,7 +113,7 @@ public class LobbyTests
 	public void LobbyManager2_InvitesAndCallsOnFullWhenAFriendJoins()
 	{
 		using var world = new TestWorld();
-		SteamManager.cnh();
+		SteamManager.Initialized();
 		LobbyManager2.Initialize();
 		int full = 0;
 		LobbyManager2.CreateLobby(() => full++);
@@ -128,18 +128,18 @@ public class LobbyTests
 		Assert.Equal(1, full);
 		LobbyManager2.LeaveLobby();
 		Assert.Equal(LobbyState.LobbyLeft, LobbyManager2.State);
-		Assert.Equal(0, se.fik(lobby));
+		Assert.Equal(0, SteamMatchmaking.GetNumLobbyMembers(lobby));
 	}
 
 	[Fact]
 	public void SteamLobbyService_JoinsTheInvitingLobby_AndIsReadyOnlyInAnothersLobby()
 	{
 		using var world = new TestWorld();
-		SteamManager.cnh();
+		SteamManager.Initialized();
 		SteamLobbyService.RegisterCallbacks();
 		bool ready = false;
 		SteamLobbyService.SetOnReady(() => ready = true);
-		se.CreateLobby(LobbyType.FriendsOnly, 2);
+		SteamMatchmaking.CreateLobby(LobbyType.FriendsOnly, 2);
 		PlayerLoop.Frame();
 		Assert.False(ready);
 		CSteamID friend = SteamStandIn.AddUser("Friend");
@@ -147,9 +147,9 @@ public class LobbyTests
 		SteamStandIn.RemoteInvite(friend, lobby);
 		PlayerLoop.Frames(2);
 		Assert.True(ready);
-		Assert.Equal(2, se.fik(lobby));
+		Assert.Equal(2, SteamMatchmaking.GetNumLobbyMembers(lobby));
 		SteamLobbyService.LeaveLobby();
-		Assert.Equal(1, se.fik(lobby));
+		Assert.Equal(1, SteamMatchmaking.GetNumLobbyMembers(lobby));
 	}
 
 	[Fact]
