@@ -31,21 +31,21 @@ public PathologicalGames.SpawnPool CreatePoolOn(string poolName,UnityEngine.Game
 {
 if (!this.IsValidPoolName(poolName))
 return null;
-string name=owner.gameObject.name;
+string originalName=owner.gameObject.name;
 try{
 owner.gameObject.name=poolName;
 return owner.AddComponent<PathologicalGames.SpawnPool>();
 }
 finally{
-owner.gameObject.name=name;
+owner.gameObject.name=originalName;
 }
 }
 private bool IsValidPoolName(string poolName)
 {
-string str=poolName.Replace(Strings.hxm("092Afb+O0f4="),"");
-if (!(str==poolName)){
-UnityEngine.Debug.LogWarning(string.Format(Strings.hxm("V2ETIF9cFCc9Xh1aVSZTURpMXgYX"),(object)poolName,(object)str));
-poolName=str;
+string strippedName=poolName.Replace(Strings.hxm("092Afb+O0f4="),"");
+if (!(strippedName==poolName)){
+UnityEngine.Debug.LogWarning(string.Format(Strings.hxm("V2ETIF9cFCc9Xh1aVSZTURpMXgYX"),(object)poolName,(object)strippedName));
+poolName=strippedName;
 }
 if (this.ContainsKey(poolName)){
 UnityEngine.Debug.Log(string.Format(Strings.hxm("SkkQMktKPGsvASRCdjWBMzw9FxE5UklXI0InEiJKXTMg"),(object)poolName));
@@ -55,9 +55,9 @@ return true;
 }
 public override string ToString()
 {
-string[] strArray=new string[this.pools.Count];
-this.pools.Keys.CopyTo(strArray,0);
-return string.Format(Strings.hxn("ET8GBskADlslWB9PDTpKWBFNNCsLBKWlKddajU6xFDtaDzQED68U"),(object)string.Join(Strings.hxn("GCA="),strArray));
+string[] poolNames=new string[this.pools.Count];
+this.pools.Keys.CopyTo(poolNames,0);
+return string.Format(Strings.hxn("ET8GBskADlslWB9PDTpKWBFNNCsLBKWlKddajU6xFDtaDzQED68U"),(object)string.Join(Strings.hxn("GCA="),poolNames));
 }
 public bool DestroyPool(string poolName)
 {

@@ -34,7 +34,7 @@ public class TransformDictionary : System.Collections.Generic.IDictionary<System
     }
 
     // Methods
-    internal void AddEntry(string name, Transform joint) { _transforms.Add(name, joint); }
+    internal void AddEntry(string name, Transform transform) { _transforms.Add(name, transform); }
     internal bool RemoveEntry(string name) { return _transforms.Remove(name); }
     internal void ClearEntries() { _transforms.Clear(); }
 

@@ -69,7 +69,7 @@ namespace PathologicalGames
 
 		private Transform SpawnNew(Vector3 pos, Quaternion rot)
 		{
-			Transform inst = this.spawnPool.SpawnInstance(this.prefabGO, pos, rot).transform;
+			Transform inst = this.spawnPool.InstantiatePrefab(this.prefabGO, pos, rot).transform;
 			this.nameInstance(inst);
 			inst.SetParent(this.spawnPool.GetPoolRoot(), !(inst is RectTransform));
 			this._spawned.Add(inst);
@@ -100,7 +100,7 @@ namespace PathologicalGames
 		}
 
 		// True when the instance was spawned (or despawned) by this PrefabPool.
-		internal bool inConstruct(Transform instance)
+		internal bool Contains(Transform instance)
 		{
 			return this._spawned.Contains(instance) || this._despawned.Contains(instance);
 		}
@@ -111,14 +111,14 @@ namespace PathologicalGames
 			{
 				if (inst != null)
 				{
-					this.spawnPool.DespawnInstance(inst.gameObject);
+					this.spawnPool.DestroyInstance(inst.gameObject);
 				}
 			}
 			foreach (Transform inst in this._spawned)
 			{
 				if (inst != null)
 				{
-					this.spawnPool.DespawnInstance(inst.gameObject);
+					this.spawnPool.DestroyInstance(inst.gameObject);
 				}
 			}
 			this._spawned.Clear();

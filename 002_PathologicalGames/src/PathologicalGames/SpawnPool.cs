@@ -110,16 +110,16 @@ namespace PathologicalGames {
             PoolManager.Add(this);
 		}
 
-        internal GameObject SpawnInstance(GameObject go, Vector3 pos, Quaternion rot)
+        internal GameObject InstantiatePrefab(GameObject prefab, Vector3 pos, Quaternion rot)
         {
             if (CustomSpawner != null)
             {
-                return CustomSpawner(go, pos, rot);
+                return CustomSpawner(prefab, pos, rot);
             }
-            return DefaultSpawner.InstantiatePrefab(go, pos, rot);
+            return DefaultSpawner.InstantiatePrefab(prefab, pos, rot);
         }
 
-        internal void DespawnInstance(GameObject go)
+        internal void DestroyInstance(GameObject go)
         {
             if (CustomDespawner != null)
             {
@@ -302,7 +302,7 @@ namespace PathologicalGames {
 		/// <summary>
 		/// Adds an instance that was created outside of this SpawnPool to the PrefabPool of the prefab with the given name.
 		/// </summary>
-		public void Add( Transform instance, string prefabName, bool despawn, bool parent )
+		public void Add( Transform instance, string prefabName, bool despawn, bool reparent )
 		{
 			for( int i = 0; i < this._prefabPools.Count; i++ )
 			{
@@ -321,7 +321,7 @@ namespace PathologicalGames {
 							String.Format(Strings.hyj(""), this.PoolName, instance.name)
 						);
 
-					if( parent )
+					if( reparent )
 					{
 						bool worldPositionStays = !(instance is RectTransform);
 						instance.SetParent(this.GetPoolRoot(), worldPositionStays);
@@ -647,7 +647,7 @@ namespace PathologicalGames {
 		{
 			for( int i = 0; i < this._prefabPools.Count; i++ )
 			{
-				if( this._prefabPools[i].inConstruct(instance) )
+				if( this._prefabPools[i].Contains(instance) )
 				{
 					return this._prefabPools[i].prefab;
 				}
@@ -662,7 +662,7 @@ namespace PathologicalGames {
 		{
 			for( int i = 0; i < this._prefabPools.Count; i++ )
 			{
-				if( this._prefabPools[i].inConstruct(instance.transform) )
+				if( this._prefabPools[i].Contains(instance.transform) )
 				{
 					return this._prefabPools[i].prefabGO;
 				}
