@@ -69,7 +69,7 @@ public class ActionRunner
 
 	public static int SecondsToTicks(float seconds)
 	{
-		return Mathf.RoundToInt(seconds * (float)ActionRunner.TicksPerSecond);
+		return Mathf.RoundToInt(seconds * ActionRunner.TicksPerSecond);
 	}
 
 	/// <summary>

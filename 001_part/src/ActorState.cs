@@ -100,7 +100,7 @@ public partial class ActorState : SyncedEntity
 				damage /= 2;
 			}
 			float damageFactor = MathUtil.Remap(this.DamageScale, 0f, 1f, 0.5f, 1f);
-			damage = (int)((float)damage * damageFactor);
+			damage = (int)(damage * damageFactor);
 			Vector2 targetPosition = target.GetPosition();
 			Vector2 direction = (Vector2)base.transform.position - targetPosition;
 			Debug.Log(StringDecoder.gsl("VHJ5SGl0LCBiYXNlIDogHisgc3BlZWREcm9wUmF0ZSA6IOIB"+"rQ==") + damage + StringDecoder.gsl("2Q==") + this.DamageScale + StringDecoder.gsl("2Q==") + damageFactor);

@@ -6,7 +6,7 @@ public class AnimatorResetState : CharacterState
 
 	public override void Enter()
 	{
-		CharacterStateMachine stateMachine = (CharacterStateMachine)GetMachine();
+		CharacterStateMachine stateMachine = GetMachine();
 		animator = stateMachine.Owner.GetComponent<Animator>();
 		animator.SetBool(StringDecoder.hav("UmJZBaMwCASDywKe"), false);
 	}

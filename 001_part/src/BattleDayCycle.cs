@@ -91,7 +91,7 @@ public partial class BattleDayCycle : MonoBehaviour
             case BattleDayCycle.DayPhase.PubgDown:
                 {
                     this.phaseTimer++;
-                    Vector3 attackCenter = new Vector3(0f, this.spawnHeight - this.fallSpeed * (float)this.phaseTimer / 60f, 0f) - Vector3.up * this.attackRadius;
+                    Vector3 attackCenter = new Vector3(0f, this.spawnHeight - this.fallSpeed * this.phaseTimer / 60f, 0f) - Vector3.up * this.attackRadius;
                     Character target = null;
                     Vector2 attackCenter2D = attackCenter;
                     Vector2 leftPosition = this.leftTarget.transform.position;
@@ -116,7 +116,7 @@ public partial class BattleDayCycle : MonoBehaviour
                         this.phaseTimer = 0;
                         InputDispatcher.RecordPhase(PhaseEventType.Attack, target.GetId());
                         InputDispatcher.RecordPhase(PhaseEventType.FadeInDay, 0);
-                        target.ApplyHit(HurtType.OtherBigHurt, (int)((float)target.GetStats().MaxHealth * DamageRatio), target.GetVisuals().bodyRenderer.transform.position, Vector2.up);
+                        target.ApplyHit(HurtType.OtherBigHurt, (int)(target.GetStats().MaxHealth * DamageRatio), target.GetVisuals().bodyRenderer.transform.position, Vector2.up);
                         this.phase = BattleDayCycle.DayPhase.FadeInDay;
                     }
                     break;
@@ -143,14 +143,14 @@ public partial class BattleDayCycle : MonoBehaviour
                 this.lightingBar.Fill = 0f;
                 break;
             case BattleDayCycle.DayPhase.Day:
-                this.lightingBar.Fill = 1f * (float)this.phaseTimer / 1800f;
+                this.lightingBar.Fill = 1f * this.phaseTimer / 1800f;
                 break;
             case BattleDayCycle.DayPhase.FadeInNight:
                 this.lightingBar.Fill = 1f;
                 break;
             case BattleDayCycle.DayPhase.PubgDown:
                 {
-                    Vector3 position = new Vector3(0f, this.spawnHeight - this.fallSpeed * (float)this.phaseTimer / 60f, 0f);
+                    Vector3 position = new Vector3(0f, this.spawnHeight - this.fallSpeed * this.phaseTimer / 60f, 0f);
                     this.effectsInstance.transform.position = position;
                     this.lightingBar.Fill = 1f;
                     break;
@@ -211,7 +211,7 @@ public partial class BattleDayCycle : MonoBehaviour
     {
         this.chargeEffectRoot.gameObject.SetActive(true);
         this.chargeParticles.Play(true);
-        SchemeViewCycler.Current().GetActiveScheme().Play("Start Charging", (float)120 * Time.fixedDeltaTime);
+        SchemeViewCycler.Current().GetActiveScheme().Play("Start Charging", 120 * Time.fixedDeltaTime);
     }
 
     public void PlayChargeAttack()
@@ -239,7 +239,7 @@ public partial class BattleDayCycle : MonoBehaviour
     {
         this.chargeEffectRoot.gameObject.SetActive(false);
         this.Charging.Stop(true);
-        SchemeViewCycler.Current().GetActiveScheme().Play("Stop Charging", (float)120 * Time.fixedDeltaTime);
+        SchemeViewCycler.Current().GetActiveScheme().Play("Stop Charging", 120 * Time.fixedDeltaTime);
         this.effectsInstance.StopAll();
     }
 
@@ -252,7 +252,7 @@ public partial class BattleDayCycle : MonoBehaviour
     {
         if (this.effectsInstance && this.phase == BattleDayCycle.DayPhase.PubgDown)
         {
-            Gizmos.DrawWireSphere(new Vector3(0f, this.spawnHeight - this.fallSpeed * (float)this.phaseTimer / 60f, 0f) - Vector3.up * this.attackRadius, this.attackRadius);
+            Gizmos.DrawWireSphere(new Vector3(0f, this.spawnHeight - this.fallSpeed * this.phaseTimer / 60f, 0f) - Vector3.up * this.attackRadius, this.attackRadius);
         }
         Gizmos.color = Color.yellow;
         Gizmos.DrawWireCube(this.worldBounds.GetTargetCenter(), this.worldBounds.GetTargetSize());

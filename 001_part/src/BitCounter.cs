@@ -14,7 +14,7 @@ public static class BitCounter
 		{
 			throw new ArgumentException("max < min");
 		}
-		ulong range = (ulong)((long)max - (long)min);
+		ulong range = (ulong)(max - (long)min);
 		int bits = 0;
 		while (range != 0UL)
 		{

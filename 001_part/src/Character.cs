@@ -857,7 +857,7 @@ public partial class Character : MonoBehaviour, IMover
 		}
 		float target = Mathf.Atan2(this.input.Aim.y, this.input.Aim.x) * Mathf.Rad2Deg;
 		float delta = Mathf.DeltaAngle(this.Weapon.transform.eulerAngles.z, target);
-		float maxSpeed = 720f * (1f + 0.25f * (float)this.speedLevel);
+		float maxSpeed = 720f * (1f + 0.25f * this.speedLevel);
 		this.Weapon.Body().angularVelocity = Mathf.Clamp(delta * 20f, -maxSpeed, maxSpeed);
 	}
 
@@ -973,7 +973,7 @@ public partial class Character : MonoBehaviour, IMover
 		this.TakeDamage(amount);
 		if (isMoment)
 		{
-			this.PlayMoment(BehaviorController.MomentKind.BigHurt, (float)amount / (float)this.stats.MaxHealth);
+			this.PlayMoment(BehaviorController.MomentKind.BigHurt, amount / (float)this.stats.MaxHealth);
 		}
 	}
 
@@ -995,7 +995,7 @@ public partial class Character : MonoBehaviour, IMover
 	public void StepDown(int amount, Vector2 normal, Vector2 point)
 	{
 		this.TakeDamage(amount);
-		this.PlayMoment(BehaviorController.MomentKind.BigHurt, (float)amount / (float)this.stats.MaxHealth);
+		this.PlayMoment(BehaviorController.MomentKind.BigHurt, amount / (float)this.stats.MaxHealth);
 	}
 
 	public void HitDown()

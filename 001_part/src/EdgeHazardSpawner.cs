@@ -35,7 +35,7 @@ public class EdgeHazardSpawner : MonoBehaviour
 			int count = Mathf.Max(1, Mathf.FloorToInt(length / this.spacing));
 			for (int i = 0; i < count; i++)
 			{
-				Vector2 position = Vector2.Lerp(starts[side], ends[side], ((float)i + 0.5f) / (float)count);
+				Vector2 position = Vector2.Lerp(starts[side], ends[side], (i + 0.5f) / count);
 				GameObject spike = Object.Instantiate<GameObject>(prefab, position, Quaternion.Euler(0f, 0f, angles[side]));
 				spike.transform.SetParent(base.transform, true);
 				this.spikes.Add(spike.transform);

@@ -32,7 +32,7 @@ public static class EffectCategory
 	/// </summary>
 	public static float GetFixedDeltaTime()
 	{
-		return (float)SerializationLimits.SecondsPerHour / (float)SerializationLimits.TicksPerHour;
+		return SerializationLimits.SecondsPerHour / (float)SerializationLimits.TicksPerHour;
 	}
 
 	/// <summary>

@@ -4,7 +4,7 @@ public class HideMeshState : CharacterState
 {
 	public override void Enter()
 	{
-		SkinnedMeshRenderer[] meshRenderers = ((CharacterStateMachine)GetMachine()).Owner.GetComponentsInChildren<SkinnedMeshRenderer>();
+		SkinnedMeshRenderer[] meshRenderers = GetMachine().Owner.GetComponentsInChildren<SkinnedMeshRenderer>();
 		if (meshRenderers.Length != 0)
 		{
 			SkinnedMeshRenderer[] renderers = meshRenderers;

@@ -39,8 +39,8 @@ public class ItemGrid : MonoBehaviour
             int row = k / this.columns;
             GameObject item = this.items[k];
             item.transform.parent = this.itemTemplate.transform.parent;
-            item.transform.localPosition = this.itemTemplate.transform.localPosition - Vector3.right * (float)(k - row * this.columns) * this.spacing.x;
-            item.transform.position -= Vector3.up * (float)row * this.spacing.y;
+            item.transform.localPosition = this.itemTemplate.transform.localPosition - Vector3.right * (k - row * this.columns) * this.spacing.x;
+            item.transform.position -= Vector3.up * row * this.spacing.y;
             item.SetActive(true);
             if (itemsAdded)
             {

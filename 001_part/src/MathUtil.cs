@@ -26,7 +26,7 @@ public static class MathUtil
 	/// </summary>
 	public static Quaternion RotationFromDirection(Vector3 direction)
 	{
-		float angle = (float)(Math.Atan2((double)direction.y, (double)direction.x) * (180.0 / Math.PI));
+		float angle = (float)(Math.Atan2(direction.y, direction.x) * (180.0 / Math.PI));
 		return Quaternion.Euler(0f, 0f, angle);
 	}
 

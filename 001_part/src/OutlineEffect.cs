@@ -113,8 +113,8 @@ public partial class OutlineEffect : MonoBehaviour
         fullMask.filterMode = source.filterMode;
         RenderTexture partMask = RenderTexture.GetTemporary(source.width, source.height, 0, source.format);
         partMask.filterMode = source.filterMode;
-        int width = (int)((float)fullMask.width * DownsampleScale);
-        int height = (int)((float)fullMask.height * DownsampleScale);
+        int width = (int)(fullMask.width * DownsampleScale);
+        int height = (int)(fullMask.height * DownsampleScale);
         ClearTexture(fullMask);
         ClearTexture(partMask);
         SetLayer(Targets, OutlineLayer);

@@ -116,7 +116,7 @@ public partial class QuestLog : SyncedEntity
             switch (this.moveStage)
             {
                 case MoveStage.CameOut:
-                    self.position = (Vector2)Vector2.Lerp(swordRing.Origin().position, slot.position, 1 - ( 1 * remainingCameOut / CameOutDuration));
+                    self.position = Vector2.Lerp(swordRing.Origin().position, slot.position, 1 - ( 1 * remainingCameOut / CameOutDuration));
                     self.rotation = slot.rotation;
                     
                     remainingCameOut -= EffectCategory.GetFixedDeltaTime(); //도중에 끼어들수도 있는데 프레임을 따로 계산.
@@ -201,7 +201,7 @@ public partial class QuestLog : SyncedEntity
         {
             IMover mover = collider.attachedRigidbody.GetComponent<IMover>();
             
-            if ((Object)((mover as Character))  != (Object)owner)
+            if ((mover as Character) != owner)
             {
                 int damage = IsCharged ? ChargedDamage : NormalDamage;
                 mover.ApplyHit(HurtType.SmallHurt, damage, mover.GetPosition(), transform.position-mover.AttachedTransform().position);

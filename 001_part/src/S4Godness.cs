@@ -48,7 +48,7 @@ public class S4Godness : MonoBehaviour
 			slotObject.transform.SetParent(root.transform, false);
 			int column = i % S4Godness.Columns;
 			int row = i / S4Godness.Columns;
-			slotObject.transform.localPosition = new Vector3(((float)column - (float)(S4Godness.Columns - 1) * 0.5f) * 2f, 1f - (float)row * 2f, 0f);
+			slotObject.transform.localPosition = new Vector3((column - (S4Godness.Columns - 1) * 0.5f) * 2f, 1f - row * 2f, 0f);
 			slotObject.AddComponent<SpriteRenderer>();
 			slots[i] = slotObject.AddComponent<NumberedSlot>();
 			slots[i].slotIndex = i;
@@ -82,7 +82,7 @@ public class S4Godness : MonoBehaviour
 		{
 			GameObject point = new GameObject("Point" + i);
 			point.transform.SetParent(rigObject.transform, false);
-			point.transform.localPosition = new Vector3(x + 2f * (float)i, -3f, 0f);
+			point.transform.localPosition = new Vector3(x + 2f * i, -3f, 0f);
 			rig.Points[i] = point.transform;
 		}
 		return rig;

@@ -8,7 +8,7 @@ public static class StreamCodec
 	public static int ReadInt(this StateStream stream, int min, int max)
 	{
 		int bits = BitCounter.IntBits(min, max);
-		return (int)((long)min + (long)stream.ReadBits(bits));
+		return (int)(min + stream.ReadBits(bits));
 	}
 
 	/// <summary>
@@ -20,7 +20,7 @@ public static class StreamCodec
 		{
 			throw new ArgumentOutOfRangeException(nameof(value), value, "outside " + min + ".." + max);
 		}
-		stream.WriteBits((uint)((long)value - (long)min), BitCounter.IntBits(min, max));
+		stream.WriteBits((uint)(value - (long)min), BitCounter.IntBits(min, max));
 	}
 
 	public static float ReadFloat(this StateStream stream, float min, float max, float precision)
@@ -31,7 +31,7 @@ public static class StreamCodec
 		{
 			index = steps;
 		}
-		double value = (double)min + (double)index * (double)precision;
+		double value = (double)min + index * (double)precision;
 		return (float)Math.Min(value, (double)max);
 	}
 

@@ -53,7 +53,7 @@ public class SwordRingAction : ActionBase4
 		{
 			Transform slot = new GameObject("Slot" + i).transform;
 			slot.SetParent(this.ring, false);
-			float angle = 360f * (float)i / (float)SwordRingAction.SlotCount;
+			float angle = 360f * i / SwordRingAction.SlotCount;
 			slot.localPosition = Quaternion.Euler(0f, 0f, angle) * Vector3.right * SwordRingAction.Radius;
 			slot.localRotation = Quaternion.Euler(0f, 0f, angle + 90f);
 			this.slots[i] = slot;

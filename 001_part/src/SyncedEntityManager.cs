@@ -326,29 +326,29 @@ public class SyncedEntityManager
 		case LaunchType.Arrow:
 		case LaunchType.ArmorArrow:
 		case LaunchType.ArrowLightning:
-			return init ? (ISerializable)default(ActorState.ProjectileInitState) : default(ActorState.TransformState);
+			return init ? default(ActorState.ProjectileInitState) : default(ActorState.TransformState);
 		case LaunchType.Mine:
-			return init ? (ISerializable)default(Mine.MineImpact) : default(Mine.MineSnapshot);
+			return init ? default(Mine.MineImpact) : default(Mine.MineSnapshot);
 		case LaunchType.Missile:
-			return init ? (ISerializable)default(Missile.DirectionState) : default(Missile.SpeedSnapshot);
+			return init ? default(Missile.DirectionState) : default(Missile.SpeedSnapshot);
 		case LaunchType.SwordRing:
-			return init ? (ISerializable)default(QuestLog.SlotSnapshot) : default(QuestLog.TransformSnapshot);
+			return init ? default(QuestLog.SlotSnapshot) : default(QuestLog.TransformSnapshot);
 		case LaunchType.SwingWeapon:
-			return init ? null : (ISerializable)default(SwingWeapon.SwingSnapshot);
+			return init ? null : default(SwingWeapon.SwingSnapshot);
 		case LaunchType.GroundEnemy:
-			return init ? (ISerializable)default(GroundEnemy.VelocityState) : default(GroundEnemy.BodySnapshot);
+			return init ? default(GroundEnemy.VelocityState) : default(GroundEnemy.BodySnapshot);
 		case LaunchType.ThrownWeapon:
-			return init ? (ISerializable)default(CharacterStats.ThrownVelocity) : default(CharacterStats.CharacterStatsData);
+			return init ? default(CharacterStats.ThrownVelocity) : default(CharacterStats.CharacterStatsData);
 		case LaunchType.RagdollPart:
-			return init ? (ISerializable)default(Inventory.ItemSlotData) : default(Inventory.RagdollSnapshot);
+			return init ? default(Inventory.ItemSlotData) : default(Inventory.RagdollSnapshot);
 		case LaunchType.Tower:
-			return init ? (ISerializable)default(ScoreRecord.TowerVelocity) : default(ScoreRecord.TowerSnapshot);
+			return init ? default(ScoreRecord.TowerVelocity) : default(ScoreRecord.TowerSnapshot);
 		case LaunchType.DamageAura:
-			return init ? null : (ISerializable)default(DamageAura.PositionState);
+			return init ? null : default(DamageAura.PositionState);
 		case LaunchType.ShrinkingHazard:
-			return init ? null : (ISerializable)default(ShrinkingHazard.HazardSnapshot);
+			return init ? null : default(ShrinkingHazard.HazardSnapshot);
 		case LaunchType.TongQian:
-			return init ? (ISerializable)default(BouncingProjectile.VelocityState) : default(BouncingProjectile.PositionVelocitySnapshot);
+			return init ? default(BouncingProjectile.VelocityState) : default(BouncingProjectile.PositionVelocitySnapshot);
 		default:
 			return null;
 		}

@@ -51,14 +51,14 @@ public static class ValueCodec
 	{
 		int steps = (int)(limit * SerializationLimits.DefaultScale);
 		double scaled = Math.Round((double)value * SerializationLimits.DefaultScale);
-		int fixedValue = double.IsNaN(scaled) ? 0 : (int)Math.Clamp(scaled, (double)(-steps), (double)steps);
+		int fixedValue = double.IsNaN(scaled) ? 0 : (int)Math.Clamp(scaled, (-steps), steps);
 		stream.WriteInt(fixedValue, -steps, steps);
 	}
 
 	private static float ReadFixed(StateStream stream, float limit)
 	{
 		int steps = (int)(limit * SerializationLimits.DefaultScale);
-		return (float)stream.ReadInt(-steps, steps) / SerializationLimits.DefaultScale;
+		return stream.ReadInt(-steps, steps) / SerializationLimits.DefaultScale;
 	}
 
 	public static Vector2 ReadVector2(this StateStream stream)
@@ -113,7 +113,7 @@ public static class ValueCodec
 	public static float ReadAngle(this StateStream stream)
 	{
 		int steps = (int)(FullTurn * SerializationLimits.DefaultScale);
-		return (float)stream.ReadInt(0, steps - 1) / SerializationLimits.DefaultScale;
+		return stream.ReadInt(0, steps - 1) / SerializationLimits.DefaultScale;
 	}
 
 	/// <summary>

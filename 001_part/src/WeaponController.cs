@@ -154,7 +154,7 @@ public class WeaponController : MonoBehaviour
     public void SpawnHitEffect()
     {
         StopHitEffect();
-        vfxContinuousCollision = EffectPool.SpawnAttached(StringDecoder.HitEffectPath(""), weaponCollider.bounds.center, ((Component)weaponCollider).transform.rotation, transform);
+        vfxContinuousCollision = EffectPool.SpawnAttached(StringDecoder.HitEffectPath(""), weaponCollider.bounds.center, weaponCollider.transform.rotation, transform);
     }
     
     
@@ -181,7 +181,7 @@ public class WeaponController : MonoBehaviour
 
         foreach (var hit in hits)
         {
-            if (((Component)hit.collider).name == StringDecoder.HeadBlockerName(""))
+            if (hit.collider.name == StringDecoder.HeadBlockerName(""))
             {
                 return true;
             }
@@ -200,7 +200,7 @@ public class WeaponController : MonoBehaviour
     public void SetTint(bool white)
     {
         Color color = white ? FightSettings.Instance.FightWhiteWeaponColor : FightSettings.Instance.FightBlackWeaponColor;
-        ((Component)hiltRenderer).GetComponent<FadeableEffect>().SetTint(color);
+        hiltRenderer.GetComponent<FadeableEffect>().SetTint(color);
     }
 
 
@@ -236,8 +236,8 @@ public class WeaponController : MonoBehaviour
             newTransf.localPosition = srcWeapon.localPosition;
             newTransf.localRotation = srcWeapon.localRotation;
             newTransf.localScale = srcWeapon.localScale;
-            var newCol = ((Component)newTransf).gameObject.AddComponent<PolygonCollider2D>();
-            var src = ((Component)srcWeapon).GetComponent<PolygonCollider2D>();
+            var newCol = newTransf.gameObject.AddComponent<PolygonCollider2D>();
+            var src = srcWeapon.GetComponent<PolygonCollider2D>();
             newCol.points = src.points;
             DestroyImmediate(src);
         }
@@ -250,8 +250,8 @@ public class WeaponController : MonoBehaviour
             newTransf.localPosition = srcHand.localPosition;
             newTransf.localRotation = srcHand.localRotation;
             newTransf.localScale = srcHand.localScale;
-            var newCol = ((Component)newTransf).gameObject.AddComponent<CapsuleCollider2D>();
-            var src = ((Component)srcHand).GetComponent<CapsuleCollider2D>();
+            var newCol = newTransf.gameObject.AddComponent<CapsuleCollider2D>();
+            var src = srcHand.GetComponent<CapsuleCollider2D>();
             newCol.direction = src.direction;
             newCol.offset = src.offset;
             newCol.size = src.size;
@@ -265,7 +265,7 @@ public class WeaponController : MonoBehaviour
     {
         root = transform.Find("Root/");
         var grip = root.Find("Weapon/Grip");
-        var gripRoot = Instantiate(((Component)grip).gameObject);
+        var gripRoot = Instantiate(grip.gameObject);
         gripRoot.name = StringDecoder.GripRootName("");
         gripRoot.transform.parent = grip;
     }

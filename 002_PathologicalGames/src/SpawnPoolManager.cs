@@ -6,12 +6,12 @@ public void AddPoolListener(string poolName,SpawnPoolManager.SpawnCallback callb
 {
 if (!this.SpawnCallbacks.ContainsKey(poolName)){
 this.SpawnCallbacks.Add(poolName,callback);
-UnityEngine.Debug.Log(string.Format(Strings.hxj("VrMWKUADOGYlCjNAUn06RUYsE2EROBAUIgAiEm4TKUA8MBACJQYhFGkBX0pXUVlP"),(object)poolName,callback.Target));
+UnityEngine.Debug.Log(string.Format(Strings.hxj("VrMWKUADOGYlCjNAUn06RUYsE2EROBAUIgAiEm4TKUA8MBACJQYhFGkBX0pXUVlP"),poolName,callback.Target));
 return;
 }
 System.Collections.Generic.Dictionary<string,SpawnPoolManager.SpawnCallback> callbacks=this.SpawnCallbacks;
 string key=poolName;
-callbacks[key]=(SpawnPoolManager.SpawnCallback)System.Delegate.Combine((System.Delegate)callbacks[key],(System.Delegate)callback);
+callbacks[key]=(SpawnPoolManager.SpawnCallback)System.Delegate.Combine(callbacks[key],callback);
 }
 public void RemovePoolListener(string poolName,SpawnPoolManager.SpawnCallback callback)
 {
@@ -20,8 +20,8 @@ throw new System.Collections.Generic.KeyNotFoundException(string.Concat(Strings.
 }
 System.Collections.Generic.Dictionary<string,SpawnPoolManager.SpawnCallback> callbacks=this.SpawnCallbacks;
 string key=poolName;
-callbacks[key]=(SpawnPoolManager.SpawnCallback)System.Delegate.Remove((System.Delegate)callbacks[key],(System.Delegate)callback);
-UnityEngine.Debug.Log(string.Format(Strings.hxk("7GCiGmjsgs/FX0i2H9EQr/CIAi6rN8eiF85WacyjJ8roG7ogQGG+nzCqNFLnL7yl36m9cqu/ihSXM0DAN6sTbAaz"),(object)poolName,callback.Target));
+callbacks[key]=(SpawnPoolManager.SpawnCallback)System.Delegate.Remove(callbacks[key],callback);
+UnityEngine.Debug.Log(string.Format(Strings.hxk("7GCiGmjsgs/FX0i2H9EQr/CIAi6rN8eiF85WacyjJ8roG7ogQGG+nzCqNFLnL7yl36m9cqu/ihSXM0DAN6sTbAaz"),poolName,callback.Target));
 }
 public PathologicalGames.SpawnPool CreatePool(string poolName)
 {
@@ -44,11 +44,11 @@ private bool IsValidPoolName(string poolName)
 {
 string strippedName=poolName.Replace(Strings.hxm("092Afb+O0f4="),"");
 if (!(strippedName==poolName)){
-UnityEngine.Debug.LogWarning(string.Format(Strings.hxm("V2ETIF9cFCc9Xh1aVSZTURpMXgYX"),(object)poolName,(object)strippedName));
+UnityEngine.Debug.LogWarning(string.Format(Strings.hxm("V2ETIF9cFCc9Xh1aVSZTURpMXgYX"),poolName,strippedName));
 poolName=strippedName;
 }
 if (this.ContainsKey(poolName)){
-UnityEngine.Debug.Log(string.Format(Strings.hxm("SkkQMktKPGsvASRCdjWBMzw9FxE5UklXI0InEiJKXTMg"),(object)poolName));
+UnityEngine.Debug.Log(string.Format(Strings.hxm("SkkQMktKPGsvASRCdjWBMzw9FxE5UklXI0InEiJKXTMg"),poolName));
 return false;
 }
 return true;
@@ -57,13 +57,13 @@ public override string ToString()
 {
 string[] poolNames=new string[this.pools.Count];
 this.pools.Keys.CopyTo(poolNames,0);
-return string.Format(Strings.hxn("ET8GBskADlslWB9PDTpKWBFNNCsLBKWlKddajU6xFDtaDzQED68U"),(object)string.Join(Strings.hxn("GCA="),poolNames));
+return string.Format(Strings.hxn("ET8GBskADlslWB9PDTpKWBFNNCsLBKWlKddajU6xFDtaDzQED68U"),string.Join(Strings.hxn("GCA="),poolNames));
 }
 public bool DestroyPool(string poolName)
 {
 PathologicalGames.SpawnPool spawnPool;
 if (!this.pools.TryGetValue(poolName,out spawnPool)){
-UnityEngine.Debug.LogError(string.Format(Strings.hxo("Ql81RziPGpIIqvlYHCgLkja7NMZ8kAU2cUEOPCZI5Sqj5Ta1x64t6bnunMJaHmwc"),(object)poolName));
+UnityEngine.Debug.LogError(string.Format(Strings.hxo("Ql81RziPGpIIqvlYHCgLkja7NMZ8kAU2cUEOPCZI5Sqj5Ta1x64t6bnunMJaHmwc"),poolName));
 return false;
 }
 UnityEngine.Object.Destroy(spawnPool.gameObject);
@@ -83,11 +83,11 @@ this.pools.Clear();
 internal void Add(PathologicalGames.SpawnPool pool)
 {
 if (this.ContainsKey(pool.PoolName)){
-UnityEngine.Debug.LogError(string.Format(Strings.hxq("RBsVKkxJBHYSJEJdFiJETwRZXDBSdBk3UklPFyVKRicbOl0MMBpwUQ=="),(object)pool.PoolName));
+UnityEngine.Debug.LogError(string.Format(Strings.hxq("RBsVKkxJBHYSJEJdFiJETwRZXDBSdBk3UklPFyVKRicbOl0MMBpwUQ=="),pool.PoolName));
 }
 else{
 this.pools.Add(pool.PoolName,pool);
-UnityEngine.Debug.Log(string.Format(Strings.hxq("TFAWJ0VIUVw0F0FIHC4eWQZFDVxAZGl8Th5aJEVHVwVNJVAOMBstVBxNN0cAAlSc"),(object)pool.PoolName));
+UnityEngine.Debug.Log(string.Format(Strings.hxq("TFAWJ0VIUVw0F0FIHC4eWQZFDVxAZGl8Th5aJEVHVwVNJVAOMBstVBxNN0cAAlSc"),pool.PoolName));
 if (this.SpawnCallbacks.ContainsKey(pool.PoolName)&&this.SpawnCallbacks[pool.PoolName]!=null)
 this.SpawnCallbacks[pool.PoolName](pool);
 }
@@ -99,7 +99,7 @@ throw new System.NotImplementedException(Strings.hxr("c/4wWhD6Yr/w7/ivBpeLbLAQd0
 internal bool Remove(PathologicalGames.SpawnPool pool)
 {
 if (!this.ContainsPool(pool)&UnityEngine.Application.isPlaying){
-UnityEngine.Debug.LogError(string.Format(Strings.hxs("/PThbP38XOiM6AApwyiVAMNeIEkCZM1wI4KQQ7rNLAnq/Q1WRCl14tstAvCgXqZG"),(object)pool.PoolName));
+UnityEngine.Debug.LogError(string.Format(Strings.hxs("/PThbP38XOiM6AApwyiVAMNeIEkCZM1wI4KQQ7rNLAnq/Q1WRCl14tstAvCgXqZG"),pool.PoolName));
 return false;
 }
 this.pools.Remove(pool.PoolName);
@@ -140,7 +140,7 @@ try{
 return this.pools[key];
 }
 catch(System.Collections.Generic.KeyNotFoundException){
-throw new System.Collections.Generic.KeyNotFoundException(string.Format(Strings.hxv("xeNUHuY/lGrzd1W/IrRCCc8pQk5HxXwRpqEIe2d1eBSxhMnWUtHqhVBn7PFXRvJVuM9nzlgEnszSJdoRiseFYC2ar/RqBJGui9NUvrkQVkMXjq0gXESl4ssJqKDwoYendvhPeg=="),(object)key,(object)this.ToString()));
+throw new System.Collections.Generic.KeyNotFoundException(string.Format(Strings.hxv("xeNUHuY/lGrzd1W/IrRCCc8pQk5HxXwRpqEIe2d1eBSxhMnWUtHqhVBn7PFXRvJVuM9nzlgEnszSJdoRiseFYC2ar/RqBJGui9NUvrkQVkMXjq0gXESl4ssJqKDwoYendvhPeg=="),key,this.ToString()));
 }
 }
 set
@@ -187,10 +187,10 @@ throw new System.NotImplementedException(Strings.hyd("o721HHZuwmpL6eukpEM3ob9QvL
 }
 public System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<string,PathologicalGames.SpawnPool>> GetEnumerator()
 {
-return (System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<string,PathologicalGames.SpawnPool>>)this.pools.GetEnumerator();
+return this.pools.GetEnumerator();
 }
 System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 {
-return (System.Collections.IEnumerator)this.pools.GetEnumerator();
+return this.pools.GetEnumerator();
 }
 }
