@@ -61,7 +61,7 @@ public struct WeaponContactInfo : ISerializable
 
 /// <summary>
 /// A hurt with its amount, the hit normal (not always unit length, so written as a vector) and
-/// the contact point (foc).
+/// the contact point.
 /// </summary>
 public struct HurtInfo : ISerializable
 {

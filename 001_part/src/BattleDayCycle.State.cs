@@ -1,5 +1,5 @@
 /// <summary>
-/// The day/night cycle's state (zx) and the short names its callers use for ApplySnapshot/Tick.
+/// The day/night cycle's state.
 /// </summary>
 public partial class BattleDayCycle
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The battle view sockets of both sides: where fighters spawn, where the upper HUD group sits and
-/// where assists (arrows, blasts) come from. Cinematic moments hide and show it (bqq).
+/// where assists (arrows, blasts) come from. Cinematic moments hide and show it (SetHudVisible).
 /// </summary>
 public class BattleViews : MonoBehaviour
 {

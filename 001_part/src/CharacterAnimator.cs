@@ -25,7 +25,7 @@ public class CharacterAnimator : MonoBehaviour
 	public Renderer headRenderer;
 
 	/// <summary>
-	/// Sorting layer the fighter's parts are drawn in (ColorTinter.ApplyPreset).
+	/// Sorting layer the fighter's parts are drawn in (ColorTinter.SetSortingLayer).
 	/// </summary>
 	public string MySortingLayer = "Default";
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// A state of a CharacterStateMachine: Enter when it becomes current, Update every frame while it
-/// is, Exit when it is left. dxq() is the machine, dxn(type) changes to another state.
+/// is, Exit when it is left. GetMachine() is the machine, ChangeState(type) changes to another state.
 /// </summary>
 public abstract class CharacterState
 {
@@ -33,7 +33,7 @@ public abstract class CharacterState
 }
 
 /// <summary>
-/// Runs one oy state at a time for its Owner; states are made on first use and kept.
+/// Runs one CharacterState at a time for its Owner; states are made on first use and kept.
 /// </summary>
 public class CharacterStateMachine : MonoBehaviour
 {

@@ -10,7 +10,7 @@ public class ChoicePanel : MonoBehaviour
 
 	public GameObject lockMark;
 
-	// isRightSide is PlayerSelectPanel.IsRightSide: true for the left/host board.
+	// isLeftBoard is PlayerSelectPanel.IsLeftSide.
 	public void Init(bool isLeftBoard)
 	{
 		Vector3 position = base.transform.position;

@@ -96,7 +96,7 @@ public class GameSession : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The host accepts selection input (ho) only while this is true.
+	/// The host accepts selection input (ButtonMessage) only while this is true.
 	/// </summary>
 	public bool IsSelectSyncRunning()
 	{

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Kinds of day/night cycle events recorded by BattleDayCycle on the host and replayed by
-/// MomentDispatcher.ProcessCommonCommand.
+/// MomentDispatcher.ProcessPhaseEvents.
 /// </summary>
 public enum PhaseEventType
 {
@@ -57,7 +57,7 @@ public struct PhaseEvent : ISerializable
 }
 
 /// <summary>
-/// One selection board event. isHost is the board's side (PlayerSelectPanel.IsRightSide, true on
+/// One selection board event. isHost is the board's side (PlayerSelectPanel.IsLeftSide, true on
 /// the left/host board); index is a grid slot (-1 = none); target the pick position (0/1, -1 = none).
 /// </summary>
 public struct CardEvent : ISerializable
@@ -99,8 +99,8 @@ public struct CardEvent : ISerializable
 
 /// <summary>
 /// Records the events of one deterministic host step: fight events (EntityRecord), day/night
-/// events (PhaseEvent) and selection events (CardEvent). The host opens it (jo(false)) before a
-/// step, processes and broadcasts what was recorded, then clears it (js()). While locked, and
+/// events (PhaseEvent) and selection events (CardEvent). The host opens it (SetLocked(false)) before a
+/// step, processes and broadcasts what was recorded, then clears it (Clear()). While locked, and
 /// always on clients, nothing is recorded.
 /// </summary>
 public class InputDispatcher

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Common part of every network message. bi is the sender's Steam id, stamped by MessageSender on
-/// receipt (never written by the sender). bj is a tick: the sender's tick on input messages, the
+/// Common part of every network message. SenderSteamId is the sender's Steam id, stamped by MessageSender on
+/// receipt (never written by the sender). Tick is a tick: the sender's tick on input messages, the
 /// acknowledged input tick of the receiving member on snapshots.
 /// </summary>
 public abstract class NetMessage : ISerializable
@@ -142,8 +142,8 @@ public class PlayerPhaseMessage : NetMessage
 }
 
 /// <summary>
-/// Selection board input of one board (→ host, MomentNetSync.ReceiveState). h is the board side
-/// (true = left); be/Down/bf/bg are up/down/left/right, bh is jump.
+/// Selection board input of one board (→ host, MomentNetSync.ReceiveState). IsLeft is the board side
+/// (true = left); Up/Down/Left/Right are the stick, Jump is jump.
 /// </summary>
 public class ButtonMessage : NetMessage
 {
@@ -196,8 +196,8 @@ public class ButtonMessage : NetMessage
 }
 
 /// <summary>
-/// Fight input of one fighter (→ host, MomentNetSync.ReceiveEntity). bl is the fighter index,
-/// n the aim, ba/bb/bc/bd fire/reload/interact/special.
+/// Fight input of one fighter (→ host, MomentNetSync.ReceiveEntity). FighterId is the fighter index,
+/// Aim the aim, Fire/Reload/Interact/Special the buttons.
 /// </summary>
 public class EntityMessage : NetMessage
 {
@@ -310,7 +310,7 @@ public class StateSnapshotMessage : NetMessage
 
 /// <summary>
 /// Physics snapshot of one fighter (captured like PawnState.Create), applied on clients by
-/// Character.rb, with the fighter's running actions and synced entities. When neither Standing nor
+/// Character.ApplySnapshot, with the fighter's running actions and synced entities. When neither Standing nor
 /// Ragdoll is set the client applies nothing of it.
 /// </summary>
 public class FighterSnapshot : ISerializable
@@ -536,7 +536,7 @@ public class FighterSnapshot : ISerializable
 }
 
 /// <summary>
-/// Day/night cycle snapshot: bbf the phase timer, d the state.
+/// Day/night cycle snapshot: the phase timer and the state.
 /// </summary>
 public class DayCycleSnapshot : ISerializable
 {
@@ -571,7 +571,7 @@ public class DayCycleSnapshot : ISerializable
 }
 
 /// <summary>
-/// The events of one host step: q fight events, r day/night events, s selection events. bjq
+/// The events of one host step: fight events, day/night events, selection events. Capture
 /// copies the dispatcher's lists, which are cleared right after the broadcast.
 /// </summary>
 public class EventBatch : ISerializable

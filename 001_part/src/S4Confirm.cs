@@ -9,7 +9,7 @@ public class S4Confirm : MonoBehaviour
 
 	public PointRig rightPoints;
 
-	// isRightSide is PlayerSelectPanel.IsRightSide: true for the left (host) board.
+	// isLeftSide is PlayerSelectPanel.IsLeftSide.
 	public PointRig GetSpawnPoints(bool isLeftSide)
 	{
 		return isLeftSide ? this.leftPoints : this.rightPoints;

@@ -87,7 +87,7 @@ public class ScalableBar : MonoBehaviour
 }
 
 /// <summary>
-/// A beam from bse (source) to bsf (target) shown for a while (ckt), shaking the camera as long
+/// A beam from source to target shown for a while (Show), shaking the camera as long
 /// (the falling attack strikes): the object spans the two points along its x axis and hides
 /// itself when the time is up.
 /// </summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The synced entities of one fighter (Character.pb()): launches them from their prefab with a
+/// The synced entities of one fighter (Character.GetEntityManager()): launches them from their prefab with a
 /// session id and slot (the launch type), steps them once per simulation step (OnActivate, then
 /// IsFinished and OnRelease), relays their events to the entity and to the fighter's actions, and
 /// takes the host's entities on a client.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// A view that appears and disappears with a dissolve: TweenAnimator tweens cxy
-// (progress: -0.08 shown, 1.3 hidden) along the direction cyd and calls dyo after each
+// A view that appears and disappears with a dissolve: TweenAnimator tweens dissolveProgress
+// (progress: -0.08 shown, 1.3 hidden) along dissolveDirection and calls ApplyDissolve after each
 // change; the values stay in these fields.
 public class ViewBase2 : MonoBehaviour
 {

@@ -131,7 +131,7 @@ namespace Steamworks
 		public CSteamID m_steamIDRemote;
 	}
 
-	// P2PSessionConnectFail_t: remote user, error (bbu).
+	// P2PSessionConnectFail_t: remote user, error (EP2PSessionError).
 	public struct LobbyJoinRequestResult
 	{
 		public CSteamID m_steamIDRemote;

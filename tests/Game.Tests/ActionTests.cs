@@ -26,7 +26,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J7_ChargeShotDrawsWhileHeldAndLaunchesOneArrowOrFiveWithBowAdvance()
+	public void ChargeShotDrawsWhileHeldAndLaunchesOneArrowOrFiveWithBowAdvance()
 	{
 		using Arena arena = new Arena();
 		BowAnimator bow = arena.Left.Weapon.GetComponentInChildren<BowAnimator>();
@@ -51,7 +51,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J8_PoisonCloudHurtsAndPoisonsOthersInsideEveryThreeTicks()
+	public void PoisonCloudHurtsAndPoisonsOthersInsideEveryThreeTicks()
 	{
 		using Arena arena = new Arena();
 		arena.Right.transform.position = arena.Left.transform.position + Vector3.up * 1.2f;
@@ -68,7 +68,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J9_ToggleFlipsTheButtonColourEvery150Ticks()
+	public void ToggleFlipsTheButtonColourEvery150Ticks()
 	{
 		using Arena arena = new Arena(5, 2);
 		FadeableEffect light = arena.Left.Weapon.BodySprite().GetComponent<FadeableEffect>();
@@ -88,7 +88,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J10_NoOpRunsItsTicksAndEnds()
+	public void NoOpRunsItsTicksAndEnds()
 	{
 		using Arena arena = new Arena();
 		Status(arena.Left, HitType.PoisonGreen, 0.5f);
@@ -99,7 +99,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J11_DisableTurnsControlOffWhileItRuns()
+	public void DisableTurnsControlOffWhileItRuns()
 	{
 		using Arena arena = new Arena();
 		Status(arena.Left, HitType.IgnoreInput, 0.5f);
@@ -113,7 +113,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J12_FreezeLocksAndMakesTheBodyKinematicUntilItEnds()
+	public void FreezeLocksAndMakesTheBodyKinematicUntilItEnds()
 	{
 		using Arena arena = new Arena();
 		Status(arena.Left, HitType.Shock, 0.5f);
@@ -136,7 +136,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J13_ChainHitEndsAfterSixCoinHits()
+	public void ChainHitEndsAfterSixCoinHits()
 	{
 		using Arena arena = new Arena(2, 0);
 		arena.Special(KeyCode.W);
@@ -154,7 +154,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J14_CountdownHitShowsTheBowEffectsUntilFiveArrowHits()
+	public void CountdownHitShowsTheBowEffectsUntilFiveArrowHits()
 	{
 		using Arena arena = new Arena();
 		ParticleSystem glow = arena.Left.Weapon.GetComponentInChildren<BowAnimator>().GetComponentInChildren<ParticleSystem>();
@@ -170,7 +170,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J15_ContinuousHurtHurtsEveryTickUntilItEnds()
+	public void ContinuousHurtHurtsEveryTickUntilItEnds()
 	{
 		using Arena arena = new Arena();
 		Status(arena.Left, HitType.Damage, 0.5f, new ContinuousHurtAction.HurtData { HurtAmount = 10 });
@@ -181,7 +181,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J16_VelocityDashKeepsAFixedVelocity()
+	public void VelocityDashKeepsAFixedVelocity()
 	{
 		using Arena arena = new Arena(4, 2);
 		arena.Special(KeyCode.D);
@@ -194,7 +194,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J17_VelocityPushPushesOnce()
+	public void VelocityPushPushesOnce()
 	{
 		using Arena arena = new Arena();
 		Status(arena.Left, HitType.Hitback, 0.5f, new VelocityPushAction.KnockbackInfo { velocity = new Vector2(0f, 8f) });
@@ -206,7 +206,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J18_SummonShowsItsEffectWhileItRuns()
+	public void SummonShowsItsEffectWhileItRuns()
 	{
 		using Arena arena = new Arena();
 		Status(arena.Left, HitType.Burning, 0.5f);
@@ -217,7 +217,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J19_TargetingShootsAtTheOpponentEvery45Ticks()
+	public void TargetingShootsAtTheOpponentEvery45Ticks()
 	{
 		using Arena arena = new Arena(4, 2);
 		arena.Special(KeyCode.W);
@@ -231,7 +231,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J20_SweepDamageBurnsThoseTouchingTheStartCollider()
+	public void SweepDamageBurnsThoseTouchingTheStartCollider()
 	{
 		using Arena arena = new Arena(1, 2);
 		arena.Special(KeyCode.W);
@@ -245,7 +245,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J21_SpinBladeDrainsEnergyPoisonsAndEndsOnRelease()
+	public void SpinBladeDrainsEnergyPoisonsAndEndsOnRelease()
 	{
 		using Arena arena = new Arena(3, 2);
 		Vector3 start = arena.Left.transform.position;
@@ -265,7 +265,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J22_SpinningDamageBurnsWhatTheSpinningWeaponTouches()
+	public void SpinningDamageBurnsWhatTheSpinningWeaponTouches()
 	{
 		using Arena arena = new Arena(1, 2);
 		arena.Special(KeyCode.D);
@@ -279,7 +279,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J22_SpinningDamageAtRestHurtsNobody()
+	public void SpinningDamageAtRestHurtsNobody()
 	{
 		using Arena arena = new Arena(1, 2);
 		arena.Special();
@@ -290,7 +290,7 @@ public class ActionTests
 	}
 
 	[Fact]
-	public void J23_RotatingBlastFiresItsBurstsOfCoinsThenEnds()
+	public void RotatingBlastFiresItsBurstsOfCoinsThenEnds()
 	{
 		using Arena arena = new Arena(2, 0);
 		Spinner spinner = arena.Left.Weapon.GetComponentInChildren<Spinner>();

@@ -28,7 +28,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J24_ArrowHitsTheOtherFighterAndSticksToThePartHit()
+	public void ArrowHitsTheOtherFighterAndSticksToThePartHit()
 	{
 		using Arena arena = new Arena();
 		WeaponUp(arena);
@@ -62,7 +62,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J25_TongQianBouncesAndEndsOnAWeaponHead()
+	public void TongQianBouncesAndEndsOnAWeaponHead()
 	{
 		using Arena arena = new Arena();
 		BouncingProjectile coin = Launch<BouncingProjectile>(arena.Left, LaunchType.TongQian, FromRight(arena, -2f, 0f), new BouncingProjectile.VelocityState { Velocity = new Vector2(10f, 0f) });
@@ -76,7 +76,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J26_MineBlowsUpOnAFighterOrAfterFiveMetres()
+	public void MineBlowsUpOnAFighterOrAfterFiveMetres()
 	{
 		using Arena arena = new Arena();
 		Launch<Mine>(arena.Left, LaunchType.Mine, FromRight(arena, -4f, 0f), new Mine.MineImpact { Scale = 1f, Velocity = new Vector2(10f, 0f) });
@@ -91,7 +91,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J27_MissileAcceleratesAndEndsOutsideTheArena()
+	public void MissileAcceleratesAndEndsOutsideTheArena()
 	{
 		using Arena arena = new Arena();
 		Missile missile = Launch<Missile>(arena.Left, LaunchType.Missile, new Vector2(0f, 3f), new Missile.DirectionState { Direction = Vector2.right });
@@ -105,7 +105,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J28_SwordsComeOutToTheirSlotsAndHit()
+	public void SwordsComeOutToTheirSlotsAndHit()
 	{
 		using Arena arena = new Arena(5, 2);
 		arena.Special(KeyCode.W);
@@ -124,7 +124,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J29_SwingWeaponHurtsWhatItTouches()
+	public void SwingWeaponHurtsWhatItTouches()
 	{
 		using Arena arena = new Arena();
 		SwingWeapon weapon = Launch<SwingWeapon>(arena.Left, LaunchType.SwingWeapon, Vector2.zero, null);
@@ -138,7 +138,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J30_GroundEnemyBouncesTakesDamageAndDies()
+	public void GroundEnemyBouncesTakesDamageAndDies()
 	{
 		using Arena arena = new Arena();
 		GroundEnemy enemy = Launch<GroundEnemy>(arena.Left, LaunchType.GroundEnemy, arena.Right.transform.position + new Vector3(0.55f, 2f), new GroundEnemy.VelocityState { Velocity = new Vector2(0f, -10f) });
@@ -157,7 +157,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J31_ThrownWeaponStopsOnAHitAndReturnsToTheWeapon()
+	public void ThrownWeaponStopsOnAHitAndReturnsToTheWeapon()
 	{
 		using Arena arena = new Arena();
 		WeaponUp(arena);
@@ -172,7 +172,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J32_RagdollPartsFlyOffAndBounce()
+	public void RagdollPartsFlyOffAndBounce()
 	{
 		using Arena arena = new Arena();
 		Hurter.At(arena.Right, HurtType.OtherBigHurt, 20000);
@@ -190,7 +190,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J33_TowerAttacksAndHealsEverySixtyTicksUntilItsLifetimeEnds()
+	public void TowerAttacksAndHealsEverySixtyTicksUntilItsLifetimeEnds()
 	{
 		using Arena arena = new Arena();
 		arena.Place(arena.Right, arena.Left.transform.position + new Vector3(-3f, 0f));
@@ -207,7 +207,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J34_DamageAuraHurtsAndShocksTheFighterInside()
+	public void DamageAuraHurtsAndShocksTheFighterInside()
 	{
 		using Arena arena = new Arena();
 		DamageAura aura = Launch<DamageAura>(arena.Left, LaunchType.DamageAura, arena.Right.transform.position, null);
@@ -221,7 +221,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J35_PoisonCloudHurtsAndPoisonsOnce()
+	public void PoisonCloudHurtsAndPoisonsOnce()
 	{
 		using Arena arena = new Arena();
 		Launch<PoisonCloud>(arena.Left, LaunchType.PoisonCloud, arena.Right.transform.position, null);
@@ -233,7 +233,7 @@ public class EntityTests
 	}
 
 	[Fact]
-	public void J36_HazardCreepsToTheOpponentAndHurtsUntilItsLifetimeEnds()
+	public void HazardCreepsToTheOpponentAndHurtsUntilItsLifetimeEnds()
 	{
 		using Arena arena = new Arena();
 		WeaponUp(arena);

@@ -110,7 +110,7 @@ internal sealed class Hurter : MonoBehaviour
 public class FighterTests
 {
 	[Fact]
-	public void J6_HurtsHealsStaminaCoinsAndDeath()
+	public void HurtsHealsStaminaCoinsAndDeath()
 	{
 		using Arena arena = new Arena();
 		Character fighter = arena.Right;

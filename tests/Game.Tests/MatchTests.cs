@@ -243,7 +243,7 @@ public class MatchTests
 		Assert.Empty(world.Errors);
 	}
 
-	// J43/J63: the battle camera's rig follows the frame round both fighters, even at the walls, and
+	// the battle camera's rig follows the frame round both fighters, even at the walls, and
 	// the falling attack's earthquake shakes the camera in it.
 	[Fact]
 	public void BattleCameraFramesBothFightersAndShakesWithTheFallingAttack()

@@ -23,7 +23,7 @@ public class MessageTests
 		MessageSender.Poll();
 	}
 
-	// J46: every message kind goes out and comes back to its handler with equal fields.
+	// every message kind goes out and comes back to its handler with equal fields.
 	[Fact]
 	public void EveryMessageReachesItsHandlerOverP2P()
 	{

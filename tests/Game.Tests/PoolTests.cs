@@ -29,7 +29,7 @@ public class PoolTests
 	}
 
 	[Fact]
-	public void J1_SpawnPoolSpawnsDespawnsAndReusesCopies()
+	public void SpawnPoolSpawnsDespawnsAndReusesCopies()
 	{
 		PlayerLoop.Reset();
 		GameObject prefab = Prefab("Bullet");
@@ -88,7 +88,7 @@ public class PoolTests
 	}
 
 	[Fact]
-	public void J2_SpawnedAudioAndParticlesDespawnWhenDone()
+	public void SpawnedAudioAndParticlesDespawnWhenDone()
 	{
 		PlayerLoop.Reset();
 		GameObject beep = Prefab("Beep");
@@ -135,7 +135,7 @@ public class PoolTests
 	}
 
 	[Fact]
-	public void J3_PoolRegistryAddsFindsListensAndDestroys()
+	public void PoolRegistryAddsFindsListensAndDestroys()
 	{
 		PlayerLoop.Reset();
 		SpawnPool alpha = MakePool("Alpha");
@@ -169,7 +169,7 @@ public class PoolTests
 	}
 
 	[Fact]
-	public void J3_CreatePoolAndCreatePoolOnRegisterNewPools()
+	public void CreatePoolAndCreatePoolOnRegisterNewPools()
 	{
 		PlayerLoop.Reset();
 		// CreatePool makes a new GameObject; CreatePoolOn adds the pool to an owner and keeps its name.
@@ -186,7 +186,7 @@ public class PoolTests
 	}
 
 	[Fact]
-	public void J4_PreRuntimePoolItemJoinsItsPoolAtStart()
+	public void PreRuntimePoolItemJoinsItsPoolAtStart()
 	{
 		using TestWorld world = new TestWorld();
 		List<string> errors = world.Errors;

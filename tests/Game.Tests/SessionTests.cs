@@ -3,7 +3,7 @@ using Xunit;
 
 public class SessionTests
 {
-	// J37: the start opens both boards; two confirms per player start the fight on the arena ground.
+	// the start opens both boards; two confirms per player start the fight on the arena ground.
 	[Fact]
 	public void StartRunsFromBoardsToFight()
 	{
@@ -22,7 +22,7 @@ public class SessionTests
 		Assert.Empty(world.Errors);
 	}
 
-	// J45: a player's keys move only its own board's cursor, and in the fight aim only its own fighter.
+	// a player's keys move only its own board's cursor, and in the fight aim only its own fighter.
 	[Fact]
 	public void LocalKeysBecomeBoardAndAimInput()
 	{
@@ -42,7 +42,7 @@ public class SessionTests
 		Assert.Empty(world.Errors);
 	}
 
-	// J53: a fighter's mark is its HUD entry: it sits under the HUD, follows the fighter, and a death
+	// a fighter's mark is its HUD entry: it sits under the HUD, follows the fighter, and a death
 	// moment turns the HUD's entries off until it ends.
 	[Fact]
 	public void FightersMarkIsItsHudEntryAndFollowsIt()
@@ -63,7 +63,7 @@ public class SessionTests
 		Assert.Empty(world.Errors);
 	}
 
-	// J37's end: after a death moment the host sends in the second fighter; when that one dies too the
+	// The match's end: after a death moment the host sends in the second fighter; when that one dies too the
 	// end screen shows and Return starts a new session.
 	[Fact]
 	public void FallenFighterIsReplacedThenTheEndScreenRestarts()
