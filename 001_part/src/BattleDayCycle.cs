@@ -72,7 +72,7 @@ public partial class BattleDayCycle : MonoBehaviour
                 break;
             case BattleDayCycle.DayPhase.Day:
                 this.phaseTimer++;
-                if (this.phaseTimer == 1800)
+                if (this.phaseTimer == BattleDayCycle.DayFrames)
                 {
                     this.phaseTimer = 0;
                     InputDispatcher.RecordPhase(PhaseEventType.FadeInNight, 0);
@@ -81,7 +81,7 @@ public partial class BattleDayCycle : MonoBehaviour
                 break;
             case BattleDayCycle.DayPhase.FadeInNight:
                 this.phaseTimer++;
-                if (this.phaseTimer == 120)
+                if (this.phaseTimer == BattleDayCycle.NightFadeFrames)
                 {
                     this.phaseTimer = 0;
                     InputDispatcher.RecordPhase(PhaseEventType.PubgDown, 0);
@@ -123,7 +123,7 @@ public partial class BattleDayCycle : MonoBehaviour
                 }
             case BattleDayCycle.DayPhase.FadeInDay:
                 this.phaseTimer++;
-                if (this.phaseTimer == 120)
+                if (this.phaseTimer == BattleDayCycle.DayFadeFrames)
                 {
                     this.phaseTimer = 0;
                     InputDispatcher.RecordPhase(PhaseEventType.ToDay, 0);
@@ -143,7 +143,7 @@ public partial class BattleDayCycle : MonoBehaviour
                 this.lightingBar.Fill = 0f;
                 break;
             case BattleDayCycle.DayPhase.Day:
-                this.lightingBar.Fill = 1f * this.phaseTimer / 1800f;
+                this.lightingBar.Fill = 1f * this.phaseTimer / BattleDayCycle.DayFrames;
                 break;
             case BattleDayCycle.DayPhase.FadeInNight:
                 this.lightingBar.Fill = 1f;

@@ -46,7 +46,7 @@ public class ChainHitAction : ActionBase4
 
     public override void OnEvent(SyncedEntity entity)
     {
-        if (entity.GetLaunchType() == 17)
+        if (entity.GetLaunchType() == (int)LaunchType.TongQian)
         {
             --remainingHits;
         }
