@@ -49,7 +49,7 @@ public class CountdownHitAction : ActionBase4
 
     public override void OnEvent(SyncedEntity entity)
     {
-        if (entity.GetLaunchType() == 0)
+        if (entity.GetLaunchType() == (int)LaunchType.Arrow)
         {
             --remainingHits;
         }
