@@ -17,6 +17,4 @@ public partial struct EntityRecord : ISerializable
     /// Tick stamp set when the event is recorded; debug only, not on the wire.
     /// </summary>
     public int TickStamp;
-
-    public int sourceTeam { get => this.EntityId; set => this.EntityId = value; }
 }

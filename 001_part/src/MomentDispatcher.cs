@@ -67,49 +67,49 @@ public static class MomentDispatcher
                 default:
                     return;
                 case FightEventType.Bounce:
-                    ActionRouter.Bounce(record.sourceTeam, record.Payload);
+                    ActionRouter.Bounce(record.EntityId, record.Payload);
                     return;
                 case FightEventType.WeaponContact:
-                    ActionRouter.WeaponContact(record.sourceTeam, record.Payload);
+                    ActionRouter.WeaponContact(record.EntityId, record.Payload);
                     return;
                 case FightEventType.ActionSa:
-                    ActionRouter.ActionSa(record.sourceTeam);
+                    ActionRouter.ActionSa(record.EntityId);
                     return;
                 case FightEventType.SmallHurt:
-                    ActionRouter.SmallHurt(record.sourceTeam, record.Payload);
+                    ActionRouter.SmallHurt(record.EntityId, record.Payload);
                     return;
                 case FightEventType.SilentHurt:
-                    ActionRouter.SilentHurt(record.sourceTeam, record.Payload);
+                    ActionRouter.SilentHurt(record.EntityId, record.Payload);
                     return;
                 case FightEventType.ContinuousHurt:
-                    ActionRouter.ContinuousHurt(record.sourceTeam, record.Payload);
+                    ActionRouter.ContinuousHurt(record.EntityId, record.Payload);
                     return;
                 case FightEventType.Heal:
-                    ActionRouter.Heal(record.sourceTeam, record.Payload);
+                    ActionRouter.Heal(record.EntityId, record.Payload);
                     return;
                 case FightEventType.StReduction:
-                    ActionRouter.StReduction(record.sourceTeam, record.Payload);
+                    ActionRouter.StReduction(record.EntityId, record.Payload);
                     return;
                 case FightEventType.TongQianChange:
-                    ActionRouter.TongQianChange(record.sourceTeam, record.Payload);
+                    ActionRouter.TongQianChange(record.EntityId, record.Payload);
                     return;
                 case FightEventType.BigHurt:
-                    ActionRouter.BigHurt(record.sourceTeam, record.Payload);
+                    ActionRouter.BigHurt(record.EntityId, record.Payload);
                     return;
                 case FightEventType.AddBuff:
-                    ActionRouter.AddBuff(record.sourceTeam, record.Payload);
+                    ActionRouter.AddBuff(record.EntityId, record.Payload);
                     return;
                 case FightEventType.RemoveBuff:
-                    ActionRouter.RemoveBuff(record.sourceTeam, record.Payload);
+                    ActionRouter.RemoveBuff(record.EntityId, record.Payload);
                     return;
                 case FightEventType.CreateProp:
-                    ActionRouter.CreateProp(record.sourceTeam, record.Payload);
+                    ActionRouter.CreateProp(record.EntityId, record.Payload);
                     return;
                 case FightEventType.DestroyProp:
-                    ActionRouter.DestroyProp(record.sourceTeam, record.Payload);
+                    ActionRouter.DestroyProp(record.EntityId, record.Payload);
                     return;
                 case FightEventType.ChangeProp:
-                    ActionRouter.ChangeProp(record.sourceTeam, record.Payload);
+                    ActionRouter.ChangeProp(record.EntityId, record.Payload);
                     return;
             }
         }
@@ -123,7 +123,7 @@ public static class MomentDispatcher
                 switch (records[i].PayloadKind)
                 {
                     case FightEventType.DieMoment:
-                        if (record.sourceTeam == 0 || record.sourceTeam == 1)
+                        if (record.EntityId == 0 || record.EntityId == 1)
                         {
                             pendingMoments[0] = record;
                             hasMoment[0] = true;
@@ -136,7 +136,7 @@ public static class MomentDispatcher
 
                         break;
                     case FightEventType.HitDownMoment:
-                        if (record.sourceTeam == 0 || record.sourceTeam == 1)
+                        if (record.EntityId == 0 || record.EntityId == 1)
                         {
                             pendingMoments[2] = record;
                             hasMoment[2] = true;
@@ -149,7 +149,7 @@ public static class MomentDispatcher
 
                         break;
                     case FightEventType.StepDownMoment:
-                        if (record.sourceTeam == 0 || record.sourceTeam == 1)
+                        if (record.EntityId == 0 || record.EntityId == 1)
                         {
                             pendingMoments[4] = record;
                             hasMoment[4] = true;
@@ -162,7 +162,7 @@ public static class MomentDispatcher
 
                         break;
                     case FightEventType.BigHurtMoment:
-                        if (record.sourceTeam == 0 || record.sourceTeam == 1)
+                        if (record.EntityId == 0 || record.EntityId == 1)
                         {
                             pendingMoments[6] = record;
                             hasMoment[6] = true;
@@ -175,7 +175,7 @@ public static class MomentDispatcher
 
                         break;
                     case FightEventType.ActionUltMoment:
-                        if (record.sourceTeam == 0 || record.sourceTeam == 1)
+                        if (record.EntityId == 0 || record.EntityId == 1)
                         {
                             pendingMoments[8] = record;
                             hasMoment[8] = true;
@@ -216,19 +216,19 @@ public static class MomentDispatcher
                 default:
                     return;
                 case FightEventType.ActionUltMoment:
-                    ActionRouter.ActionUltMoment(record.sourceTeam);
+                    ActionRouter.ActionUltMoment(record.EntityId);
                     return;
                 case FightEventType.BigHurtMoment:
-                    ActionRouter.BigHurtMoment(record.sourceTeam, record.Payload);
+                    ActionRouter.BigHurtMoment(record.EntityId, record.Payload);
                     return;
                 case FightEventType.StepDownMoment:
-                    ActionRouter.StepDownMoment(record.sourceTeam, record.Payload);
+                    ActionRouter.StepDownMoment(record.EntityId, record.Payload);
                     return;
                 case FightEventType.HitDownMoment:
-                    ActionRouter.HitDownMoment(record.sourceTeam);
+                    ActionRouter.HitDownMoment(record.EntityId);
                     return;
                 case FightEventType.DieMoment:
-                    ActionRouter.DieMoment(record.sourceTeam);
+                    ActionRouter.DieMoment(record.EntityId);
                     return;
             }
         }
