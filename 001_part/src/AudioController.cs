@@ -31,8 +31,6 @@ public static class AudioController
 
 	public static void PlayOnVoice(string name, float volume, float a, float b) => AudioController.Play(name, volume);
 
-	public static BaseComponentJn PlayGuardedSound(string name) => AudioController.Play(name);
-
 	public static void UI_Select() => AudioController.Play("UI_Select");
 
 	public static void UI_Confirm() => AudioController.Play("UI_Confirm");

@@ -19,7 +19,7 @@ public class ChargeShotAction : ActionBase4
         character = (Character)owner;
         bowAnimator = character.Weapon.GetComponentInChildren<BowAnimator>();
         bowAnimator.drawProgress = 0f;
-        drawSound = AudioController.PlayGuardedSound(StringDecoder.DecodeChargeStart("UG93"));
+        drawSound = AudioController.Play(StringDecoder.DecodeChargeStart("UG93"));
     }
 
     protected override void OnDataChanged(ISerializable actionData)
@@ -60,7 +60,7 @@ public class ChargeShotAction : ActionBase4
             drawSound.Stop();
         }
 
-        AudioController.PlayGuardedSound(StringDecoder.DecodeChargeRelease(""));
+        AudioController.Play(StringDecoder.DecodeChargeRelease(""));
 
         if (character.HasEffect(HitType.BowAdvance))
         {

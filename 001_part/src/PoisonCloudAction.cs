@@ -21,7 +21,7 @@ public class PoisonCloudAction : ActionBase4
         cloud = EffectPool.SpawnAttached(StringDecoder.DecodePoisonCloud(""), character.transform.position + Vector3.up * 0.5f, Quaternion.identity, character.transform);
         scanner = cloud.GetComponentInChildren<ParticleOverlapScanner>();
 
-        cloudSound = AudioController.PlayGuardedSound(StringDecoder.DecodePoisonCloud(""));
+        cloudSound = AudioController.Play(StringDecoder.DecodePoisonCloud(""));
         if (cloudSound)
         {
             cloudSound.gameObject.AddComponent<StopSoundOnParentDisable>();

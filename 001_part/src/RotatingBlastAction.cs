@@ -84,7 +84,7 @@ public class RotatingBlastAction : ActionBase4
 
     private void FireBurst()
     {
-        AudioController.PlayGuardedSound(StringDecoder.DecodeBlast(""));
+        AudioController.Play(StringDecoder.DecodeBlast(""));
         float height = GameSession.Instance().GetViews().GetView(character.GetPlayerId()).AssistSocket.position.y;
 
         int column = character.GetRandom().Range(-10, 10);

@@ -33,7 +33,7 @@ public class SpinBladeAction : ActionBase4
 
         character.GetIndicator().highlighted = true;
 
-        bladeSound = AudioController.PlayGuardedSound(StringDecoder.DecodeSpinBlade(""));
+        bladeSound = AudioController.Play(StringDecoder.DecodeSpinBlade(""));
         if (bladeSound)
         {
             bladeSound.gameObject.AddComponent<StopSoundOnParentDisable>();

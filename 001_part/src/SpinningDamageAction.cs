@@ -22,7 +22,7 @@ public class SpinningDamageAction : ActionBase4
         character = (Character)owner;
         character.GetIndicator().highlighted = true;
 
-        spinSound = AudioController.PlayGuardedSound(StringDecoder.DecodeSpin(""));
+        spinSound = AudioController.Play(StringDecoder.DecodeSpin(""));
         if (spinSound)
         {
             spinSound.gameObject.AddComponent<StopSoundOnParentDisable>();
