@@ -15,7 +15,7 @@ public class TransformDictionary : System.Collections.Generic.IDictionary<System
     public ICollection<string> Keys { get { return _transforms.Keys; } }
     public ICollection<Transform> Values { get { return _transforms.Values; } }
     private bool GetIsReadOnly() { return true; }
-    bool System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<System.String, UnityEngine.Transform>>.IsReadOnly { get { return GetIsReadOnly(); } } // Explicit Interface Modifier
+    bool System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<System.String, UnityEngine.Transform>>.IsReadOnly { get { return GetIsReadOnly(); } }
 
     // Index access (only getters)
     public UnityEngine.Transform this[string name] {
@@ -46,7 +46,7 @@ public class TransformDictionary : System.Collections.Generic.IDictionary<System
     public void Add(System.Collections.Generic.KeyValuePair<System.String, UnityEngine.Transform> item) { throw new NotImplementedException(); }
     public void Clear() { throw new NotImplementedException(); }
     private void CopyToInternal(System.Collections.Generic.KeyValuePair<System.String, UnityEngine.Transform>[] array, int arrayIndex) { throw new NotImplementedException(); }
-    void System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<System.String, UnityEngine.Transform>>.CopyTo(System.Collections.Generic.KeyValuePair<System.String, UnityEngine.Transform>[] array, int arrayIndex) { CopyToInternal(array, arrayIndex); } // Explicit Interface Modifier
+    void System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<System.String, UnityEngine.Transform>>.CopyTo(System.Collections.Generic.KeyValuePair<System.String, UnityEngine.Transform>[] array, int arrayIndex) { CopyToInternal(array, arrayIndex); }
 
     public bool Contains(System.Collections.Generic.KeyValuePair<System.String, UnityEngine.Transform> item) { throw new NotImplementedException(); }
     public bool Remove(System.Collections.Generic.KeyValuePair<System.String, UnityEngine.Transform> item) { throw new NotImplementedException(); }
